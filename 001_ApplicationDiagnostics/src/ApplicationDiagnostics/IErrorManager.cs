@@ -1,0 +1,11 @@
+namespace ApplicationDiagnostics
+{
+    /// <summary>
+    /// Reports failures the application cannot continue from.
+    /// </summary>
+    public interface IErrorManager
+    {
+        void UnrecoverableError();
+        void UnrecoverableError(ErrorInformation errorInformation);
+    }
+}

@@ -1,0 +1,10 @@
+namespace BaseInterfaces.CrossConditionRules
+{
+    /// <summary>
+    /// Exposes the rule set attached to an object.
+    /// </summary>
+    public interface IRuleSetContainer
+    {
+        IRuleSetBase RuleSet { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace BaseInterfaces.Enums
+{
+    /// <summary>
+    /// Monitor session activity.
+    /// </summary>
+    public enum MonitorModes
+    {
+        Idle,
+        Polling
+    }
+}

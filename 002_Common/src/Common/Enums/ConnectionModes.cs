@@ -1,0 +1,11 @@
+namespace Common.Enums
+{
+    /// <summary>
+    /// Session type a device was opened with.
+    /// </summary>
+    public enum ConnectionModes
+    {
+        Configuration,
+        Monitor,
+    }
+}

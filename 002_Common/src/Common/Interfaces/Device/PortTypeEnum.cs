@@ -1,0 +1,10 @@
+namespace Common.Interfaces.Device
+{
+    /// <summary>
+    /// Only the Thrift transport is defined.
+    /// </summary>
+    public enum PortTypeEnum
+    {
+        Thrift,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Raises an event naming the parameter that changed.
+    /// </summary>
+    public interface IParamChangedNotificatorObject
+    {
+        event ParamChangedEventHandler ParamChangedEvent;
+    }
+}

@@ -1,0 +1,72 @@
+using System.Windows;
+using System.Windows.Controls;
+using Controls;
+using Common.Interfaces.DialogWindows;
+using UIController.Base;
+using UIController.Consts;
+using UIController.Converters;
+using UIController.WindowsInterfaces;
+using UIController.ViewModels.Base;
+using UIController.ViewModels.CodeEditor.Builds;
+using UIController.ViewModels.Popups.UiSettingsViewModel;
+
+namespace IVS_UI.Views.Popups
+{
+    /// <summary>
+    /// Interaction logic for uiSettings.xaml
+    /// </summary>
+    public partial class UiSettings : BasePopup, IUISettingsWindow
+    {
+        public UiSettings()
+        {
+            InitializeComponent();
+
+            // The view model comes from the DataContext set in XAML during InitializeComponent. If
+            // it is not a UiSettingsViewModel, no refresh or handlers are attached.
+            var vm = DataContext as UiSettingsViewModel;
+
+            if (vm == null)
+                return;
+            vm.RefreshSimulatorsList();
+            vm.IsPopupOpened = true;
+
+            // Every close, whatever its DialogResult, ends by executing CancelSetting.
+            Closed += (sender, args) =>
+                { vm.CancelSetting.Execute(null); };
+
+            Loaded += OnPopupLoaded;
+            Unloaded += OnPopupUnloaded;
+        }
+
+        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = (DataContext as IvsPopupViewModelBase);
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose -= Close;
+            }
+        }
+
+        private void OnPopupLoaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = (DataContext as IvsPopupViewModelBase);
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose += Close;
+            }
+        }
+
+        /// <summary>
+        /// Only the first close request sets DialogResult.
+        /// </summary>
+        private void Close(bool dialogResult)
+        {
+            if (DialogResult == null)
+            {
+                DialogResult = dialogResult;
+            }
+
+            Close();
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using VisionControlLibrary.Misc;
+using UIController.Items;
+using UIController.Helpers;
+using UIController;
+using DrabeVan.Controls;
+using IVS_UI.Configs;
+using ObjectModel;
+using BaseInterfaces;
+using DSCommand.Commands.Outputs;
+using Common.Interfaces.Plugin;
+using UIController.Items.ChannelInputProperties.Base;
+
+namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
+{
+    public partial class ModbusClientChannelPropertiesView : IModbusClientChannelPropertiesView
+    {
+        #region Private members
+
+        private String _serverAddressText;
+
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Panel for Modbus client settings. The focus handlers are attached after
+        /// InitializeComponent because ServerAddressTextBox is assigned there.
+        /// </summary>
+        [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
+        public ModbusClientChannelPropertiesView(IJobBase job, IEnvironmentBase environment, IHardwareInfoBase hardwareInfo, IKernelCommands kernelCommands, Object propertyViewDataContext)
+        {
+            DataContext = propertyViewDataContext;
+            KernelCommands = kernelCommands;
+            InitializeComponent();
+            Unloaded += OnPvUnloaded;
+            // The text saved on focus gain is what a rejected entry goes back to.
+            ServerAddressTextBox.GotFocus += ServerAddressTextBoxOnLostGot;
+            ServerAddressTextBox.LostFocus += ServerAddressTextBoxOnLostFocus;
+        }
+
+        private void ServerAddressTextBoxOnLostGot(Object sender, RoutedEventArgs routedEventArgs)
+        {
+            _serverAddressText = ServerAddressTextBox.Text;
+        }
+
+        private void ServerAddressTextBoxOnLostFocus(Object sender, RoutedEventArgs routedEventArgs)
+        {
+            if (!Regex.IsMatch(ServerAddressTextBox.Text, @"^(?:(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$"))
+                ServerAddressTextBox.Text = _serverAddressText;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void OnPvUnloaded(Object sender, RoutedEventArgs e)
+        {
+        }
+
+        #endregion
+
+        #region Public properties
+
+        public IKernelCommands KernelCommands { get; set; }
+
+        #endregion
+    }
+}

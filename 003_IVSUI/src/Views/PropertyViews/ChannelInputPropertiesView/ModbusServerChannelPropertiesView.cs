@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Controls;
+using System.Windows;
+using DrabeVan.Controls;
+using VisionControlLibrary.Misc;
+using UIController.Items;
+using UIController.Helpers;
+using UIController;
+using IVS_UI.Configs;
+using ObjectModel;
+using BaseInterfaces;
+using Common.Interfaces.Plugin;
+using UIController.Items.ChannelInputProperties.Base;
+
+namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
+{
+    public partial class ModbusServerChannelPropertiesView : IModbusServerChannelPropertiesView
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Panel for Modbus server settings. The constructor keeps only the data context and the
+        /// kernel commands; the job, environment and hardware info arguments are not stored.
+        /// </summary>
+        [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
+        public ModbusServerChannelPropertiesView(IJobBase job, IEnvironmentBase environment, IHardwareInfoBase hardwareInfo, IKernelCommands kernelCommands, Object propertyViewDataContext)
+        {
+            // Set before InitializeComponent so markup bindings see it as elements are created.
+            DataContext = propertyViewDataContext;
+            KernelCommands = kernelCommands;
+            InitializeComponent();
+            Unloaded += OnPvUnloaded;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void OnPvUnloaded(Object sender, RoutedEventArgs e)
+        {
+        }
+
+        #endregion
+
+        #region Public properties
+
+        public IKernelCommands KernelCommands { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Controls;
+using System.Windows;
+using UIController.Items;
+using UIController.Helpers;
+using UIController;
+using IVS_UI.Configs;
+using ObjectModel;
+using BaseInterfaces;
+using Exceptions;
+using Common.Interfaces.Plugin;
+using UIController.Items.ChannelInputProperties.Base;
+
+namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
+{
+    public partial class SerialChannelPropertiesView : ISerialChannelPropertiesView
+    {
+        #region Constants
+
+        private const string UsbCdc = "UsbCdc";
+        private const string UsbAdapter = "UsbAdapter";
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Panel for serial channel settings. Only the data context is taken from the arguments;
+        /// job, environment, hardware info and kernel commands are not stored.
+        /// </summary>
+        [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
+        public SerialChannelPropertiesView(IJobBase job, IEnvironmentBase environment, IHardwareInfoBase hardwareInfo, IKernelCommands kernelCommands, Object propertyViewDataContext)
+        {
+            // Set before InitializeComponent so markup bindings see it as elements are created.
+            DataContext = propertyViewDataContext;
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

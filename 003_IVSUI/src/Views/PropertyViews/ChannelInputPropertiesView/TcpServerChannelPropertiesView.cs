@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Controls;
+using System.Windows;
+using VisionControlLibrary.Misc;
+using UIController.Items;
+using UIController.Helpers;
+using UIController;
+using IVS_UI.Configs;
+using ObjectModel;
+using BaseInterfaces;
+using Common.Interfaces.Plugin;
+using UIController.Items.ChannelInputProperties.Base;
+
+namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
+{
+    public partial class TcpServerChannelPropertiesView : ITcpServerChannelPropertiesView
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Panel for TCP server settings. Only the data context is taken from the arguments; job,
+        /// environment, hardware info and kernel commands are not stored.
+        /// </summary>
+        [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
+        public TcpServerChannelPropertiesView(IJobBase job, IEnvironmentBase environment, IHardwareInfoBase hardwareInfo, IKernelCommands kernelCommands, Object propertyViewDataContext)
+        {
+            // Set before InitializeComponent so markup bindings see it as elements are created.
+            DataContext = propertyViewDataContext;
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Controls;
+using UIController.Items;
+using UIController.Helpers;
+using UIController;
+using IVS_UI.Configs;
+using ObjectModel;
+using BaseInterfaces;
+using Common.Interfaces.Plugin;
+
+namespace IVS_UI.Views.PropertyViews
+{
+    [SuppressMessage("Microsoft.Performance", "CA1812:AvoidUninstantiatedInternalClasses")]
+    public partial class ProtocolIndexPropertiesView : IPropertiesViewBase
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Panel for protocol index properties. Kernel commands and the data context are kept from
+        /// the arguments; job, environment and hardware info are not stored.
+        /// </summary>
+        [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
+        public ProtocolIndexPropertiesView(IJobBase job, IEnvironmentBase environment, IHardwareInfoBase hardwareInfo, IKernelCommands kernelCommands, Object propertyViewDataContext)
+        {
+            KernelCommands = kernelCommands;
+            // Set before InitializeComponent so markup bindings see it as elements are created.
+            DataContext = propertyViewDataContext;
+            InitializeComponent();
+            Unloaded += OnPvUnloaded;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void OnPvUnloaded(Object sender, RoutedEventArgs e)
+        {
+        }
+
+        #endregion
+
+        #region Public properties
+
+        public IKernelCommands KernelCommands { get; set; }
+
+        #endregion
+    }
+}

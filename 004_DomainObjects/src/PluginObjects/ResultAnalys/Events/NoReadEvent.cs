@@ -1,0 +1,56 @@
+using System.Xml.Schema;
+using Common.Enums;
+using Common.Helpers;
+using Common.Interfaces.DomainObjects;
+using DomainObjects.PluginObjects.OutputDataformat;
+
+namespace DomainObjects.PluginObjects.ResultAnalys.Events
+{
+    /// <summary>
+    /// Default output for a no read: one custom field with fixed text, tagged NoRead.
+    /// </summary>
+    public class NoReadEvent : ResultCollectionEventBase, INoReadEvtType
+    {
+        private const string ELEMENT_NAME = "noreadevent"; //<noreadevent>
+        public NoReadEvent(IExtendedXmlDocument doc, XmlSchema schema)
+            : this(ELEMENT_NAME, doc, schema)
+        {
+        }
+
+        public NoReadEvent(string name, IExtendedXmlDocument doc, XmlSchema schema)
+            : base(name, doc, schema)
+        {
+        }
+
+        public override string ItemName
+        {
+            get { return "No Read"; }
+        }
+
+        /// <summary>
+        /// Builds a new message on every call and stores it in Message. resultAnalysis is not read.
+        /// </summary>
+        public override IOutputMessageType CreateMessage(IResultAnalysisType resultAnalysis)
+        {
+            OutputMessage message = new OutputMessage(this.OwnerDocument as IExtendedXmlDocument, _baseSchema);
+            message.EventType = EnumMessageEventType.NoRead;
+            MessageField fld = new MessageField(this.OwnerDocument as IExtendedXmlDocument, _baseSchema);
+            CustomFieldType item = new CustomFieldType(this.OwnerDocument as IExtendedXmlDocument, _baseSchema);
+            (item["fieldstring"] as IParam<string>).Value = "GA==";
+            fld.FieldType.Item = item;
+            message.MessageFields.Add(fld);
+            Message = message;
+            return message;
+        }
+
+        protected override string GetXsdTypeName()
+        {
+            return "noReadEvtType";
+        }
+
+        protected override string GetElementName()
+        {
+            return ELEMENT_NAME;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Managers
+{
+    /// <summary>
+    /// Exception - communication interface missed
+    /// </summary>
+    public class CommunicationInterfaceMissingException : Exception
+    {
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using Common.Enums;
+
+namespace Managers
+{
+    /// <summary>
+    /// Store the discovery settings that will be applied to the polling service and the serial port server.
+    /// </summary>
+    public class DiscoverySettings : ICloneable
+    {
+        public bool PollingEnabled { get; set; }
+
+        public bool SerialDiscoveryEnabled { get; set; }
+
+        public SerialDataBits SerialDataBitsSelected { get; set; }
+
+        public SerialStopBits SerialStopBitsSelected { get; set; }
+
+        public SerialParity SerialParitySelected { get; set; }
+
+        public List<SerialBaudRate> SerialBaudRatesSelected { get; set; }
+
+        /// <summary>
+        /// A shallow copy: SerialBaudRatesSelected is the same List instance, so editing the
+        /// clone's list also changes the original's.
+        /// </summary>
+        public object Clone()
+        {
+            return new DiscoverySettings
+            {
+                PollingEnabled = this.PollingEnabled,
+                SerialDiscoveryEnabled = this.SerialDiscoveryEnabled,
+                SerialDataBitsSelected = this.SerialDataBitsSelected,
+                SerialStopBitsSelected = this.SerialStopBitsSelected,
+                SerialParitySelected = this.SerialParitySelected,
+                SerialBaudRatesSelected = this.SerialBaudRatesSelected
+            };
+        }
+    }
+}

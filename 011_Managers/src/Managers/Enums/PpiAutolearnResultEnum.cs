@@ -1,0 +1,12 @@
+namespace Managers.Enums
+{
+    /// <summary>
+    /// TextChartNotFound is a separate outcome from a general Failure.
+    /// </summary>
+    public enum PpiAutolearnResultEnum
+    {
+        Ok,
+        TextChartNotFound,
+        Failure
+    }
+}

@@ -1,0 +1,12 @@
+namespace Managers
+{
+	/// <summary>
+	/// Callers check HasRestoreFactoryDefaultsAPI before calling RestoreFactoryDefaults.
+	/// </summary>
+	internal interface IRestoreFactoryDefaultsAPI
+	{
+		bool HasRestoreFactoryDefaultsAPI { get; }
+
+		void RestoreFactoryDefaults();
+	}
+}

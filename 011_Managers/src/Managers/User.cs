@@ -1,0 +1,31 @@
+using System;
+using System.Security.Permissions;
+using Common.Interfaces.Device;
+using BaseInterfaces;
+using BaseInterfaces.Enums;
+using Common.UserManagement.Security.Authentication;
+using ApplicationDiagnostics;
+using System.Security.Principal;
+using System.Windows;
+using Common.Identities.Interfaces;
+
+namespace Managers
+{
+    internal class User : IUser
+    {
+        internal User(UserClassTypesEnum type)
+        {
+            Type = type;
+            // The initial password is simply the class name text, and Username is derived from
+            // that same type.
+            Base64Password = type.ToString();
+            PasswordEnabled = true;
+        }
+
+        public UserClassTypesEnum Type { get; private set; }
+        public string Username { get { return Type.ToString(); } }
+
+        internal string Base64Password { get; set; }
+        internal bool PasswordEnabled { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace UIController.JobConfigurationStepsManager
+{
+    /// <summary>
+    /// Lets an event source ask its subscriber for an int value.
+    /// </summary>
+    public delegate int IntEventHandler();
+}

@@ -1,0 +1,15 @@
+using Common.PopupManager;
+using System;
+
+namespace UIController.WindowsInterfaces
+{
+    public interface ICodeAutolearnDpmDialogWindow
+    {
+        /// <summary>
+        /// Set DataContext before ShowDialog so bindings resolve on first display.
+        /// </summary>
+        object DataContext { get; set; }
+        bool? ShowDialog();
+        event EventHandler Closed;
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace UIController.WindowsInterfaces
+{
+    public interface IEscapeSequencesPopup
+    {
+        /// <summary>
+        /// Set DataContext before ShowDialog so bindings resolve on first display.
+        /// </summary>
+        object DataContext { get; set; }
+        bool? ShowDialog();
+        event EventHandler Closed;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace UIController.WindowsInterfaces
+{
+    public interface IOperationManualPopup
+    {
+        /// <summary>
+        /// Closed also lets callers that do not wait on ShowDialog react.
+        /// </summary>
+        bool? ShowDialog();
+        event EventHandler Closed;
+    }
+}
