@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Device
+{
+    /// <summary>
+    /// A device reachable through a connection.
+    /// </summary>
+    public interface IDevice
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Absolute value of the job model.
+    /// </summary>
+    public interface IAbsoluteValueType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Abstract task tree of the job model.
+    /// </summary>
+    public interface IAbstractTaskTreeType
+    {
+    }
+}

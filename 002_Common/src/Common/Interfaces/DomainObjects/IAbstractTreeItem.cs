@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Abstract tree item of the job model.
+    /// </summary>
+    public interface IAbstractTreeItem
+    {
+    }
+}

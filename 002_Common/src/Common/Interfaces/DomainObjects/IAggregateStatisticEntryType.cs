@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Aggregate statistic entry of the job model.
+    /// </summary>
+    public interface IAggregateStatisticEntryType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Analysis of the job model.
+    /// </summary>
+    public interface IAnalysisType
+    {
+    }
+}

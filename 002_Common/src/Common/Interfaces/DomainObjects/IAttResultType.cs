@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Att result of the job model.
+    /// </summary>
+    public interface IAttResultType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Att tree of the job model.
+    /// </summary>
+    public interface IAttTreeType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Autolearn setup parameters of the job model.
+    /// </summary>
+    public interface IAutolearnSetupParameters
+    {
+    }
+}

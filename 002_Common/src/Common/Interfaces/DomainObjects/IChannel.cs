@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Channel of the job model.
+    /// </summary>
+    public interface IChannel
+    {
+    }
+}

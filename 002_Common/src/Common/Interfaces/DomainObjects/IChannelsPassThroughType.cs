@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Channels pass through of the job model.
+    /// </summary>
+    public interface IChannelsPassThroughType
+    {
+    }
+}

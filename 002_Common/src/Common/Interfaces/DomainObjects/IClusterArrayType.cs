@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Cluster array of the job model.
+    /// </summary>
+    public interface IClusterArrayType
+    {
+    }
+}

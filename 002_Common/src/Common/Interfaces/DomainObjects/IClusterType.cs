@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Cluster of the job model.
+    /// </summary>
+    public interface IClusterType
+    {
+    }
+}

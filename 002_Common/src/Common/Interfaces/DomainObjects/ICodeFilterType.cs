@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Code filter of the job model.
+    /// </summary>
+    public interface ICodeFilterType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Collection id tool field of the job model.
+    /// </summary>
+    public interface ICollectionIdToolFieldType
+    {
+    }
+}

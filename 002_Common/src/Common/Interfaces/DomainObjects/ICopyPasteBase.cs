@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Copy paste base of the job model.
+    /// </summary>
+    public interface ICopyPasteBase
+    {
+    }
+}

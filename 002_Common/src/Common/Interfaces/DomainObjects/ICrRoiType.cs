@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Cr roi of the job model.
+    /// </summary>
+    public interface ICrRoiType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Cropping region of the job model.
+    /// </summary>
+    public interface ICroppingRegionType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Custom aim identifiers of the job model.
+    /// </summary>
+    public interface ICustomAimIdentifiersType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Custom of the job model.
+    /// </summary>
+    public interface ICustomType
+    {
+    }
+}

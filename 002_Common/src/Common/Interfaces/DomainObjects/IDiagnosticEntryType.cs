@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Diagnostic entry of the job model.
+    /// </summary>
+    public interface IDiagnosticEntryType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Diagnostic message field of the job model.
+    /// </summary>
+    public interface IDiagnosticMessageFieldType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Domain object of the job model.
+    /// </summary>
+    public interface IDomainObject
+    {
+    }
+}

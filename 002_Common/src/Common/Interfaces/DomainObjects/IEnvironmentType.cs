@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Environment of the job model.
+    /// </summary>
+    public interface IEnvironmentType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Ethernet settings of the job model.
+    /// </summary>
+    public interface IEthernetSettingsType
+    {
+    }
+}

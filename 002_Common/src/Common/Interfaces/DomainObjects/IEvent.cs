@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Event of the job model.
+    /// </summary>
+    public interface IEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Expression q index tool field of the job model.
+    /// </summary>
+    public interface IExpressionQIndexToolFieldType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Failure evt of the job model.
+    /// </summary>
+    public interface IFailureEvtType
+    {
+    }
+}

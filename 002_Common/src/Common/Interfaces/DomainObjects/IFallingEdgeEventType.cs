@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Falling edge event of the job model.
+    /// </summary>
+    public interface IFallingEdgeEventType
+    {
+    }
+}

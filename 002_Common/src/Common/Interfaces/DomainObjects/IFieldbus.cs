@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Fieldbus of the job model.
+    /// </summary>
+    public interface IFieldbus
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Found position of the job model.
+    /// </summary>
+    public interface IFoundPositionType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// General att settings of the job model.
+    /// </summary>
+    public interface IGeneralAttSettingsType
+    {
+    }
+}

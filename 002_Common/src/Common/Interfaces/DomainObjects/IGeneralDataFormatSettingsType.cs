@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// General data format settings of the job model.
+    /// </summary>
+    public interface IGeneralDataFormatSettingsType
+    {
+    }
+}

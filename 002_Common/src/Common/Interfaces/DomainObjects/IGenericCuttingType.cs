@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Generic cutting of the job model.
+    /// </summary>
+    public interface IGenericCuttingType
+    {
+    }
+}

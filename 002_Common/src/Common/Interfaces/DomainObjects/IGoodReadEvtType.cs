@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Good read evt of the job model.
+    /// </summary>
+    public interface IGoodReadEvtType
+    {
+    }
+}

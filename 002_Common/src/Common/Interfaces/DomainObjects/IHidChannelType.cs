@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Hid channel of the job model.
+    /// </summary>
+    public interface IHidChannelType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Hmi aim of the job model.
+    /// </summary>
+    public interface IHmiAimType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Hmi test mode of the job model.
+    /// </summary>
+    public interface IHmiTestModeType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Hms fieldbus channel of the job model.
+    /// </summary>
+    public interface IHmsFieldbusChannelType
+    {
+    }
+}

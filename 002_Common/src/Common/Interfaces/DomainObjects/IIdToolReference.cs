@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Id tool reference of the job model.
+    /// </summary>
+    public interface IIdToolReference
+    {
+    }
+}

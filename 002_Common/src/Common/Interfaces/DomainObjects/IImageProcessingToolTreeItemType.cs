@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Image processing tool tree item of the job model.
+    /// </summary>
+    public interface IImageProcessingToolTreeItemType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Image size of the job model.
+    /// </summary>
+    public interface IImageSizeType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Images destination of the job model.
+    /// </summary>
+    public interface IImagesDestinationType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Input general settings of the job model.
+    /// </summary>
+    public interface IInputGeneralSettingsType
+    {
+    }
+}

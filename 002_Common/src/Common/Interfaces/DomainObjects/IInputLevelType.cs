@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Input level of the job model.
+    /// </summary>
+    public interface IInputLevelType
+    {
+    }
+}

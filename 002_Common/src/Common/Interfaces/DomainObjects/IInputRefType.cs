@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Input ref of the job model.
+    /// </summary>
+    public interface IInputRefType
+    {
+    }
+}

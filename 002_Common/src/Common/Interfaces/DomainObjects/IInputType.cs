@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Input of the job model.
+    /// </summary>
+    public interface IInputType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Internal trigger item context of the job model.
+    /// </summary>
+    public interface IInternalTriggerItemContext
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Led groups of the job model.
+    /// </summary>
+    public interface ILedGroupsType
+    {
+    }
+}

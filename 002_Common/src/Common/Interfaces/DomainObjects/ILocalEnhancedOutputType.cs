@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Local enhanced output of the job model.
+    /// </summary>
+    public interface ILocalEnhancedOutputType
+    {
+    }
+}

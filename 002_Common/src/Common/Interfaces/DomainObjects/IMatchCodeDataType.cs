@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Match code data of the job model.
+    /// </summary>
+    public interface IMatchCodeDataType
+    {
+    }
+}

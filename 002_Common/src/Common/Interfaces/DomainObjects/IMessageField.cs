@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Message field of the job model.
+    /// </summary>
+    public interface IMessageField
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Message field element of the job model.
+    /// </summary>
+    public interface IMessageFieldElementType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Message of the job model.
+    /// </summary>
+    public interface IMessageType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Miscellanea of the job model.
+    /// </summary>
+    public interface IMiscellaneaType
+    {
+    }
+}

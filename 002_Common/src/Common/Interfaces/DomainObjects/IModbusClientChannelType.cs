@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Modbus client channel of the job model.
+    /// </summary>
+    public interface IModbusClientChannelType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Modbus server channel of the job model.
+    /// </summary>
+    public interface IModbusServerChannelType
+    {
+    }
+}

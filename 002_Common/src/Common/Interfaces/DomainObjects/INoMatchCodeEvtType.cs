@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// No match code evt of the job model.
+    /// </summary>
+    public interface INoMatchCodeEvtType
+    {
+    }
+}

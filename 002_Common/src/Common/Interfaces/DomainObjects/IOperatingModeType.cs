@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Operating mode of the job model.
+    /// </summary>
+    public interface IOperatingModeType
+    {
+    }
+}

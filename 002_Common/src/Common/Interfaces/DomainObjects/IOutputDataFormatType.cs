@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output data format of the job model.
+    /// </summary>
+    public interface IOutputDataFormatType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output event item of the job model.
+    /// </summary>
+    public interface IOutputEventItem
+    {
+    }
+}

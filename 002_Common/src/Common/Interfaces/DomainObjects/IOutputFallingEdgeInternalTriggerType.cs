@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output falling edge internal trigger of the job model.
+    /// </summary>
+    public interface IOutputFallingEdgeInternalTriggerType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output format condition filter of the job model.
+    /// </summary>
+    public interface IOutputFormatConditionFilterType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output format conditions of the job model.
+    /// </summary>
+    public interface IOutputFormatConditionsType
+    {
+    }
+}

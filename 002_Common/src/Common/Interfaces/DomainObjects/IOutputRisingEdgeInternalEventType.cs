@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output rising edge internal event of the job model.
+    /// </summary>
+    public interface IOutputRisingEdgeInternalEventType
+    {
+    }
+}

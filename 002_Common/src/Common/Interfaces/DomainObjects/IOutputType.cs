@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Output of the job model.
+    /// </summary>
+    public interface IOutputType
+    {
+    }
+}

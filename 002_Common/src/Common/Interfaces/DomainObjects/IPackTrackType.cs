@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Pack track of the job model.
+    /// </summary>
+    public interface IPackTrackType
+    {
+    }
+}

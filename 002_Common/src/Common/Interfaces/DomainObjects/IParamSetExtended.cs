@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Param set extended of the job model.
+    /// </summary>
+    public interface IParamSetExtended
+    {
+    }
+}

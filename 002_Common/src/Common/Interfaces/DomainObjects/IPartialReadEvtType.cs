@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Partial read evt of the job model.
+    /// </summary>
+    public interface IPartialReadEvtType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Passthrough data field of the job model.
+    /// </summary>
+    public interface IPassthroughDataFieldType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Phase info field of the job model.
+    /// </summary>
+    public interface IPhaseInfoFieldType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Phase on of the job model.
+    /// </summary>
+    public interface IPhaseOnType
+    {
+    }
+}

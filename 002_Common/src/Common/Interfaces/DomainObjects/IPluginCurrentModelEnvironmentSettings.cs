@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Plugin current model environment settings of the job model.
+    /// </summary>
+    public interface IPluginCurrentModelEnvironmentSettings
+    {
+    }
+}

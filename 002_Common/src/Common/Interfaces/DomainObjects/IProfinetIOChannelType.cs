@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Profinet IO channel of the job model.
+    /// </summary>
+    public interface IProfinetIOChannelType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Protocol index of the job model.
+    /// </summary>
+    public interface IProtocolIndexType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Result collection data of the job model.
+    /// </summary>
+    public interface IResultCollectionDataType
+    {
+    }
+}

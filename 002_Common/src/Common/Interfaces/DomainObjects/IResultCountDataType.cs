@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Result count data of the job model.
+    /// </summary>
+    public interface IResultCountDataType
+    {
+    }
+}

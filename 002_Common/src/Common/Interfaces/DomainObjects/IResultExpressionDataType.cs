@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Result expression data of the job model.
+    /// </summary>
+    public interface IResultExpressionDataType
+    {
+    }
+}

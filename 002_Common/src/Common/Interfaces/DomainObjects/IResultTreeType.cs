@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Result tree of the job model.
+    /// </summary>
+    public interface IResultTreeType
+    {
+    }
+}

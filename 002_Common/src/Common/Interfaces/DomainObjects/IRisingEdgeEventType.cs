@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Rising edge event of the job model.
+    /// </summary>
+    public interface IRisingEdgeEventType
+    {
+    }
+}

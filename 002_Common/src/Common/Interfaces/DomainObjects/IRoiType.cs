@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Roi of the job model.
+    /// </summary>
+    public interface IRoiType
+    {
+    }
+}

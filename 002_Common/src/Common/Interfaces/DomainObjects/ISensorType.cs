@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Sensor of the job model.
+    /// </summary>
+    public interface ISensorType
+    {
+    }
+}

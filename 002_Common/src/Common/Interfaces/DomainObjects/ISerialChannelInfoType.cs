@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Serial channel info of the job model.
+    /// </summary>
+    public interface ISerialChannelInfoType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Setup parameter of the job model.
+    /// </summary>
+    public interface ISetupParameter
+    {
+    }
+}

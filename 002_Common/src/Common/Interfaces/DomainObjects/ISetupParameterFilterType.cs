@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Setup parameter filter of the job model.
+    /// </summary>
+    public interface ISetupParameterFilterType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Simple cutting of the job model.
+    /// </summary>
+    public interface ISimpleCuttingType
+    {
+    }
+}

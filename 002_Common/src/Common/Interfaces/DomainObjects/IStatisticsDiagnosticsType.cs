@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Statistics diagnostics of the job model.
+    /// </summary>
+    public interface IStatisticsDiagnosticsType
+    {
+    }
+}

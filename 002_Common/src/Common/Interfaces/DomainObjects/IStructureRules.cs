@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Structure rules of the job model.
+    /// </summary>
+    public interface IStructureRules
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Success conditions1 d decoder of the job model.
+    /// </summary>
+    public interface ISuccessConditions1DDecoderType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Success conditions filter of the job model.
+    /// </summary>
+    public interface ISuccessConditionsFilterType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Success conditions of the job model.
+    /// </summary>
+    public interface ISuccessConditionsType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Success conditions vericode decoder of the job model.
+    /// </summary>
+    public interface ISuccessConditionsVericodeDecoderType
+    {
+    }
+}

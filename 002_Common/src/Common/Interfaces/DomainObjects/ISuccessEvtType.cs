@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Success evt of the job model.
+    /// </summary>
+    public interface ISuccessEvtType
+    {
+    }
+}

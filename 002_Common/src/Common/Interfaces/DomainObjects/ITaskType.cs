@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Task of the job model.
+    /// </summary>
+    public interface ITaskType
+    {
+    }
+}

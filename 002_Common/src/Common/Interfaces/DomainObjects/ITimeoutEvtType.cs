@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Timeout evt of the job model.
+    /// </summary>
+    public interface ITimeoutEvtType
+    {
+    }
+}

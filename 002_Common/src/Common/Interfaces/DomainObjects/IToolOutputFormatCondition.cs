@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Tool output format condition of the job model.
+    /// </summary>
+    public interface IToolOutputFormatCondition
+    {
+    }
+}

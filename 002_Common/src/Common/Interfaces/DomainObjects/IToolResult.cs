@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Tool result of the job model.
+    /// </summary>
+    public interface IToolResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Tool result1 d decoder of the job model.
+    /// </summary>
+    public interface IToolResult1DDecoderType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Tool result filter of the job model.
+    /// </summary>
+    public interface IToolResultFilterType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Tool success condition of the job model.
+    /// </summary>
+    public interface IToolSuccessCondition
+    {
+    }
+}

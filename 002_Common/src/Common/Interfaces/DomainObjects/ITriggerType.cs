@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Trigger of the job model.
+    /// </summary>
+    public interface ITriggerType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Udp client channel of the job model.
+    /// </summary>
+    public interface IUdpClientChannelType
+    {
+    }
+}

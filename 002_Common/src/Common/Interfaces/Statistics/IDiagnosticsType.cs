@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Statistics
+{
+    /// <summary>
+    /// Diagnostics of the job model.
+    /// </summary>
+    public interface IDiagnosticsType
+    {
+    }
+}

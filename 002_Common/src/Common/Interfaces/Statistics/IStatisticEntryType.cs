@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Statistics
+{
+    /// <summary>
+    /// Statistic entry of the job model.
+    /// </summary>
+    public interface IStatisticEntryType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Statistics
+{
+    /// <summary>
+    /// Variable visibility item of the job model.
+    /// </summary>
+    public interface IVariableVisibilityItem
+    {
+    }
+}
