@@ -2,7 +2,6 @@ namespace DomainObjects
 {
     using System;
     using System.Xml.Schema;
-    using BaseInterfaces.ExtensionMethods;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using DomainObjects.Base;

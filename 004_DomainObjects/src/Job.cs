@@ -11,8 +11,6 @@ using Common.Interfaces.DomainObjects;
 using Common.Helpers.ContainerAccessor;
 using Common.Interfaces.Job.Base;
 using BaseInterfaces;
-using Common.Interfaces.Events;
-using Common.Interfaces.Resources;
 
 namespace DomainObjects
 {
@@ -271,7 +269,7 @@ namespace DomainObjects
             catch (System.Exception ex)
             {
                 // Load errors are logged and reported as false, not thrown.
-                log(ApplicationDiagnostics.logLevels.User, string.Format("Xml document not valid: " + ex.ToString()));
+                log(ApplicationDiagnostics.logLevels.Information, string.Format("Xml document not valid: " + ex.ToString()));
                 return false;
             }
 
@@ -281,7 +279,7 @@ namespace DomainObjects
             }
             catch (System.Exception exp)
             {
-                log(ApplicationDiagnostics.logLevels.User,
+                log(ApplicationDiagnostics.logLevels.Information,
                     "Cannot parse job. EXCEPTION:\n" + exp.ToString());
                 return false;//if we fail to parse job we return fail - no need to create sample wir
             }

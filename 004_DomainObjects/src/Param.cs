@@ -10,7 +10,6 @@ using DomainObjects.Base;
 using System.Xml.Schema;
 using System.Runtime.Serialization;
 using BaseInterfaces.CrossConditionRules;
-using Common.Interfaces.Resources;
 
 namespace DomainObjects
 {
@@ -203,11 +202,11 @@ namespace DomainObjects
             if (AdjustShortcut != null)
             {
                 //setting up the new shortcut and the paramId
-                if (element.GetShortcutAttribute() != null)
+                if (ExtendedXmlElement.GetShortcutAttribute(element) != null)
                 {
                     // A shortcut read from the XML overrides the current one before it is
                     // registered.
-                    Shortcut = element.GetShortcutAttribute();
+                    Shortcut = ExtendedXmlElement.GetShortcutAttribute(element);
                 }
 
                 ManageShortcut();
@@ -338,10 +337,10 @@ namespace DomainObjects
                 }
 
                 // A null value writes nothing, not even paramId or shortcut.
-                paramElement.SetParamIdAttribute(ParamId);
+                ExtendedXmlElement.SetParamIdAttribute(paramElement, ParamId);
                 if (AdjustShortcut != null)
                 {
-                    paramElement.SetShortcutAttribute(Shortcut);
+                    ExtendedXmlElement.SetShortcutAttribute(paramElement, Shortcut);
                 }
             }
         }

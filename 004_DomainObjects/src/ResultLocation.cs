@@ -3,11 +3,9 @@ using System.Xml.Schema;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
-using Common.Enums.XmlElementNames;
 using System;
 using System.Xml;
 using System.Collections;
-using Common.Interfaces.Results;
 using DomainObjects.ToolResults;
 
 namespace DomainObjects

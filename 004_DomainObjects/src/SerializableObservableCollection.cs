@@ -216,7 +216,7 @@ namespace DomainObjects
         /// <summary>
         /// Starts at Init until a caller changes it.
         /// </summary>
-        private NeedResetEnum _needReset = NeedResetEnum.Init;
+        private NeedResetEnum _needReset = NeedResetEnum.No;
         private string _xPath = string.Empty;
 
 
@@ -314,16 +314,16 @@ namespace DomainObjects
             // sources. For example, Visible combined with Collapsed gives Collapsed.
             get
             {
-                if (VisibilityState == VisibilityState.Hidden || HardcodedVisibilityState == VisibilityState.Hidden)
+                if (VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
                 {
-                    return VisibilityState.Hidden;
+                    return VisibilityState.Not_visible;
                 }
                 
-                if (VisibilityState == VisibilityState.Collapsed || HardcodedVisibilityState == VisibilityState.Collapsed)
+                if (VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
                 {
-                    return VisibilityState.Collapsed;
+                    return VisibilityState.Not_visible;
                 }
-                return VisibilityState.Visible;
+                return VisibilityState.Enabled;
             }
         }
 

@@ -101,7 +101,7 @@ namespace DomainObjects
                     var serialChannel = Channels.SerialChannels.FirstOrDefault();
                     if (serialChannel != null)
                     {
-                        (serialChannel as DomainObjectBase).VisibilityState = Common.Enums.VisibilityState.None;
+                        (serialChannel as DomainObjectBase).VisibilityState = Common.Enums.VisibilityState.Enabled;
                         if (no != null)
                         {
                             no(this, EventArgs.Empty);

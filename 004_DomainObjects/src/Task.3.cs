@@ -38,7 +38,7 @@ namespace DomainObjects
                 // Only a Good or Other message that no event in the first result analysis
                 // references counts as empty. Remove is called even when none is found, so the
                 // null case must be tolerated by the collection.
-                var emptyMessage = OutputDataFormat.OutputMessages.FirstOrDefault(s => (((s as OutputMessage).EventType == EnumMessageEventType.Good) || ((s as OutputMessage).EventType == EnumMessageEventType.Other)) && ResultAnalysis.First().CollectionType.EventsSet.All(d => d.RefKey != s.ParamId));
+                var emptyMessage = OutputDataFormat.OutputMessages.FirstOrDefault(s => (((s as OutputMessage).EventType == EnumMessageEventType.None) || ((s as OutputMessage).EventType == EnumMessageEventType.Other)) && ResultAnalysis.First().CollectionType.EventsSet.All(d => d.RefKey != s.ParamId));
                 OutputDataFormat.OutputMessages.Remove(emptyMessage);
             }
         }
@@ -58,7 +58,7 @@ namespace DomainObjects
                 // A failure event is created only when at least one element is expected, none
                 // exists yet, and the first result analysis is in Fail no-read mode; in any other
                 // mode a positive value changes nothing here.
-                if (value > 0 && !resultCollectionDataType.FailureEvent.Any() && ResultAnalysis.First().NoReadMode == enumResultAnalysisNoReadModeType.Fail)
+                if (value > 0 && !resultCollectionDataType.FailureEvent.Any() && ResultAnalysis.First().NoReadMode == (int)enumResultAnalysisNoReadModeType.Fail)
                 {
                     IResultCollectionEvent resultCollectionEvent;
                     if (!resultCollectionDataType.FailureEvent.Any())
@@ -73,7 +73,7 @@ namespace DomainObjects
                     {
                         resultCollectionEvent = resultCollectionDataType.FailureEvent.First();
                     }
-                    (resultCollectionEvent as DomainObjectBase).VisibilityState = VisibilityState.UserVisible;
+                    (resultCollectionEvent as DomainObjectBase).VisibilityState = VisibilityState.Enabled;
 
                     //Add output message of type fail if there is none yet.
                     var outputFailMessage = OutputDataFormat.OutputMessages.FirstOrDefault(s => (s as OutputMessage).EventType == EnumMessageEventType.Failure);

@@ -3,36 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Schema;
-using ApplicationDiagnostics.Logger;
 using BaseInterfaces;
 using Common.Enums;
-using Common.Events;
-using Common.Exceptions;
 using Common.Helpers;
-using Common.Helpers.IdGenerator;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects.Base;
-using DomainObjects.DefaultParams;
 using DomainObjects.PluginObjects;
-using DomainObjects.PluginObjects.Att;
-using DomainObjects.PluginObjects.ExternalInterfaces;
-using DomainObjects.PluginObjects.General;
-using DomainObjects.PluginObjects.Graphic;
 using DomainObjects.PluginObjects.PassthroughChannels;
-using DomainObjects.PluginObjects.ReadingTarget;
 using DomainObjects.PluginObjects.ResultAnalys;
-using DomainObjects.PluginObjects.SensorInterface;
-using DomainObjects.PluginObjects.Vision;
-using DomainObjects.PluginObjects.Vision.Sensor;
-using DomainObjects.PluginObjects.Vision.Timing;
-using Localization.Dictionaries;
 using DomainObjects.PluginObjects.Channels;
 using Localization;
-using DomainObjects.PluginObjects.Device;
-using DomainObjects.PluginObjects.Device.OperatingMode;
 using System.Collections.ObjectModel;
-using DomainObjects.PluginObjects.Graphic.Numeric;
 
 namespace DomainObjects
 {
@@ -294,7 +276,7 @@ namespace DomainObjects
                 // The general input settings come first in the list, but only when they are
                 // present and not hidden.
                 if (_params.ContainsKey("inputgeneralsettings") &&
-                    (_params["inputgeneralsettings"] as DomainObjectBase).VisibilityState != VisibilityState.Hidden)
+                    (_params["inputgeneralsettings"] as DomainObjectBase).VisibilityState != VisibilityState.Not_visible)
                 {
                     inputs.Insert(0, _params["inputgeneralsettings"]);
                 }
@@ -464,13 +446,13 @@ namespace DomainObjects
                 () =>
                 {
                     // A hidden collection is made always visible, so the added entry can be seen.
-                    if ((ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState == VisibilityState.Hidden)
+                    if ((ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState == VisibilityState.Not_visible)
                     {
-                        (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.AlwaysVisible;
+                        (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Enabled;
                     }
                     var protocolIndexInstance = new ProtocolIndexType(OwnerDocument, _baseSchema);
                     protocolIndexInstance.SetHardcodedDefaultConfiguration();
-                    var availableChannels = Channels.InputChannelsProtocolIndexSet.Where(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hidden);
+                    var availableChannels = Channels.InputChannelsProtocolIndexSet.Where(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible);
                     // Channels are tried before fieldbuses, so a free channel is always chosen
                     // ahead of a fieldbus.
                     foreach (var channel in availableChannels.Cast<object>().Concat(Fieldbuses.AllFieldbuses))

@@ -11,17 +11,12 @@ namespace DomainObjects
     using BaseInterfaces;
 
     using Common.Enums;
-    using Common.Exceptions;
     using Common.Helpers;
     using Common.Helpers.ContainerAccessor;
     using Common.Interfaces.Job.Base;
-    using Common.Interfaces.AppDiagManager;
-    using Common.Interfaces.ValidationManager;
 
     using DomainObjects.Base;
-    using DomainObjects.Exceptions;
     using DomainObjects.Helpers;
-    using DomainObjects.Properties;
     using Common.Interfaces.DomainObjects;
     using DomainObjects.PluginObjects.OutputDataformat;
     using DomainObjects.PluginObjects;
@@ -513,8 +508,8 @@ namespace DomainObjects
                 // plus visible fieldbuses. Invisible ones do not add capacity. For example, with 2
                 // visible channels and 1 visible fieldbus, at most 3 indexes are allowed.
                 if (ProtocolIndexChannels.Count <
-                    this.Channels.InputChannelsProtocolIndexSet.Count((item => !((item as DomainObjectBase).VisibilityState == VisibilityState.Invisible))) +
-                    this.Fieldbuses.AllFieldbuses.Count((item => !((item as DomainObjectBase).VisibilityState == VisibilityState.Invisible))))
+                    this.Channels.InputChannelsProtocolIndexSet.Count((item => !((item as DomainObjectBase).VisibilityState == VisibilityState.Not_visible))) +
+                    this.Fieldbuses.AllFieldbuses.Count((item => !((item as DomainObjectBase).VisibilityState == VisibilityState.Not_visible))))
                 {
                     this.AddProtocolIndexInstance();
                     return true;
@@ -525,12 +520,12 @@ namespace DomainObjects
 
         public int VisibleInputChannelsProtocolIndexCount
         {
-            get { return this.Channels.InputChannelsProtocolIndexSet.Count((chnl => !((chnl as DomainObjectBase).VisibilityState == VisibilityState.Invisible))); ; }
+            get { return this.Channels.InputChannelsProtocolIndexSet.Count((chnl => !((chnl as DomainObjectBase).VisibilityState == VisibilityState.Not_visible))); ; }
         }
 
         public int VisibleFieldbusesCount
         {
-            get { return this.Fieldbuses.AllFieldbuses.Count((fldb => !((fldb as DomainObjectBase).VisibilityState == VisibilityState.Invisible))); ; }
+            get { return this.Fieldbuses.AllFieldbuses.Count((fldb => !((fldb as DomainObjectBase).VisibilityState == VisibilityState.Not_visible))); ; }
         }
 
         #region IAttTask Members

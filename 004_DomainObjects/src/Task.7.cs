@@ -10,7 +10,6 @@ namespace DomainObjects
     using Base;
 
     using Common;
-    using Common.FrameworkExtensions;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job;
@@ -23,7 +22,6 @@ namespace DomainObjects
     using DomainObjects.PluginObjects.OutputDataformat;
     using DomainObjects.PluginObjects.PassthroughChannels;
     using DomainObjects.PluginObjects.ResultAnalys;
-    using DomainObjects.PluginObjects.Sensors;
     using DomainObjectsInterfaces.Interfaces.Job;
 
     using ApplicationDiagnostics;
@@ -38,9 +36,9 @@ namespace DomainObjects
 
         public IAttGroupsType AddAttGroup()
         {
-            // Groups only exist when a binning criterion is chosen; with BinningType.None nothing
-            // is added and null is returned.
-            if (OperatingMode.GeneralSettings.GroupSelectionCriteria != BinningType.None)
+            // Groups only exist when a binning criterion is chosen; with
+            // GroupSelectionCriterion.NoGroup nothing is added and null is returned.
+            if (OperatingMode.GeneralSettings.GroupSelectionCriteria != (int)GroupSelectionCriterion.NoGroup)
             {
                 // Per-parameter notifications are off during the whole construction, and one
                 // atomic change event is raised at the end instead.

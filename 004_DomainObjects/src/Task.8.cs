@@ -6,7 +6,6 @@ using BaseInterfaces;
 using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
 using Common.Enums;
-using Common.Extensions;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
@@ -22,18 +21,18 @@ namespace DomainObjects
         /// </summary>
         public void SetHardcodedCollectionsVisibility(UserClassTypesEnum userClass)
         {
-            if (userClass == UserClassTypesEnum.Programmer)
+            if (userClass == UserClassTypesEnum.InstallerExpert)
             {
                 // Fieldbus hardcoded to hide if it is empty  
                 if (!Fieldbuses.AllFieldbuses.Any())
                 {
-                    Fieldbuses.SetVisibilityState(VisibilityState.Hide);
+                    Fieldbuses.SetVisibilityState(VisibilityState.Not_visible);
                 }
 
                 if (ProtocolIndexChannels != null && !ProtocolIndexChannels.Any())
                 {
                     //Hardcoded visibility hide
-                    (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Hide;
+                    (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Not_visible;
                 }
             }
             else
@@ -42,14 +41,14 @@ namespace DomainObjects
                 // SetHardcodedCollectionsDueToDeviceVisibility.
                 if (!_isM210USBDevice)
                 {
-                    Fieldbuses.SetVisibilityState(VisibilityState.NotDefined);
+                    Fieldbuses.SetVisibilityState(VisibilityState.Enabled);
                 }
 
                 // M120 devices keep protocol index channels hidden for every user class.
                 if (ProtocolIndexChannels != null && !_isM120Device)
                 {
                     //Hardcoded visibility not defined
-                    (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.NotDefined;
+                    (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Enabled;
                 }
             }
         }
@@ -67,20 +66,20 @@ namespace DomainObjects
             {
                 _isM120Device = true;
                 //Hardcoded visibility hide
-                (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Hide;
+                (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
             else if (modelName.Equals(HARDCODED_COLLECTIONS_VISIBILITY_FAMILY_NAME_M210))
             {
                 _isM210USBDevice = true;
-                Fieldbuses.SetVisibilityState(VisibilityState.Hide);
+                Fieldbuses.SetVisibilityState(VisibilityState.Not_visible);
                 if (ChannelsPassthrough != null)
                 {
                     //Hardcoded visibility hide
-                    (ChannelsPassthrough as SerializableObservableCollection<IChannelsPassThroughType>).HardcodedVisibilityState = VisibilityState.Hide;
+                    (ChannelsPassthrough as SerializableObservableCollection<IChannelsPassThroughType>).HardcodedVisibilityState = VisibilityState.Not_visible;
                 }
                 //Hardcoded visibility hide
-                (Outputs as SerializableObservableCollection<ILocalOutputType>).HardcodedVisibilityState = VisibilityState.Hide;
-                (Inputs as SerializableObservableCollection<IInputType>).HardcodedVisibilityState = VisibilityState.Hide;
+                (Outputs as SerializableObservableCollection<ILocalOutputType>).HardcodedVisibilityState = VisibilityState.Not_visible;
+                (Inputs as SerializableObservableCollection<IInputType>).HardcodedVisibilityState = VisibilityState.Not_visible;
             }                     
         }
 

@@ -3,22 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Common.Enums;
-using Common.Enums.AdminUI;
-using Common.Enums.BarcodeEngine;
-using Common.Enums.ErrorIds;
 using Common.Helpers;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
-using Common.UserInformation;
 using BaseInterfaces;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.Fieldbus;
 using DomainObjects.PluginObjects.ResultAnalys;
 using DomainObjects.PluginObjects.OutputDataformat;
-using Extensions.Linq;
 using Localization;
 using GalaSoft.MvvmLight.Messaging;
-using DomainObjects.PluginObjects.General;
 using ApplicationDiagnostics;
 
 namespace DomainObjects
@@ -147,33 +140,13 @@ namespace DomainObjects
         private Dictionary<int, string> _outputInternalTriggerEnumSource;
         #endregion
         #region Properties
-        /// <summary>
-        /// Returns the result analysis container
-        /// </summary>
-        public ISerializableObservableCollection<IResultAnalysisType> ResultAnalysis { get; private set; }
         #endregion
 
         #region Output Message
 
-        /// <summary>
-        /// Gets the output data format. 
-        /// </summary>
-        /// <value>The output data format.</value>
-        public IOutputDataFormatType OutputDataFormat { get; private set; }
-
-        /// <summary>
-        /// Elements of type <see cref="Common.Interfaces.DomainObjects.IOutputType"/> or classes that inherit from this interface.
-        /// (e.g. DomainObjects.PluginObjects.Output.UsbOutput)
-        /// </summary>
-        public IList Outputs { get; private set; }
         #endregion
 
         #region Led
-
-        /// <summary>
-        /// Returns all instances of the leds
-        /// </summary>
-        public ISerializableObservableCollection<IOutputType> Leds { get; private set; }
 
         /// <summary>
         /// Gets the status led.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Xml.Schema;
 using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
-using Common.Extensions;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Statistics;

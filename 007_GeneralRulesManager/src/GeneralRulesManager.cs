@@ -11,7 +11,6 @@ using Common.Interfaces.DomainObjects;
 using DomainObjectsInterfaces.CcrInterfaces;
 using DomainObjectsInterfaces.Interfaces.Job.CrossConditionRules;
 using Managers;
-using Managers.NamedObjects;
 
 namespace GeneralRulesManager
 {
@@ -137,9 +136,9 @@ namespace GeneralRulesManager
                 IList<IParam> affectedParams = new List<IParam>();
 
                 if (rule is IForeachRule)
-                   (rule as IForeachRule).Execute(ref affectedParams, CurrentUser, executeUsabilityRules);
+                   (rule as IForeachRule).Execute(out affectedParams, CurrentUser, executeUsabilityRules);
                 else
-                    (rule as IExecutableRule).Execute(ref affectedParams, CurrentUser);
+                    (rule as IExecutableRule).Execute(out affectedParams, CurrentUser);
                 // A rule counts as fired only if it reported at least one changed setting.
                 if (affectedParams.Any())
                 {
@@ -230,20 +229,20 @@ namespace GeneralRulesManager
 
             if (parameterSerializationBaseParentObject == null)
             {
-                _diagnostics.Logger.log(logLevels.error, "Source object is null");
+                _diagnostics.Logger.log(logLevels.Error, "Source object is null");
                 return;
             }
 
             if (parameterSerializationBaseParentObject[parameterName] == null)
             {
-                _diagnostics.Logger.log(logLevels.error, "Cannot find " + parameterName +
+                _diagnostics.Logger.log(logLevels.Error, "Cannot find " + parameterName +
                     "on source object " + parameterSerializationBaseParentObject);
                 return;
             }
 
             if (!(parameterSerializationBaseParentObject[parameterName] is IParam))
             {
-                _diagnostics.Logger.log(logLevels.error, parameterName + "on source object " +
+                _diagnostics.Logger.log(logLevels.Error, parameterName + "on source object " +
                     parameterSerializationBaseParentObject + " is not IParam");
                 return;
             }
@@ -255,9 +254,9 @@ namespace GeneralRulesManager
 
             var isChangedByRules = ApplyParamRules(parameter, rulesExecutionInfo);
 
-            // ApplyOnOtherObjects when a rule that does more than change visibility fired;
-            // otherwise the change stays local.
-            var usabilityResult = isChangedByRules ? ParamChangedValidationResultEnum.ApplyOnOtherObjects : ParamChangedValidationResultEnum.KeepLocalAffect;
+            // ValidationOkJobChanged (the whole job is sent again) when a rule that does more than
+            // change visibility fired; otherwise ValidationOk, and the change stays local.
+            var usabilityResult = isChangedByRules ? ParamChangedValidationResultEnum.ValidationOkJobChanged : ParamChangedValidationResultEnum.ValidationOk;
 
             if (_applyingRulesList.Contains(parameterName))
                 _applyingRulesList.Remove(parameterName);
@@ -281,20 +280,20 @@ namespace GeneralRulesManager
 
             if (parameterSerializationBaseParentObject == null)
             {
-                _diagnostics.Logger.log(logLevels.error, "Source object is null");
+                _diagnostics.Logger.log(logLevels.Error, "Source object is null");
                 return;
             }
 
             if (parameterSerializationBaseParentObject[parameterName] == null)
             {
-                _diagnostics.Logger.log(logLevels.error, "Cannot find " + parameterName +
+                _diagnostics.Logger.log(logLevels.Error, "Cannot find " + parameterName +
                     "on source object " + parameterSerializationBaseParentObject);
                 return;
             }
 
             if (!(parameterSerializationBaseParentObject[parameterName] is IParam))
             {
-                _diagnostics.Logger.log(logLevels.error, parameterName + "on source object " +
+                _diagnostics.Logger.log(logLevels.Error, parameterName + "on source object " +
                     parameterSerializationBaseParentObject + " is not IParam");
                 return;
             }
@@ -315,7 +314,7 @@ namespace GeneralRulesManager
             ApplyUserRules((XmlElement)_currentDomainObject, rulesExecutionInfo);
             _isApplyingBranchRulesOnObjectChanged = false;
             if (ObjectChangedValidationCompleted != null)
-                ObjectChangedValidationCompleted(needAcquireImage, needGetResult, ObjectChangedValidationResultEnum.KeepLocalAffect);
+                ObjectChangedValidationCompleted(needAcquireImage, needGetResult, ObjectChangedValidationResultEnum.ValidationOk);
         }
     }
 }

@@ -7,18 +7,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Common.Helpers.Jobs;
-using Common.Interfaces.ControllerInterface;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.Enums;
-using Common.Interfaces.ImageProcessingTool;
 using DomainObjects;
-using DrabeVan.Controls.AttTreeItems;
-using ApplicationDiagnostics.Managers;
-using Common.Utilities;
-using BaseInterfaces.IoC;
 using Common.Helpers.Converters;
-using PvSettings;
 using System.Windows.Media;
 
 namespace DrabeVan.Controls

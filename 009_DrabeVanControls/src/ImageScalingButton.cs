@@ -5,12 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Common.Interfaces;
-using DrabeVan.Dictionaries;
 using Localization;
 using UIController.Base;
 using UIController.MergeControl;
 using UIController.SplitButton;
-using ResourceManager = DrabeVan.Dictionaries.ResourceManager;
 
 namespace DrabeVan.Controls
 {

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Common.Interfaces.DomainObjects;
-using DrabeVan.Controls.SolverelControl.LabelListHelpers;
-using IVS_UI.Converters;
 using ListBox = System.Windows.Controls.ListBox;
 
 namespace DrabeVan.Controls
@@ -14,7 +12,7 @@ namespace DrabeVan.Controls
     /// Lists the result analyses of the bound task and keeps their selection in step with
     /// CurrentTreeItem.
     /// </summary>
-    public class ResultAnalysisCollectionControl : SolverelControl.SolverelControl
+    public class ResultAnalysisCollectionControl : SolverelControl
     {
         private ListBox _listBox;
 

@@ -13,7 +13,6 @@ namespace DrabeVan.Controls
     using Common.Helpers.Converters;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job.Base;
-    using UIController.Views;
 
     #endregion Using Directives
 

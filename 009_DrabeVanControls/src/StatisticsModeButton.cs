@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Common.Enums;
 using Common.Interfaces;
-using DrabeVan.Dictionaries;
 using Localization;
 using UIController.Base;
 using UIController.SplitButton;

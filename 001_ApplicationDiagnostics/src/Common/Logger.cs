@@ -152,7 +152,7 @@ namespace Common
                     else
                     {
                         // Move throws if the target name already exists, which ends in panic.
-                        File.Move(item.FullName, String.Format("{2}\\{0}-{1}.log", uniqueDatePart, fileNumber + 1 - (filesOnSelectedDate.Count() - _maxNumberOfFiles), _baseLogDirName));
+                        File.Move(item.FullName, String.Format("{2}" + Path.DirectorySeparatorChar + "{0}-{1}.log", uniqueDatePart, fileNumber + 1 - (filesOnSelectedDate.Count() - _maxNumberOfFiles), _baseLogDirName));
                     }
 
                     fileNumber++;
@@ -168,11 +168,11 @@ namespace Common
                     // cap.
                     _currentLogFileName =  fileNumber == 0
                                         ? filesOnSelectedDate.Last().FullName
-                                        : String.Format("{2}\\{0}-{1}.log", uniqueDatePart, fileNumber - (filesOnSelectedDate.Count() - _maxNumberOfFiles), _baseLogDirName);
+                                        : String.Format("{2}" + Path.DirectorySeparatorChar + "{0}-{1}.log", uniqueDatePart, fileNumber - (filesOnSelectedDate.Count() - _maxNumberOfFiles), _baseLogDirName);
                 }
                 else
                 {
-                    _currentLogFileName = String.Format("{2}\\{0}-{1}.log", uniqueDatePart, 1, _baseLogDirName);
+                    _currentLogFileName = String.Format("{2}" + Path.DirectorySeparatorChar + "{0}-{1}.log", uniqueDatePart, 1, _baseLogDirName);
                 }
             }
         }
@@ -222,7 +222,7 @@ namespace Common
                             select s;
             _currentLogFileName = FilesList.Any() 
                 ? FilesList.Last().FullName
-                : String.Format("{2}\\{0}-{1}.log", currentDatePart, 1, _baseLogDirName);
+                : String.Format("{2}" + Path.DirectorySeparatorChar + "{0}-{1}.log", currentDatePart, 1, _baseLogDirName);
         }
 
         /// <summary>
@@ -434,7 +434,7 @@ namespace Common
                 string partOfFileName = fi.Name.Substring(fi.Name.LastIndexOf('-') + 1, fi.Name.LastIndexOf('.') - fi.Name.LastIndexOf('-') - 1);
                 int currentIndex = 1;
                 int.TryParse(partOfFileName, out currentIndex);
-                string fileNameToBeReplacedWith = String.Format("{3}\\{0:d4}-{1:d2}-{2:d2}-{4}.log", _currentDate.Year, _currentDate.Month, _currentDate.Day, _baseLogDirName, currentIndex + 1);
+                string fileNameToBeReplacedWith = String.Format("{3}" + Path.DirectorySeparatorChar + "{0:d4}-{1:d2}-{2:d2}-{4}.log", _currentDate.Year, _currentDate.Month, _currentDate.Day, _baseLogDirName, currentIndex + 1);
                 FileInfo targetFi = new FileInfo(fileNameToBeReplacedWith);
                 if (targetFi.Exists)
                 {

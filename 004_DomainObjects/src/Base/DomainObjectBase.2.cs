@@ -1,13 +1,9 @@
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using Common.Enums.BarcodeEngine;
-using Common.Enums.AdminUI;
 using Common.Enums;
-using Common.UserInformation;
 
 using BaseInterfaces;
 
-using Extensions.Linq;
 using Localization;
 
 namespace DomainObjects.Base
@@ -16,7 +12,7 @@ namespace DomainObjects.Base
     /// Base for domain objects; only carries the IsVirgin flag that a repository reads to decide
     /// whether an object needs saving again.
     /// </summary>
-    public class DomainObjectBase : IDomainObjectBase
+    public partial class DomainObjectBase : IDomainObjectBase
     {
         #region IObjectBase
 

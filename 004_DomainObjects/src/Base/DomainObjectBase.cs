@@ -16,18 +16,13 @@ using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.Mdf;
 using DomainObjects.Helpers;
-using DomainObjects.Observable;
 using DomainObjects.PluginObjects;
 using Common.Interfaces.Statistics;
 using Common.Interfaces.Job.Base;
 using System.Collections;
-using Common.Interfaces.Results;
 using GalaSoft.MvvmLight.Messaging;
-using Common.Interfaces.Messenger;
 using DomainObjects.PluginObjects.Events;
-using Common.Collections;
 
 namespace DomainObjects.Base
 {
@@ -35,7 +30,7 @@ namespace DomainObjects.Base
 	/// Defines the <see cref="DomainObjectBase" />
 	/// </summary>
 	[Serializable]
-	public abstract class DomainObjectBase : CopyPasteBase,
+	public abstract partial class DomainObjectBase : CopyPasteBase,
 		IDomainObject,
 		ICopyPasteBase,
 		IXPath,
@@ -297,13 +292,13 @@ namespace DomainObjects.Base
 				// Hidden takes precedence over Disabled from either source. Visible is returned
 				// only when neither the user state nor the hardcoded state hides or disables the
 				// object.
-				if (this.VisibilityState == VisibilityState.Hidden || HardcodedVisibilityState == VisibilityState.Hidden)
-					return VisibilityState.Hidden;
+				if (this.VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
+					return VisibilityState.Not_visible;
 
 				if (this.VisibilityState == VisibilityState.Disabled || HardcodedVisibilityState == VisibilityState.Disabled)
 					return VisibilityState.Disabled;
 
-				return VisibilityState.Visible;
+				return VisibilityState.Enabled;
 			}
 		}
 
@@ -854,14 +849,14 @@ namespace DomainObjects.Base
 						}
 						else
 						{
-							this.log(logLevels.warning,
+							this.log(logLevels.Information,
 								"loadDefaultValues - Unhandled default value {0} for param {1} of type {2}",
 								defaultValue, param.TranslationId, param.GetType().ToString());
 						}
 					}
 					catch
 					{
-						this.log(logLevels.error,
+						this.log(logLevels.Error,
 							"loadDefaultValues - Error parsing element default {0} with value {1}",
 							param.TranslationId, param.DefaultValue);
 						// A default that cannot be parsed is logged and then rethrown as a plain
@@ -919,14 +914,14 @@ namespace DomainObjects.Base
 						}
 						else
 						{
-							this.log(logLevels.warning,
+							this.log(logLevels.Information,
 								"loadDefaultValues - Unhandled default value {0} for param {1} of type {2}", defaultValue, param1.TranslationId,
 								param1.GetType().ToString());
 						}
 					}
 					catch
 					{
-						this.log(logLevels.error,
+						this.log(logLevels.Error,
 							"loadDefaultValues - Error parsing element default {0} with value {1}", param1.TranslationId,
 							(param1).DefaultValue);
 						throw new Exception(
@@ -1054,7 +1049,7 @@ namespace DomainObjects.Base
 			(item as DomainObjectBase).IsEnabledParamChangedNotification = false;
 			if (!(item as DomainObjectBase).ValidateInputXml(element))
 			{
-				this.log(logLevels.error, VALIDATION_ERROR_LOG_MESSAGE, GetType().Name, GetElementName());
+				this.log(logLevels.Error, VALIDATION_ERROR_LOG_MESSAGE, GetType().Name, GetElementName());
 				return false;
 			}
 			GetItemAttributes(item, element);
@@ -1092,7 +1087,7 @@ namespace DomainObjects.Base
 						}
 						else
 						{
-							this.log(logLevels.error, PARSE_ELEMENT_LOG_MESSAGE, GetType().Name, node.Name,
+							this.log(logLevels.Error, PARSE_ELEMENT_LOG_MESSAGE, GetType().Name, node.Name,
 								(paramTool[node.Name]).GetType().ToString());
 							result = false;
 						}
@@ -1128,11 +1123,11 @@ namespace DomainObjects.Base
 		{
 			if (item is IParamId)
 			{
-				(item as IParamId).ParamId = element.GetParamIdAttribute();
+				(item as IParamId).ParamId = ExtendedXmlElement.GetParamIdAttribute(element);
 			}
 			if (item is IReferencable)
 			{
-				(item as IReferencable).RefKey = element.GetParamRefKeyAttribute();
+				(item as IReferencable).RefKey = ExtendedXmlElement.GetParamRefKeyAttribute(element);
 			}
 			if( item is IValueAttributeOwner owner )
 			{
@@ -1149,19 +1144,19 @@ namespace DomainObjects.Base
 		{
 			if (paramExtender is Param<int> intParam)
 			{
-				(paramExtender as Param<int>)?.Parse(subElement, subElement.ParseIntValue());
+				(paramExtender as Param<int>)?.Parse(subElement, ExtendedXmlElement.ParseIntValue(subElement));
 			}
 			else if (paramExtender is Param<double> doubleParam)
 			{
-				(paramExtender as Param<double>)?.Parse(subElement, subElement.ParseDoubleValue());
+				(paramExtender as Param<double>)?.Parse(subElement, ExtendedXmlElement.ParseDoubleValue(subElement));
 			}
 			else if (paramExtender is Param<bool> boolParam)
 			{
-				(paramExtender as Param<bool>)?.Parse(subElement, subElement.ParseBoolValue());
+				(paramExtender as Param<bool>)?.Parse(subElement, ExtendedXmlElement.ParseBoolValue(subElement));
 			}
 			else if (paramExtender is Param<string> stringParam)
 			{
-				(paramExtender as Param<string>)?.Parse(subElement, subElement.ParseStringValue());
+				(paramExtender as Param<string>)?.Parse(subElement, ExtendedXmlElement.ParseStringValue(subElement));
 			}
 		}
 
@@ -1275,20 +1270,20 @@ namespace DomainObjects.Base
 			bool result = true;
 			if (!domainObjectBase.ValidateInputXml(element))
 			{
-				this.log(logLevels.error, VALIDATION_ERROR_LOG_MESSAGE, GetType().Name, GetElementName());
+				this.log(logLevels.Error, VALIDATION_ERROR_LOG_MESSAGE, GetType().Name, GetElementName());
 				return false;
 			}
 			// Every IParamId writes a paramId attribute except AnalysisEventReference and
 			// TimeoutEventType, which never carry one.
 			if (domainObjectBase is IParamId && !(domainObjectBase is AnalysisEventReference) && !(domainObjectBase is TimeoutEventType))
 			{
-				element.SetParamIdAttribute((domainObjectBase as IParamId).ParamId);
+				ExtendedXmlElement.SetParamIdAttribute(element, (domainObjectBase as IParamId).ParamId);
 			}
 			// RefKey is written only when it is positive. On parsing, a missing attribute becomes
 			// whatever GetParamRefKeyAttribute returns.
 			if ((domainObjectBase is IReferencable) && (domainObjectBase as IReferencable).RefKey > 0)
 			{
-				element.SetParamRefKeyAttribute((domainObjectBase as IReferencable).RefKey);
+				ExtendedXmlElement.SetParamRefKeyAttribute(element, (domainObjectBase as IReferencable).RefKey);
 			}
 
 			// Notifications stay off while writing, and they are turned back on afterwards
@@ -1318,7 +1313,7 @@ namespace DomainObjects.Base
 					}
 					else
 					{
-						this.log(logLevels.error, SERIALIZE_LOG_MESSAGE, GetType().Name, key, domainObjectBase[key].GetType().ToString());
+						this.log(logLevels.Error, SERIALIZE_LOG_MESSAGE, GetType().Name, key, domainObjectBase[key].GetType().ToString());
 						result = false;
 					}
 				}

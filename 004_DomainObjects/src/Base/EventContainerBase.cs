@@ -2,10 +2,8 @@ namespace DomainObjects.Base
 {
     using System.Collections.Generic;
     using System.Linq;
-    using BaseInterfaces.ExtensionMethods;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
-    using DifferentLanguageAPI;
     using DomainObjects.PluginObjects.ResultAnalys.Events;
     using DomainObjects.PluginObjects.ResultAnalys;
     

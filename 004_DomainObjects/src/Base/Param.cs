@@ -46,7 +46,7 @@ namespace DomainObjects.Base
         private string _adjustShortcut;
         private string _shortcut;
 
-        private VisibilityState _hardcodedVisibilityState = VisibilityState.NotDefined;
+        private VisibilityState _hardcodedVisibilityState = VisibilityState.Enabled;
 
         private string _xPath = string.Empty;
 
@@ -87,7 +87,7 @@ namespace DomainObjects.Base
                 RaisePropertyChanged(nameof(AdjustShortcut));
                 // A null AdjustShortcut makes the param not adjustable; any other value, even
                 // empty, makes it adjustable.
-                Adjustability = value == null ? AdjustabilityTypes.NotAdjustable : AdjustabilityTypes.Adjustable;
+                Adjustability = value == null ? AdjustabilityTypes.Not_adjustable : AdjustabilityTypes.Adjustable;
             }
 }
         protected virtual string GetNewShortcut()
@@ -327,11 +327,11 @@ namespace DomainObjects.Base
         {
             get
             {
-                if (VisibilityState == VisibilityState.Hide || HardcodedVisibilityState == VisibilityState.Hide)
-                { return VisibilityState.Hide; }
-                if (VisibilityState == VisibilityState.Show || HardcodedVisibilityState == VisibilityState.Show)
-                { return VisibilityState.Show; }
-                return VisibilityState.NotDefined;
+                if (VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
+                { return VisibilityState.Not_visible; }
+                if (VisibilityState == VisibilityState.Enabled || HardcodedVisibilityState == VisibilityState.Enabled)
+                { return VisibilityState.Enabled; }
+                return VisibilityState.Enabled;
             }
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Helpers;
+using UIController.Helpers;
 
 namespace DomainObjects.Base
 {

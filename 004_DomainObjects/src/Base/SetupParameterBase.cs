@@ -3,14 +3,10 @@ namespace DomainObjects.Base
     using System;
     using System.Collections.Generic;
     using System.Xml.Schema;
-    using BaseInterfaces.ExtensionMethods;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using BaseInterfaces;
     using System.Runtime.Serialization;
-    using DomainObjectsInterfaces.ExtensionMethods;
-    using Common.Interfaces.Job.Base.Atomics.SetupParameter;
-    using Common.Interfaces.Job.Base.Atomics;
 
     /// <summary>
     /// Base for setup parameters stored as XML-backed domain objects. Both item dictionaries are

@@ -8,7 +8,6 @@ using BaseInterfaces.Enums;
 using DomainObjectsInterfaces.CcrInterfaces;
 using Common.Enums;
 using BaseInterfaces.CrossConditionRules;
-using Common.Interfaces.Helpers;
 using DomainObjectsInterfaces.Interfaces.Job.CrossConditionRules;
 
 namespace DomainObjects.CrossConditionRules
@@ -92,7 +91,7 @@ namespace DomainObjects.CrossConditionRules
         {
             // Without an explicit user the Vendor class is used, so its per-user visibility
             // overrides apply.
-            Execute(out affectedParamsChanged, UserClassTypesEnum.Vendor);
+            Execute(out affectedParamsChanged, UserClassTypesEnum.InstallerExpert);
         }
 
 
@@ -227,7 +226,7 @@ namespace DomainObjects.CrossConditionRules
                         // because the effective state can also depend on other inputs; a param
                         // counts as changed only when the effective state really moved.
                         var oldVisibility = param.VisibilityState;
-                        param.CCRVisibility = VisibilityState.Hidden;
+                        param.CCRVisibility = VisibilityState.Not_visible;
                         if(oldVisibility != param.VisibilityState)
                         {
                             affectedParams.Add(param);
@@ -238,17 +237,17 @@ namespace DomainObjects.CrossConditionRules
                     {
                         // When the condition fails, a user-level Hidden override wins: the param
                         // is left as it is and not reported, rather than being made visible.
-                        if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Hidden)
+                        if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Not_visible)
                         {
                             continue;
                         }
-                        else if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.ReadOnly)
+                        else if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Disabled)
                         {
                             // A user-level ReadOnly override caps the param at ReadOnly instead of
                             // Visible; it is reported only if it was not already ReadOnly.
-                            if (param.VisibilityState != VisibilityState.ReadOnly)
+                            if (param.VisibilityState != VisibilityState.Disabled)
                             {
-                                param.CCRVisibility = VisibilityState.ReadOnly;
+                                param.CCRVisibility = VisibilityState.Disabled;
                                 affectedParams.Add(param);
                             }
                             continue;
@@ -257,7 +256,7 @@ namespace DomainObjects.CrossConditionRules
                     // Reached only when the condition fails and the user has no Hidden or ReadOnly
                     // override.
                     var previousVisibility = param.VisibilityState;
-                    param.CCRVisibility = VisibilityState.Visible;
+                    param.CCRVisibility = VisibilityState.Enabled;
                     if (previousVisibility != param.VisibilityState)
                     {
                         affectedParams.Add(param);
@@ -295,7 +294,7 @@ namespace DomainObjects.CrossConditionRules
                     if (!enableRule) // if true the param has to be hidden.
                     {
                         var oldVisibility = param.VisibilityState;
-                        param.CCRVisibility = VisibilityState.Hidden;
+                        param.CCRVisibility = VisibilityState.Not_visible;
                         if (oldVisibility != param.VisibilityState)
                         {
                             affectedParams.Add(param);
@@ -306,22 +305,22 @@ namespace DomainObjects.CrossConditionRules
                     {
                         // When the enable condition holds, a user-level Hidden override keeps the
                         // param untouched and unreported.
-                        if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Hidden)
+                        if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Not_visible)
                         {
                             continue;
                         }
-                        else if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.ReadOnly)
+                        else if (param != null && param.UserVisibility.ContainsKey(CurrentUser) && param.UserVisibility[CurrentUser] == VisibilityState.Disabled)
                         {
-                            if (param.VisibilityState != VisibilityState.ReadOnly)
+                            if (param.VisibilityState != VisibilityState.Disabled)
                             {
-                                param.CCRVisibility = VisibilityState.ReadOnly;
+                                param.CCRVisibility = VisibilityState.Disabled;
                                 affectedParams.Add(param);
                             }
                             continue;
                         }
                     }
                     var previousVisibility = param.VisibilityState;
-                    param.CCRVisibility = VisibilityState.Visible;
+                    param.CCRVisibility = VisibilityState.Enabled;
                     if (previousVisibility != param.VisibilityState)
                     {
                         affectedParams.Add(param);

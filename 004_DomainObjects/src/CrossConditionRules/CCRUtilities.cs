@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Common.Constants;
 using DomainObjectsInterfaces;
 using System.Collections.ObjectModel;
 using System.Xml;
 using System.Linq;
 using DomainObjects.CrossConditionRules.CcrInterfaces;
-using Common.SchemaConstants;
 using BaseInterfaces.CrossConditionRules;
 using DomainObjectsInterfaces.CcrInterfaces;
 

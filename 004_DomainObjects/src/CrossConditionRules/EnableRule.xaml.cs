@@ -6,7 +6,6 @@ using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Helpers;
-using Common.Interfaces.Base;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
 using DomainObjects.CrossConditionRules.CcrInterfaces;
@@ -32,7 +31,7 @@ namespace DomainObjects.CrossConditionRules
 
         public override void Execute(out IList<IParam> affectedParamsChanged)
         {
-            Execute(out affectedParamsChanged, UserClassTypesEnum.Administrator, null);
+            Execute(out affectedParamsChanged, UserClassTypesEnum.InstallerBasic, null);
         }
 
         public bool AffectsVisibilityOnly
@@ -51,7 +50,7 @@ namespace DomainObjects.CrossConditionRules
         {
             if (affecting is IParam<int>)
             {
-                return (Operator == RangeOperators.IN_TO_RANGE && AffectingRange.Contains((affecting as IParam<int>).Value))
+                return (Operator == RangeOperators.IN_VALUE_RANGE && AffectingRange.Contains((affecting as IParam<int>).Value))
                     || (Operator == RangeOperators.OUT_VALUE_RANGE && !AffectingRange.Contains((affecting as IParam<int>).Value));
             }
             else if (affecting is IParam<bool>)
@@ -60,7 +59,7 @@ namespace DomainObjects.CrossConditionRules
                 // value means false. An empty range throws.
                 bool testValue = AffectingRange.First() == 1;
 
-                return (Operator == RangeOperators.IN_TO_RANGE && ((affecting as IParam<bool>).Value == testValue))
+                return (Operator == RangeOperators.IN_VALUE_RANGE && ((affecting as IParam<bool>).Value == testValue))
                     || (Operator == RangeOperators.OUT_VALUE_RANGE && !((affecting as IParam<bool>).Value == testValue));
             }
             else
@@ -108,19 +107,19 @@ namespace DomainObjects.CrossConditionRules
 
                         // A param hidden for this user class is hidden instead of shown when the
                         // rule enables it.
-                        if ((paramInstance != null) && ((IUserVisibilityItem)paramInstance).UserVisibility.ContainsKey(currentUser) && (((IUserVisibilityItem)paramInstance).UserVisibility[currentUser] == VisibilityState.Hide))
+                        if ((paramInstance != null) && ((IUserVisibilityItem)paramInstance).UserVisibility.ContainsKey(currentUser) && (((IUserVisibilityItem)paramInstance).UserVisibility[currentUser] == VisibilityState.Not_visible))
                         {
-                            if (paramInstance.VisibilityState != VisibilityState.Hide)
+                            if (paramInstance.VisibilityState != VisibilityState.Not_visible)
                             {
-                                paramInstance.VisibilityState = VisibilityState.Hide;
+                                paramInstance.VisibilityState = VisibilityState.Not_visible;
                                 affectedParams.Add(paramInstance);
                             }
                         }
                         else
                         {
-                            if (paramInstance.VisibilityState != VisibilityState.Visible)
+                            if (paramInstance.VisibilityState != VisibilityState.Enabled)
                             {
-                                paramInstance.VisibilityState = VisibilityState.Visible;
+                                paramInstance.VisibilityState = VisibilityState.Enabled;
                                 affectedParams.Add(paramInstance);
                             }
                         }

@@ -28,7 +28,7 @@ namespace DomainObjects.CrossConditionRules
     /// <param name="affectedParamsChanged">Returns the affected params after the execution of this rule</param>
     public override void Execute(out IList<IParam> affectedParamsChanged)
     {
-      this.Execute(out affectedParamsChanged, BaseInterfaces.Enums.UserClassTypesEnum.ParametrizeUser);
+      this.Execute(out affectedParamsChanged, BaseInterfaces.Enums.UserClassTypesEnum.InstallerBasic);
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using System.Xml;
 using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
 using Common.Helpers;
-using Common.Interfaces.Base;
 using Common.Interfaces.DomainObjects;
 using DomainObjectsInterfaces.CcrInterfaces;
 using DomainObjectsInterfaces.Interfaces.Job.CrossConditionRules;
@@ -145,7 +144,7 @@ namespace DomainObjects.CrossConditionRules
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
         public void Execute(out IList<IParam> affectedParams)
         {
-            Execute(out affectedParams, UserClassTypesEnum.Administrator);
+            Execute(out affectedParams, UserClassTypesEnum.InstallerBasic);
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]

@@ -2,7 +2,6 @@ namespace DomainObjects.HardwareInfo
 {
   using System.Xml.Schema;
   using BaseInterfaces;
-  using BaseInterfaces.ExtensionMethods;
   using Common.Helpers;
   using Common.Interfaces.DomainObjects;
   using DomainObjects.Base;

@@ -1,5 +1,6 @@
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Helpers;
+using UIController.Helpers;
 
 namespace DomainObjects.HelpersExPlugin {
   /// <summary>

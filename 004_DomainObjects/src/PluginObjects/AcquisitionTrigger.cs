@@ -560,7 +560,7 @@ namespace DomainObjects.PluginObjects
             {
                 return false;
             }
-            return operatingMode.GeneralSettings.OpModeType == OperatingModeEnum.Continuous
+            return operatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode
                    && !operatingMode.IsOneShotSelected;
         }
         /// <summary>
@@ -729,7 +729,7 @@ namespace DomainObjects.PluginObjects
             {
                 // Hidden inputs are left out of the list, but any event already referring to them
                 // stays in InputEvents.
-                if (input.VisibilityState == VisibilityState.Hidden)
+                if (input.VisibilityState == VisibilityState.Not_visible)
                 {
                     continue;
                 }

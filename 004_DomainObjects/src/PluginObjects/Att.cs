@@ -11,17 +11,12 @@ namespace DomainObjects.PluginObjects
     using ApplicationDiagnostics;
     using Base;
     using BaseInterfaces;
-    using Common.Contracts.Utility;
     using Common.Enums;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job.Base;
-    using Common.Interfaces.Ui.Provider;
-    using Common.Interfaces.V430;
-    using Common.Interfaces.V500;
     using Common.Helpers;
     using Localization;
 
-    using Factories;
     using ImageProcessingTools;
     using ATT;
 
@@ -47,7 +42,7 @@ namespace DomainObjects.PluginObjects
             if (this._params.ContainsKey("imageprocessingtool"))
             {
                 this.ImageProcessingTools.CollectionChanged += this.ImageProcessingToolsCollectionChanged;
-                (this.ImageProcessingTools as SerializableObservableCollection<IImageProcessingToolType>).HardcodedVisibilityState = VisibilityState.Always;
+                (this.ImageProcessingTools as SerializableObservableCollection<IImageProcessingToolType>).HardcodedVisibilityState = VisibilityState.Enabled;
             }
         }
 

@@ -401,7 +401,7 @@ namespace DomainObjects.PluginObjects
             }
             ChannelEventItems.Clear();
 
-            foreach (ISubordinateChild channel in ChannelsContext.ReadingPhaseChannelsSet.Where(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hidden))
+            foreach (ISubordinateChild channel in ChannelsContext.ReadingPhaseChannelsSet.Where(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
             {
                 // Items are matched to events by ParamId against RefKey.
                 IChannelEvtType tempEventItem = ChannelEvents.FirstOrDefault(s => s.RefKey == channel.ParamId);
@@ -410,7 +410,7 @@ namespace DomainObjects.PluginObjects
                 ChannelEventItems.Add(outputEventItem);
             }
 
-            foreach (IFieldbus flbs in FieldbusesContext.AllFieldbuses.Where(flbs => (flbs as DomainObjectBase).VisibilityState != VisibilityState.Hidden))
+            foreach (IFieldbus flbs in FieldbusesContext.AllFieldbuses.Where(flbs => (flbs as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
             {
                 IChannelEvtType tmpFieldBus = ChannelEvents.FirstOrDefault(s => s.RefKey == flbs.ParamId);
                 OutputEventItem outputEventItem = new OutputEventItem { IsChecked = tmpFieldBus != null, Item = flbs, Event = tmpFieldBus };
@@ -438,9 +438,9 @@ namespace DomainObjects.PluginObjects
             // The default trigger is the first visible channel, or the first input if no channel
             // is visible. If there is neither, nothing is selected.
             IDomainObject item2 = null;
-            if (ChannelsContext.ReadingPhaseChannelsSet.Any(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hidden))
+            if (ChannelsContext.ReadingPhaseChannelsSet.Any(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
             {
-                item2 = ChannelsContext.ReadingPhaseChannelsSet.First(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hidden);
+                item2 = ChannelsContext.ReadingPhaseChannelsSet.First(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible);
             }
             else if (InputsContext != null && InputsContext.Any())
             {
@@ -530,7 +530,7 @@ namespace DomainObjects.PluginObjects
 
             foreach (IInputType input in InputsContext)
             {
-                if (input.VisibilityState == VisibilityState.Hidden)
+                if (input.VisibilityState == VisibilityState.Not_visible)
                 {
                     continue;
                 }

@@ -7,7 +7,6 @@ using System.Xml.Schema;
 using Common.Interfaces.DomainObjects;
 using Common.Helpers;
 using DomainObjects.Base;
-using DomainObjects.Data;
 using Common.Interfaces.Job;
 using Common.Interfaces.Job.Base;
 

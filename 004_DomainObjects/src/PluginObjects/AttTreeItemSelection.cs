@@ -2,7 +2,6 @@ using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Helpers;
 using DomainObjects.Base;
-using DomainObjects.Data;
 using System.Xml.Schema;
 
 namespace DomainObjects.PluginObjects

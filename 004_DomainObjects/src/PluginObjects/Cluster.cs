@@ -1,5 +1,6 @@
 namespace DomainObjects.PluginObjects
 {
+    using BaseInterfaces;
     using BaseInterfaces.Enums;
     using System;
     using System.Collections.Generic;
@@ -10,9 +11,6 @@ namespace DomainObjects.PluginObjects
     using Common.Helpers;
     using Common.Interfaces;
     using Common.Interfaces.DomainObjects;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
 
     /// <summary>
     /// A cluster DO.
@@ -183,7 +181,7 @@ namespace DomainObjects.PluginObjects
         /// <exception cref="System.NotImplementedException">missing case</exception>
         private void applyNetworkRoleRules(EnumDeviceRole role)
         {
-            if (role == EnumDeviceRole.Disabled
+            if (role == EnumDeviceRole.Standalone
                 || role == EnumDeviceRole.Slave)
             {
                 // Disabled or slave devices hold no cluster array, so any slave list is dropped.

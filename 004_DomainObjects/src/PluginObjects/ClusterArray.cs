@@ -5,9 +5,6 @@ namespace DomainObjects.PluginObjects
     using Base;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
 
     /// <summary>
     /// The cluster array DO.

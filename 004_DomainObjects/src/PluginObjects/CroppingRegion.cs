@@ -9,10 +9,6 @@ namespace DomainObjects.PluginObjects
     using Common.Helpers;
     using Common.Interfaces;
     using Common.Interfaces.DomainObjects;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using GCC = Common.Types.DoTypes.Constants.GeneralConstantsCommon;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
 
     /// <summary>
     /// The cropping region domain object.

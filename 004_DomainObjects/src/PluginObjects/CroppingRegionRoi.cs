@@ -6,9 +6,6 @@ namespace DomainObjects.PluginObjects
     using Common.Helpers;
     using Common.Interfaces;
     using Common.Interfaces.DomainObjects;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
 
     using BaseInterfaces;
     

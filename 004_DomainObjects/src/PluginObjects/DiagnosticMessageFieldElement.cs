@@ -8,6 +8,7 @@ namespace DomainObjects.PluginObjects
     using Base;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
+    using DomainObjects.PluginObjects.OutputDataformat;
 
     /// <summary>
     /// The Diagnostic message filed element type

@@ -1,10 +1,10 @@
+using BaseInterfaces;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects.Base;
 using DomainObjects.PluginObjects.Events;
-using Job.Base;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -180,12 +180,12 @@ namespace DomainObjects.PluginObjects
 
                 if (input.ContainsKey("debouncingtime"))
                 {
-                    (input["debouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Hidden;
+                    (input["debouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
                 }
 
                 if (input.ContainsKey("inputdebouncingtime"))
                 {
-                    (input["inputdebouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Hidden;
+                    (input["inputdebouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace DomainObjects.PluginObjects
             {
                 // Collapsed inputs are left out of the list, so list positions can differ from
                 // input positions.
-                if (input.VisibilityState != VisibilityState.Collapsed)
+                if (input.VisibilityState != VisibilityState.Not_visible)
                 {
                     IInputEvtType noUsedCurrentEvent = InputEvents.FirstOrDefault(s => s.RefKey == input.ParamId);
 
@@ -365,7 +365,7 @@ namespace DomainObjects.PluginObjects
                 // Example: 10 steps at speed 500 gives 10000000 / 500 / 2 = 10000. A max speed of
                 // 0 throws DivideByZeroException.
                 inputdebouncingtimeTemp.Value = (int)(_params["encodersteps"] as IParam<double>).Value * 1000000 / (_params["encodermaxspeed"] as IParam<int>).Value / 2;
-                (inputdebouncingtimeTemp as Param).HardcodedVisibilityState = VisibilityState.Hidden;
+                (inputdebouncingtimeTemp as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
 
             if (input.ContainsKey("inputdebouncingtime"))
@@ -410,7 +410,7 @@ namespace DomainObjects.PluginObjects
                     }
                 }
 
-                (inputdebouncingtimeTemp as Param).HardcodedVisibilityState = VisibilityState.Hidden;
+                (inputdebouncingtimeTemp as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
         }
 
@@ -418,12 +418,12 @@ namespace DomainObjects.PluginObjects
         {
             if (input.ContainsKey("debouncingtime"))
             {
-                (input["debouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Visible;
+                (input["debouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Enabled;
             }
 
             if (input.ContainsKey("inputdebouncingtime"))
             {
-                (input["inputdebouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Visible;
+                (input["inputdebouncingtime"] as Param).HardcodedVisibilityState = VisibilityState.Enabled;
             }
         }
 

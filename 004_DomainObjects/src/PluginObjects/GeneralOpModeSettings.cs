@@ -124,10 +124,10 @@ namespace DomainObjects.PluginObjects
 
     private void GroupSelectionCriteriaValueChanged(object sender, EventArgs e)
     {
-      (AttGroups as SerializableObservableCollection<IAttGroupsType>).HardcodedVisibilityState = (GroupSelectionCriteria == 0 ) ? VisibilityState.DesignTime : VisibilityState.Visible;
+      (AttGroups as SerializableObservableCollection<IAttGroupsType>).HardcodedVisibilityState = (GroupSelectionCriteria == 0 ) ? VisibilityState.Not_visible : VisibilityState.Enabled;
       // The two visibility states are opposite: with criterion 0 the internal setting is shown and
       // the group list is hidden, otherwise the reverse.
-      InternalGroupSelectionCriteriaVisibilityState = (GroupSelectionCriteria == 0) ? VisibilityState.Visible : VisibilityState.DesignTime;
+      InternalGroupSelectionCriteriaVisibilityState = (GroupSelectionCriteria == 0) ? VisibilityState.Enabled : VisibilityState.Not_visible;
       var task = SelectSingleNode("../..") as Task;
       // Criterion 0 collapses everything into the first group: items of every other group are
       // moved into it and the emptied groups removed.
@@ -223,7 +223,7 @@ namespace DomainObjects.PluginObjects
 
     protected override void PostParse()
     {
-      (AttGroups as SerializableObservableCollection<IAttGroupsType>).HardcodedVisibilityState = (GroupSelectionCriteria == 0) ? VisibilityState.DesignTime : VisibilityState.Visible;
+      (AttGroups as SerializableObservableCollection<IAttGroupsType>).HardcodedVisibilityState = (GroupSelectionCriteria == 0) ? VisibilityState.Not_visible : VisibilityState.Enabled;
       // Raised without a null check, so a subscriber must be attached before parsing completes.
       OpModeTypeChanged(this, EventArgs.Empty);
     }
@@ -246,7 +246,7 @@ namespace DomainObjects.PluginObjects
 
     public void SetStartAcquisitionVisibility(bool b )
     {
-      (_params["groupselectioncriteria"] as Param).HardcodedVisibilityState = b ? VisibilityState.Visible : VisibilityState.DesignTime;
+      (_params["groupselectioncriteria"] as Param).HardcodedVisibilityState = b ? VisibilityState.Enabled : VisibilityState.Not_visible;
     }
   }
 }

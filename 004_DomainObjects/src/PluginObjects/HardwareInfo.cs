@@ -1,5 +1,4 @@
 using Common.Helpers;
-using Common.Helpers.AdvancedParams;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
@@ -180,7 +179,7 @@ namespace DomainObjects.PluginObjects
                 if (this.Keys.Contains("lensetype"))
                     return (EnumLensType)(_params["lensetype"] as IParam<int>).Value;
                 else
-                    return EnumLensType.DEFAULT;
+                    return EnumLensType.Fixed;
             }
         }
 
@@ -343,7 +342,7 @@ namespace DomainObjects.PluginObjects
             }
             catch (Exception e)
             {
-                log(logLevels.FATAL, e.ToString());
+                log(logLevels.Error, e.ToString());
                 return false;
             }               
 
@@ -354,7 +353,7 @@ namespace DomainObjects.PluginObjects
             }
             catch (Exception e)
             {
-                log(logLevels.FATAL, "Cannot parse hardware info. EXCEPTION:\n" + e.ToString());
+                log(logLevels.Error, "Cannot parse hardware info. EXCEPTION:\n" + e.ToString());
 
                 return false;
             }

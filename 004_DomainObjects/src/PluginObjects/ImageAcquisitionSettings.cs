@@ -86,7 +86,7 @@ namespace DomainObjects.PluginObjects
                     SerializeImageAcquisitionSequence(xmlDoc, element, paramName);
                 }
                 else 
-                    log(ApplicationDiagnostics.logLevels.logERROR, SERIALIZE_LOG_MESSAGE, GetType().Name, paramName,
+                    log(ApplicationDiagnostics.logLevels.Error, SERIALIZE_LOG_MESSAGE, GetType().Name, paramName,
                         _params[paramName].GetType().ToString());
             }
             return false;

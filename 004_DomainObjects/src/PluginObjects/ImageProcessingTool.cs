@@ -432,7 +432,7 @@ namespace DomainObjects.PluginObjects
                 }
                 else
                 {
-                    log(logLevels.logERROR, "ImageProcessingTool.Serialize - {0} of type {1} is unhandled!", key, _params[key].GetType().ToString());
+                    log(logLevels.Error, "ImageProcessingTool.Serialize - {0} of type {1} is unhandled!", key, _params[key].GetType().ToString());
                 }
             }
             // Returns false for every parameter set, including ones with logged, unhandled

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Schema;
-using Common.Constants.ResourceKeys.Translation;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
-using Common.Interfaces.ProgramComposition;
 using DomainObjects.Base;
 using DomainObjects.PluginObjects.OutputDataformat;
 using OutputChannelReference = DomainObjects.PluginObjects.OutputDataformat.OutputChannelReference;
@@ -137,12 +135,12 @@ namespace DomainObjects.PluginObjects {
             // Value 1 is the in-memory destination. It never shows a remote folder, whatever
             // channel is selected.
             if ((_params["imagedestination"] as IParam<int>).Value == 1) {
-                (_params["remotefolder"] as Param).HardcodedVisibilityState = VisibilityState.NotVisible;
+                (_params["remotefolder"] as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
             else {
-                (_params["remotefolder"] as Param).HardcodedVisibilityState = state ? VisibilityState.NotVisible : VisibilityState.EnabledVisible;
-                (_params["header"] as Param).HardcodedVisibilityState = !state ? VisibilityState.NotVisible : VisibilityState.EnabledVisible;
-                (_params["terminator"] as Param).HardcodedVisibilityState = !state ? VisibilityState.NotVisible : VisibilityState.EnabledVisible;
+                (_params["remotefolder"] as Param).HardcodedVisibilityState = state ? VisibilityState.Not_visible : VisibilityState.Enabled;
+                (_params["header"] as Param).HardcodedVisibilityState = !state ? VisibilityState.Not_visible : VisibilityState.Enabled;
+                (_params["terminator"] as Param).HardcodedVisibilityState = !state ? VisibilityState.Not_visible : VisibilityState.Enabled;
             }
         }
 
@@ -202,17 +200,17 @@ namespace DomainObjects.PluginObjects {
             var onlyOneExternalType = destination.ImagesDestination.FirstOrDefault(s => ((s as DomainObjectBase)["imagedestination"] as IParam<int>).Value == 1);
             if (onlyOneExternalType != null) {
                 foreach (ImagesDestination imagesDestination in destination.ImagesDestination) {
-                    (imagesDestination["imagedestination"] as Param<int>).HardcodedVisibilityState = imagesDestination == onlyOneExternalType ? VisibilityState.EnabledVisible : VisibilityState.DisabledVisible;
+                    (imagesDestination["imagedestination"] as Param<int>).HardcodedVisibilityState = imagesDestination == onlyOneExternalType ? VisibilityState.Enabled : VisibilityState.Disabled;
                 }
             } else {
                 foreach (ImagesDestination imagesDestination in destination.ImagesDestination) {
-                    (imagesDestination["imagedestination"] as Param<int>).HardcodedVisibilityState = VisibilityState.EnabledVisible;
+                    (imagesDestination["imagedestination"] as Param<int>).HardcodedVisibilityState = VisibilityState.Enabled;
                 }
             }
         }
 
         private void ManageRemoteFolderVisibilityState() {
-            RemoteFolderVisibilityState = (_params["imagedestination"] as IParam<int>).Value == 1 ? VisibilityState.NotVisible : VisibilityState.EnabledVisible;
+            RemoteFolderVisibilityState = (_params["imagedestination"] as IParam<int>).Value == 1 ? VisibilityState.Not_visible : VisibilityState.Enabled;
         }
 
         private VisibilityState _remoteFolderVisibilityState;

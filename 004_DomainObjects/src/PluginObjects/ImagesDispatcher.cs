@@ -39,14 +39,14 @@ namespace DomainObjects.PluginObjects {
             foreach (var dest in ImagesDestination) {
                 if (((dest as DomainObjectBase)["imagedestination"] as IParam<int>).Value == 1) {
                     destinationInMemory = true;
-                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.EnabledVisible;
+                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.Enabled;
                 } else {
-                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.DisabledVisible;
+                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.Disabled;
                 }
             }
             if (!destinationInMemory) {
                 foreach (var dest in ImagesDestination) {
-                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.EnabledVisible;
+                    ((dest as DomainObjectBase)["imagedestination"] as Param).HardcodedVisibilityState = VisibilityState.Enabled;
                 }
             }
             {

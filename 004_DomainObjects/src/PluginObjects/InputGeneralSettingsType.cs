@@ -1,13 +1,6 @@
 using System.Xml.Schema;
-using ApplicationDiagnostics.Interfaces;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using ConstraintRegisterInterfaces;
-using DomainObjects.DomainControllersService.ConstraintsControllerService;
-using DomainObjects.DomainIdGenerator;
-using Interfaces.DomainObjects;
-using Interfaces.DomainObjects.Base;
-using WelrezaAccess;
 
 namespace DomainObjects.PluginObjects
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Schema;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.Conditions;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 

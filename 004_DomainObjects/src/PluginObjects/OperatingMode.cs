@@ -3,13 +3,11 @@ using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Schema;
-using Core.Collection;
 
 
 namespace DomainObjects.PluginObjects
@@ -180,22 +178,22 @@ namespace DomainObjects.PluginObjects
     /// </summary>
     private void onOpModeTypeChanged(object sender, EventArgs eventArgs)
     {
-      (ReadingPhaseOn as DomainObjectBase).VisibilityState = GeneralSettings.OpModeType == (int)enumOpModeType.Continuous
-        ? Common.Enums.VisibilityState.Visible
-        : Common.Enums.VisibilityState.Hidden;
-      (ReadingPhaseOffType as DomainObjectBase).VisibilityState = GeneralSettings.OpModeType == (int)enumOpModeType.Continuous
-        ? Common.Enums.VisibilityState.Visible
-        : Common.Enums.VisibilityState.Hidden;
+      (ReadingPhaseOn as DomainObjectBase).VisibilityState = GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode
+        ? Common.Enums.VisibilityState.Enabled
+        : Common.Enums.VisibilityState.Not_visible;
+      (ReadingPhaseOffType as DomainObjectBase).VisibilityState = GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode
+        ? Common.Enums.VisibilityState.Enabled
+        : Common.Enums.VisibilityState.Not_visible;
 
       // Delay is allowed only in Continuous mode; leaving it drops the delay and falls back to
       // auto-triggering.
-      if (GeneralSettings.OpModeType != (int)enumOpModeType.Continuous && AcquisitionTrigger.Delay)
+      if (GeneralSettings.OpModeType != (int)EnumOpModeType.TriggerMode && AcquisitionTrigger.Delay)
       {
         AcquisitionTrigger.Delay = false;
         GeneralSettings.AutoTriggeringStatus = (int)enumOnOff.On;
       }
       // Phase mode hides the external trigger option.
-      IsExternalTriggerVisible = GeneralSettings.OpModeType != (int)enumOpModeType.Phase;
+      IsExternalTriggerVisible = GeneralSettings.OpModeType != (int)EnumOpModeType.PhaseMode;
       if (PhaseModeChanged != null)
         PhaseModeChanged(this, EventArgs.Empty);
 
@@ -215,7 +213,7 @@ namespace DomainObjects.PluginObjects
         case (int) enumOnOff.Off :
           switch (GeneralSettings.OpModeType)
           {
-            case (int) enumOpModeType.Phase :
+            case (int) EnumOpModeType.PhaseMode :
               // In Phase mode periodic events mean a periodic trigger; no periodic events means
               // one-shot with an external trigger.
               if (AcquisitionTrigger.PeriodicEvents.Any())
@@ -265,7 +263,7 @@ namespace DomainObjects.PluginObjects
       AcquisitionTrigger.IsInnerDelayChecked = AcquisitionTrigger.IsNewTriggerHndSchema
         ? (AcquisitionTrigger["delayvalueoninternaltrigger"] as IParam<int>).Value > 0
         : (AcquisitionTrigger["internaltriggerdelay"] as IParam<int>).Value > 0;
-      IsExternalTriggerVisible = GeneralSettings.OpModeType != (int)enumOpModeType.Phase;
+      IsExternalTriggerVisible = GeneralSettings.OpModeType != (int)EnumOpModeType.PhaseMode;
     }
 
     protected override string GetXsdTypeName()

@@ -1,19 +1,13 @@
 namespace DomainObjects.PluginObjects
 {
     using Base;
-    using Common.Base;
-    using Common.Base.Interfaces;
     using Common.Enums;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job.Base;
     using DomainObjects;
-    using DomainObjects.Fieldbus;
-    using DomainObjects.Fieldbus.InputTypes;
     using DomainObjects.HelpersExPlugin;
     using DomainObjects.PluginObjects.Events;
-    using DomainObjects.PluginObjects.InputTypes;
-    using DomainObjects.PluginObjects.Outputs;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -227,7 +221,7 @@ namespace DomainObjects.PluginObjects
                 {
                     // Formally hidden inputs get no item, but any event that already refers to
                     // them stays in the edge collections.
-                    if (type.VisibilityState != VisibilityState.FormallyHidden)
+                    if (type.VisibilityState != VisibilityState.Not_visible)
                     {
                         IInputEvtType second = this.RisingEdgeEvents.InputEvents.FirstOrDefault<IInputEvtType>(s => s.RefKey == type.ParamId);
                         IInputEvtType type2 = this.FallingEdgeEvents.InputEvents.FirstOrDefault<IInputEvtType>(s => s.RefKey == type.ParamId);

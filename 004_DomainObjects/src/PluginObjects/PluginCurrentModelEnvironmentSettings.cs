@@ -10,7 +10,6 @@ using BaseInterfaces;
 using Common.Interfaces;
 using System.Xml.XPath;
 using Common.Attributes;
-using Extensions.AttachedPropertyInversion;
 using ApplicationDiagnostics;
 
 namespace DomainObjects.PluginObjects
@@ -108,7 +107,7 @@ namespace DomainObjects.PluginObjects
 			}
 			catch (Exception e)
 			{
-				this.log(ApplicationDiagnostics.logLevels.ERROR, e.ToString());
+				this.log(ApplicationDiagnostics.logLevels.Error, e.ToString());
 				return false;
 			}
 
@@ -120,7 +119,7 @@ namespace DomainObjects.PluginObjects
 			}
 			catch (Exception e)
 			{
-				this.log(ApplicationDiagnostics.logLevels.ERROR, "Cannot parse environment. EXCEPTION:\n" + e.ToString());
+				this.log(ApplicationDiagnostics.logLevels.Error, "Cannot parse environment. EXCEPTION:\n" + e.ToString());
 				return false;
 			}
 			return true;

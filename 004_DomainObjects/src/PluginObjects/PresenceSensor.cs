@@ -188,7 +188,7 @@ namespace DomainObjects.PluginObjects
             {
                 // Hidden inputs get no UI item, even if a reference to them is still stored in
                 // InputEvents.
-                if (input.VisibilityState != VisibilityState.VS_NOT_VISIBLE)
+                if (input.VisibilityState != VisibilityState.Not_visible)
                 {
                     IInputRefType inputRef = InputEvents.FirstOrDefault(s => s.RefKey == input.ParamId);
                     var item = new OutputEventItem { IsChecked = inputRef != null, Item = input, Event = inputRef };

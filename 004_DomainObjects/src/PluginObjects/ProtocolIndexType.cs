@@ -10,7 +10,6 @@ using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
 using DomainObjects.HelpersExPlugin;
 using DomainObjects.PluginObjects.OutputDataformat;
-using Extensions;
 using Localization;
 
 namespace DomainObjects.PluginObjects
@@ -230,7 +229,7 @@ namespace DomainObjects.PluginObjects
       if (ChannelsContext != null) {
         foreach (
           var channel in ChannelsContext.InputChannelsProtocolIndexSet.Where(
-            chnl => !(((DomainObjectBase)chnl).VisibilityState == VisibilityState.Hidden))) {
+            chnl => !(((DomainObjectBase)chnl).VisibilityState == VisibilityState.Not_visible))) {
           var newPair = new OutputChannelReference((OwnerDocument as IExtendedXmlDocument), _baseSchema);
 
           var item = new OutputChannelReferenceItem {
@@ -250,7 +249,7 @@ namespace DomainObjects.PluginObjects
         foreach (
           var fieldbus in
             FieldbusContext.AllFieldbuses.Where(
-              fldbs => !(((DomainObjectBase)fldbs).VisibilityState == VisibilityState.Hidden))) {
+              fldbs => !(((DomainObjectBase)fldbs).VisibilityState == VisibilityState.Not_visible))) {
           var newPair = new OutputChannelReference((OwnerDocument as IExtendedXmlDocument), _baseSchema);
 
           var item = new OutputChannelReferenceItem {

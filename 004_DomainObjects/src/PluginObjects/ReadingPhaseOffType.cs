@@ -436,7 +436,7 @@ namespace DomainObjects.PluginObjects
             {
                 // Hidden local inputs are left out of the list. Remote outputs below are listed
                 // whatever their visibility.
-                if (input.VisibilityState != VisibilityState.Hidden)
+                if (input.VisibilityState != VisibilityState.Not_visible)
                 {
                     var searchedEvent = this.InputEvents.FirstOrDefault(s => s.RefKey == input.ParamId);
 

@@ -188,7 +188,7 @@ namespace DomainObjects.PluginObjects
             {
                 // Hidden inputs get no item, but fieldbus remote outputs below are listed without
                 // any visibility filter.
-                if (input.VisibilityState == VisibilityState.Hidden)
+                if (input.VisibilityState == VisibilityState.Not_visible)
                 {
                     continue;
                 }

@@ -1,7 +1,6 @@
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
-using Job.Base;
 using Common.Enums;
 using DomainObjects.Base;
 using System.Xml.Schema;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Schema;
 using ApplicationDiagnostics;
 using BaseInterfaces;
-using Common.Extensions;
 using Common.Helpers;
 using Common.Helpers.ContainerAccessor;
 using Common.Interfaces;
@@ -74,7 +73,7 @@ namespace DomainObjects.StatisticsDiagnostics
             catch (Exception ex)
             {
                 this.log(
-                    ApplicationDiagnostics.logLevels.logERROR,
+                    ApplicationDiagnostics.logLevels.Error,
                     string.Format("Xml document not valid: {0}", ex),
                     new object[0]);
 
@@ -89,7 +88,7 @@ namespace DomainObjects.StatisticsDiagnostics
             }
             catch (Exception ex)
             {
-                log(logLevels.logERROR,
+                log(logLevels.Error,
                     "Cannot parse diagnostics. EXCEPTION:\n" + ex,
                     new object[0]);
                 return false;

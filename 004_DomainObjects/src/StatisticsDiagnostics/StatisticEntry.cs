@@ -7,7 +7,6 @@ using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using Common.Interfaces.Statistics;
 using Common.Helpers;
-using Common.Extensions;
 using System.Xml;
 using DomainObjects.Base;
 
@@ -106,7 +105,7 @@ namespace DomainObjects.StatisticsDiagnostics
                 element.AppendChild(itemElement);
             }
             else
-                log(logLevels.logERROR, SERIALIZE_LOG_MESSAGE,
+                log(logLevels.Error, SERIALIZE_LOG_MESSAGE,
                         GetType().Name, _choiseElementName, _itemTypeDictionary[_choiseElementName].Name);
             return false;
         }

@@ -68,7 +68,7 @@ namespace DomainObjects.StatisticsDiagnostics
             }
             catch (Exception ex)
             {
-                log(logLevels.Exception, string.Format("Xml document not valid: " + ex.ToString(), new object[] { }), new object[] { });
+                log(logLevels.Error, string.Format("Xml document not valid: " + ex.ToString(), new object[] { }), new object[] { });
                 return false;
             }
 
@@ -80,7 +80,7 @@ namespace DomainObjects.StatisticsDiagnostics
             }
             catch (Exception ex)
             {
-                log(logLevels.Exception, "Cannot parse statistics. EXCEPTION:\n" + ex.ToString(), new object[] { });
+                log(logLevels.Error, "Cannot parse statistics. EXCEPTION:\n" + ex.ToString(), new object[] { });
                 return false;
             }
 

@@ -7,7 +7,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Schema;
 using ApplicationDiagnostics;
-using Common.Enums.XmlElementNames;
 using Common.Helpers;
 using Common.Helpers.ContainerAccessor;
 using Common.Interfaces;
@@ -188,7 +187,7 @@ namespace DomainObjects.ToolResults
             {
                 // A malformed stream is logged and reported as false instead of being thrown to
                 // the caller.
-                log(logLevels.logERROR, "Xml document not valid " + ex);
+                log(logLevels.Error, "Xml document not valid " + ex);
                 return false;
             }
 

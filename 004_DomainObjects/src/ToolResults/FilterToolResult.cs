@@ -6,7 +6,6 @@ using System.Xml.Schema;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
-using Common.Interfaces.Results;
 
 namespace DomainObjects.ToolResults
 {

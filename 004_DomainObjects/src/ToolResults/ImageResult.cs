@@ -5,7 +5,6 @@ using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
 using System;
 using System.Collections;
-using Common.Interfaces.Results;
 
 namespace DomainObjects.ToolResults
 {

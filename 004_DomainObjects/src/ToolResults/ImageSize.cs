@@ -4,7 +4,6 @@ using Common.Interfaces.DomainObjects;
 using System.Xml.Schema;
 using System;
 using System.Collections;
-using Common.Interfaces.Results;
 
 namespace DomainObjects.ToolResults
 {

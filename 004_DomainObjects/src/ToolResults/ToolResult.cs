@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DomainObjects.Base;
-using DomainObjects.Tools.Base;
 using System;
 using System.Linq;
 using System.Windows.Controls;
@@ -12,7 +11,6 @@ using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces;
 using DomainObjects.Helpers;
-using DomainObjects.Commands;
 using System.Xml.Schema;
 using System.Runtime.Serialization;
 
@@ -244,7 +242,7 @@ namespace DomainObjects.ToolResults
 
             // The error is logged, but the next line still dereferences item, so a missing item
             // ends in a NullReferenceException.
-            if (item == null) log(logLevels.logERROR,string.Format("{0} element should not to be null for {1}!","toolResultItem",GetElementName()));
+            if (item == null) log(logLevels.Error,string.Format("{0} element should not to be null for {1}!","toolResultItem",GetElementName()));
 
             // The wrapper's logical result is pushed into the item.
             item.LogicalResult = LogicalResult;
@@ -290,7 +288,7 @@ namespace DomainObjects.ToolResults
                     }
             }
             // Reached only for unknown element names; the caller receives null.
-            log(logLevels.logERROR,string.Format("Failed to parse {0} element for {1}!","toolResultItem",GetElementName()));
+            log(logLevels.Error,string.Format("Failed to parse {0} element for {1}!","toolResultItem",GetElementName()));
             return null;
         }
 

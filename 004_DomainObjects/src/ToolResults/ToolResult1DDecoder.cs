@@ -7,7 +7,6 @@ using System.Xml.Schema;
 using Common.Enums;
 using Common.Helpers;
 using DomainObjects.Base;
-using DomainObjects.Tools.Base;
 
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;

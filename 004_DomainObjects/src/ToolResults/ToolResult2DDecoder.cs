@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Xml.Schema;
-using Common.CustomExceptions;
 using Common.Helpers;
 using DomainObjects.Base;
-using DomainObjects.Tools.Base;
 
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Xml.Schema;
 using Common.Helpers;
 using DomainObjects.Base;
-using DomainObjects.Tools.Base;
 
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;

@@ -16,7 +16,7 @@ namespace Utilities
         /// <param name="param2"></param>
         /// <param name="param3"></param>
         /// <param name="param4"></param>
-        public static void InvokeAsyncOnInvocationList<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, T1 param1, T2 param2, T3 param3, T4 param4)
+        public static void InvokeAsyncOnInvocationList<T1, T2, T3, T4>(this Action<T1, T2, T3, T4> action, T1 param1, T2 param2, T3 param3, T4 param4)
         {
             if (action != null)
             {
@@ -41,7 +41,7 @@ namespace Utilities
         /// <param name="param1"></param>
         /// <param name="param2"></param>
         /// <param name="param3"></param>
-        public static void InvokeAsyncOnInvocationList<T1, T2, T3>(Action<T1, T2, T3> action, T1 param1, T2 param2, T3 param3)
+        public static void InvokeAsyncOnInvocationList<T1, T2, T3>(this Action<T1, T2, T3> action, T1 param1, T2 param2, T3 param3)
         {
             if (action != null)
             {
@@ -60,7 +60,7 @@ namespace Utilities
         /// <param name="action"></param>
         /// <param name="param1"></param>
         /// <param name="param2"></param>
-        public static void InvokeAsyncOnInvocationList<T1, T2>(Action<T1, T2> action, T1 param1, T2 param2)
+        public static void InvokeAsyncOnInvocationList<T1, T2>(this Action<T1, T2> action, T1 param1, T2 param2)
         {
             if (action != null)
             {
@@ -78,7 +78,7 @@ namespace Utilities
         /// </summary>
         /// <param name="action"></param>
         /// <param name="param1"></param>
-        public static void InvokeAsyncOnInvocationList<T1>(Action<T1> action, T1 param1)
+        public static void InvokeAsyncOnInvocationList<T1>(this Action<T1> action, T1 param1)
         {
             if (action != null)
             {
@@ -95,7 +95,7 @@ namespace Utilities
         /// One subscriber cannot know how long will be the invocation, therefore invoking this way will guarantee every subscriber will recieve the call.
         /// </summary>
         /// <param name="action"></param>
-        public static void InvokeAsyncOnInvocationList(Action action)
+        public static void InvokeAsyncOnInvocationList(this Action action)
         {
             if (action != null)
             {
@@ -116,7 +116,7 @@ namespace Utilities
         /// <param name="param2"></param>
         /// <param name="param3"></param>
         /// <param name="param4"></param>
-        public static void InvokeSyncOnInvocationList<T1, T2, T3, T4, T5>(Action<T1, T2, T3, T4, T5> action, T1 param1, T2 param2, T3 param3, T4 param4, T5 param5)
+        public static void InvokeSyncOnInvocationList<T1, T2, T3, T4, T5>(this Action<T1, T2, T3, T4, T5> action, T1 param1, T2 param2, T3 param3, T4 param4, T5 param5)
         {
             if (action != null)
             {
@@ -130,7 +130,7 @@ namespace Utilities
             }
         }
 
-        public static void InvokeSyncOnInvocationList<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, T1 param1, T2 param2, T3 param3, T4 param4)
+        public static void InvokeSyncOnInvocationList<T1, T2, T3, T4>(this Action<T1, T2, T3, T4> action, T1 param1, T2 param2, T3 param3, T4 param4)
         {
             if (action != null)
             {
@@ -143,7 +143,7 @@ namespace Utilities
         }
 
 
-        public static void InvokeSyncOnInvocationList<T1, T2, T3>(Action<T1, T2, T3> action, T1 param1, T2 param2, T3 param3)
+        public static void InvokeSyncOnInvocationList<T1, T2, T3>(this Action<T1, T2, T3> action, T1 param1, T2 param2, T3 param3)
         {
             if (action != null)
             {
@@ -155,7 +155,7 @@ namespace Utilities
             }
         }
 
-        public static void InvokeSyncOnInvocationList<T1, T2>(Action<T1, T2> action, T1 param1, T2 param2)
+        public static void InvokeSyncOnInvocationList<T1, T2>(this Action<T1, T2> action, T1 param1, T2 param2)
         {
             if (action != null)
             {
@@ -167,7 +167,7 @@ namespace Utilities
             }
         }
 
-        public static void InvokeSyncOnInvocationList<T1>(Action<T1> action, T1 param1)
+        public static void InvokeSyncOnInvocationList<T1>(this Action<T1> action, T1 param1)
         {
             if (action != null)
             {
@@ -179,7 +179,7 @@ namespace Utilities
             }
         }
 
-        public static void InvokeSyncOnInvocationList(Action action)
+        public static void InvokeSyncOnInvocationList(this Action action)
         {
             if (action != null)
             {

@@ -19,9 +19,7 @@ namespace AbstractTaskTreeControl
 	using Common.Interfaces.DomainObjects;
 	using Common.Interfaces.Job.Base;
 	using GalaSoft.MvvmLight.Command;
-	using LANBENEX_UI.Helpers;
 	using MatrixMasterPlugin.Controls.AbstractTaskTreeControl;
-	using MatrixMasterPlugin.Helpers;
 	using DrabeVan.Controls;
 	using DrabeVan.Controls.AbstractTaskTreeControl;
 

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Common.Helpers.Converters;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.DomainObjects.Task;
 using Common.Interfaces.Job;
 using GalaSoft.MvvmLight.Command;
 using IVS_UI.Controls.OperatingModeControl.Helpers;

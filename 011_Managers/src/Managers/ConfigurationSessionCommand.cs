@@ -48,7 +48,7 @@ namespace Managers
 
             // Executable only when the session is CONFIG_SESS and a current job is set; a null
             // session type or a null job disables it.
-            return this.SessionType == ConnectionModes.CONFIG_SESS && this.SessionType != null && this.SyncrhonizationManagerJob != null;
+            return this.SessionType == ConnectionModes.Configuration && this.SessionType != null && this.SyncrhonizationManagerJob != null;
         }
 
         private void OnSessionTypeChanged(ConnectionModes? obj)
@@ -74,7 +74,7 @@ namespace Managers
         {
             get
             {
-                return UserClassTypesEnum.Engineering;
+                return UserClassTypesEnum.InstallerExpert;
             }
         }
 

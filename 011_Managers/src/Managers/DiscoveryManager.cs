@@ -298,7 +298,7 @@ namespace Managers
 
                 if (_pendingConfigRes.Success == false)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Pending config res failure.");
+                    _diagnostics.Logger.log(logLevels.Error, "Pending config res failure.");
                     throw new CannotChangeDeviceIPException();
                 }
 
@@ -443,19 +443,19 @@ namespace Managers
                             if (!_activeNics.ContainsKey(nic))
                                 _activeNics.Add(nic, nicInfo);
 
-                            _diagnostics.Logger.log(logLevels.logINFO, "Found NIC:{0}\nStatus:{1}\nAddress:{2}",
+                            _diagnostics.Logger.log(logLevels.Information, "Found NIC:{0}\nStatus:{1}\nAddress:{2}",
                                 new object[] { nic.Name, Enum.GetName(typeof(OperationalStatus), nic.OperationalStatus), nicInfo.Address.ToString() });
 
                             // Set listening endpoint
                             IPEndPoint localPoint = new IPEndPoint(nicInfo.Address, _localPort);
 
                             // Set listening socket
-                            _diagnostics.Logger.log(logLevels.logINFO, "Binding on address {0}:{1}", new object[] { nicInfo.Address, _localPort });
+                            _diagnostics.Logger.log(logLevels.Information, "Binding on address {0}:{1}", new object[] { nicInfo.Address, _localPort });
 
                             DiscoveryClient discoveryClient = new DiscoveryClient();
 
                             discoveryClient.LocalEndPoint = localPoint;
-                            discoveryClient.Broadcast = IPAddress.Broadcast;
+                            discoveryClient.Broadcast = _settings.DiscoveryAddress;
                             discoveryClient.Mask = nicInfo.IPv4Mask;
 
                             try
@@ -464,7 +464,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 continue;
                             }
                             discoveryClient.UDPClient.Client.ReceiveBufferSize = RECEIVE_SOCKET_SIZE;
@@ -534,7 +534,7 @@ namespace Managers
                     }
                     catch (Exception ex)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                     }
 
                     // Send the request
@@ -573,11 +573,11 @@ namespace Managers
 
                 discoveryClient.UDPClient.Send(data, data.Length, discoveryClient.Broadcast.ToString(), _devicesPort);
 
-                _diagnostics.Logger.log(logLevels.logINFO, "Discovery message sent on " + discoveryClient.LocalEndPoint.Address + ":" + discoveryClient.LocalEndPoint.Port);
+                _diagnostics.Logger.log(logLevels.Information, "Discovery message sent on " + discoveryClient.LocalEndPoint.Address + ":" + discoveryClient.LocalEndPoint.Port);
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
             }
         }
 
@@ -599,13 +599,13 @@ namespace Managers
                 return;
             }
 
-            _diagnostics.Logger.log(logLevels.logDEBUG1, "Received " + dataReceived.Length + " bytes message from {0}:{1} on {2}",
+            _diagnostics.Logger.log(logLevels.Verbose, "Received " + dataReceived.Length + " bytes message from {0}:{1} on {2}",
                                                          receivedFromEndPoint.Address, receivedFromEndPoint.Port, dc.LocalEndPoint.Address);
 
             bool outOfRange = !Utilities.NetworkingUtilities.SameNetwork(dc.LocalEndPoint.Address, receivedFromEndPoint.Address, dc.Mask);
             if (outOfRange)
             {
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Local ip subnet does not match remote ip subnet.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Local ip subnet does not match remote ip subnet.");
             }
             //Reconstruct the answer if it is fragmented
 
@@ -617,7 +617,7 @@ namespace Managers
 
             if (!checkResponse(dataReceived, out type, out serial, out seqNumber, out numberOfFragments, out bodyIndex))
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot parse response.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot parse response.");
                 return;
             }
 
@@ -642,7 +642,7 @@ namespace Managers
                         }
                         catch (Exception ex)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Discovery Device: " + receivedFromEndPoint.Address.ToString() + "Exception: " + ex.ToString());
+                            _diagnostics.Logger.log(logLevels.Error, "Discovery Device: " + receivedFromEndPoint.Address.ToString() + "Exception: " + ex.ToString());
                             daToEliminate = da;
                             break;
                         }
@@ -740,7 +740,7 @@ namespace Managers
                                 processFindRes(da, answerBody, firstLevelDevices, allAnsweringDevices);
                                 break;
                             default:
-                                _diagnostics.Logger.log(logLevels.logINFO, "Invalid answer.");
+                                _diagnostics.Logger.log(logLevels.Information, "Invalid answer.");
                                 break;
                         }
                     }                    
@@ -783,16 +783,16 @@ namespace Managers
             EnumClusterOperatingMode? mode = null;
             discoveryResponseInfo.TryGetValue("ClusterMode", out tmp);
             if (tmp == "Multidata")
-                 mode = EnumClusterOperatingMode.MULTIDATA;
+                 mode = EnumClusterOperatingMode.Multidata;
             else if (tmp == "Synchronized")
-                 mode = EnumClusterOperatingMode.SYNCHRONIZED;
+                 mode = EnumClusterOperatingMode.Synchronized;
 
             discoveryResponseInfo.TryGetValue("ClusterRole", out value);
             IVSDevice thisDevice = null;
             if (value == "StandAlone")
-                thisDevice = new IVSDevice(enumDeviceRoleReduced.StandAlone,mode, _domainObjectsManagerFactory,_diagnostics, _languagesManager);
+                thisDevice = new IVSDevice(enumDeviceRoleReduced.Standalone,mode, _domainObjectsManagerFactory,_diagnostics, _languagesManager);
             else if (value == "Slave")
-                thisDevice = new IVSDevice(enumDeviceRoleReduced.SlaveDevice, mode, _domainObjectsManagerFactory, _diagnostics, _languagesManager);
+                thisDevice = new IVSDevice(enumDeviceRoleReduced.Slave, mode, _domainObjectsManagerFactory, _diagnostics, _languagesManager);
             else if (value == "Master")
                 thisDevice = new IVSDevice(enumDeviceRoleReduced.Master,mode,_domainObjectsManagerFactory, _diagnostics, _languagesManager);
             else
@@ -833,21 +833,21 @@ namespace Managers
             if (value == null)
                 return;
             if (value == "Running")
-                thisDevice.StatusEnum = enumDeviceStatus.RUNNING;
+                thisDevice.StatusEnum = enumDeviceStatus.Running;
             else if (value == "Configuration")
-                thisDevice.StatusEnum = enumDeviceStatus.CONFIGURATION;
+                thisDevice.StatusEnum = enumDeviceStatus.Configuration;
             else
-                thisDevice.StatusEnum = enumDeviceStatus.ERROR;
+                thisDevice.StatusEnum = enumDeviceStatus.Error;
 
             //It could not be sent by old firmware, in such case supposes no error during start up
             discoveryResponseInfo.TryGetValue("StartUpResult", out value);
             if (value == null)
-                thisDevice.StartUpResult = enumStartUpResult.Na;
+                thisDevice.StartUpResult = enumStartUpResult.StartUpOk;
             else
             {
                 enumStartUpResult startUpResult;
                 if (!Enum.TryParse(value, out startUpResult))
-                    startUpResult = enumStartUpResult.Na;
+                    startUpResult = enumStartUpResult.StartUpOk;
 
                 thisDevice.StartUpResult = startUpResult;
             }
@@ -922,7 +922,7 @@ namespace Managers
             discoveryResponseInfo.TryGetValue("ProtocolType", out value);
             if (value != ALLOWED_PROTOCOL_TYPE)
                 return;
-            thisDevice.PortType = PortTypeEnum.NETWORK;
+            thisDevice.PortType = PortTypeEnum.Thrift;
 
             discoveryResponseInfo.TryGetValue("IsSimulator", out value);
             if (value == null)
@@ -1036,14 +1036,14 @@ namespace Managers
 
                     slaveClusterAddress = value;
 
-                    ClusterIdentifier address = new ClusterIdentifier(slaveClusterAddress);
-                    ExpectedSlave expectedSlave = new ExpectedSlave(address, slaveLowLevelAddress);
+                    ClusterIdentifier clusterAddress = new ClusterIdentifier(slaveClusterAddress);
+                    ExpectedSlave expectedSlave = new ExpectedSlave(clusterAddress, slaveLowLevelAddress);
                     IVSSlave slave = new IVSSlave(expectedSlave, _domainObjectsManagerFactory, _diagnostics, _languagesManager);
                     slave.IsDetected = slaveDetected;
                     slave.MasterOnlineDevice = thisDevice;
                     if (!slaveDetected)
                     {
-                        _diagnostics.Logger.log(logLevels.logDEBUG1, "Slave not detected: " + expectedSlave.ClusterIdentifier.ClusterReadingPointNetAddress);
+                        _diagnostics.Logger.log(logLevels.Verbose, "Slave not detected: " + expectedSlave.ClusterIdentifier.ClusterReadingPointNetAddress);
                     }
 
                     discoveryResponseInfo.TryGetValue("SlaveSerial[" + i + "]", out value);
@@ -1105,7 +1105,7 @@ namespace Managers
         {
             if (_pendingConfigRes == null)
             {
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Received not expected CONFIG_RES answer from {0}. Ignore.", da.Address.ToString());
+                _diagnostics.Logger.log(logLevels.Verbose, "Received not expected CONFIG_RES answer from {0}. Ignore.", da.Address.ToString());
                 return;
             }
 
@@ -1114,7 +1114,7 @@ namespace Managers
 
             if (!string.Equals(serialNumber, _pendingConfigRes.SerialNumber))
             {
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Received not expected CONFIG_RES answer from {0}. Ignored.", serialNumber);
+                _diagnostics.Logger.log(logLevels.Verbose, "Received not expected CONFIG_RES answer from {0}. Ignored.", serialNumber);
                 return;
             }
 
@@ -1157,13 +1157,13 @@ namespace Managers
 
             string message = Encoding.UTF8.GetString(data);
 
-            _diagnostics.Logger.log(logLevels.logDEBUG1, "Received message: " + message);
+            _diagnostics.Logger.log(logLevels.Verbose, "Received message: " + message);
 
             string[] messagePieces = message.Split(PROTOCOL_SEPARATOR.ToCharArray());
 
             if (messagePieces.Count() < 4)
             {
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                 return false;
             }
 
@@ -1171,7 +1171,7 @@ namespace Managers
                 || ((messagePieces[PROTOCOL_VERSION_INDEX] != PROTOCOL_VERSION)
                     && (messagePieces[PROTOCOL_VERSION_INDEX] != PROTOCOL_VERSION_CURRENT)))
             {
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                 return false;
             }
 
@@ -1185,24 +1185,24 @@ namespace Managers
                     string[] seqPieces = messagePieces[3].Split(PROTOCOL_SEQ_NUMBER_SEPARATOR.ToCharArray());
                     if (seqPieces.Count() != 2)
                     {
-                        _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                         return false;
                     }
                     if (int.TryParse(seqPieces[0], out index) == false)
                     {
-                        _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                         return false;
                     }
 
                     if (int.TryParse(seqPieces[1], out numberOfFragments) == false)
                     {
-                        _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                         return false;
                     }
 
                     if (messagePieces.Length < 5)
                     {
-                        _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected message.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Unexpected message.");
                         return false;
                     }
 
@@ -1217,7 +1217,7 @@ namespace Managers
             else
             {
                 answerType = ProtocolAnswerType.Unknown;
-                _diagnostics.Logger.log(logLevels.logDEBUG1, "Unexpected answer type.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Unexpected answer type.");
                 return false;
             }
 

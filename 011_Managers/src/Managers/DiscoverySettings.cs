@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using Common.Enums;
 
 namespace Managers
@@ -22,6 +23,12 @@ namespace Managers
         public List<SerialBaudRate> SerialBaudRatesSelected { get; set; }
 
         /// <summary>
+        /// Where the find and configuration requests are sent: the broadcast address by default,
+        /// or one device's (or this machine's) address.
+        /// </summary>
+        public IPAddress DiscoveryAddress { get; set; } = IPAddress.Broadcast;
+
+        /// <summary>
         /// A shallow copy: SerialBaudRatesSelected is the same List instance, so editing the
         /// clone's list also changes the original's.
         /// </summary>
@@ -34,7 +41,8 @@ namespace Managers
                 SerialDataBitsSelected = this.SerialDataBitsSelected,
                 SerialStopBitsSelected = this.SerialStopBitsSelected,
                 SerialParitySelected = this.SerialParitySelected,
-                SerialBaudRatesSelected = this.SerialBaudRatesSelected
+                SerialBaudRatesSelected = this.SerialBaudRatesSelected,
+                DiscoveryAddress = this.DiscoveryAddress
             };
         }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ApplicationDiagnostics;
 using BaseInterfaces;
 using BaseInterfaces.CrossConditionRules;
-using Common.ConstraintsCheckers;
 using Common.Enums;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;

@@ -2,9 +2,7 @@ using System;
 using ApplicationDiagnostics;
 using Managers.Commands;
 using Managers.PackTrack;
-using MarkupApplicationTypes;
 using Common.Interfaces;
-using Common.Interfaces.Devices;
 using Managers.Exceptions;
 using Common.Interfaces.DomainObjects;
 using BaseInterfaces.Enums;
@@ -73,7 +71,7 @@ namespace Managers
             }
             catch (Exception e)
             {
-                Diagnostics.Logger.log(logLevels.logWARNING, e.ToString());
+                Diagnostics.Logger.log(logLevels.Information, e.ToString());
             }
         }
 

@@ -3,7 +3,6 @@ namespace Managers
 	using System;
 	using System.Reflection;
 	using System.IO;
-	using com.obronex.bo20.bravotoPluginBase;
 	using System.ComponentModel.Composition.Hosting;
 	using System.ComponentModel.Composition;
 	using System.Security.Policy;
@@ -74,18 +73,18 @@ namespace Managers
 			{
 				try
 				{
-					setModuleFromAssembly(getCurrentDevicePluginFilePath(pluginName, pluginVersion), device as DomainObjects.Devices.LANBENEXDevice);
+					setModuleFromAssembly(getCurrentDevicePluginFilePath(pluginName, pluginVersion), device as DomainObjects.Devices.IVSDevice);
 				}
 				catch (System.Exception)
 				{
-					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Plugin not loaded.");
+					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Plugin not loaded.");
 					return;
 				}
-				Assembly _pluginAssembly = (device as DomainObjects.Devices.LANBENEXDevice).DeviceModule.PluginAssembly;
+				Assembly _pluginAssembly = (device as DomainObjects.Devices.IVSDevice).DeviceModule.PluginAssembly;
 				string _pluginVersion = _pluginAssembly.GetName().Version.ToString();
 				if (_pluginVersion != pluginVersion)
 				{
-					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.warning, "Plugin version mismacth.");
+					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Plugin version mismacth.");
 				}
 
 			}
@@ -98,11 +97,11 @@ namespace Managers
 			{
 				try
 				{
-					setModuleFromAssembly(path, device as DomainObjects.Devices.LANBENEXDevice);
+					setModuleFromAssembly(path, device as DomainObjects.Devices.IVSDevice);
 				}
 				catch (System.Exception)
 				{
-					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Plugin not loaded.");
+					_diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Plugin not loaded.");
 				}
 			}
 		}
@@ -111,7 +110,7 @@ namespace Managers
 
 		#region private methods
 
-		private void setModuleFromAssembly(String pluginAssemblyPath, DomainObjects.Devices.LANBENEXDevice device)
+		private void setModuleFromAssembly(String pluginAssemblyPath, DomainObjects.Devices.IVSDevice device)
 		{
 
 			Evidence evidence;

@@ -8,7 +8,7 @@ namespace Managers
 {
     /// <summary>
     /// Requires Administrator, and also disables the command when a session type other than
-    /// NoSession is known. A null session type does not block.
+    /// Configuration is known. A null session type does not block.
     /// </summary>
     public abstract class OutOfSessionOrConfigurationSessionCommand : Commands.UserOnDeviceCommand
     {
@@ -53,7 +53,7 @@ namespace Managers
 
             if (this.SessionType.HasValue)
             {
-                if (this.SessionType != ConnectionModes.NoSession || !this.SessionType.HasValue)
+                if (this.SessionType != ConnectionModes.Configuration || !this.SessionType.HasValue)
                 {
                     return false;
                 }
@@ -82,7 +82,7 @@ namespace Managers
         {
             get
             {
-                return BaseInterfaces.Enums.UserClassTypesEnum.Administrator;
+                return BaseInterfaces.Enums.UserClassTypesEnum.InstallerBasic;
             }
         }
         #endregion

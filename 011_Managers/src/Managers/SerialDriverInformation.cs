@@ -1,7 +1,4 @@
-using Common.Constants;
 using Common.Enums;
-using Managers.SocketsManagement;
-using SocketsInterfaces;
 
 namespace Managers
 {

@@ -183,20 +183,20 @@ namespace Managers
             this._mutex = new System.Threading.Mutex(false, "SerialMutex", out isNewMutex);
 
             writeMaxBaudRateSequences = new Dictionary<SerialBaudRate, byte[]>();
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE921K6, writeMaxBaudRateSequence_921600);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE460K8, writeMaxBaudRateSequence_460800);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE230K4, writeMaxBaudRateSequence_230400);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE115K2, writeMaxBaudRateSequence_115200);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE57K6, writeMaxBaudRateSequence_57600);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE38K4, writeMaxBaudRateSequence_38400);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE19K2, writeMaxBaudRateSequence_19200);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE9600, writeMaxBaudRateSequence_9600);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE4800, writeMaxBaudRateSequence_4800);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE2400, writeMaxBaudRateSequence_2400);
-            writeMaxBaudRateSequences.Add(SerialBaudRate.BAUDRATE1200, writeMaxBaudRateSequence_1200);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_921600, writeMaxBaudRateSequence_921600);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_460800, writeMaxBaudRateSequence_460800);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_230400, writeMaxBaudRateSequence_230400);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_115200, writeMaxBaudRateSequence_115200);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_57600, writeMaxBaudRateSequence_57600);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_38400, writeMaxBaudRateSequence_38400);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_19200, writeMaxBaudRateSequence_19200);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_9600, writeMaxBaudRateSequence_9600);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_4800, writeMaxBaudRateSequence_4800);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_2400, writeMaxBaudRateSequence_2400);
+            writeMaxBaudRateSequences.Add(SerialBaudRate.BaudRate_1200, writeMaxBaudRateSequence_1200);
 
             // Default MaxBaudRate set to upper scale
-            MaxBaudRate = SerialBaudRate.BAUDRATE921K6;
+            MaxBaudRate = SerialBaudRate.BaudRate_921600;
         }
 
         private string _familyName;
@@ -307,7 +307,7 @@ namespace Managers
                                                     // connection established
 
                                                     // create the quip instance
-                                                    IVSDevice newDevice = new IVSDevice(Common.Interfaces.Device.enumDeviceRoleReduced.Undefined, BaseInterfaces.Enums.EnumClusterOperatingMode.STANDALONE, _domainObjectsManagerFactory, _diagnostics, _languagesManager);
+                                                    IVSDevice newDevice = new IVSDevice(Common.Interfaces.Device.enumDeviceRoleReduced.Standalone, null, _domainObjectsManagerFactory, _diagnostics, _languagesManager);
 
                                                     // set the address returned by the service
                                                     newDevice.StandaloneAddress = hostAddress;
@@ -451,7 +451,7 @@ namespace Managers
                         // Any exception leaves the port closed and _isStarted unchanged, and is
                         // only logged. The setter never throws to the caller.
                         PortClose();
-                        _diagnostics.Logger.log(logLevels.logINFO, ex.ToString());
+                        _diagnostics.Logger.log(logLevels.Information, ex.ToString());
                     }
                 }
                 _mutex.ReleaseMutex();
@@ -492,7 +492,7 @@ namespace Managers
         /// </summary>
         private IPAddress serviceEnablePPP(SerialBaudRate baudrate)
         {
-            _diagnostics.Logger.log(logLevels.logINFO, "Connecting to COM {0} with baudrate {1}", Port.PortName, (int)baudrate);
+            _diagnostics.Logger.log(logLevels.Information, "Connecting to COM {0} with baudrate {1}", Port.PortName, (int)baudrate);
 
             TcpClient client = new TcpClient(AddressFamily.InterNetwork);
 
@@ -522,7 +522,7 @@ namespace Managers
                 // buffer holds.
                 networkStream.Read(readBuffer, 0, 4);
                 client.Close();
-                _diagnostics.Logger.log(logLevels.logINFO, "Connected to COM {0} with baudrate {1}", Port.PortName, (int)baudrate);
+                _diagnostics.Logger.log(logLevels.Information, "Connected to COM {0} with baudrate {1}", Port.PortName, (int)baudrate);
                 return new IPAddress(readBuffer);
             }
         }
@@ -534,7 +534,7 @@ namespace Managers
         /// </summary>
         private void serviceDisablePPP()
         {
-            _diagnostics.Logger.log(logLevels.logINFO, "Disconnecting from COM {0} with baudrate {1}", Port.PortName, Port.BaudRate);
+            _diagnostics.Logger.log(logLevels.Information, "Disconnecting from COM {0} with baudrate {1}", Port.PortName, Port.BaudRate);
 
             TcpClient client = new TcpClient(AddressFamily.InterNetwork);
 
@@ -558,7 +558,7 @@ namespace Managers
 
             client.Close();
 
-            _diagnostics.Logger.log(logLevels.logINFO, "Disconnected from COM {0} with baudrate {1}", Port.PortName, Port.BaudRate);
+            _diagnostics.Logger.log(logLevels.Information, "Disconnected from COM {0} with baudrate {1}", Port.PortName, Port.BaudRate);
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace Managers
         /// </summary>
         private int serviceGetStatus()
         {
-            _diagnostics.Logger.log(logLevels.logINFO, "Get Service Status");
+            _diagnostics.Logger.log(logLevels.Information, "Get Service Status");
 
             TcpClient client = new TcpClient(AddressFamily.InterNetwork);
 
@@ -590,7 +590,7 @@ namespace Managers
 
             client.Close();
 
-            _diagnostics.Logger.log(logLevels.logINFO, "Get Service Status = {0} ", ret);
+            _diagnostics.Logger.log(logLevels.Information, "Get Service Status = {0} ", ret);
 
             return ret;
         }
@@ -642,7 +642,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot open Serial Port (" + Port.PortName + ") : " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot open Serial Port (" + Port.PortName + ") : " + ex.ToString());
                 return false;
             }
 
@@ -676,8 +676,8 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot enter host mode: " + ex.ToString());
-                _diagnostics.Logger.log(logLevels.logINFO, "Serial port communication failed (BaudRate:{0},Parity:{1},DataBits:{2},StopBits:{3}) ", Port.BaudRate, Port.Parity, Port.DataBits, Port.StopBits);
+                _diagnostics.Logger.log(logLevels.Information, "Cannot enter host mode: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Serial port communication failed (BaudRate:{0},Parity:{1},DataBits:{2},StopBits:{3}) ", Port.BaudRate, Port.Parity, Port.DataBits, Port.StopBits);
                 return false;
             }
 
@@ -711,13 +711,13 @@ namespace Managers
 
                 if (deviceBaudRates == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Cannot get Device Serial Port BaudRates (" + Port.PortName + ")");
+                    _diagnostics.Logger.log(logLevels.Information, "Cannot get Device Serial Port BaudRates (" + Port.PortName + ")");
                     return selectedBaudRate;
                 }
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot get Device Serial Port BaudRates (" + Port.PortName + ") : " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot get Device Serial Port BaudRates (" + Port.PortName + ") : " + ex.ToString());
                 return selectedBaudRate;
             }
 
@@ -739,11 +739,11 @@ namespace Managers
                 {
                     writeReadSetBaudRate(selectedBaudRate);
 
-                    _diagnostics.Logger.log(logLevels.logINFO, "Set Device Serial PORT BAUDRATE (" + Port.PortName + ") : " + ((SerialBaudRate)selectedBaudRate));
+                    _diagnostics.Logger.log(logLevels.Information, "Set Device Serial PORT BAUDRATE (" + Port.PortName + ") : " + ((SerialBaudRate)selectedBaudRate));
                 }
                 catch (Exception ex)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Cannot set Device Serial Port BaudRate (" + Port.PortName + ") : " + ex.ToString());
+                    _diagnostics.Logger.log(logLevels.Information, "Cannot set Device Serial Port BaudRate (" + Port.PortName + ") : " + ex.ToString());
                     return 0;
                 }
             }
@@ -967,7 +967,7 @@ namespace Managers
                 }
                 catch (Exception ex1)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Cannot open Serial Port - serviceDisablePPP (" + Port.PortName + ") : " + ex1.ToString());
+                    _diagnostics.Logger.log(logLevels.Information, "Cannot open Serial Port - serviceDisablePPP (" + Port.PortName + ") : " + ex1.ToString());
                     return CheckDevicePresenceEnum.AlreadyOpened;
                 }
 
@@ -977,7 +977,7 @@ namespace Managers
                 }
                 catch (Exception ex2)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Cannot open Serial Port (" + Port.PortName + ") : " + ex2.ToString());
+                    _diagnostics.Logger.log(logLevels.Information, "Cannot open Serial Port (" + Port.PortName + ") : " + ex2.ToString());
                     return CheckDevicePresenceEnum.Failure;
                 }
             }
@@ -987,7 +987,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot open Serial Port (" + Port.PortName + ") : " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot open Serial Port (" + Port.PortName + ") : " + ex.ToString());
                 return CheckDevicePresenceEnum.Failure;
             }
 
@@ -1010,11 +1010,11 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot enter host mode " + Port.PortName + " (Baudrate = " + Port.BaudRate + " Parity = " + Port.Parity + " StopBits = " + Port.StopBits + " DataBits = " + Port.DataBits + "): " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot enter host mode " + Port.PortName + " (Baudrate = " + Port.BaudRate + " Parity = " + Port.Parity + " StopBits = " + Port.StopBits + " DataBits = " + Port.DataBits + "): " + ex.ToString());
 
                 PortClose();
 
-                _diagnostics.Logger.log(logLevels.logINFO, "DOPO PORT CLOSE ");
+                _diagnostics.Logger.log(logLevels.Information, "DOPO PORT CLOSE ");
 
                 // NOT FOUND (La porta seriale è aperta ma non c'è un dispositivo)
                 return CheckDevicePresenceEnum.NotFound;
@@ -1031,7 +1031,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot enter PPP mode: " + Port.PortName + " (Baudrate = " + Port.BaudRate + " Parity = " + Port.Parity + " StopBits = " + Port.StopBits + " DataBits = " + Port.DataBits + "): " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot enter PPP mode: " + Port.PortName + " (Baudrate = " + Port.BaudRate + " Parity = " + Port.Parity + " StopBits = " + Port.StopBits + " DataBits = " + Port.DataBits + "): " + ex.ToString());
             }
 
             try
@@ -1042,7 +1042,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot exit host mode: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot exit host mode: " + ex.ToString());
 
                 PortClose();
 
@@ -1079,7 +1079,7 @@ namespace Managers
 
             if (baudrates.Count == 0)
             {
-                baudrates.Add(SerialBaudRate.BAUDRATE115K2);
+                baudrates.Add(SerialBaudRate.BaudRate_115200);
             }
 
             CheckDevicePresenceEnum returnValue;
@@ -1098,9 +1098,9 @@ namespace Managers
 
             if (tryallvalues)
             {
-                Port.Parity = parity;
+                Port.Parity = (Parity)parity;
 
-                Port.StopBits = stopbits;
+                Port.StopBits = (StopBits)stopbits;
 
                 Port.DataBits = (int)databits;
 
@@ -1135,7 +1135,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot enter PPP mode: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot enter PPP mode: " + ex.ToString());
                 return false;
             }
             return true;
@@ -1152,7 +1152,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot start PPP mode: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot start PPP mode: " + ex.ToString());
                 return false;
             }
             return true;
@@ -1260,7 +1260,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logINFO, "Cannot exit host mode: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Information, "Cannot exit host mode: " + ex.ToString());
                 return false;
             }
             return true;

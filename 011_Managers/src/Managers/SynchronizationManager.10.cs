@@ -82,7 +82,7 @@ namespace Managers
         #region Private
 
         /// <summary>
-        /// The setter raises fn synchronously on every assignment, even when the value is
+        /// The setter raises NeedSendFullJobChanged synchronously on every assignment, even when the value is
         /// unchanged.
         /// </summary>
         private bool NeedSendFullJobNew
@@ -94,7 +94,7 @@ namespace Managers
             set
             {
                 _needSendFullJobNew = value;
-                fn.InvokeSyncOnInvocationList(value);
+                NeedSendFullJobChanged.InvokeSyncOnInvocationList(value);
             }
         }
         
@@ -141,7 +141,7 @@ namespace Managers
                 return _currentJob;
             }
             // The job is stored before CurrentIar is set, because the CurrentIar setter validates
-            // against CurrentJob. A new job clears any pending full send before ee is raised.
+            // against CurrentJob. A new job clears any pending full send before CurrentUserJobModelChanged is raised.
             private set
             {
                 _currentJob = value;
@@ -152,7 +152,7 @@ namespace Managers
                 
                 NeedSendFullJobNew = false;
 
-                ee.InvokeSyncOnInvocationList(CurrentJob);
+                CurrentUserJobModelChanged.InvokeSyncOnInvocationList(CurrentJob);
             }
         }
 
@@ -165,7 +165,7 @@ namespace Managers
             private set
             {
                 _currentStepsInfo = value;
-                eg.InvokeSyncOnInvocationList(value);
+                CurrentStepsInfoChanged.InvokeSyncOnInvocationList(value);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Managers
                 lock (this)
                 {
                     _userDeviceForFirmwareUpdate = value;
-                    fs.InvokeSyncOnInvocationList(value);
+                    UserDeviceForFirmwareUpdateChanged.InvokeSyncOnInvocationList(value);
                 }
             }
         }
@@ -244,7 +244,7 @@ namespace Managers
                     if (value != null)
                         (value as Devices.IVSSlave).CurrentJobListItemUpdated += _currentJobListItemChanged;
                     _userSlaveDevice = value;
-                    el.InvokeSyncOnInvocationList(value);
+                    UserSlaveDeviceChanged.InvokeSyncOnInvocationList(value);
                 }
             }
         }
@@ -267,11 +267,11 @@ namespace Managers
                     }
                     catch (Exception ex)
                     {
-                        _diagnostics.Logger.log(logLevels.logINFO, ex.ToString());
+                        _diagnostics.Logger.log(logLevels.Information, ex.ToString());
                     }
                 }
                 _terminalStream = value;
-                ev.InvokeSyncOnInvocationList(value);
+                TerminalStreamAvailable.InvokeSyncOnInvocationList(value);
             }
         }
 
@@ -284,7 +284,7 @@ namespace Managers
             new Action(() =>
                 {
                     lock (this)
-                        ex.InvokeSyncOnInvocationList(obj);
+                        FocusAutolearnEnds.InvokeSyncOnInvocationList(obj);
                 }).BeginInvoke(null, null);
         }
 
@@ -293,7 +293,7 @@ namespace Managers
             new Action(() =>
                 {
                     lock (this)
-                        ew.InvokeSyncOnInvocationList(obj);
+                        PhotometryAutolearnEnds.InvokeSyncOnInvocationList(obj);
                 }).BeginInvoke(null, null);
         }
 
@@ -317,9 +317,9 @@ namespace Managers
                         // ShutdownInformation is non-null.
                         if (ShutdownInformation == null)
                         {
-                            _diagnostics.Logger.log(logLevels.logINFO, "Device shutdown.");
+                            _diagnostics.Logger.log(logLevels.Information, "Device shutdown.");
                             // The job and slave are captured before disconnect. A failure to
-                            // disconnect is logged, and em is still raised.
+                            // disconnect is logged, and DeviceShutdownEvent is still raised.
                             ShutdownInformation = new ShutdownInformation() { ShutdownDevice = device, SessionType = device.SessionType, Job = CurrentJob, ShutdownSlave = UserSlaveDevice };
                             try
                             {
@@ -327,9 +327,9 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logINFO, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Information, ex.ToString());
                             }
-                            em.InvokeAsyncOnInvocationList(ShutdownInformation);
+                            DeviceShutdownEvent.InvokeAsyncOnInvocationList(ShutdownInformation);
                         }
                     }
                 }).BeginInvoke(null, null);
@@ -365,7 +365,7 @@ namespace Managers
             {
                 if (!NeedSendFullJobNew)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "NeedSendFullJobNew is false");
+                    _diagnostics.Logger.log(logLevels.Error, "NeedSendFullJobNew is false");
                     throw new NotImplementedException();
                 }
 
@@ -375,13 +375,13 @@ namespace Managers
                 confStream = dev.SerializeJob(jobToSynch);
                 if (confStream == null || confStream.Length == 0)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Job serialization failed");
+                    _diagnostics.Logger.log(logLevels.Information, "Job serialization failed");
                     throw new NotImplementedException();
                 }
 
                 if (dev is IVSDevice)
                 {
-                    _diagnostics.Logger.logFile(logLevels.logINFO, "LastSetCurrentConfiguration.xml", confStream.ToArray());
+                    _diagnostics.Logger.logFile(logLevels.Information, "LastSetCurrentConfiguration.xml", confStream.ToArray());
                     (UserDevice as IVSDevice).CommunicationInterface.SetCurrentJob(confStream);
                     (UserDevice as IVSDevice).CommunicationInterface.RefreshJobList();
                 }
@@ -389,7 +389,7 @@ namespace Managers
                 {
                     // Slave jobs go through the main device's interface, addressed by the slave's
                     // cluster identifier.
-                    _diagnostics.Logger.logFile(logLevels.logINFO, "LastSetCurrentConfigurationSlave.xml", confStream.ToArray());
+                    _diagnostics.Logger.logFile(logLevels.Information, "LastSetCurrentConfigurationSlave.xml", confStream.ToArray());
                     (UserDevice as IVSDevice).CommunicationInterface.SetCurrentJobSlave(confStream, (dev as Devices.IVSSlave).Theorical.ClusterIdentifier);
                     (UserDevice as IVSDevice).CommunicationInterface.RefreshJobListSlave((dev as Devices.IVSSlave).Theorical.ClusterIdentifier);
                 }
@@ -430,17 +430,17 @@ namespace Managers
             MemoryStream editedEnv = environment.Serialize();            
             if (editedEnv == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot serialize environment.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot serialize environment.");
                 throw new NotImplementedException();
             }
-            _diagnostics.Logger.logFile(logLevels.logINFO, "LastSerializedEnvironment.xml", editedEnv.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastSerializedEnvironment.xml", editedEnv.ToArray());
             if (!XmlUtilities.IsStreamValid(editedEnv, (UserDevice as IVSDevice).EnvironmentSchema))
             {
-                _diagnostics.Logger.log(logLevels.logERROR, string.Format("Serialized environment is not valid"));
+                _diagnostics.Logger.log(logLevels.Error, string.Format("Serialized environment is not valid"));
                 throw new NotImplementedException();
             }
             (UserDevice as IVSDevice).CommunicationInterface.SetEnvironment(editedEnv);
-            _diagnostics.Logger.logFile(logLevels.logINFO, "lastSetEnvironment", editedEnv.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "lastSetEnvironment", editedEnv.ToArray());
 
             (UserDevice as IVSDevice).CurrentEnvironment = environment;
         }
@@ -452,7 +452,7 @@ namespace Managers
         internal static void GetOnlineDeviceEnvironment(IVSDevice device, ILogger logger)
         {
             MemoryStream envStream = device.CommunicationInterface.GetEnvironment();
-            logger.logFile(logLevels.logINFO, "LastGetEnvironment.xml", envStream.ToArray());
+            logger.logFile(logLevels.Information, "LastGetEnvironment.xml", envStream.ToArray());
             device.SetCurrentEnvironmentFromStream(envStream);
         }
 
@@ -475,20 +475,20 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Xml document not valid: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Error, "Xml document not valid: " + ex.ToString());
                 return null;
             }
 
             XmlNodeList nodes = jobDom.SelectNodes(xpath);
             if (nodes == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Selected nodes are null.");
+                _diagnostics.Logger.log(logLevels.Error, "Selected nodes are null.");
                 return null;
             }
             XmlNode node = nodes.Item(0);
             if (node == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "First node is null.");
+                _diagnostics.Logger.log(logLevels.Error, "First node is null.");
                 return null;
             }
             string version = node.InnerText;
@@ -507,7 +507,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot get schema version from Xml document: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Error, "Cannot get schema version from Xml document: " + ex.ToString());
                 return null;
             }
         }
@@ -524,17 +524,17 @@ namespace Managers
             SchemaVersion targetVersion = SchemaVersion.Parse(targetSchema.Version);
             if (targetVersion == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot parse schema version.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot parse schema version.");
                 return null;
             }
             SchemaVersion actualVersion = getJobSchemaVersion(jobStreamToConvert);
             if (actualVersion == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot get job schema version.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot get job schema version.");
                 return null;
             }
-            _diagnostics.Logger.logFile(logLevels.logINFO, "LastJobStreamToConvert.xml", jobStreamToConvert.ToArray());
-            _diagnostics.Logger.log(logLevels.logINFO, "Converting job with major version " + actualVersion.Major + " to version " + targetVersion.Major);
+            _diagnostics.Logger.logFile(logLevels.Information, "LastJobStreamToConvert.xml", jobStreamToConvert.ToArray());
+            _diagnostics.Logger.log(logLevels.Information, "Converting job with major version " + actualVersion.Major + " to version " + targetVersion.Major);
 
             XmlDocument jobDom = new XmlDocument();
             jobDom.PreserveWhitespace = true;
@@ -545,7 +545,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Xml document not valid: " + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Error, "Xml document not valid: " + ex.ToString());
                 return null;
             }
 
@@ -563,7 +563,7 @@ namespace Managers
             XmlNode node = jobDom.SelectSingleNode(JOB_SCHEMA_VERSION_XPATH);
             if (node == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Version node is null");
+                _diagnostics.Logger.log(logLevels.Error, "Version node is null");
                 return null;
             }
 
@@ -574,7 +574,7 @@ namespace Managers
             // Save leaves the stream position at its end, so a reader of the returned stream must
             // set Position to 0 first.
             jobDom.Save(stm);
-            _diagnostics.Logger.logFile(logLevels.logINFO, "LastConvertedStreamMajorChanges.xml", stm.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastConvertedStreamMajorChanges.xml", stm.ToArray());
             return stm;
         }
 
@@ -723,7 +723,7 @@ namespace Managers
             //The position of the stream must be resetted.
             extraImageStream.Position = 0;
 
-            _diagnostics.Logger.logFile(logLevels.logINFO, "LastSetExtraImage.bmp", extraImageStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastSetExtraImage.bmp", extraImageStream.ToArray());
             (UserDevice as IVSDevice).CommunicationInterface.SetExtraImage(extraImageStream);
             (UserDevice as IVSDevice).CommunicationInterface.GetResultOnExtraImage(recipe, image, true, true, false);
             (UserDevice as IVSDevice).SubstituteLastSetConfigurationOfflineImage(recipe.ParamId, image);
@@ -744,7 +744,7 @@ namespace Managers
                 //The position of the stream must be resetted.
                 extraImageStream.Position = 0;
 
-                _diagnostics.Logger.logFile(logLevels.logINFO, "LastSetExtraImage.bmp", extraImageStream.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastSetExtraImage.bmp", extraImageStream.ToArray());
                 (UserDevice as IVSDevice).CommunicationInterface.SetExtraImage(extraImageStream);
                 (UserDevice as IVSDevice).CommunicationInterface.GetResultOnExtraImage(recipe, image, true, true, false);
                 (UserDevice as IVSDevice).SubstituteLastSetConfigurationOfflineImage(recipe.ParamId, image);
@@ -754,7 +754,7 @@ namespace Managers
                 if ((UserDevice as IVSDevice).IarOfDeviceExtraImage != recipe.ParamId)
                 {
                     AcquireImageAndResults(recipe, true);
-                    _diagnostics.Logger.log(logLevels.logINFO, "AcquireImageAndResults(Serial Device setORgetExtraImage) iar = " + recipe.ParamId);
+                    _diagnostics.Logger.log(logLevels.Information, "AcquireImageAndResults(Serial Device setORgetExtraImage) iar = " + recipe.ParamId);
                 }
                 else
                 {
@@ -770,14 +770,14 @@ namespace Managers
         {
             if ((UserDevice as IVSDevice).AsSerialPortConnection != null)
             {
-                (UserDevice as IVSDevice).CommunicationInterface.GetExtraImageLine(recipe, image.GetImageAsBitmapMemoryStream());
-                _diagnostics.Logger.log(logLevels.logINFO, "GetImageFocusLine Serial Device iar = " + recipe.ParamId);
+                (UserDevice as IVSDevice).CommunicationInterface.GetExtraImageLine(recipe, ImagesUtilities.GetImageAsBitmapMemoryStream(image));
+                _diagnostics.Logger.log(logLevels.Information, "GetImageFocusLine Serial Device iar = " + recipe.ParamId);
             }
         }
 
         /// <summary>
         /// Each device report decrements the count. Only addresses already present as keys have
-        /// their result stored. When the count reaches exactly zero, fw gets the whole dictionary
+        /// their result stored. When the count reaches exactly zero, MultipleDevicesUploadPackageCompleted gets the whole dictionary
         /// and the upload is marked finished.
         /// </summary>
         private void onMultipleDevicesUploadPackage(IPAddress ipAddress, string result)
@@ -790,7 +790,7 @@ namespace Managers
 
                 if (_multipleDevicesUploadPackageCount == 0)
                 {
-                    fw.InvokeSyncOnInvocationList(_multipleDevicesUploadPackageResults);
+                    MultipleDevicesUploadPackageCompleted.InvokeSyncOnInvocationList(_multipleDevicesUploadPackageResults);
                     _multipleDevicesUploadPackageInProgress = false;
                 }
             }
@@ -804,7 +804,7 @@ namespace Managers
         {
             if (listItem.IsTemporary == true)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Trying to open a temporary job. Non sense.");
+                _diagnostics.Logger.log(logLevels.Error, "Trying to open a temporary job. Non sense.");
                 return false;
             }
             if ((UserDevice as IVSDevice).CommunicationInterface.OpenJob(listItem.Name, setAsStartupJob) == false)
@@ -841,17 +841,17 @@ namespace Managers
             MemoryStream editedEnv = environmentEditingInfo.DomainObject.Serialize();
             if (editedEnv == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot serialize environment.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot serialize environment.");
                 throw new NotImplementedException();
             }
-            _diagnostics.Logger.logFile(logLevels.logINFO, "LastSerializedSlaveEnvironment.xml", editedEnv.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastSerializedSlaveEnvironment.xml", editedEnv.ToArray());
             if (!XmlUtilities.IsStreamValid(editedEnv, environmentEditingInfo.Schema))
             {
-                _diagnostics.Logger.log(logLevels.logERROR, string.Format("Serialized environment is not valid"));
+                _diagnostics.Logger.log(logLevels.Error, string.Format("Serialized environment is not valid"));
                 throw new NotImplementedException();
             }
             (UserDevice as IVSDevice).CommunicationInterface.SetEnvironmentSlave(editedEnv, clusterIndentifier);
-            _diagnostics.Logger.logFile(logLevels.logINFO, "lastSetSlaveEnvironment", editedEnv.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "lastSetSlaveEnvironment", editedEnv.ToArray());
 
         }
 

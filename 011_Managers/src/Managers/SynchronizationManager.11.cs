@@ -4,28 +4,20 @@ using System.IO;
 using System.Linq;
 using System.Xml.Schema;
 using ApplicationDiagnostics;
-using AutoUpdate;
 using BaseInterfaces;
 using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
 using Common;
-using Common.Comparer;
 using Common.Enums;
-using Common.Extensions;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Device;
-using Common.RulesEngine;
 using DomainObjects;
 using DomainObjects.Devices;
-using DomainObjects.SpecializedDomainObjects;
-using Localization;
-using DomainObjects.Devices.Interfaces;
 using System.Reflection;
 using Managers.Exceptions;
 using Managers.Enums;
 using Managers.DevicesManager;
-using Common.Comparers;
 using Utilities;
 
 namespace Managers
@@ -169,7 +161,7 @@ namespace Managers
 			// logged and does not stop the teardown.
 			if (!device.CommunicationInterface.Dispose())
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Cannot dispose communication interface.");
+				_diagnostics.Logger.log(logLevels.Error, @"Cannot dispose communication interface.");
 			}
 		}
 
@@ -184,7 +176,7 @@ namespace Managers
 
 			if (!connType.HasValue)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Session not started.");
+				_diagnostics.Logger.log(logLevels.Error, @"Session not started.");
 				return;
 			}
 
@@ -194,7 +186,7 @@ namespace Managers
 			}
 			catch (Exception ex)
 			{
-				_diagnostics.Logger.log(logLevels.warn, ex.ToString());
+				_diagnostics.Logger.log(logLevels.Information, ex.ToString());
 			}
 
 			((IVSDevice)UserDevice).SessionType = null;
@@ -212,7 +204,7 @@ namespace Managers
 			// first.
 			if (((IVSDevice)UserDevice).SessionType != null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"SessionType is not null");
+				_diagnostics.Logger.log(logLevels.Error, @"SessionType is not null");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
@@ -220,31 +212,31 @@ namespace Managers
 
 			// Get Results schema.
 
-			_diagnostics.Logger.log(logLevels.info, @"Get results schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Get results schema.");
 
 			var resultsSchemaMemoryStream = ((IVSDevice)UserDevice).CommunicationInterface.GetCompiledTemplate("ResultsSchema.xsd");
 
 			if (resultsSchemaMemoryStream == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Results schema stream is null.");
+				_diagnostics.Logger.log(logLevels.Error, @"Results schema stream is null.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
 			// The raw schema is written to the log before parsing, so a schema that fails to parse
 			// can still be inspected.
-			_diagnostics.Logger.logFile(logLevels.warn, @"ResultsSchema.xsd", resultsSchemaMemoryStream.ToArray());
+			_diagnostics.Logger.logFile(logLevels.Information, @"ResultsSchema.xsd", resultsSchemaMemoryStream.ToArray());
 
 			XmlSchema resultsSchema = Utilities.XmlUtilities.GetSchemaFromStream(resultsSchemaMemoryStream);
 
 			if (resultsSchema == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Cannot create result schema object.");
+				_diagnostics.Logger.log(logLevels.Error, @"Cannot create result schema object.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
 			// Check if the device's schema is newer than the schema embedded in UI or viceversa.
 
-			_diagnostics.Logger.log(logLevels.info, @"Parse results schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Parse results schema.");
 			Assembly assembly = Assembly.GetExecutingAssembly();
 			// The embedded schema is looked up by the resource name "<assembly
 			// name>.Resources.ResultsSchema.xsd", so renaming the assembly or moving the file
@@ -261,7 +253,7 @@ namespace Managers
 				// for V7 version. all other situations must be managed in the legacy way.
 				if (!(resultsNativeSchemaVersion.Major == 7 && resultsSchemaVersion.Major == 6))
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device results schema is not compliant with UI one. Device update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device results schema is not compliant with UI one. Device update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceOlderThanUI);
 				}
 			}
@@ -273,13 +265,13 @@ namespace Managers
 				// updated.
 				if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.SSMajor)					
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device results schema is not compliant with UI one. UI update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device results schema is not compliant with UI one. UI update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 				}
 			}
 			else if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.Major)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Device results schema is not compliant with UI one. UI update needed.");
+				_diagnostics.Logger.log(logLevels.Error, @"Device results schema is not compliant with UI one. UI update needed.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 			}
 
@@ -287,29 +279,29 @@ namespace Managers
 
 			// Get Statistics schema.
 
-			_diagnostics.Logger.log(logLevels.info, @"Get statistics schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Get statistics schema.");
 
 			var statisticsSchemaMemoryStream = ((IVSDevice)UserDevice).CommunicationInterface.GetCompiledTemplate("StatisticsSchema.xsd");
 
 			if (statisticsSchemaMemoryStream == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Statistics schema stream is null.");
+				_diagnostics.Logger.log(logLevels.Error, @"Statistics schema stream is null.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
-			_diagnostics.Logger.logFile(logLevels.warn, @"StatisticsSchema.xsd", statisticsSchemaMemoryStream.ToArray());
+			_diagnostics.Logger.logFile(logLevels.Information, @"StatisticsSchema.xsd", statisticsSchemaMemoryStream.ToArray());
 
 			XmlSchema statisticsSchema = Utilities.XmlUtilities.GetSchemaFromStream(statisticsSchemaMemoryStream);
 
 			if (statisticsSchema == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Cannot create statistics schema object.");
+				_diagnostics.Logger.log(logLevels.Error, @"Cannot create statistics schema object.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
 			// Check if the device's schema is newer than the schema embedded in UI or viceversa.
 
-			_diagnostics.Logger.log(logLevels.info, @"Parse statistics schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Parse statistics schema.");
 			resultsSchemaResource = assembly.GetManifestResourceStream(assembly.GetName().Name + ".Resources.StatisticsSchema.xsd");
 			resultsNativeSchemaVersion = SchemaVersion.GetFromXsdSchemaStream(resultsSchemaResource);
 			resultsSchemaVersion = SchemaVersion.Parse(statisticsSchema.Version);
@@ -319,7 +311,7 @@ namespace Managers
 			if (resultsNativeSchemaVersion.Major > resultsSchemaVersion.Major)
 			{
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device statistics schema is not compliant with UI one. Device update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device statistics schema is not compliant with UI one. Device update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceOlderThanUI);
 				}
 			}
@@ -330,13 +322,13 @@ namespace Managers
 				{
 					if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.SSMajor)
 					{
-						_diagnostics.Logger.log(logLevels.error, @"Device statistics schema is not compliant with UI one. UI update needed.");
+						_diagnostics.Logger.log(logLevels.Error, @"Device statistics schema is not compliant with UI one. UI update needed.");
 						throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 					}
 				}
 				else if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.Major)
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device statistics schema is not compliant with UI one. UI update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device statistics schema is not compliant with UI one. UI update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 				}
 			}
@@ -345,29 +337,29 @@ namespace Managers
 
 			// Get Diagnostics schema.
 
-			_diagnostics.Logger.log(logLevels.info, @"Get diagnostics schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Get diagnostics schema.");
 
 			var diagnosticsSchemaMemoryStream = ((IVSDevice)UserDevice).CommunicationInterface.GetCompiledTemplate("DiagnosticsSchema.xsd");
 
 			if (diagnosticsSchemaMemoryStream == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Diagnostics schema stream is null.");
+				_diagnostics.Logger.log(logLevels.Error, @"Diagnostics schema stream is null.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
-			_diagnostics.Logger.logFile(logLevels.warn, @"DiagnosticsSchema.xsd", diagnosticsSchemaMemoryStream.ToArray());
+			_diagnostics.Logger.logFile(logLevels.Information, @"DiagnosticsSchema.xsd", diagnosticsSchemaMemoryStream.ToArray());
 
 			XmlSchema diagnosticsSchema = Utilities.XmlUtilities.GetSchemaFromStream(diagnosticsSchemaMemoryStream);
 
 			if (diagnosticsSchema == null)
 			{
-				_diagnostics.Logger.log(logLevels.error, @"Cannot create diagnosticsSchema schema object.");
+				_diagnostics.Logger.log(logLevels.Error, @"Cannot create diagnosticsSchema schema object.");
 				throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
 			}
 
 			// Check if the device's schema is newer than the schema embedded in UI or viceversa.
 
-			_diagnostics.Logger.log(logLevels.info, @"Parse diagnostics schema.");
+			_diagnostics.Logger.log(logLevels.Information, @"Parse diagnostics schema.");
 			resultsSchemaResource = assembly.GetManifestResourceStream(assembly.GetName().Name + ".Resources.DiagnosticsSchema.xsd");
 			resultsNativeSchemaVersion = SchemaVersion.GetFromXsdSchemaStream(resultsSchemaResource);
 			resultsSchemaVersion = SchemaVersion.Parse(diagnosticsSchema.Version);
@@ -376,7 +368,7 @@ namespace Managers
 			if (resultsNativeSchemaVersion.Major > resultsSchemaVersion.Major)
 			{
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device diagnostics schema is not compliant with UI one. Device update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device diagnostics schema is not compliant with UI one. Device update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceOlderThanUI);
 				}
 			}
@@ -387,13 +379,13 @@ namespace Managers
 				{
 					if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.SSMajor)
 					{
-						_diagnostics.Logger.log(logLevels.error, @"Device diagnostics schema is not compliant with UI one. UI update needed.");
+						_diagnostics.Logger.log(logLevels.Error, @"Device diagnostics schema is not compliant with UI one. UI update needed.");
 						throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 					}
 				}
 				else if (resultsNativeSchemaVersion.Major < resultsSchemaVersion.Major)
 				{
-					_diagnostics.Logger.log(logLevels.error, @"Device diagnostics schema is not compliant with UI one. UI update needed.");
+					_diagnostics.Logger.log(logLevels.Error, @"Device diagnostics schema is not compliant with UI one. UI update needed.");
 					throw new DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
 				}
 			}

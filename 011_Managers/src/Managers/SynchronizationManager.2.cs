@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.Windows;
 using ApplicationDiagnostics;
 using BaseInterfaces;
-using Common.Hierarchy;
 using Common.Interfaces.Device;
-using Managers.AutomationMessaging;
 using Utilities;
 using Managers.BackupRestore;
-using Managers.Environment;
-using Matrix.BaseSecurity;
-using Matrix.Enums;
-using MatrixService;
 
 namespace Managers
 {
@@ -83,7 +77,7 @@ namespace Managers
 
             // Each event is wrapped in a private delegate that reads the event field only when it
             // is invoked. Subscribers added after construction are therefore still reached.
-            _currentJobListItemChanged = job => DelegatesUtilities.InvokeSyncOnInvocationList(CurrentJobChanged, job);
+            _currentJobListItemChanged = job => DelegatesUtilities.InvokeSyncOnInvocationList(CurrentJobListItemChanged, job);
             _userDeviceMonitorSessionModeChanged = (mode =>
                                                     DelegatesUtilities.InvokeSyncOnInvocationList(
                                                         UserDeviceMonitorSessionModeChanged, mode)

@@ -10,64 +10,21 @@ using System.Net.NetworkInformation;
 using Exceptions = Managers.Exceptions;
 using Managers.Exceptions;
 using Managers.Enums;
-using Managers.EventsArgs;
-using Managers.Sorters;
 using NetworkCore.Client;
 using BaseInterfaces.Enums;
 using BaseInterfaces;
 using CommonXIAD = Common.Interfaces;
-using CommonIVS = Common.IVS;
-using Common.IVS;
-using Common.XIAD;
 using Common.Enums;
-using Common.Exceptions;
 using Common.Interfaces;
-using Common.Impl;
-using Common.Interfaces.ChartObjects;
 using Common.Interfaces.Device;
 using DomainObjects;
-using DomainObjects.Analyze;
 using DomainObjects.Devices;
-using DomainObjects.Environments;
-using DomainObjects.Jobs;
-using DomainObjects.Media;
-using DomainObjects.Productions;
-using ApplicationDiagnostics.Enums;
 using ApplicationDiagnostics;
 using System.Reflection.Emit;
-using DomainObjects.ChartObjects;
-using Common.Interfaces.Notifications;
-using Common.Interfaces.Sharing;
-using Common.Impl.Sharing;
-using Common.Interfaces.Tunnel;
-using Localization;
-using Serialization;
 using Utilities;
 using PluginInterface;
-using PluginInterface.Package;
-using PluginInterface.Algorithm;
-using PluginInterface.Algorithm.Object;
-using PluginInterface.Algorithm.Container;
-using CoreInterface.Cognex.Algorithms.CerePlexPattQuick;
-using MatroxImagingWrapper;
-using CerePlexPattQuick.Plugin;
-using CRL500Seeder.Plugin;
-using CRL500Seeder.Plugin.Core;
-using WheaderRecipeSeeder.Plugin;
-using WheaderRecipeSeeder.Plugin.Core;
-using BaseExceptions = BaseInterfaces.Exceptions;
-using Matrix.SequenceSimulation.Constants;
-using PluginInterface.Enums;
-using Conversions;
-using IVSDefaultConfiguration;
-using Quality;
 using Common.Interfaces.Managers;
 using Managers.Devices;
-using DomainObjects.Util;
-using CoreInterface.Common.Traceability;
-using NetworkCore.Client.FirmwareUpgrade;
-using PluginInterface.Reading;
-using Common.Interfaces.Security;
 
 namespace Managers
 {
@@ -90,20 +47,20 @@ namespace Managers
             // before another is set.
             if (UserDevice != null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Current user device is not null.");
+                _diagnostics.Logger.log(logLevels.Error, "Current user device is not null.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
             // create the client and the thread for the device
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Create client and other related objects.");
+            _diagnostics.Logger.log(logLevels.Information, "Create client and other related objects.");
             (selectedDevice as IVSDevice).CommunicationInterface = new ThriftMatrixClient(selectedDevice as IVSDevice, _infiniteTimeout, _diagnostics, this);
             // This is assigned before the startup check, so a device whose startup failed can
             // still be reached for a firmware update even though UserDevice is never set.
             UserDeviceForFirmwareUpdate = selectedDevice;
             // A failed startup returns silently without throwing and without setting UserDevice.
             // The caller must check StartUpResult or UserDevice to detect it.
-            if (selectedDevice.StartUpResult == enumStartUpResult.Failed)
+            if (selectedDevice.StartUpResult == enumStartUpResult.StartUpFailed)
             {
-                _diagnostics.Logger.log(logLevels.logWARNING, "Device failed to startup.");
+                _diagnostics.Logger.log(logLevels.Information, "Device failed to startup.");
                 return;
             }
             subscribeCurrentDevice(selectedDevice as IVSDevice);
@@ -111,7 +68,7 @@ namespace Managers
             if (deviceInterfaceVersion == null)
             {
                 // if we did not succeed to retrieve the device interface version then error
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot get device communication interface version.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot get device communication interface version.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
             // The protocol check rejects a device whose Thrift interface major is lower than the
@@ -123,31 +80,31 @@ namespace Managers
                 // if the major version of the device interface the device is not the same as the UI one then this means
                 // that either the device or the UI is not up to date (refer to Thrift Communication Protocol Versioning.doc)
                 // we throw a specific exception to indicate this
-                _diagnostics.Logger.log(logLevels.logERROR, "Device communication interface is not compliant with UI one. Device update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device communication interface is not compliant with UI one. Device update needed.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.DeviceOlderThanUI);
             }
             else if (ThriftMatrixClient.VERSION.Major < deviceInterfaceVersion.Major)
             {
                 // it means that UI is not up to date
-                _diagnostics.Logger.log(logLevels.logERROR, "Device communication interface is not compliant with UI one. UI update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device communication interface is not compliant with UI one. UI update needed.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
             }
             #region refresh generic device information
             if ((selectedDevice as IVSDevice).CommunicationInterface.RefreshGenericDeviceInformation() == false)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot refresh device information.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot refresh device information.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
 
             MemoryStream environmentSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("EnvironmentSchema.xsd");
             if (environmentSchemaStream == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Environment schema stream is null.");
+                _diagnostics.Logger.log(logLevels.Error, "Environment schema stream is null.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "EnvironmentSchema.xsd", environmentSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "EnvironmentSchema.xsd", environmentSchemaStream.ToArray());
             XmlSchema environmentSchema = XmlUtilities.GetSchemaFromStream(environmentSchemaStream);
-            _diagnostics.Logger.log(logLevels.logWARNING, "Parsed environment schema.");
+            _diagnostics.Logger.log(logLevels.Information, "Parsed environment schema.");
             // check the compliance between the UI and the device
             Assembly CurrentAssembly = Assembly.GetExecutingAssembly();
             // The UI's own schema version comes from the copy embedded in this assembly. Renaming
@@ -160,7 +117,7 @@ namespace Managers
                 // if the major version of the environment schema of the device the device is not the same as the UI one then this means
                 // that either the device or the UI is not up to date (refer to Thrift Communication Protocol Versioning.doc)
                 // we throw a specific exception to indicate this
-                _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. Device update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. Device update needed.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.DeviceOlderThanUI);
             }
             else if (deviceSchemaVersion.IsSSSchema)
@@ -168,18 +125,18 @@ namespace Managers
                 if (uiSchemaVersion.Major < deviceSchemaVersion.SSMajor)
                 {
                     // it means that UI is not up to date
-                    _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. UI update needed.");
+                    _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
                     throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
                 }
             }
             else if (uiSchemaVersion.Major < deviceSchemaVersion.Major)
             {
                 // it means that UI is not up to date
-                _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. UI update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.DeviceNewerThanUI);
             }
             (selectedDevice as IVSDevice).EnvironmentSchema = environmentSchema;
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Get and parse environment.");
+            _diagnostics.Logger.log(logLevels.Information, "Get and parse environment.");
             // parse the default environment and save that instance
             GetOnlineDeviceEnvironment(selectedDevice as IVSDevice, _diagnostics.Logger);
             // Unlike the environment and job schemas, the hardware info streams are not
@@ -187,45 +144,45 @@ namespace Managers
             MemoryStream HardwareInformationSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("HardwareInfoSchema.xsd");
             MemoryStream HardwareInformationStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("HardwareInfo.xml");
             XmlSchema HardwareInformationSchema = XmlUtilities.GetSchemaFromStream(HardwareInformationSchemaStream);
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "HardwareInfo.xsd", HardwareInformationSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "HardwareInfo.xsd", HardwareInformationSchemaStream.ToArray());
             (selectedDevice as IVSDevice).HardwareInformationSchema = HardwareInformationSchema;
             (selectedDevice as IVSDevice).HardwareInformationStream = HardwareInformationStream;
             #endregion
             #region get job schema
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Get job schema.");
+            _diagnostics.Logger.log(logLevels.Information, "Get job schema.");
             MemoryStream jobSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("JobSchema.xsd");
             if (jobSchemaStream == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Job schema stream is null.");
+                _diagnostics.Logger.log(logLevels.Error, "Job schema stream is null.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "JobSchema.xsd", jobSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "JobSchema.xsd", jobSchemaStream.ToArray());
             XmlSchema jobSchema = XmlUtilities.GetSchemaFromStream(jobSchemaStream);
             if (jobSchema == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot create job schema object.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot create job schema object.");
                 throw new global::Managers.Exceptions.DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
             (selectedDevice as IVSDevice).JobSchema = jobSchema;
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Refresh jobs list.");
+            _diagnostics.Logger.log(logLevels.Information, "Refresh jobs list.");
             (selectedDevice as IVSDevice).CommunicationInterface.RefreshJobList();
 
             #endregion
             #region get tasks menu schema, xml template and plugins
             MemoryStream toolbarTasksStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("MenuToolbarTasks.xml");
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStream = toolbarTasksStream;
 
             // CROSSLNKPXL-889: debug task menu
             MemoryStream toolbarTasksStreamDebug = null;
             if(toolbarTasksStreamDebug != null)
-                _diagnostics.Logger.logFile(logLevels.logWARNING, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStreamDebug = toolbarTasksStreamDebug;
 
             // Get the Online Help Archive
             MemoryStream helpOnLineArchive = null;
             if (helpOnLineArchive != null)
-                _diagnostics.Logger.logFile(logLevels.logWARNING, "LastDL.CODE Contextual Help On Line Files.zip", helpOnLineArchive.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastDL.CODE Contextual Help On Line Files.zip", helpOnLineArchive.ToArray());
             (selectedDevice as IVSDevice).HelpOnLineArchive = helpOnLineArchive;
 
             IList<IIVSIlluminator> _availableUserIlluminators;
@@ -243,8 +200,8 @@ namespace Managers
             // cannot target a slave of another device.
             UserSlaveDevice = null;
             // inform anyone who needs to know the the user device has just changed
-            DelegatesUtilities.InvokeSyncOnInvocationList(ft, selectedDevice);
-            DelegatesUtilities.InvokeAsyncOnInvocationList(ek, selectedDevice);
+            DelegatesUtilities.InvokeSyncOnInvocationList(UserDeviceInformationRefreshed, selectedDevice);
+            DelegatesUtilities.InvokeAsyncOnInvocationList(UserDeviceChanged, selectedDevice);
             #region reset shutdown information
             // Cleared only after a fully successful connection, so shutdown information from the
             // previous session survives a failed attempt.
@@ -266,12 +223,12 @@ namespace Managers
             // UIUpdateNeeded.
             result = "";
             // create the client and the thread for the device
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Create client and other related objects.");
+            _diagnostics.Logger.log(logLevels.Information, "Create client and other related objects.");
             (selectedDevice as IVSDevice).CommunicationInterface = new ThriftMatrixClient(selectedDevice as IVSDevice, _infiniteTimeout, _diagnostics, this);
             UserDeviceForFirmwareUpdate = selectedDevice;
-            if (selectedDevice.StartUpResult == enumStartUpResult.Failed)
+            if (selectedDevice.StartUpResult == enumStartUpResult.StartUpFailed)
             {
-                _diagnostics.Logger.log(logLevels.logWARNING, "Device failed to startup.");
+                _diagnostics.Logger.log(logLevels.Information, "Device failed to startup.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
@@ -281,7 +238,7 @@ namespace Managers
             if (deviceInterfaceVersion == null)
             {
                 // if we did not succeed to retrieve the device interface version then error
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot get device communication interface version.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot get device communication interface version.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
@@ -293,21 +250,21 @@ namespace Managers
             {
                 // if the major version of the device interface the device is not the same as the UI one then this means
                 // that either the device or the UI is not up to date (refer to Thrift Communication Protocol Versioning.doc)
-                _diagnostics.Logger.log(logLevels.logERROR, "Device communication interface is not compliant with UI one. Device update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device communication interface is not compliant with UI one. Device update needed.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
             else if (ThriftMatrixClient.VERSION.Major < deviceInterfaceVersion.Major)
             {
                 // it means that UI is not up to date
-                _diagnostics.Logger.log(logLevels.logERROR, "Device communication interface is not compliant with UI one. UI update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device communication interface is not compliant with UI one. UI update needed.");
                 result = "PopupMessage.MultiDeviceUpload.UIUpdateNeeded";
                 return false;
             }
             #region refresh generic device information
             if ((selectedDevice as IVSDevice).CommunicationInterface.RefreshGenericDeviceInformation() == false)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot refresh device information.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot refresh device information.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
@@ -315,13 +272,13 @@ namespace Managers
             MemoryStream environmentSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("EnvironmentSchema.xsd");
             if (environmentSchemaStream == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Environment schema stream is null.");
+                _diagnostics.Logger.log(logLevels.Error, "Environment schema stream is null.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "EnvironmentSchema.xsd", environmentSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "EnvironmentSchema.xsd", environmentSchemaStream.ToArray());
             XmlSchema environmentSchema = XmlUtilities.GetSchemaFromStream(environmentSchemaStream);
-            _diagnostics.Logger.log(logLevels.logWARNING, "Parsed environment schema.");
+            _diagnostics.Logger.log(logLevels.Information, "Parsed environment schema.");
             // check the compliance between the UI and the device
             Assembly CurrentAssembly = Assembly.GetExecutingAssembly();
             Stream environmentSchemaStreamEmbedded = CurrentAssembly.GetManifestResourceStream(CurrentAssembly.GetName().Name + ".Resources.EnvironmentSchema.xsd");
@@ -331,7 +288,7 @@ namespace Managers
             {
                 // if the major version of the environment schema of the device the device is not the same as the UI one then this means
                 // that either the device or the UI is not up to date (refer to Thrift Communication Protocol Versioning.doc)
-                _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. Device update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. Device update needed.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
@@ -340,7 +297,7 @@ namespace Managers
                 if (uiSchemaVersion.Major < deviceSchemaVersion.SSMajor)
                 {
                     // it means that UI is not up to date
-                    _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. UI update needed.");
+                    _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
                     result = "PopupMessage.MultiDeviceUpload.UIUpdateNeeded";
                     return false;
                 }
@@ -348,58 +305,58 @@ namespace Managers
             else if (uiSchemaVersion.Major < deviceSchemaVersion.Major)
             {
                 // it means that UI is not up to date
-                _diagnostics.Logger.log(logLevels.logERROR, "Device environment schema is not compliant with UI one. UI update needed.");
+                _diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
                 result = "PopupMessage.MultiDeviceUpload.UIUpdateNeeded";
                 return false;
             }
             (selectedDevice as IVSDevice).EnvironmentSchema = environmentSchema;
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Get and parse environment.");
+            _diagnostics.Logger.log(logLevels.Information, "Get and parse environment.");
             // parse the default environment and save that instance
             GetOnlineDeviceEnvironment(selectedDevice as IVSDevice, _diagnostics.Logger);
             MemoryStream HardwareInformationSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("HardwareInfoSchema.xsd");
             MemoryStream HardwareInformationStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("HardwareInfo.xml");
             XmlSchema HardwareInformationSchema = XmlUtilities.GetSchemaFromStream(HardwareInformationSchemaStream);
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "HardwareInfo.xsd", HardwareInformationSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "HardwareInfo.xsd", HardwareInformationSchemaStream.ToArray());
             (selectedDevice as IVSDevice).HardwareInformationSchema = HardwareInformationSchema;
             (selectedDevice as IVSDevice).HardwareInformationStream = HardwareInformationStream;
             #endregion
             #region get job schema
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Get job schema.");
+            _diagnostics.Logger.log(logLevels.Information, "Get job schema.");
             MemoryStream jobSchemaStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("JobSchema.xsd");
             if (jobSchemaStream == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Job schema stream is null.");
+                _diagnostics.Logger.log(logLevels.Error, "Job schema stream is null.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "JobSchema.xsd", jobSchemaStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "JobSchema.xsd", jobSchemaStream.ToArray());
             XmlSchema jobSchema = XmlUtilities.GetSchemaFromStream(jobSchemaStream);
             if (jobSchema == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Cannot create job schema object.");
+                _diagnostics.Logger.log(logLevels.Error, "Cannot create job schema object.");
                 result = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                 return false;
             }
             (selectedDevice as IVSDevice).JobSchema = jobSchema;
-            _diagnostics.Logger.log(logLevels.logINFORMATION, "Refresh jobs list.");
+            _diagnostics.Logger.log(logLevels.Information, "Refresh jobs list.");
             (selectedDevice as IVSDevice).CommunicationInterface.RefreshJobList();
 
             #endregion
             #region get tasks menu schema, xml template and plugins
             MemoryStream toolbarTasksStream = (selectedDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("MenuToolbarTasks.xml");
-            _diagnostics.Logger.logFile(logLevels.logWARNING, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
+            _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStream = toolbarTasksStream;
 
             // CROSSLNKPXL-889: debug task menu
             MemoryStream toolbarTasksStreamDebug = null;
             if (toolbarTasksStreamDebug != null)
-                _diagnostics.Logger.logFile(logLevels.logWARNING, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStreamDebug = toolbarTasksStreamDebug;
 
             // Get the Online Help Archive
             MemoryStream helpOnLineArchive = null;
             if (helpOnLineArchive != null)
-                _diagnostics.Logger.logFile(logLevels.logWARNING, "LastDL.CODE Contextual Help On Line Files.zip", helpOnLineArchive.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastDL.CODE Contextual Help On Line Files.zip", helpOnLineArchive.ToArray());
             (selectedDevice as IVSDevice).HelpOnLineArchive = helpOnLineArchive;
 
             IList<IIVSIlluminator> _availableUserIlluminators;
@@ -474,19 +431,19 @@ namespace Managers
                     throw new Exceptions.JobListItemNameTooLongException();
                 }
                 // check if the user can save the job 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.JobSelection))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
                 // A connected device without a session type is treated as an unsupported state.
                 if (!(UserDevice as IVSDevice).SessionType.HasValue)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Session type is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Session type is null.");
                     throw new NotImplementedException();
                 }
-                // Only a Master session pushes the in-memory job before saving. Any other session
+                // Only a configuration session pushes the in-memory job before saving. Any other session
                 // must have no selected slave and no pending full job, because it cannot send one.
-                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.Master)
+                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.Configuration)
                 {
                     // Save the State
                     if (NeedSendFullJobNew)
@@ -498,12 +455,12 @@ namespace Managers
                 {
                     if (UserSlaveDevice != null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have user slave device selected in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have user slave device selected in monitor.");
                         throw new NotImplementedException();
                     }
                     if (NeedSendFullJobNew)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have NeedSendFullJobNew true in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have NeedSendFullJobNew true in monitor.");
                         throw new NotImplementedException();
                     }
                 }
@@ -534,16 +491,16 @@ namespace Managers
                     throw new Exceptions.JobListItemNameTooLongException();
                 }
                 // check if the user can save the job 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.JobSelection))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
                 if (!(UserDevice as IVSDevice).SessionType.HasValue)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Session type is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Session type is null.");
                     throw new NotImplementedException();
                 }
-                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.Master)
+                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.Configuration)
                 {
                     // Save the State
                     if (NeedSendFullJobNew)
@@ -555,12 +512,12 @@ namespace Managers
                 {
                     if (UserSlaveDevice != null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have user slave device selected in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have user slave device selected in monitor.");
                         throw new NotImplementedException();
                     }
                     if (NeedSendFullJobNew)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have NeedSendFullJobNew true in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have NeedSendFullJobNew true in monitor.");
                         throw new NotImplementedException();
                     }
                 }
@@ -577,10 +534,10 @@ namespace Managers
                     // the job has already been saved on the slave.
                     if (envStream == null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Slave environment stream is null");
+                        _diagnostics.Logger.log(logLevels.Error, "Slave environment stream is null");
                         throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                     }
-                    _diagnostics.Logger.logFile(logLevels.logWARNING, "LastGetEnvironmentSlave.xml", envStream.ToArray());
+                    _diagnostics.Logger.logFile(logLevels.Information, "LastGetEnvironmentSlave.xml", envStream.ToArray());
                     (UserSlaveDevice as IVSSlave).SetCurrentEnvironmentFromStream(envStream);
                 }
             }
@@ -602,7 +559,7 @@ namespace Managers
                 // check if there is a slave in the list
                 if (!slaveToSendTo.Any())
                 {
-                    _diagnostics.Logger.log(logLevels.logWARNING, "List is empty.");
+                    _diagnostics.Logger.log(logLevels.Information, "List is empty.");
                     return true;
                 }
                 // serialize the working job
@@ -611,7 +568,7 @@ namespace Managers
                 // nothing was sent to any slave.
                 if (workingJobStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot serialize current job.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot serialize current job.");
                     return false;
                 }
                 sendJobToSlaves(workingJobStream, slaveToSendTo, out failedOnSlaves);
@@ -656,17 +613,17 @@ namespace Managers
                     // if slave is not present in device at that time, then create new instance on Update slave List fails and updatedJobStream stream become null
                     if (updatedJobStream == null || updatedJobStream.Length == 0)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Convert and set failed on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                        _diagnostics.Logger.log(logLevels.Error, "Convert and set failed on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
                         continue;
                     }
                 }
                 catch (Exception e)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Convert and set failed on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
-                    _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, "Convert and set failed on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                    _diagnostics.Logger.log(logLevels.Error, e.ToString());
                     continue;
                 }
-                _diagnostics.Logger.log(logLevels.logWARNING, "Convert and set success on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                _diagnostics.Logger.log(logLevels.Information, "Convert and set success on slave: " + slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
                 // no exception... this is success
                 failedOnSlaves.Remove(slave);
             }

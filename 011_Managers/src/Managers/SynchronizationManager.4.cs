@@ -6,13 +6,11 @@ using Common.Interfaces;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Devices;
-using DomainObjects.Exceptions;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using Managers;
 using Managers.Enums;
 using Managers.Exceptions;
-using Managers.SynchronizationInformation;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +21,6 @@ using System.Windows;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Utilities;
-using ValueType = Common.Enums.ValueType;
 
 namespace Managers
 {
@@ -39,7 +36,7 @@ namespace Managers
                 // involvedSlaves, so slaves outside involvedSlaves are always reported as failed.
                 failedOnSlaves = new List<IIVSSlave>(UserDevice.AsMaster.ClusterSlaves);
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.AdvancedUser))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -51,13 +48,13 @@ namespace Managers
                 }
                 if (!(UserDevice as IVSDevice).SessionType.HasValue)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Session type is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Session type is null.");
                     throw new NotImplementedException();
                 }
-                // In a remote session, unsent job edits are pushed first so that the saved job
+                // In a configuration session, unsent job edits are pushed first so that the saved job
                 // matches what is being edited; in monitor mode, unsent edits are treated as an
                 // error instead.
-                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.REMOTE)
+                if ((UserDevice as IVSDevice).SessionType.Value == ConnectionModes.Configuration)
                 {
                     if (NeedSendFullJobNew)
                     {
@@ -68,18 +65,18 @@ namespace Managers
                 {
                     if (UserSlaveDevice != null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have user slave device selected in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have user slave device selected in monitor.");
                         throw new NotImplementedException();
                     }
                     if (NeedSendFullJobNew)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot have NeedSendFullJobNew true in monitor.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot have NeedSendFullJobNew true in monitor.");
                         throw new NotImplementedException();
                     }
                 }
                 if (!UserDevice.IsMaster)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Current device is not master.");
+                    _diagnostics.Logger.log(logLevels.Error, "Current device is not master.");
                     throw new NotImplementedException();
                 }
 
@@ -97,7 +94,7 @@ namespace Managers
                         }
                         catch (Exception e)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot save current job to slave: " + e);
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot save current job to slave: " + e);
                             continue;
                         }
                         try
@@ -106,7 +103,7 @@ namespace Managers
                         }
                         catch (Exception e)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot refresh slave job list: " + e);
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot refresh slave job list: " + e);
                             continue;
                         }
                     }
@@ -135,10 +132,10 @@ namespace Managers
                 // is thrown for an empty request.
                 if (!involvedSlaves.Any())
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "List is empty.");
+                    _diagnostics.Logger.log(logLevels.Information, "List is empty.");
                     return;
                 }
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -155,11 +152,11 @@ namespace Managers
                         }
                         catch (Exception e)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Clone current configuration failed on slave: " + involvedSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
-                            _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                            _diagnostics.Logger.log(logLevels.Error, "Clone current configuration failed on slave: " + involvedSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                            _diagnostics.Logger.log(logLevels.Error, e.ToString());
                             continue;
                         }
-                        _diagnostics.Logger.log(logLevels.logINFO, "Clone current configuration success on slave: " + involvedSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                        _diagnostics.Logger.log(logLevels.Information, "Clone current configuration success on slave: " + involvedSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
                     }
                     failedOnSlaves.Remove(involvedSlave);
                 }
@@ -174,41 +171,41 @@ namespace Managers
                 // assigned before any throw or return.
                 failedOnSlaves = new List<IIVSSlave>(involvedSlaves);
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
 
-                _diagnostics.Logger.log(logLevels.logDEBUG, "Get job schema.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Get job schema.");
                 // The schema is fetched first because ParseJobFromXmlStream needs it to validate
                 // the default job fetched next.
                 MemoryStream sr1 = (UserDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("JobSchema.xsd");
                 if (sr1 == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Job schema stream is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Job schema stream is null.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
                 // sr1 is dumped with ToArray, which ignores the stream position, so the stream
                 // handed to GetSchemaFromStream is still complete.
-                _diagnostics.Logger.logFile(logLevels.logINFO, "JobSchema.xsd", sr1.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "JobSchema.xsd", sr1.ToArray());
 
                 XmlSchema schema = XmlUtilities.GetSchemaFromStream(sr1);
                 if (schema == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot create job schema object.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot create job schema object.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
-                _diagnostics.Logger.log(logLevels.logDEBUG, "Get default job.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Get default job.");
                 MemoryStream sr = (UserDevice as IVSDevice).CommunicationInterface.GetCompiledTemplate("DefaultJob.xml");
                 if (sr == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Default job stream is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Default job stream is null.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
-                _diagnostics.Logger.logFile(logLevels.logINFO, "DefaultJob.xml", sr.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "DefaultJob.xml", sr.ToArray());
 
                 IJobBase job = (UserDevice as IVSDevice).ParseJobFromXmlStream(sr, schema);
 
@@ -216,19 +213,19 @@ namespace Managers
                 // device still pays for two template round trips before failing.
                 if (!UserDevice.IsMaster)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "User device is not configured as master.");
+                    _diagnostics.Logger.log(logLevels.Error, "User device is not configured as master.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
                 // Only PackTrack true detection and FastTrack get slave rules; within FastTrack,
                 // every mode other than PhaseMode takes the multi-data rules.
-                if (opMode == EnumOpModeType.OMT_PACKTRACK_TRUE_DETECTION)
+                if (opMode == EnumOpModeType.PackTrackMode)
                 {
                     job.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesSlave();
                 }
-                else if (opMode == EnumOpModeType.OMT_FASTTRACK)
+                else if (opMode == EnumOpModeType.PhaseMode)
                 {
-                    if (clusterOperatingMode == EnumClusterOperatingMode.PhaseMode)
+                    if (clusterOperatingMode == EnumClusterOperatingMode.Synchronized)
                     {
                         job.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesSlave();
                     }
@@ -241,16 +238,16 @@ namespace Managers
                 {
                     // No space separates the enum name from the message text, so the log reads as
                     // one joined word.
-                    _diagnostics.Logger.log(logLevels.logERROR, opMode + "cluster operating mode is not supported.");
+                    _diagnostics.Logger.log(logLevels.Error, opMode + "cluster operating mode is not supported.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
-                _diagnostics.Logger.log(logLevels.logINFO, "Sending default job to slaves...");
+                _diagnostics.Logger.log(logLevels.Information, "Sending default job to slaves...");
 
                 MemoryStream ms = (UserDevice as IVSDevice).SerializeJob(job);
                 if (ms == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot serialize current job.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot serialize current job.");
                     throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
 
@@ -266,10 +263,10 @@ namespace Managers
             {
                 if (UserSlaveDevice != null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "This is not supported on ID-NET.");
+                    _diagnostics.Logger.log(logLevels.Error, "This is not supported on ID-NET.");
                     throw new NotImplementedException();
                 }
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -285,7 +282,7 @@ namespace Managers
                     try
                     {
                         MemoryStream image = (UserDevice as IVSDevice).CommunicationInterface.GetExtraImage(recipe, false);
-                        _diagnostics.Logger.logFile(logLevels.logDEBUG, "LastGetExtraImage.bmp", image.ToArray());
+                        _diagnostics.Logger.logFile(logLevels.Verbose, "LastGetExtraImage.bmp", image.ToArray());
                         (UserDevice as IVSDevice).SubstituteLastSetConfigurationOfflineImage(recipe.ParamId, image);
                         (UserDevice as IVSDevice).CommunicationInterface.GetResultOnExtraImage(recipe, image, true, false, true);
                     }
@@ -293,7 +290,7 @@ namespace Managers
                     {
                         // Failures are logged and swallowed, so the caller sees no error, and the
                         // cached offline image may be stale or only half updated.
-                        _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, e.ToString());
                     }
                 }
                 else
@@ -306,7 +303,7 @@ namespace Managers
                     }
                     catch (Exception e)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, e.ToString());
                     }
                 }
             }
@@ -318,10 +315,10 @@ namespace Managers
             {
                 if (UserSlaveDevice != null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "This is not supported on ID-NET.");
+                    _diagnostics.Logger.log(logLevels.Error, "This is not supported on ID-NET.");
                     throw new NotImplementedException();
                 }
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -339,7 +336,7 @@ namespace Managers
                 }
                 catch (Exception e)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, e.ToString());
                 }
             }
         }
@@ -348,7 +345,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -388,7 +385,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -404,7 +401,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -417,19 +414,19 @@ namespace Managers
                 {
                     if (job == null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "New job is null");
+                        _diagnostics.Logger.log(logLevels.Error, "New job is null");
                         throw new NotImplementedException();
                     }
                     (UserDevice as IVSDevice).JobChangedAfterLastSessionStart = true;
                     ISynchronizationInformationExtended syncInfo;
 
                     setSynchronizationManagerCurrentJob((UserDevice as IVSDevice).HardwareInformation, (UserDevice as IVSDevice).CurrentEnvironment, job, UserDevice as IVSDevice, false, out syncInfo);
-                    _diagnostics.Logger.logFile(logLevels.logINFO, "PhotometryAutolearnConfigurationSentToDevice.xml", job.ToArray());
+                    _diagnostics.Logger.logFile(logLevels.Information, "PhotometryAutolearnConfigurationSentToDevice.xml", job.ToArray());
                     // Unlike the focus variant, syncInfo is not null-checked here, so a null
                     // syncInfo would throw a NullReferenceException.
                     if (syncInfo.EnvironmentRelatedChanges.SomethingChanged)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                        _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                         throw new NotImplementedException();
                     }
 
@@ -449,7 +446,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -460,7 +457,7 @@ namespace Managers
                 {
                     if (job == null)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "New job is null");
+                        _diagnostics.Logger.log(logLevels.Error, "New job is null");
                         throw new NotImplementedException();
                     }
                     (UserDevice as IVSDevice).JobChangedAfterLastSessionStart = true;
@@ -470,7 +467,7 @@ namespace Managers
                     setSynchronizationManagerCurrentJob((UserDevice as IVSDevice).HardwareInformation, (UserDevice as IVSDevice).CurrentEnvironment, job, UserDevice as IVSDevice, false, out syncInfo);
                     if (syncInfo != null && syncInfo.EnvironmentRelatedChanges.SomethingChanged)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                        _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                         throw new NotImplementedException();
                     }
 
@@ -487,7 +484,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -515,7 +512,7 @@ namespace Managers
                 // new one.
                 _codeAutolearnStartRecipeId = recipe.ParamId;
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -539,7 +536,7 @@ namespace Managers
                 }
                 catch (Exception e)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, e.ToString());
                     // Any failure, including the missing-image case above, reaches the caller as
                     // the same "Image not available" error, and the original exception is only
                     // logged.
@@ -556,7 +553,7 @@ namespace Managers
                 // needEnd is assigned before the permission check because an out parameter must be
                 // set before the method throws.
                 needEnd = false;
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -568,7 +565,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -580,7 +577,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -605,7 +602,7 @@ namespace Managers
                 // syncInfo is dereferenced without a null check, unlike in FocusAutolearnEnd.
                 if (syncInfo.EnvironmentRelatedChanges.SomethingChanged)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                    _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                     throw new NotImplementedException();
                 }
                 
@@ -634,7 +631,7 @@ namespace Managers
                 {
                     // An error stops the refresh at the failing recipe, so the remaining recipes
                     // keep their old images and results.
-                    _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, e.ToString());
                 }
             }
         }
@@ -659,7 +656,7 @@ namespace Managers
 
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Operator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }

@@ -8,20 +8,14 @@ namespace Managers
     using System.Linq;
     using Utilities;
     using ApplicationDiagnostics;
-    using Managers.Exceptions;
-    using Managers.DeviceCommunicationInterface.Enums;
+    using global::Managers.Exceptions;
     using BaseInterfaces.Enums;
-    using Managers.DeviceCommunicationInterface.Ethernet;
     using Common;
     using DomainObjects.Devices;
-    using Managers.Devices;
+    using global::Managers.Devices;
     using Common.Enums;
     using Common.Interfaces;
-    using Common.Exceptions;
-    using Common.Enums.Validations;
     using BaseInterfaces;
-    using ManagerObjects;
-    using Common.Extensions;
 
     /// <summary>
     /// Synchronization manager class.
@@ -37,7 +31,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -85,8 +79,8 @@ namespace Managers
                 // are while uploads are pending.
                 if(_multipleDevicesUploadPackageCount == 0)
                 {
-                    // Subscribers on fw are invoked synchronously while this lock is still held.
-                    DelegatesUtilities.InvokeSyncOnInvocationList(fw, _multipleDevicesUploadPackageResults);
+                    // Subscribers on MultipleDevicesUploadPackageCompleted are invoked synchronously while this lock is still held.
+                    DelegatesUtilities.InvokeSyncOnInvocationList(MultipleDevicesUploadPackageCompleted, _multipleDevicesUploadPackageResults);
                     _multipleDevicesUploadPackageInProgress = false;
                 }
             }
@@ -102,7 +96,7 @@ namespace Managers
             // Advanced class the other operations require.
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.ExtraAdvanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerExpert))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -114,13 +108,13 @@ namespace Managers
                 {
                     if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.StartNetAutoset())
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot start net autoset");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot start net autoset");
                         return false;
                     }
                 }
                 catch (Exception e)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot start net autoset: " + e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot start net autoset: " + e.ToString());
                     return false;
                 }
 
@@ -138,7 +132,7 @@ namespace Managers
             // caller.
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.ExtraAdvanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerExpert))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -147,7 +141,7 @@ namespace Managers
                 if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.AbortNetAutoset())
                 {
                     result = false;
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot abort net autoset");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot abort net autoset");
                 }
                 
                 // The device environment is read again whether or not the abort succeeded, so the
@@ -168,7 +162,7 @@ namespace Managers
             // that order, so the local state reflects the removal.
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -196,7 +190,7 @@ namespace Managers
                 bool result = true;
                 _startDPMAutolearnRecipeId = recipe.ParamId;
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -238,7 +232,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -253,7 +247,7 @@ namespace Managers
         /// Ends dmp autolearn.
         /// </summary>
         /// <param name="endMode">The end mode.</param>
-        public void EndDPMAutolearn(Managers.DeviceCommunicationInterface.Base.enumDPMAutolearnEndModes endMode)
+        public void EndDPMAutolearn(global::Managers.DeviceCommunicationInterface.Base.enumDPMAutolearnEndModes endMode)
         {
             // Ends autolearn, loads the configuration the device now holds as the current job, and
             // then refreshes the offline image and result for every recipe.
@@ -263,7 +257,7 @@ namespace Managers
 
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -272,7 +266,7 @@ namespace Managers
 
                 // The configuration stream from endDPMAutolearn is dereferenced without a null
                 // check, so that call must always supply one.
-                _diagnostics.Logger.logFile(logLevels.logFILE, "ConfigurationOnDeviceAfterDPMAutolearn.xml", lastSetConfigurationOnDeviceStream.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Verbose, "ConfigurationOnDeviceAfterDPMAutolearn.xml", lastSetConfigurationOnDeviceStream.ToArray());
 
                 setSynchronizationManagerCurrentJob((UserDevice as DomainObjects.Devices.IVSDevice).HardwareInformation, (UserDevice as DomainObjects.Devices.IVSDevice).CurrentEnvironment,
                     lastSetConfigurationOnDeviceStream, UserDevice as DomainObjects.Devices.IVSDevice, true, out jobInformation);
@@ -282,7 +276,7 @@ namespace Managers
                 // on the environment is logged and raised as NotImplementedException.
                 if ((jobInformation != null) && (jobInformation.EnvironmentRelatedChanges.SomethingChanged))
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                    _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                     throw new NotImplementedException();
                 }
 
@@ -310,7 +304,7 @@ namespace Managers
                 {
                     // A failure while refreshing images is only logged; the new job has already
                     // been set at this point.
-                    _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                    _diagnostics.Logger.log(logLevels.Error, e.ToString());
                 }
             }
         }
@@ -328,12 +322,12 @@ namespace Managers
             {
                 if (CurrentJob == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Current job is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Current job is null.");
                     return null;
                 }
                 if (UserDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "User device is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "User device is null.");
                     return null;
                 }
 
@@ -342,7 +336,7 @@ namespace Managers
                 var jobStream = UserSlaveDevice != null ? (UserSlaveDevice as global::Managers.Devices.IVSSlave).SerializeJob(CurrentJob) : (UserDevice as DomainObjects.Devices.IVSDevice).SerializeJob(CurrentJob);
                 if (jobStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot get job stream.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot get job stream.");
                     return null;
                 }
 
@@ -361,7 +355,7 @@ namespace Managers
                         var lastSetConfigurationOfflineImageStream = pair.Value;
                         if (lastSetConfigurationOfflineImageStream == null)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot get image memory stream.");
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot get image memory stream.");
                             // A single missing image makes the whole export fail rather than
                             // leaving that image out of the archive.
                             return null;
@@ -388,7 +382,7 @@ namespace Managers
                 var zipStream = CompressionUtilities.CompressStreamsToZipStream(dict);
                 if (zipStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot create job and job schema zip stream.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot create job and job schema zip stream.");
                     return null;
                 }
 
@@ -412,7 +406,7 @@ namespace Managers
             {
                 if (UserDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "User device is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "User device is null.");
                     return null;
                 }
 
@@ -424,20 +418,20 @@ namespace Managers
                 var jobStream = getCurrentJob();
                 if (jobStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot get job from device.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot get job from device.");
                     return null;
                 }
 
                 var dict = new Dictionary<string, MemoryStream>();
                 dict.Add("Job.xml", jobStream);
 
-                _diagnostics.Logger.log(logLevels.logDEBUG, "Get job schema.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Get job schema.");
                 // Here the schema comes from the device's compiled template rather than the local
                 // JobSchema used by GetJobFileStream.
                 var jobSchemaStream = (UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.GetCompiledTemplate("JobSchema.xsd");
                 if (jobSchemaStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Job schema stream is null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Job schema stream is null.");
                     return null;
                 }
                 dict.Add("JobSchema.xsd", jobSchemaStream);
@@ -448,7 +442,7 @@ namespace Managers
                 var zipStream = CompressionUtilities.CompressStreamsToZipStream(dict);
                 if (zipStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot create job and job schema zip stream.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot create job and job schema zip stream.");
                     return null;
                 }
 
@@ -470,13 +464,13 @@ namespace Managers
             {
                 jobInformation = null;
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
 
                 var device = UserDevice as DomainObjects.Devices.IVSDevice;
-                if (device.SessionType != ConnectionModes.Offline)
+                if (device.SessionType != ConnectionModes.Configuration)
                 {
                     // A null session type means there is no session at all, so there is nothing to
                     // disconnect.
@@ -486,7 +480,7 @@ namespace Managers
                         setUserDevice(device);
                     }
 
-                    startService(ConnectionModes.Offline);
+                    startService(ConnectionModes.Configuration);
                 }
 
                 // The file stream is not disposed in this method.
@@ -498,7 +492,7 @@ namespace Managers
 
                 // The configuration from the archive is dereferenced without a null check, so the
                 // archive must contain a job.
-                _diagnostics.Logger.logFile(logLevels.logFILE, "LastOpenConfigurationFromDiskConfiguration.xml", configuration.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Verbose, "LastOpenConfigurationFromDiskConfiguration.xml", configuration.ToArray());
 
                 IEnvironmentBase environment = UserSlaveDevice == null ? (UserDevice as DomainObjects.Devices.IVSDevice).CurrentEnvironment : (UserSlaveDevice as global::Managers.Devices.IVSSlave).CurrentEnvironment;
                 IHardwareInfoBase hardwareInfo = UserSlaveDevice == null ? (UserDevice as DomainObjects.Devices.IVSDevice).HardwareInformation : (UserSlaveDevice as global::Managers.Devices.IVSSlave).HardwareInformation;
@@ -551,7 +545,7 @@ namespace Managers
             // edited.
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -563,7 +557,7 @@ namespace Managers
 
                 if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.StartRecordingImages(lastImagesCount))
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot start recording.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot start recording.");
                     return false;
                 }
                 return true;
@@ -583,7 +577,7 @@ namespace Managers
             {
                 recordedImages = null;
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -625,7 +619,7 @@ namespace Managers
             {
                 if (UserSlaveDevice != null)
                 {
-                    _diagnostics.Logger.log(logLevels.logFILE, "Set Offline Image not supported on Slave througth Id-Net.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Set Offline Image not supported on Slave througth Id-Net.");
                     return;
                 }
 				if ((UserDevice as DomainObjects.Devices.IVSDevice).AsSerialPortConnection != null && !force)
@@ -633,7 +627,7 @@ namespace Managers
                     return;
                 }
 
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -641,7 +635,7 @@ namespace Managers
                 // The image size must exactly match the cropping region of the current recipe, in
                 // pixels. Example: a 640 by 480 region needs an image of PixelWidth 640 and
                 // PixelHeight 480.
-                if ((UserDevice as DomainObjects.Devices.IVSDevice).SessionType != ConnectionModes.Offline)
+                if ((UserDevice as DomainObjects.Devices.IVSDevice).SessionType != ConnectionModes.Configuration)
                 {
                     throw new GenericFailureException("Configuration session not started.");
                 }
@@ -673,7 +667,7 @@ namespace Managers
             // throws when there is no current mode or when the requested mode is already set.
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.Advanced))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -689,9 +683,9 @@ namespace Managers
                     throw new GenericFailureException(configurationMode + " already set.");
                 }
 
-                // Any mode other than OffLine runs the job live, so pending job changes are
+                // Any mode other than Offline runs the job live, so pending job changes are
                 // synchronized first.
-                if (configurationMode != ConfigurationModes.OffLine)
+                if (configurationMode != ConfigurationModes.Offline)
                 {
                     global::Managers.Devices.Device device = UserSlaveDevice != null ? (global::Managers.Devices.Device)(UserSlaveDevice as global::Managers.Devices.IVSSlave) : (UserDevice as DomainObjects.Devices.IVSDevice);
                     if (NeedSendFullJobNew)
@@ -704,7 +698,7 @@ namespace Managers
                 {
                     // The terminal stream is opened before the mode change. If the mode change
                     // then fails, TerminalStream keeps the new stream.
-                    if (configurationMode == ConfigurationModes.OpenTerminal)
+                    if (configurationMode == ConfigurationModes.Run)
                     {
                         Stream terminalStream;
                         if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.OpenTerminalStream(out terminalStream))
@@ -720,9 +714,9 @@ namespace Managers
                         throw new GenericFailureException("Cannot change device mode to: " + configurationMode);
                     }
 
-                    // TerminalStream is cleared for every mode except OpenTerminal, so it is
+                    // TerminalStream is cleared for every mode except Run, so it is
                     // non-null only while the terminal mode is active.
-                    if (configurationMode != ConfigurationModes.OpenTerminal)
+                    if (configurationMode != ConfigurationModes.Run)
                     {
                         TerminalStream = null;
                     }
@@ -741,7 +735,7 @@ namespace Managers
                 }
 
                 // To improve quick live function and do not show misaligned region
-                if (configurationMode == ConfigurationModes.OffLine)
+                if (configurationMode == ConfigurationModes.Offline)
                 {
                     // When the device supports GetExtraImage, stored offline images are reused and
                     // only missing ones are acquired. Without that support, every recipe gets a
@@ -765,11 +759,11 @@ namespace Managers
                     {
                         // Failures while refreshing offline images are only logged; the mode
                         // change itself has already succeeded.
-                        _diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, e.ToString());
                     }
                 }
 
-                _diagnostics.Logger.log(logLevels.logDEBUG, "...device mode changed to " + configurationMode + "...");
+                _diagnostics.Logger.log(logLevels.Verbose, "...device mode changed to " + configurationMode + "...");
             }
         }
 
@@ -788,14 +782,14 @@ namespace Managers
                 MonitorModes? lastDeviceMonitorMode = UserSlaveDevice == null ? (UserDevice as DomainObjects.Devices.IVSDevice).LastDeviceMonitorMode : null;
                 if (UserSlaveDevice != null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Change device monitor session not implemented for slave.");
+                    _diagnostics.Logger.log(logLevels.Error, "Change device monitor session not implemented for slave.");
                     return false;
                 }
                 // This branch covers a device with no current monitor mode, although it logs the
                 // slave message.
                 if (lastDeviceMonitorMode == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Change device monitor session not implemented for slave.");
+                    _diagnostics.Logger.log(logLevels.Error, "Change device monitor session not implemented for slave.");
                     return false;
                 }
 
@@ -807,13 +801,13 @@ namespace Managers
                 if (UserSlaveDevice == null)
                 {
                     // As in the configuration mode change, the terminal stream is opened first and
-                    // is cleared for any mode other than OpenTerminal.
-                    if (monitorMode == MonitorModes.OpenTerminal)
+                    // is cleared for any mode other than Polling.
+                    if (monitorMode == MonitorModes.Polling)
                     {
                         Stream terminalStream;
                         if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.OpenTerminalStream(out terminalStream))
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot open terminal stream");
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot open terminal stream");
                             return false;
                         }
 
@@ -822,18 +816,18 @@ namespace Managers
 
                     if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.ChangeDeviceMonitorSessionMode(monitorMode, monitorSettings))
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot change device mode to: " + monitorMode);
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot change device mode to: " + monitorMode);
                         return false;
                     }
 
-                    if (monitorMode != MonitorModes.OpenTerminal)
+                    if (monitorMode != MonitorModes.Polling)
                     {
                         TerminalStream = null;
                     }
                 }
                 else
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Change device monitor session not implemented for slave.");
+                    _diagnostics.Logger.log(logLevels.Error, "Change device monitor session not implemented for slave.");
                     return false;
                 }
                 return true;
@@ -854,7 +848,7 @@ namespace Managers
             {
                 if (!setMonitorSettings(settings))
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot set monitor settings.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot set monitor settings.");
                     return false;
                 }
                 return true;

@@ -12,8 +12,6 @@ using System.Linq;
 using Common;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
-using DomainObjects.Recipes;
-using DomainObjects.Jobs;
 using System.Xml.Schema;
 using Managers.Devices;
 using Managers.Exceptions;
@@ -32,7 +30,7 @@ namespace Managers
                     // gets the job instead of the master.
                     Device deviceToSynch = null;
                     if (UserSlaveDevice != null)
-                    { deviceToSynch = UserSlaveDevice as Managers.Devices.IVSSlave; }
+                    { deviceToSynch = UserSlaveDevice as global::Managers.Devices.IVSSlave; }
                     else { deviceToSynch = UserDevice as DomainObjects.Devices.IVSDevice; }
                     // A forced disconnect swallows a failed job push so the device is still
                     // released; a normal disconnect lets the failure propagate and the device
@@ -60,7 +58,7 @@ namespace Managers
 
         /// <summary>
         /// Clears the user device, slave, firmware-update device and current job whether or not the
-        /// device is null, and raises the ek event asynchronously. When unsubscribing fails, the
+        /// device is null, and raises the UserDeviceChanged event asynchronously. When unsubscribing fails, the
         /// same cleanup runs before rethrowing, so the manager never keeps a half-disconnected
         /// device.
         /// </summary>
@@ -86,28 +84,28 @@ namespace Managers
                     // Simulators are marked closed on both paths so they can be reconnected later.
                     if (device.IsSimulator)
                     {
-                        (device as DomainObjects.Devices.IVSDevice).StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Closed;
+                        (device as DomainObjects.Devices.IVSDevice).StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Running;
                     }
                     this.UserDeviceForFirmwareUpdate = null;
                     this.UserDevice = null;
                     UserSlaveDevice = null;
                     this.resetCurrentJob();
-                    DelegatesUtilities.InvokeAsyncOnInvocationList(ek, null);
+                    DelegatesUtilities.InvokeAsyncOnInvocationList(UserDeviceChanged, null);
                     if (isSerialConnection)
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.SerialDeviceReset);
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.SerialDeviceReset);
                     else
                         throw e;
                 }
                 if (device.IsSimulator)
                 {
-                    (device as DomainObjects.Devices.IVSDevice).StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Closed;
+                    (device as DomainObjects.Devices.IVSDevice).StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Running;
                 }
             }
             this.UserDeviceForFirmwareUpdate = null;
             this.UserDevice = null;
             UserSlaveDevice = null;
             this.resetCurrentJob();
-            DelegatesUtilities.InvokeAsyncOnInvocationList(ek, null);
+            DelegatesUtilities.InvokeAsyncOnInvocationList(UserDeviceChanged, null);
         }
 
         /// <summary>
@@ -120,13 +118,13 @@ namespace Managers
             {
                 if (!this.NeedSendFullJobNew)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR,"NeedSendFullJobNew is " + this.NeedSendFullJobNew);
+                    this._diagnostics.Logger.log(logLevels.Error,"NeedSendFullJobNew is " + this.NeedSendFullJobNew);
 
                     throw new InvalidOperationException();
                 }
                 Device deviceToSynch = null;
                 if (UserSlaveDevice != null)
-                { deviceToSynch = UserSlaveDevice as Managers.Devices.IVSSlave; }
+                { deviceToSynch = UserSlaveDevice as global::Managers.Devices.IVSSlave; }
                 else { deviceToSynch = UserDevice as DomainObjects.Devices.IVSDevice; }
                 synchCurrentJobToDevice(CurrentJob, deviceToSynch);
             }
@@ -203,7 +201,7 @@ namespace Managers
                             }
                             catch (System.Exception ex)
                             {
-                                this._diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                this._diagnostics.Logger.log(logLevels.Error, ex.ToString());
                             }
                         }
                     }
@@ -223,10 +221,10 @@ namespace Managers
                         }
                     }
                 }
-                // Listeners on fv are notified synchronously before ShutdownInformation is
+                // Listeners on DeviceReconnected are notified synchronously before ShutdownInformation is
                 // cleared.
-                DelegatesUtilities.InvokeSyncOnInvocationList(this.fv);
-                this._diagnostics.Logger.log(logLevels.logINFO, "Device reconnected.");
+                DelegatesUtilities.InvokeSyncOnInvocationList(this.DeviceReconnected);
+                this._diagnostics.Logger.log(logLevels.Information, "Device reconnected.");
                 this.ShutdownInformation = null;
             }
         }
@@ -242,7 +240,7 @@ namespace Managers
             {
                 jobInformation = null;
                 failedOnSlaves = null;
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Configurator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -259,30 +257,30 @@ namespace Managers
                 }
                 if (defaultJob == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Default job does not exist.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Default job does not exist.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 StartConfigurationSessionOnJob(defaultJob, setAsStartupJob, out jobInformation, out startRecipe);
                 // The master check runs after the session is open, so a non-master device is left
                 // in a configuration session when this throws.
                 if (!this.UserDevice.IsMaster)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "User device is not configured as master.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "User device is not configured as master.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 // aplico la regla sobre el clon para seguir trabajando sobre el mismo cuando sea necesario
                 IJobBase ij = this.CurrentJob.Clone() as IJobBase;
                 // Only the pack-track and roll-track cluster modes are supported; roll-track uses
                 // phase-mode rules when clusterOperatingMode is PhaseMode and multi-data rules
                 // otherwise, including when it is null.
-                if(operatingMode == EnumOpModeType.ClusterPackTrack)
+                if(operatingMode == EnumOpModeType.PackTrackMode)
                 {
                     this.CurrentJob.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesMaster();
                     ij.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesSlave();
                 }
-                else if(operatingMode == EnumOpModeType.ClusterRollTrack)
+                else if(operatingMode == EnumOpModeType.PhaseMode)
                 {
-                    if (clusterOperatingMode == EnumClusterOperatingMode.PhaseMode)
+                    if (clusterOperatingMode == EnumClusterOperatingMode.Synchronized)
                     {
                         CurrentJob.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesMaster();
                         ij.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesSlave();
@@ -295,20 +293,20 @@ namespace Managers
                 }
                 else
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, operatingMode + "cluster operating mode is not supported.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, operatingMode + "cluster operating mode is not supported.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
-                this._diagnostics.Logger.log(logLevels.logINFO, "Sending job to master...");
+                this._diagnostics.Logger.log(logLevels.Information, "Sending job to master...");
                 // The master receives its job before the slaves do.
                 this.synchCurrentJobToDevice(this.CurrentJob, this.UserDevice as DomainObjects.Devices.IVSDevice);
 
-                this._diagnostics.Logger.log(logLevels.logINFO, "Sending job to slaves...");
+                this._diagnostics.Logger.log(logLevels.Information, "Sending job to slaves...");
                 // The clone is serialized in the device's own job format for the slaves.
                 MemoryStream jobStream = (this.UserDevice as DomainObjects.Devices.IVSDevice).SerializeJob(ij);
                 if (jobStream == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot serialize current job.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot serialize current job.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 sendJobToSlaves(jobStream, this.UserDevice.AsMaster.ClusterSlaves, out failedOnSlaves);
 
@@ -325,7 +323,7 @@ namespace Managers
         {
             lock (this)
             {
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Configurator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -344,8 +342,8 @@ namespace Managers
                     this.StartConfigurationSessionOnJob(defaultJobListItem, false, out jobInformation, out startRecipe);
                     if (jobInformation.EnvironmentRelatedChanges.SomethingChanged)
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Not expected job changes.");
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                        this._diagnostics.Logger.log(logLevels.Error, "Not expected job changes.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                     }
                     this.CurrentJob.GlobalJobRules.ApplyLQLRecalibrationRules();
                     // The flag is set so the push below sends the full modified job.
@@ -358,8 +356,8 @@ namespace Managers
                     this.StartConfigurationSessionOnJob(jobListItem, false, out jobInformation, out startRecipe);
                     if (jobInformation.EnvironmentRelatedChanges.SomethingChanged)
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Not expected job changes.");
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                        this._diagnostics.Logger.log(logLevels.Error, "Not expected job changes.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                     }
                 }
             }
@@ -374,7 +372,7 @@ namespace Managers
             lock (this)
             {
                 jobInformation = null;
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.MonitorActivator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Monitor))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -382,13 +380,13 @@ namespace Managers
                 MemoryStream deviceCurrentJobStream = this.getCurrentJob();
                 if (deviceCurrentJobStream == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot get job from device.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot get job from device.");
                     this.endService();
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 // The raw job is kept in a log file so the last loaded configuration can be
                 // inspected.
-                this._diagnostics.Logger.logFile(logLevels.logINFO, "LastStartMonitorSessionOnCurrentJobConfiguration.xml", deviceCurrentJobStream.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Information, "LastStartMonitorSessionOnCurrentJobConfiguration.xml", deviceCurrentJobStream.ToArray());
                 ISynchronizationInformationExtended jobInformationEx;
                 try
                 {
@@ -396,7 +394,7 @@ namespace Managers
                 }
                 catch (System.Exception exception)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot set current synchronization manager job.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot set current synchronization manager job.");
                     this.endService();
                     // The service is closed before rethrowing so a failed load does not leave a
                     // session open.
@@ -406,9 +404,9 @@ namespace Managers
                 // session.
                 if (jobInformationEx != null && jobInformationEx.EnvironmentRelatedChanges.SomethingChangedMonitor)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                     this.endService();
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 jobInformation = jobInformationEx;
             }
@@ -423,7 +421,7 @@ namespace Managers
             lock (this)
             {
                 jobInformation = null;
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Configurator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -431,18 +429,18 @@ namespace Managers
                 MemoryStream deviceCurrentJobStream = this.getCurrentJob();
                 if (deviceCurrentJobStream == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot get job from device.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot get job from device.");
                     this.endService();
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
-                this._diagnostics.Logger.logFile(logLevels.logINFO, "LastStartConfigurationSessionOnCurrentJob.xml", deviceCurrentJobStream.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Information, "LastStartConfigurationSessionOnCurrentJob.xml", deviceCurrentJobStream.ToArray());
                 try
                 {
                     this.setSynchronizationManagerCurrentJob((this.UserDevice as DomainObjects.Devices.IVSDevice).HardwareInformation, (this.UserDevice as DomainObjects.Devices.IVSDevice).CurrentEnvironment, deviceCurrentJobStream, this.UserDevice as DomainObjects.Devices.IVSDevice,true, out jobInformation);
                 }
                 catch (System.Exception exception)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot set current synchronization manager job.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot set current synchronization manager job.");
                     this.endService();
                     throw exception;
                 }
@@ -461,16 +459,16 @@ namespace Managers
                 }
                 catch (System.Exception ex)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                    this._diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 }                
                 #endregion
                 // Environment changes are checked after image sync, so a rejected session may
                 // already have replaced offline images.
                 if (jobInformation != null && jobInformation.EnvironmentRelatedChanges.SomethingChanged)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                     this.endService();
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
             }
         }
@@ -494,7 +492,7 @@ namespace Managers
             {
                 startRecipe = null;
                 jobInformation = null;
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Configurator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -509,7 +507,7 @@ namespace Managers
                     }
                     catch (System.Exception ex)
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                        this._diagnostics.Logger.log(logLevels.Error, ex.ToString());
                         this.endService();
                         throw ex;
                     }
@@ -518,18 +516,18 @@ namespace Managers
                 MemoryStream deviceCurrentJobStream = this.getCurrentJob();
                 if (deviceCurrentJobStream == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot get job from device.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot get job from device.");
                     this.endService();
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
-                this._diagnostics.Logger.logFile(logLevels.logINFO, "LastStartConfigurationSessionOnJobConfiguration.xml", deviceCurrentJobStream.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Information, "LastStartConfigurationSessionOnJobConfiguration.xml", deviceCurrentJobStream.ToArray());
                 try
                 {
                     this.setSynchronizationManagerCurrentJob((this.UserDevice as DomainObjects.Devices.IVSDevice).HardwareInformation, (this.UserDevice as DomainObjects.Devices.IVSDevice).CurrentEnvironment, deviceCurrentJobStream, this.UserDevice as DomainObjects.Devices.IVSDevice, true,out jobInformation);
                 }
                 catch (System.Exception exception)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot set current synchronization manager job.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot set current synchronization manager job.");
                     this.endService();
                     throw exception;
                 }
@@ -546,7 +544,7 @@ namespace Managers
                 }
                 catch (System.Exception ex)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                    this._diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 }
                 #endregion
             }
@@ -565,7 +563,7 @@ namespace Managers
             lock (this)
             {
                 jobInformation = null;
-                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Configurator))
+                if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -578,11 +576,11 @@ namespace Managers
                     {
                         try
                         {
-                            synchCurrentJobToDevice(CurrentJob, this.UserSlaveDevice as Managers.Devices.IVSSlave);
+                            synchCurrentJobToDevice(CurrentJob, this.UserSlaveDevice as global::Managers.Devices.IVSSlave);
                         }
                         catch (Exception ex)
                         {
-                            this._diagnostics.Logger.log(logLevels.logINFO, "Cannot synch job with slave "+ this.UserSlaveDevice.Theorical.ClusterIdentifier+". \n"+ ex.ToString());
+                            this._diagnostics.Logger.log(logLevels.Information, "Cannot synch job with slave "+ this.UserSlaveDevice.Theorical.ClusterIdentifier+". \n"+ ex.ToString());
                             NeedSendFullJobNew = false;
                         }
                     }
@@ -590,20 +588,20 @@ namespace Managers
                     {
                         // Failing to end a slave session is only logged; the slave is dropped
                         // either way.
-                        if ((this.UserSlaveDevice as Managers.Devices.IVSSlave).SessionStarted && !this.endSessionWithSlave(this.UserSlaveDevice as Managers.Devices.IVSSlave))
+                        if ((this.UserSlaveDevice as global::Managers.Devices.IVSSlave).SessionStarted && !this.endSessionWithSlave(this.UserSlaveDevice as global::Managers.Devices.IVSSlave))
                         {
-                            this._diagnostics.Logger.log(logLevels.logERROR, "Cannot end session with slave " + this.UserSlaveDevice.Theorical.ClusterIdentifier);
+                            this._diagnostics.Logger.log(logLevels.Error, "Cannot end session with slave " + this.UserSlaveDevice.Theorical.ClusterIdentifier);
                         }
                         UserSlaveDevice = null;
                     }
                     MemoryStream deviceCurrentJobStream = this.getCurrentJob();
-                    this._diagnostics.Logger.logFile(logLevels.logINFO, "EndSessionSlaveGetCurrentJob", deviceCurrentJobStream.ToArray());
+                    this._diagnostics.Logger.logFile(logLevels.Information, "EndSessionSlaveGetCurrentJob", deviceCurrentJobStream.ToArray());
                     this.setSynchronizationManagerCurrentJob((this.UserDevice as DomainObjects.Devices.IVSDevice).HardwareInformation, (this.UserDevice as DomainObjects.Devices.IVSDevice).CurrentEnvironment, deviceCurrentJobStream, this.UserDevice as DomainObjects.Devices.IVSDevice,true,out jobInformation);
                     return;
                 }
-                Managers.Devices.Device deviceToSynch = null;
+                global::Managers.Devices.Device deviceToSynch = null;
                 if (UserSlaveDevice != null)
-                { deviceToSynch = UserSlaveDevice as Managers.Devices.IVSSlave; }
+                { deviceToSynch = UserSlaveDevice as global::Managers.Devices.IVSSlave; }
                 else { deviceToSynch = UserDevice as DomainObjects.Devices.IVSDevice; }
                 if (NeedSendFullJobNew)
                 {
@@ -611,24 +609,24 @@ namespace Managers
                 }
                 if(UserSlaveDevice != null)
                 {
-                    if ((this.UserSlaveDevice as Managers.Devices.IVSSlave).SessionStarted && !this.endSessionWithSlave(this.UserSlaveDevice as Managers.Devices.IVSSlave))
+                    if ((this.UserSlaveDevice as global::Managers.Devices.IVSSlave).SessionStarted && !this.endSessionWithSlave(this.UserSlaveDevice as global::Managers.Devices.IVSSlave))
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Cannot end session with slave " + this.UserSlaveDevice.Theorical.ClusterIdentifier);
+                        this._diagnostics.Logger.log(logLevels.Error, "Cannot end session with slave " + this.UserSlaveDevice.Theorical.ClusterIdentifier);
                     }
                     UserSlaveDevice = null;
                 }
-                Managers.Devices.IVSSlave iIVSSlave = (this.UserDevice.AsMaster as Managers.Devices.IVSMaster).GetSlave(slaveIdentifier);
+                global::Managers.Devices.IVSSlave iIVSSlave = (this.UserDevice.AsMaster as global::Managers.Devices.IVSMaster).GetSlave(slaveIdentifier);
                 if (iIVSSlave == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Failed to get slave.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Failed to get slave.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 if (!iIVSSlave.SessionStarted)
                 {
                     if (!(this.UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.StartSessionSlave(slaveIdentifier))
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Cannot start session with current slave.");
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.SlaveNotAvailable);
+                        this._diagnostics.Logger.log(logLevels.Error, "Cannot start session with current slave.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.SlaveNotAvailable);
                     }
                     iIVSSlave.SessionStarted = true;
                 }
@@ -640,16 +638,16 @@ namespace Managers
                     XmlSchema environmentSchema = XmlUtilities.GetSchemaFromStream(schemaStream);
                     if (environmentSchema == null)
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Environment schema slave is null.");
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                        this._diagnostics.Logger.log(logLevels.Error, "Environment schema slave is null.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                     }
                     iIVSSlave.EnvironmentSchema = environmentSchema;
                 }
                 MemoryStream EnvironmentStreamSlave = this.getEnvironmentSlave(iIVSSlave.Theorical.ClusterIdentifier);
                 if (EnvironmentStreamSlave == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Slave environment stream is null");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Slave environment stream is null");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 iIVSSlave.SetCurrentEnvironmentFromStream(EnvironmentStreamSlave);
                 MemoryStream hardwareInfoSchemaStreamSlave = (this.UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.GetCompiledTemplateSlave(iIVSSlave.Theorical.ClusterIdentifier, "HardwareInfoSchema.xsd");
@@ -657,13 +655,13 @@ namespace Managers
                 XmlSchema hardwareInfoSchemaSlave = XmlUtilities.GetSchemaFromStream(hardwareInfoSchemaStreamSlave);
                 if (hardwareInfoSchemaSlave == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.logERROR, "Cannot parse hardware info schema.");
-                    throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot parse hardware info schema.");
+                    throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 iIVSSlave.HardwareInformationSchema = hardwareInfoSchemaSlave;
                 iIVSSlave.HardwareInformationStream = hardwareStreamSlave;
                 MemoryStream jobSchemaSlaveStream = this.getJobSchemaSlave(iIVSSlave.Theorical.ClusterIdentifier);
-                this._diagnostics.Logger.logFile(logLevels.logINFO, "LastGetJobSchemaSlave.xsd", jobSchemaSlaveStream.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Information, "LastGetJobSchemaSlave.xsd", jobSchemaSlaveStream.ToArray());
                 // The job schema is fetched and logged every time, but it is parsed only when none
                 // is cached.
                 if (iIVSSlave.JobSchema == null)
@@ -671,19 +669,19 @@ namespace Managers
                     XmlSchema jobSchemaSlave = XmlUtilities.GetSchemaFromStream(jobSchemaSlaveStream);
                     if (jobSchemaSlave == null)
                     {
-                        this._diagnostics.Logger.log(logLevels.logERROR, "Job schema slave is null.");
-                        throw new Exceptions.DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                        this._diagnostics.Logger.log(logLevels.Error, "Job schema slave is null.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                     }
                     iIVSSlave.JobSchema = jobSchemaSlave;
                 }
                 (this.UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.RefreshJobListSlave(iIVSSlave.Theorical.ClusterIdentifier);
                 MemoryStream getCurrentJobSlaveStream = this.getCurrentJobSlave(iIVSSlave.Theorical.ClusterIdentifier);
-                this._diagnostics.Logger.logFile(logLevels.logINFO, "StartSessionSlaveGetCurrentJobSlave", getCurrentJobSlaveStream.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Information, "StartSessionSlaveGetCurrentJobSlave", getCurrentJobSlaveStream.ToArray());
                 this.setSynchronizationManagerCurrentJob(iIVSSlave.HardwareInformation, iIVSSlave.CurrentEnvironment, getCurrentJobSlaveStream, iIVSSlave, true,out jobInformation);
                 // A new session starts with no job changes recorded, and the slave is marked as
-                // last in monitor configuration.
+                // last in offline configuration.
                 iIVSSlave.JobChangedAfterLastSessionStart = false;
-                iIVSSlave.LastDeviceConfigurationMode = new BaseInterfaces.Enums.ConfigurationModes?(BaseInterfaces.Enums.ConfigurationModes.Monitor);
+                iIVSSlave.LastDeviceConfigurationMode = new BaseInterfaces.Enums.ConfigurationModes?(BaseInterfaces.Enums.ConfigurationModes.Offline);
                 // Illuminator info is read only when the device advertises the
                 // IlluminatorSlaveInfo functionality and the slave has an online device.
                 if (iIVSSlave.OnlineDevice != null && this.HasFunctionalityImplemented("IlluminatorSlaveInfo"))

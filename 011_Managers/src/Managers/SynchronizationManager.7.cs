@@ -20,15 +20,12 @@ using DomainObjects;
 using Common.Enums;
 using Common.Interfaces.DomainObjects;
 using Managers.BackupRestore;
-using Managers.BackupRestore.Enums;
 using Managers.Exceptions;
 using Managers.LiquidLensRecalibration;
 using Managers.PackTrack;
 using Utilities;
 
 using BaseInterfaces;
-using BaseInterfaces.Devices.IdMatrix.Configurations;
-using BaseInterfaces.Devices.IdMatrix.Enums;
 #endregion
 
 namespace Managers
@@ -48,7 +45,7 @@ namespace Managers
         // SessionStarted stays true.
         if (!((IVSDevice)this.UserDevice).CommunicationInterface.EndSessionSlave(s.Theorical.ClusterIdentifier))
         {
-            this._diagnostics.Logger.log(logLevels.level1, "Cannot end session with slave " + s.Theorical.ClusterIdentifier);
+            this._diagnostics.Logger.log(logLevels.Information, "Cannot end session with slave " + s.Theorical.ClusterIdentifier);
             return false;
         }
         s.SessionStarted = false;
@@ -61,7 +58,7 @@ namespace Managers
       lock (this)
       {
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.UserEvents))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Monitor))
         {
           throw new UserNotAllowedException();
         }
@@ -74,7 +71,7 @@ namespace Managers
         // Temporary jobs are never opened on the device and count as success.
         if (!jobListItem.IsTemporary && !openJob(jobListItem, setAsStartupJob))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot open job " + jobListItem.Name + " on device.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot open job " + jobListItem.Name + " on device.");
           return false;
         }
         return true;
@@ -86,7 +83,7 @@ namespace Managers
       lock (this)
       {
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.UserEvents))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Monitor))
         {
           throw new UserNotAllowedException();
         }
@@ -95,22 +92,22 @@ namespace Managers
         // Monitor session.
         if (sessionType != ConnectionModes.Monitor || sessionType == null)
         {
-            _diagnostics.Logger.log(logLevels.level1, "Session is not monitor.");
+            _diagnostics.Logger.log(logLevels.Information, "Session is not monitor.");
             throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         if (!jobListItem.IsTemporary && !openJob(jobListItem, setAsStartupJob))
         {
-            _diagnostics.Logger.log(logLevels.level1, "Cannot open job " + jobListItem.Name + " on device.");
+            _diagnostics.Logger.log(logLevels.Information, "Cannot open job " + jobListItem.Name + " on device.");
             throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         MemoryStream currentJobStream = getCurrentJob();
         if (currentJobStream == null)
         {
-            _diagnostics.Logger.log(logLevels.level1, "Cannot get current job.");
+            _diagnostics.Logger.log(logLevels.Information, "Cannot get current job.");
             throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         // The fetched job is written to a diagnostic file at level 2 before it is installed.
-        _diagnostics.Logger.logFile(logLevels.level2, "LastOpenJobFromDeviceMonitorSession.xml", currentJobStream.ToArray());
+        _diagnostics.Logger.logFile(logLevels.Verbose, "LastOpenJobFromDeviceMonitorSession.xml", currentJobStream.ToArray());
         ISynchronizationInformationExtended jobInformation;
         setSynchronizationManagerCurrentJob(((IVSDevice)UserDevice).HardwareInformation,
       ((IVSDevice)UserDevice).CurrentEnvironment, currentJobStream, (IVSDevice)UserDevice, true, out jobInformation);
@@ -118,7 +115,7 @@ namespace Managers
         // new job in place. A monitor session must not bring in environment-dependent changes.
         if (jobInformation != null && jobInformation.EnvironmentRelatedChanges.SomethingChangedMonitor)
         {
-            _diagnostics.Logger.log(logLevels.level1, "Not expected environment dependent changes on job.");
+            _diagnostics.Logger.log(logLevels.Information, "Not expected environment dependent changes on job.");
             throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
       }
@@ -133,7 +130,7 @@ namespace Managers
         // This path works only on the master. Any selected slave device is rejected first.
         if (this.UserSlaveDevice != null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "This is not supported on ID-NET.");
+          _diagnostics.Logger.log(logLevels.Information, "This is not supported on ID-NET.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         var userManager = _userManager;
@@ -142,23 +139,23 @@ namespace Managers
           throw new UserNotAllowedException();
         }
         ConnectionModes? sessionType = ((IVSDevice)UserDevice).SessionType;
-        if (sessionType != ConnectionModes.Configure || sessionType == null)
+        if (sessionType != ConnectionModes.Configuration || sessionType == null)
         {
-            _diagnostics.Logger.log(logLevels.level1, "Session type is not configuration.");
+            _diagnostics.Logger.log(logLevels.Information, "Session type is not configuration.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         if (!jobListItem.IsTemporary && !openJob(jobListItem, setAsStartupJob))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot open job " + jobListItem.Name + " on device.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot open job " + jobListItem.Name + " on device.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         MemoryStream currentJobStream = this.getCurrentJob();
         if (currentJobStream == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot get current job.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot get current job.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
-        _diagnostics.Logger.logFile(logLevels.level2, "LastOpenJobFromDeviceConfigurationSessionConfiguration.xml", currentJobStream.ToArray());
+        _diagnostics.Logger.logFile(logLevels.Verbose, "LastOpenJobFromDeviceConfigurationSessionConfiguration.xml", currentJobStream.ToArray());
         setSynchronizationManagerCurrentJob(((IVSDevice)this.UserDevice).HardwareInformation, ((IVSDevice)this.UserDevice).CurrentEnvironment, currentJobStream, (IVSDevice)UserDevice, true, out jobInformation);
         // The default recipe is assigned before the image loop. It is still returned if image
         // acquisition later fails.
@@ -178,7 +175,7 @@ namespace Managers
         }
         catch (Exception ex)
         {
-          _diagnostics.Logger.log(logLevels.level1, ex.ToString());
+          _diagnostics.Logger.log(logLevels.Information, ex.ToString());
         }
       }
     }
@@ -201,7 +198,7 @@ namespace Managers
       lock (this)
       {
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Configuration))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
         {
           throw new UserNotAllowedException();
         }
@@ -213,7 +210,7 @@ namespace Managers
         // touched.
         if (!grm.SubscribeRootDomainObject(environment, out rei))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot subscribe environment to general rules manager");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot subscribe environment to general rules manager");
           throw new System.NotImplementedException();
         }
         garp = getDomainOjbectChangeRulesAffectedParameters(rei);
@@ -221,7 +218,7 @@ namespace Managers
         // parameter was changed by subscribing, the session is refused.
         if (garp.Any())
         {
-          _diagnostics.Logger.log(logLevels.level1, "Unexpected change of param: " + garp.First().XPath);
+          _diagnostics.Logger.log(logLevels.Information, "Unexpected change of param: " + garp.First().XPath);
           throw new System.NotImplementedException();
         }
         domainObjectEditingInfo = new DomainObjectEditingInfo<IEnvironmentBase>();
@@ -247,54 +244,54 @@ namespace Managers
       lock (this)
       {
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Configuration))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
         {
           throw new UserNotAllowedException();
         }
         environmentSchemaStream = getEnvironmentSchemaSlave(clusterIdentifier);
         if (environmentSchemaStream != null)
         {
-          _diagnostics.Logger.logFile(logLevels.level2, "LastGetSlaveEnvironment.xsd", environmentSchemaStream.ToArray());
+          _diagnostics.Logger.logFile(logLevels.Verbose, "LastGetSlaveEnvironment.xsd", environmentSchemaStream.ToArray());
         }
         // A null schema stream is passed on unchecked. A missing schema is reported as an unknown
         // cluster identifier rather than a generic failure.
         environmentSchema = XmlUtilities.GetSchemaFromStream(environmentSchemaStream);
         if (environmentSchema == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Environment schema slave is null.");
+          _diagnostics.Logger.log(logLevels.Information, "Environment schema slave is null.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.SlaveClusterIdentifierNotFound);
         }
         environmentStream = getEnvironmentSlave(clusterIdentifier);
         if (environmentStream == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Slave environment stream is null");
+          _diagnostics.Logger.log(logLevels.Information, "Slave environment stream is null");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
-        _diagnostics.Logger.logFile(logLevels.level2, "LastGetSlaveEnvironment.xml", environmentStream.ToArray());
+        _diagnostics.Logger.logFile(logLevels.Verbose, "LastGetSlaveEnvironment.xml", environmentStream.ToArray());
         // The stream is validated against the slave's own schema before parsing, and that schema
         // also builds the domain objects.
         if (!XmlUtilities.IsStreamValid(environmentStream, environmentSchema))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Slave environment stream is not valid");
+          _diagnostics.Logger.log(logLevels.Information, "Slave environment stream is not valid");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         domainObjectsManager = this._domainObjectsManagerFactory.CreateNewDomainObjectsManager(environmentSchema, this._languagesManager, this._diagnostics);
         environment = domainObjectsManager.GetEnvironmentInstance();
         if (!environment.Parse(environmentStream))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot parse slave environment stream.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot parse slave environment stream.");
           throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
         }
         grm = this._generalRulesManagerFactory.CreateNewGeneralRulesManager(this._userManager, this._diagnostics);
         if (!grm.SubscribeRootDomainObject(environment, out rei))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot subscribe environment to general rules manager");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot subscribe environment to general rules manager");
           throw new System.NotImplementedException();
         }
         garp = this.getDomainOjbectChangeRulesAffectedParameters(rei);
         if (garp.Any())
         {
-          _diagnostics.Logger.log(logLevels.level1, "Unexpected change of param: " + garp.First().XPath);
+          _diagnostics.Logger.log(logLevels.Information, "Unexpected change of param: " + garp.First().XPath);
           throw new System.NotImplementedException();
         }
         // Unlike the master session, nothing is stored on the device. The caller keeps this
@@ -329,7 +326,7 @@ namespace Managers
         // clone cannot be subscribed.
         if (CurrentJob == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot get current job copy: current job is null.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot get current job copy: current job is null.");
           return null;
         }
         // The caller edits this clone. SetCurrentSynchronizationManagerJobCopy is what turns it
@@ -339,13 +336,13 @@ namespace Managers
         IRulesExecutionInfo affectedParamsRei;
         if (!generalRulesManager.SubscribeRootDomainObject(toReturn, out affectedParamsRei))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot subscribe cloned job.");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot subscribe cloned job.");
           return null;
         }
         var affectedParams = getDomainOjbectChangeRulesAffectedParameters(affectedParamsRei);
         if (affectedParams.Any())
         {
-          _diagnostics.Logger.log(logLevels.level1, "Unexpected change of param: " + affectedParams.First().XPath);
+          _diagnostics.Logger.log(logLevels.Information, "Unexpected change of param: " + affectedParams.First().XPath);
           throw new System.NotImplementedException();
         }
         return new DomainObjectEditingInfo<IJobBase> { DomainObject = toReturn, GeneralRulesManager = generalRulesManager };
@@ -359,13 +356,13 @@ namespace Managers
       {
         jobChanges = null;
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Configuration))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
         {
           throw new UserNotAllowedException();
         }
         if (((IVSDevice)UserDevice).EnvironmentEditingInfo == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Current environment editing info is null.");
+          _diagnostics.Logger.log(logLevels.Information, "Current environment editing info is null.");
           throw new System.NotImplementedException();
         }
         var environmentEditingInfo = ((IVSDevice)UserDevice).EnvironmentEditingInfo;
@@ -378,9 +375,9 @@ namespace Managers
         if (((IVSDevice)UserDevice).SessionType != null)
         {
           ConnectionModes? sessionType = ((IVSDevice)UserDevice).SessionType;
-          if (sessionType != ConnectionModes.Configure || sessionType == null)
+          if (sessionType != ConnectionModes.Configuration || sessionType == null)
           {
-            _diagnostics.Logger.log(logLevels.level1, "Session type is not configuration.");
+            _diagnostics.Logger.log(logLevels.Information, "Session type is not configuration.");
             throw new System.NotImplementedException();
           }
           if (CurrentJob != null)
@@ -406,7 +403,7 @@ namespace Managers
         // Subscribing null detaches the edited environment from its rules manager.
         if (!environmentEditingInfoBack.GeneralRulesManager.SubscribeRootDomainObject(null, out rei))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Cannot unsubscribe environment from general rules manager");
+          _diagnostics.Logger.log(logLevels.Information, "Cannot unsubscribe environment from general rules manager");
           throw new System.NotImplementedException();
         }
 
@@ -423,7 +420,7 @@ namespace Managers
         // current.
         if (!(jobEditingInfo as DomainObjectEditingInfo<IJobBase>).GeneralRulesManager.SubscribeRootDomainObject(null, out rei))
         {
-          _diagnostics.Logger.log(logLevels.level1, "Failed to unsubscribe job from general rules manager.");
+          _diagnostics.Logger.log(logLevels.Information, "Failed to unsubscribe job from general rules manager.");
           throw new System.NotImplementedException();
         }
         IEnvironmentBase environment;
@@ -470,13 +467,13 @@ namespace Managers
       {
         jobChanges = null;
         var userManager = _userManager;
-        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.Configuration))
+        if (!userManager.CanExecuteUserTask(userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
         {
           throw new UserNotAllowedException();
         }
         if (UserDevice == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "User device is null.");
+          _diagnostics.Logger.log(logLevels.Information, "User device is null.");
           throw new System.NotImplementedException();
         }
         // Each requested role is refused if the device already holds it. For StandAlone that means
@@ -485,7 +482,7 @@ namespace Managers
         {
           if (UserDevice.IsMaster)
           {
-            _diagnostics.Logger.log(logLevels.level1, "Device is already master.");
+            _diagnostics.Logger.log(logLevels.Information, "Device is already master.");
             throw new System.NotImplementedException();
           }
         }
@@ -493,13 +490,13 @@ namespace Managers
         {
           if (UserDevice.IsSlave)
           {
-            _diagnostics.Logger.log(logLevels.level1, "Device is slave.");
+            _diagnostics.Logger.log(logLevels.Information, "Device is slave.");
             throw new System.NotImplementedException();
           }
         }
-        else if (newRole == EnumDeviceRole.StandAlone && !UserDevice.IsMaster && !UserDevice.IsSlave)
+        else if (newRole == EnumDeviceRole.Standalone && !UserDevice.IsMaster && !UserDevice.IsSlave)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Device is already stand alone.");
+          _diagnostics.Logger.log(logLevels.Information, "Device is already stand alone.");
           throw new System.NotImplementedException();
         }
         // These nested calls take the same lock again. C# lock is re-entrant on the owning thread,
@@ -507,7 +504,7 @@ namespace Managers
         environmentClone = BeginDeviceEnvironmentChangeSession();
         if (environmentClone == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Device environment is null.");
+          _diagnostics.Logger.log(logLevels.Information, "Device environment is null.");
           // This return leaves jobChanges null and opens no session.
           return;
         }
@@ -515,7 +512,7 @@ namespace Managers
         // tested above.
         if (environmentClone.Cluster.DeviceRole == newRole)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Device enviroment role is already " + newRole);
+          _diagnostics.Logger.log(logLevels.Information, "Device enviroment role is already " + newRole);
           throw new System.NotImplementedException();
         }
         environmentClone.Cluster.SetDeviceRole(newRole);
@@ -532,7 +529,7 @@ namespace Managers
       {
         if (CurrentIar == null)
         {
-            _diagnostics.Logger.log(logLevels.level1, "Cannot iar is null.");
+            _diagnostics.Logger.log(logLevels.Information, "Cannot iar is null.");
             return PpiAutolearnResultEnum.Failure;
         }
 
@@ -556,7 +553,7 @@ namespace Managers
         IEnvironmentBase environment = BeginDeviceEnvironmentChangeSession();
         if (environment == null)
         {
-          _diagnostics.Logger.log(logLevels.level1, "Environment is null.");
+          _diagnostics.Logger.log(logLevels.Information, "Environment is null.");
           return PpiAutolearnResultEnum.Failure;
         }
 

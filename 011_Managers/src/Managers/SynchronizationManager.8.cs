@@ -15,8 +15,8 @@ using Managers.Exceptions;
 
 namespace Managers
 {
-    using Managers.Devices;
-    using Managers.Enums;
+    using global::Managers.Devices;
+    using global::Managers.Enums;
 
     public partial class SynchronizationManager
     {
@@ -27,35 +27,35 @@ namespace Managers
                 string pluginName;
                 string pluginVersionString;
 
-                if (!UserDevice.CommunicationInterface.GetPluginNameAndVersion(out pluginName, out pluginVersionString))
+                if (!(UserDevice as IVSDevice).CommunicationInterface.GetPluginNameAndVersion(out pluginName, out pluginVersionString))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get plugin name and version from device.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot get plugin name and version from device.");
                     return PluginSetResultEnum.Failed;
                 }
 
                 if (pluginName == null)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get plugin name from device.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot get plugin name from device.");
                     return PluginSetResultEnum.Failed;
                 }
                 if (pluginVersionString == null)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get plugin version from device.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot get plugin version from device.");
                     return PluginSetResultEnum.Failed;
                 }
 
                 if (!_modulesManager.CacheContainsPlugin(pluginName, pluginVersionString))
                 {
-                    MemoryStream dllStream = UserDevice.CommunicationInterface.GetPlugin();
+                    MemoryStream dllStream = (UserDevice as IVSDevice).CommunicationInterface.GetPlugin();
                     if (dllStream == null)
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get plugin from device.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Cannot get plugin from device.");
                         return PluginSetResultEnum.Failed;
                     }
 
                     if (!_modulesManager.InstallDevicePlugin(pluginName, pluginVersionString, dllStream))
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot install device plugin.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Cannot install device plugin.");
                         return PluginSetResultEnum.Failed;
                     }
                 }
@@ -80,7 +80,7 @@ namespace Managers
         {
             if (jobToSetMemoryStream == null)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Job to set memory stream is null.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Job to set memory stream is null.");
                 return null;
             }
 
@@ -89,7 +89,7 @@ namespace Managers
             var schemaVersion = SchemaVersion.Parse(device.JobSchema.Version);
             if (schemaVersion == null)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot parse schema version.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Cannot parse schema version.");
                 return null;
             }
 
@@ -97,7 +97,7 @@ namespace Managers
 
             if (chosenFileSchemaVersion == null)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get job schema version.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Cannot get job schema version.");
                 return null;
             }
 
@@ -107,7 +107,7 @@ namespace Managers
                 if (jobToSetInstance == null)
                 {
                     const string MSG = "Cannot parse job";
-                    _diagnostics.Logger.log(logLevels.DEBUG2, MSG);
+                    _diagnostics.Logger.log(logLevels.Verbose, MSG);
                     throw new GenericFailureException(MSG);
                 }
             }
@@ -117,31 +117,31 @@ namespace Managers
 
                 if (UserSlaveDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG1, "Calling ConvertAndSetCurrentJob");
-                    jobAfterConvertAndSetMemoryStream = UserDevice.CommunicationInterface.ConvertAndSetCurrentJob(jobToSetMemoryStream);
-                    UserDevice.CommunicationInterface.RefreshJobList(); //this function call is required because convertandsetcurrentjob does not refresh the joblist automatically
+                    _diagnostics.Logger.log(logLevels.Verbose, "Calling ConvertAndSetCurrentJob");
+                    jobAfterConvertAndSetMemoryStream = (UserDevice as IVSDevice).CommunicationInterface.ConvertAndSetCurrentJob(jobToSetMemoryStream);
+                    (UserDevice as IVSDevice).CommunicationInterface.RefreshJobList(); //this function call is required because convertandsetcurrentjob does not refresh the joblist automatically
                 }
                 else /* load job in slave device as master */
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG1, "Calling ConvertAndSetCurrentJobSlave");
-                    jobAfterConvertAndSetMemoryStream = UserDevice.CommunicationInterface.ConvertAndSetCurrentJobSlave(jobToSetMemoryStream, UserSlaveDevice.Theorical.ClusterIdentifier);
-                    UserDevice.CommunicationInterface.RefreshJobListSlave(UserSlaveDevice.Theorical.ClusterIdentifier);//this function call is required because convertandsetcurrentjob does not refresh the joblist automatically
+                    _diagnostics.Logger.log(logLevels.Verbose, "Calling ConvertAndSetCurrentJobSlave");
+                    jobAfterConvertAndSetMemoryStream = (UserDevice as IVSDevice).CommunicationInterface.ConvertAndSetCurrentJobSlave(jobToSetMemoryStream, UserSlaveDevice.Theorical.ClusterIdentifier);
+                    (UserDevice as IVSDevice).CommunicationInterface.RefreshJobListSlave(UserSlaveDevice.Theorical.ClusterIdentifier);//this function call is required because convertandsetcurrentjob does not refresh the joblist automatically
                 }
 
                 if (jobAfterConvertAndSetMemoryStream == null || jobAfterConvertAndSetMemoryStream.Length == 0)
                 {
                     const string MSG = "ConvertAndSetCurrentJob failed.";
-                    _diagnostics.Logger.log(logLevels.DEBUG2, MSG);
+                    _diagnostics.Logger.log(logLevels.Verbose, MSG);
                     throw new ConvertAndSetException();
                 }
                 else
                 {
-                    _diagnostics.Logger.logFile(logLevels.DEBUG1, "lastConvertAndSetCurrentJob", jobAfterConvertAndSetMemoryStream.ToArray());
+                    _diagnostics.Logger.logFile(logLevels.Verbose, "lastConvertAndSetCurrentJob", jobAfterConvertAndSetMemoryStream.ToArray());
                     jobToSetInstance = device.ParseJobFromXmlStream(jobAfterConvertAndSetMemoryStream);
                    
                     if (jobToSetInstance == null)
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG2, "Parsed job is null.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Parsed job is null.");
                         return null;
                     }
                 }
@@ -166,7 +166,7 @@ namespace Managers
                 DeviceConnectionResultEnum retVal = jobVersionCheck(jobStream, out jobInformation);
                 if (retVal != DeviceConnectionResultEnum.Ok)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Version check failed.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Version check failed.");
                     throw new DeviceConnectionException(retVal);
                 }
             }
@@ -184,7 +184,7 @@ namespace Managers
 
                 if (chosenFileSchemaVersion == null)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot get job schema version.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot get job schema version.");
                     return DeviceConnectionResultEnum.Failed;
                 }
 
@@ -192,7 +192,7 @@ namespace Managers
                 {
                     if (chosenFileSchemaVersion.SSMajor > applicationJobSchemaVersion.Major)
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG2, "Job newer than UI.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Job newer than UI.");
                         return DeviceConnectionResultEnum.JobNewerThanUI;
                     }
                 }
@@ -200,7 +200,7 @@ namespace Managers
                 {
                     if (chosenFileSchemaVersion.Major > applicationJobSchemaVersion.Major)
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG2, "Job newer than UI.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Job newer than UI.");
                         return DeviceConnectionResultEnum.JobNewerThanUI;
                     }
                 }
@@ -227,7 +227,7 @@ namespace Managers
             DeviceConnectionResultEnum retVal = jobVersionCheck(jobToSetMemoryStream, out jobFileInformation);
             if (retVal != DeviceConnectionResultEnum.Ok)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Version check failed.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Version check failed.");
                 throw new DeviceConnectionException(retVal);
             }
 
@@ -240,7 +240,7 @@ namespace Managers
             IRulesExecutionInfo rulesExecutionInfo;
             if (!_generalRulesManagerJob.SubscribeRootDomainObject(jobToSetInstance, out rulesExecutionInfo))
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot subscribe current job to general rules manager.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Cannot subscribe current job to general rules manager.");
                 throw new NotImplementedException();
             }
             ((JobChangeInformation) jobChangeInformation).CrossConditionRulesChanges =
@@ -249,20 +249,20 @@ namespace Managers
 
             #region on device data update because of reconvertandset stuffs
 
-            if (UserDevice.SessionType == ConnectionModes.Expert) // send to device
+            if (UserDevice.SessionType == ConnectionModes.Configuration) // send to device
             {
                 if (jobEnvironmentRelatedChanges.SomethingChanged || ((JobChangeInformation) jobChangeInformation).CrossConditionRulesChanges.Any())
                 {
                     NeedSendFullJobNew = true;
                     synchCurrentJobToDevice(jobToSetInstance, dev);
-                    _diagnostics.Logger.log(logLevels.DEBUG1, "Job sent to device because of changes environment related.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Job sent to device because of changes environment related.");
                 }
             }
             else // check no need synchronization
             {
                 if (jobEnvironmentRelatedChanges.SomethingChangedMonitor || ((JobChangeInformation) jobChangeInformation).CrossConditionRulesChanges.Any())
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG2, "Not expected condition: need to synchronize device but synchronize is not allowed.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Not expected condition: need to synchronize device but synchronize is not allowed.");
                     throw new NotImplementedException();
                 }
             }
@@ -309,7 +309,7 @@ namespace Managers
             IRulesExecutionInfo rulesExecutionInfo;
             if (!_generalRulesManagerJob.SubscribeRootDomainObject(null, out rulesExecutionInfo))
             {
-                _diagnostics.Logger.log(logLevels.DEBUG2, "Cannot subscribe current job to general rules manager.");
+                _diagnostics.Logger.log(logLevels.Verbose, "Cannot subscribe current job to general rules manager.");
             }
             CurrentJob = null;
         }
@@ -347,7 +347,7 @@ namespace Managers
             {
                 if (!job.Task.IsMultidata)
                 {
-                    diagnostics.Logger.log(logLevels.DEBUG1, "Job set to multidata.");
+                    diagnostics.Logger.log(logLevels.Verbose, "Job set to multidata.");
                     job.Task.SetMultidata();
                     changesAlgorithm.JobChangedForCluster = true;
                 }
@@ -407,7 +407,7 @@ namespace Managers
                     if (horizontalCoordinate != croppingRegion.X ||
                         verticalCoordinate != croppingRegion.Y)
                     {
-                        diagnostics.Logger.log(logLevels.DEBUG1,
+                        diagnostics.Logger.log(logLevels.Verbose,
                                                "Location of cropping region of IAR " + iar.ParamId +
                                                " changed from " + croppingRegion.X + "," + croppingRegion.Y + " to " +
                                                horizontalCoordinate + "," +
@@ -418,7 +418,7 @@ namespace Managers
 
                     if (newWidth != croppingRegion.Width || newHeight != croppingRegion.Height)
                     {
-                        diagnostics.Logger.log(logLevels.DEBUG1,
+                        diagnostics.Logger.log(logLevels.Verbose,
                                                "Size of cropping region of IAR " + iar.ParamId +
                                                " changed from " + croppingRegion.Width + "," + croppingRegion.Height + " to " +
                                                widthStepMultipleCrop + "," + heightStepMultipleCrop);
@@ -441,7 +441,7 @@ namespace Managers
                     iar.LedGroup.Value = iar.LedGroup.DefaultValue;//set to the default led group
                     restrictRange(iar.LedChains.ItemsSource, hardwareInfo.GroupAndChains[iar.LedGroup.Value]);//restrict led chains allowed values to those defined in hwinfo
                     iar.LedChains.ParamSetValue = iar.LedChains.ParamSetDefault;//set to the default led chains
-                    diagnostics.Logger.log(logLevels.DEBUG1, "Changed led group and led chains.");
+                    diagnostics.Logger.log(logLevels.Verbose, "Changed led group and led chains.");
                     changesAlgorithm.JobChangedForLedGroup = true;
                 }
                 else if (hardwareInfo.GroupAndChains[iar.LedGroup.Value] != null) //no need to change led chains for groups with only one chain
@@ -467,7 +467,7 @@ namespace Managers
                 if (!hardwareInfo.AllowedGainIncreasingValues.Contains(iar.CroppingRegion.GainIncreasing.Value))//if gain increasing is not allowed
                 {
                     iar.CroppingRegion.GainIncreasing.Value = iar.CroppingRegion.GainIncreasing.DefaultValue;//set to the default gain increasing
-                    diagnostics.Logger.log(logLevels.DEBUG1, "Changed gain increasing.");
+                    diagnostics.Logger.log(logLevels.Verbose, "Changed gain increasing.");
                     changesAlgorithm.JobChangedForGainIncreasing = true;
                 }
 
@@ -486,7 +486,7 @@ namespace Managers
                 if (!allowedInternalLightingMode.Contains(iar.InternalLightingMode.Value))
                 {
                     iar.InternalLightingMode.Value = iar.InternalLightingMode.DefaultValue;
-                    diagnostics.Logger.log(logLevels.DEBUG1, "Changed internal lighting mode.");
+                    diagnostics.Logger.log(logLevels.Verbose, "Changed internal lighting mode.");
                     changesAlgorithm.JobChangedForInternalLightingMode = true;
                 }
 

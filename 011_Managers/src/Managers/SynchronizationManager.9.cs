@@ -13,10 +13,7 @@ using Common.Helpers;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using DomainObjects;
-using DomainObjects.Common;
-using DomainObjects.Common.Messages;
 using DomainObjects.Devices;
-using LocalizationWrapper;
 using Managers.DevicesManager;
 using Managers.Exceptions;
 using Application = System.Windows.Application;
@@ -47,14 +44,14 @@ namespace Managers
             lock (this)
             {
                 var user = _userManager.CurrentUser;
-                if (!_userManager.CanExecuteUserTask(user, UserClassTypesEnum.ConfigurationLocalization))
+                if (!_userManager.CanExecuteUserTask(user, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
 
                 if (this.UserDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "UserDevice is null");
+                    _diagnostics.Logger.log(logLevels.Error, "UserDevice is null");
                     return;
                 }
 
@@ -123,19 +120,19 @@ namespace Managers
                     throw new NotImplementedException("Device in not in configuration mode and not in monitor mode.");
                 }
 
-                _diagnostics.Logger.log(logLevels.logINFO, "Setting parameter with XPath " + xpath + " to " + value);
+                _diagnostics.Logger.log(logLevels.Information, "Setting parameter with XPath " + xpath + " to " + value);
                 // Only a stopped device in configuration mode gets images or results. In every
                 // other mode the edit must be a single calibration sensitive parameter, or an
                 // exception is thrown.
-                if (deviceMode == ConfigurationModes.Stopped)
+                if (deviceMode == ConfigurationModes.Offline)
                 {
-                    if (affectingParam.NeedAcquireImage == Common.Enums.NeedAcquireImageEnum.YES || affectingParam.NeedGetResult == BaseInterfaces.Enums.NeedGetResultEnum.YES)
+                    if (affectingParam.NeedAcquireImage == Common.Enums.NeedAcquireImageEnum.Enabled || affectingParam.NeedGetResult == BaseInterfaces.Enums.NeedGetResultEnum.Yes)
                     {
                         // A single parameter is pushed only when it is calibration sensitive and
                         // no full job send is pending. Once NeedSendFullJobNew is set,
                         // per-parameter pushes are skipped until the whole job is sent again, so
                         // the device never gets a partial change on top of a stale job.
-                        if (affectingParam.Adjustability == Common.Enums.AdjustabilityTypes.CalibrationSensitive && !NeedSendFullJobNew)
+                        if (affectingParam.Adjustability == Common.Enums.AdjustabilityTypes.Adjustable && !NeedSendFullJobNew)
                         {
                             if (this.UserSlaveDevice == null)
                             {
@@ -145,7 +142,7 @@ namespace Managers
                                 }
                                 catch (Exception ex)
                                 {
-                                    _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                    _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                     return;
                                 }
                             }
@@ -157,7 +154,7 @@ namespace Managers
                                 }
                                 catch (Exception ex)
                                 {
-                                    _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                    _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                     return;
                                 }
                             }
@@ -171,7 +168,7 @@ namespace Managers
                             // Only adjust the image if needAcquireImage is true for the changed param and
                             // acquire and get results if needGetResult is true for the changed param.
 
-                            Managers.Devices.Device v = null;
+                            global::Managers.Devices.Device v = null;
                             if (this.UserSlaveDevice != null)
                             {
                                 v = this.UserSlaveDevice as IVSSlave;
@@ -187,7 +184,7 @@ namespace Managers
                             }
                             catch (DeviceTimeoutException)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, "Timeout synchronizing job.");
+                                _diagnostics.Logger.log(logLevels.Error, "Timeout synchronizing job.");
                                 return;
                             }
                         }
@@ -203,7 +200,7 @@ namespace Managers
                     if (this.UserSlaveDevice == null)
                     {
                         // Acquire offline image of all iars if needed.
-                        if (affectingParam.NeedAcquireImage == NeedAcquireImageEnum.YES)
+                        if (affectingParam.NeedAcquireImage == NeedAcquireImageEnum.Enabled)
                         {
                             try
                             {
@@ -216,13 +213,13 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
 
                         // Get results if needed
-                        if (affectingParam.NeedGetResult == NeedGetResultEnum.YES)
+                        if (affectingParam.NeedGetResult == NeedGetResultEnum.Yes)
                         {
                             try
                             {
@@ -238,7 +235,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
@@ -249,7 +246,7 @@ namespace Managers
                     // Outside the stopped configuration mode, such as monitor mode or a running
                     // configuration, only single calibration sensitive parameters may change live.
                     // A full job push is never done here.
-                    if (affectingParam.Adjustability == Common.Enums.AdjustabilityTypes.CalibrationSensitive && !NeedSendFullJobNew)
+                    if (affectingParam.Adjustability == Common.Enums.AdjustabilityTypes.Adjustable && !NeedSendFullJobNew)
                     {
                         if (this.UserSlaveDevice == null)
                         {
@@ -259,7 +256,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
@@ -279,7 +276,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
@@ -302,14 +299,14 @@ namespace Managers
             lock (this)
             {
                 var user = _userManager.CurrentUser;
-                if (!_userManager.CanExecuteUserTask(user, UserClassTypesEnum.ConfigurationLocalization))
+                if (!_userManager.CanExecuteUserTask(user, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
 
                 if (this.UserDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "UserDevice is null");
+                    _diagnostics.Logger.log(logLevels.Error, "UserDevice is null");
                     return;
                 }
 
@@ -352,7 +349,7 @@ namespace Managers
                     throw new NotImplementedException("Device in not in configuration mode.");
                 }
 
-                if (deviceMode == ConfigurationModes.Stopped) // If device is not monitoring.
+                if (deviceMode == ConfigurationModes.Offline) // If device is not monitoring.
                 {
                     // The job is synced to the device only when an image or result is needed.
                     // Otherwise it stays pending through NeedSendFullJobNew.
@@ -361,7 +358,7 @@ namespace Managers
                         // We adjust to device the changes made in the current job and if needed acquire
                         // Only adjust the image if needAcquireImage is true for the changed param.
 
-                        Managers.Devices.Device v = null;
+                        global::Managers.Devices.Device v = null;
                         if (this.UserSlaveDevice != null)
                         {
                             v = this.UserSlaveDevice as IVSSlave;
@@ -377,7 +374,7 @@ namespace Managers
                         }
                         catch (DeviceTimeoutException)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Timeout synchronizing job.");
+                            _diagnostics.Logger.log(logLevels.Error, "Timeout synchronizing job.");
                             return;
                         }
                     }
@@ -399,7 +396,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
@@ -421,7 +418,7 @@ namespace Managers
                             }
                             catch (Exception ex)
                             {
-                                _diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                                _diagnostics.Logger.log(logLevels.Error, ex.ToString());
                                 return;
                             }
                         }
@@ -469,7 +466,7 @@ namespace Managers
                 }
                 catch (Exception ex)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "Next zip entry not available." + ex.ToString());
+                    _diagnostics.Logger.log(logLevels.Information, "Next zip entry not available." + ex.ToString());
                     break;
                 }
 
@@ -551,18 +548,18 @@ namespace Managers
                         }
                         catch (Exception ex)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot set current job: " + ex.ToString());
-                            DelegatesUtilities.InvokeSyncOnInvocationList(this.es);
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot set current job: " + ex.ToString());
+                            DelegatesUtilities.InvokeSyncOnInvocationList(this.CodeAutolearnErrorEvent);
                             return;
                         }
 
                         // Autolearn must not change environment dependent settings. If it does,
-                        // the update is treated as a failure and signalled through es. Note that
+                        // the update is treated as a failure and signalled through CodeAutolearnErrorEvent. Note that
                         // the current job has already been replaced at that point.
                         if (synchronizationInformation != null && synchronizationInformation.EnvironmentRelatedChanges.SomethingChanged)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
-                            DelegatesUtilities.InvokeSyncOnInvocationList(this.es);
+                            _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
+                            DelegatesUtilities.InvokeSyncOnInvocationList(this.CodeAutolearnErrorEvent);
                             return;
                         }
 
@@ -573,8 +570,8 @@ namespace Managers
                         var asciiBytes = Encoding.ASCII.GetBytes(removeTroublesomeCharacters(Encoding.UTF8.GetString(results.ToArray())));
                         asciiResults = new MemoryStream(asciiBytes);
                         // Progress subscribers are called before the parsed results are published
-                        // through ei. Both run synchronously while this lock is held.
-                        DelegatesUtilities.InvokeSyncOnInvocationList<int, int, IJobBase>(this.ep, iarId, percent, this.CurrentJob);
+                        // through NewDataFromDevice. Both run synchronously while this lock is held.
+                        DelegatesUtilities.InvokeSyncOnInvocationList<int, int, IJobBase>(this.CodeAutolearnProgressEvent, iarId, percent, this.CurrentJob);
 
                         var deviceData = new DeviceData
                                              {
@@ -582,7 +579,7 @@ namespace Managers
                                                  ToolsResults =
                                                      (this.UserDevice as IVSDevice).ParseResults(asciiResults)
                                              };
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(this.ei, deviceData);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(this.NewDataFromDevice, deviceData);
                     }
                 }));
         }
@@ -598,13 +595,13 @@ namespace Managers
                         if (job == null)
                         {
                             // Autolearn failed
-                            DelegatesUtilities.InvokeSyncOnInvocationList<bool, IJobBase>(this.ej, false, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList<bool, IJobBase>(this.DPMAutolearnCompleted, false, null);
                             return;
                         }
 
                         // The raw learned job is written to the log before it is applied, so it is
                         // kept even when applying it fails.
-                        _diagnostics.Logger.logFile(logLevels.logINFO, "LastDPMAutolearnFoundConfiguration.xml", job.ToArray());
+                        _diagnostics.Logger.logFile(logLevels.Information, "LastDPMAutolearnFoundConfiguration.xml", job.ToArray());
 
                         ISynchronizationInformationExtended synchronizationInformation;
                         try
@@ -619,19 +616,19 @@ namespace Managers
                         }
                         catch (Exception ex)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Cannot set current synchronization manager job: " + ex.ToString());
-                            DelegatesUtilities.InvokeSyncOnInvocationList(this.fj);
+                            _diagnostics.Logger.log(logLevels.Error, "Cannot set current synchronization manager job: " + ex.ToString());
+                            DelegatesUtilities.InvokeSyncOnInvocationList(this.DPMAutolearnError);
                             return;
                         }
 
                         if (synchronizationInformation != null && synchronizationInformation.EnvironmentRelatedChanges.SomethingChanged)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
-                            DelegatesUtilities.InvokeSyncOnInvocationList(this.fj);
+                            _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
+                            DelegatesUtilities.InvokeSyncOnInvocationList(this.DPMAutolearnError);
                             return;
                         }
 
-                        DelegatesUtilities.InvokeSyncOnInvocationList<bool, IJobBase>(this.ej, true, this.CurrentJob);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<bool, IJobBase>(this.DPMAutolearnCompleted, true, this.CurrentJob);
                     }
                 }));
         }
@@ -657,7 +654,7 @@ namespace Managers
                     }
                     catch (Exception ex)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot set current synchronization manager job: " + ex.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot set current synchronization manager job: " + ex.ToString());
                         // On failure here no event is raised, so subscribers keep showing the
                         // previous job.
                         return;
@@ -665,11 +662,11 @@ namespace Managers
 
                     if (synchronizationInformation != null && synchronizationInformation.EnvironmentRelatedChanges.SomethingChanged)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Not expected environment dependent changes on job.");
+                        _diagnostics.Logger.log(logLevels.Error, "Not expected environment dependent changes on job.");
                         return;
                     }
 
-                    DelegatesUtilities.InvokeSyncOnInvocationList<IJobBase>(this.ef, this.CurrentJob);
+                    DelegatesUtilities.InvokeSyncOnInvocationList<IJobBase>(this.JobUpdatedByOhers, this.CurrentJob);
                 }
             }));
         }
@@ -683,7 +680,7 @@ namespace Managers
         {
             lock (this._deviceDataQueue)
             {
-                _diagnostics.Logger.log(logLevels.logDATASENT, "Received deviceData!");
+                _diagnostics.Logger.log(logLevels.Verbose, "Received deviceData!");
                 this._deviceDataQueue.Add(deviceData);
                 new Action(() =>
                 {
@@ -692,7 +689,7 @@ namespace Managers
                         (UserDevice as DomainObjects.Devices.IVSDevice).SubstituteLastSetConfigurationOfflineImage(deviceData.IarId, deviceData.IarImage);
                     }
                 }).BeginInvoke(null, null);
-                _diagnostics.Logger.log(logLevels.logDATASENT, "Enqueued deviceData!");
+                _diagnostics.Logger.log(logLevels.Verbose, "Enqueued deviceData!");
                 // One drain is started per enqueued item. In configuration sessions each drain
                 // takes one item, so the starts and items stay balanced. Otherwise the first drain
                 // takes only the newest item and clears the queue, and the later drains find it
@@ -705,9 +702,9 @@ namespace Managers
         {
             lock (this._deviceDataQueue)
             {
-                _diagnostics.Logger.log(logLevels.logDATASENT, "Received deviceData!");
+                _diagnostics.Logger.log(logLevels.Verbose, "Received deviceData!");
                 this._deviceDataQueue.Add(deviceData);
-                _diagnostics.Logger.log(logLevels.logDATASENT, "Enqueued deviceData!");
+                _diagnostics.Logger.log(logLevels.Verbose, "Enqueued deviceData!");
                 new Action(manageDeviceDataQueue).BeginInvoke(null, null);
             }
         }
@@ -724,7 +721,7 @@ namespace Managers
                 {
                     if (!_deviceDataQueue.Any())
                     {
-                        _diagnostics.Logger.log(logLevels.logDATASENT, "Device data queue empty!");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Device data queue empty!");
                         return;
                     }
 
@@ -737,22 +734,22 @@ namespace Managers
                         {
                             deviceData = this._deviceDataQueue.First();
                             this._deviceDataQueue.Remove(deviceData);
-                            _diagnostics.Logger.log(logLevels.logDATASENT, "Dequeued deviceData!");
+                            _diagnostics.Logger.log(logLevels.Verbose, "Dequeued deviceData!");
                         }
                         else
                         {
                             deviceData = this._deviceDataQueue.Last();
                             this._deviceDataQueue.Clear();
-                            _diagnostics.Logger.log(logLevels.logDATASENT, "Cleared deviceData queue!");
+                            _diagnostics.Logger.log(logLevels.Verbose, "Cleared deviceData queue!");
                         }
                     }
                     else
                     {
                         // Without a device, results cannot be parsed, so everything queued is
                         // discarded.
-                        _diagnostics.Logger.log(logLevels.logINFO, "UserDevice is null");
+                        _diagnostics.Logger.log(logLevels.Information, "UserDevice is null");
                         this._deviceDataQueue.Clear();
-                        _diagnostics.Logger.log(logLevels.logDATASENT, "Cleared deviceData queue!");
+                        _diagnostics.Logger.log(logLevels.Verbose, "Cleared deviceData queue!");
                         return;
                     }
 
@@ -762,7 +759,7 @@ namespace Managers
                     if ((deviceData as DeviceData).ToolsResultsStream != null)
                     {
                         asciiResults = new MemoryStream(Encoding.ASCII.GetBytes(removeTroublesomeCharacters(Encoding.UTF8.GetString((deviceData as DeviceData).ToolsResultsStream.ToArray()))));
-                        _diagnostics.Logger.logFile(logLevels.logDATASENT, "LastDeviceDataResults.xml", asciiResults.ToArray());
+                        _diagnostics.Logger.logFile(logLevels.Verbose, "LastDeviceDataResults.xml", asciiResults.ToArray());
                     }
 
                     if (asciiResults == null)
@@ -786,7 +783,7 @@ namespace Managers
 
                     if (deviceData.IarImage != null)
                     {
-                        _diagnostics.Logger.logFile(logLevels.logDATASENT, "LastDeviceDataImage.bmp", deviceData.IarImage.ToArray());
+                        _diagnostics.Logger.logFile(logLevels.Verbose, "LastDeviceDataImage.bmp", deviceData.IarImage.ToArray());
                     }
 
                     if (deviceData.ImagesResult != null)
@@ -797,13 +794,13 @@ namespace Managers
                             {
                                 // IndexOf returns the first match, so an image that appears more
                                 // than once in the list is logged under the first index each time.
-                                _diagnostics.Logger.logFile(logLevels.logDATASENT, "LastDeviceDataImageFilter[" + deviceData.ImagesResult.IndexOf(
+                                _diagnostics.Logger.logFile(logLevels.Verbose, "LastDeviceDataImageFilter[" + deviceData.ImagesResult.IndexOf(
                                 filterImage) + "].bmp", filterImage.ToArray());                                
                             }
                         }
                     }
 
-                    DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(this.ei, deviceData);
+                    DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(this.NewDataFromDevice, deviceData);
                 }
             }
         }
@@ -815,7 +812,7 @@ namespace Managers
         {
             if (obj == null)
             {
-                _diagnostics.Logger.log(logLevels.logERROR, "Statistics and diagnostics data are null.");
+                _diagnostics.Logger.log(logLevels.Error, "Statistics and diagnostics data are null.");
                 return;
             }
 
@@ -824,7 +821,7 @@ namespace Managers
                 this._statisticsDiagnosticsQueue.Add(obj);
             }
             
-            _diagnostics.Logger.log(logLevels.logDATASENT, "Enqueued statistics and diagnostics data!");
+            _diagnostics.Logger.log(logLevels.Verbose, "Enqueued statistics and diagnostics data!");
             new Action(manageStatisticsDiagnosticsQueue).BeginInvoke(null, null);
         }
 
@@ -840,40 +837,40 @@ namespace Managers
             {
                 data = this._statisticsDiagnosticsQueue.First();
                 this._statisticsDiagnosticsQueue.Remove(data);
-                _diagnostics.Logger.log(logLevels.logDATASENT, "Dequeued statistics and diagnostics data!");
+                _diagnostics.Logger.log(logLevels.Verbose, "Dequeued statistics and diagnostics data!");
             }
 
             lock (this)
             {
                 if (this.UserDevice == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logINFO, "UserDevice is null");
+                    _diagnostics.Logger.log(logLevels.Information, "UserDevice is null");
                     return;
                 }
 
                 // Both streams must be present and must parse. Any failure drops the item without
-                // raising fm. Statistics are parsed and stored before diagnostics, so a
+                // raising ReceivedNewStatisticsDiagnosticsDataFromDevice. Statistics are parsed and stored before diagnostics, so a
                 // diagnostics failure leaves Statistics set on an item that is never published.
                 if (((StatisticsDiagnosticsData)data).StatisticsStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Statistics are null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Statistics are null.");
                     return;
                 }
 
-                _diagnostics.Logger.logFile(logLevels.logINFO, "LastStatisticsStream", ((StatisticsDiagnosticsData)data).StatisticsStream.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastStatisticsStream", ((StatisticsDiagnosticsData)data).StatisticsStream.ToArray());
 
                 if (((StatisticsDiagnosticsData)data).DiagnosticsStream == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Diagnostics are null.");
+                    _diagnostics.Logger.log(logLevels.Error, "Diagnostics are null.");
                     return;
                 }
 
-                _diagnostics.Logger.logFile(logLevels.logINFO, "LastDiagnosticsStream", ((StatisticsDiagnosticsData)data).DiagnosticsStream.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "LastDiagnosticsStream", ((StatisticsDiagnosticsData)data).DiagnosticsStream.ToArray());
 
                 var statistics = (this.UserDevice as IVSDevice).ParseStatistics(((StatisticsDiagnosticsData)data).StatisticsStream);
                 if (statistics == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot parse statistics.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot parse statistics.");
                     return;
                 }
 
@@ -882,19 +879,19 @@ namespace Managers
                 var diagnostics = (this.UserDevice as IVSDevice).ParseDiagnostics(((StatisticsDiagnosticsData)data).DiagnosticsStream);
                 if (diagnostics == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot parse diagnostics.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot parse diagnostics.");
                     return;
                 }
 
                 ((StatisticsDiagnosticsData)data).Diagnostics = diagnostics;
 
-                DelegatesUtilities.InvokeSyncOnInvocationList<IStatisticsDiagnosticsData>(this.fm, data);
+                DelegatesUtilities.InvokeSyncOnInvocationList<IStatisticsDiagnosticsData>(this.ReceivedNewStatisticsDiagnosticsDataFromDevice, data);
             }
         }
 
         /// <summary>
         /// Reading the online environment is done on a pool thread under the manager lock, so it
-        /// does not block the caller that reports the end of autoset. The eu event is raised only
+        /// does not block the caller that reports the end of autoset. The NetAutosetEnd event is raised only
         /// after that read has returned.
         /// </summary>
         private void onNetAutosetEnd()
@@ -903,9 +900,9 @@ namespace Managers
                 {
                     lock (this)
                     {
-                        this.GetOnlineDeviceEnvironment(((UserDevice as DomainObjects.Devices.IVSDevice)), this._diagnostics.Logger);
+                        GetOnlineDeviceEnvironment(((UserDevice as DomainObjects.Devices.IVSDevice)), this._diagnostics.Logger);
 
-                        DelegatesUtilities.InvokeSyncOnInvocationList(this.eu);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(this.NetAutosetEnd);
                     }
                 }).BeginInvoke(null, null);
         }

@@ -10,7 +10,6 @@ using BaseInterfaces;
 using Common.Enums;
 using Common.Interfaces.Device;
 using Common.Interfaces.Managers;
-using ConfigurationService.Interfaces.Manager;
 using Common;
 
 namespace Managers

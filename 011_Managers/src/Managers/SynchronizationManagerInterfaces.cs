@@ -5,12 +5,10 @@ using ApplicationDiagnostics;
 using BaseInterfaces;
 using BaseInterfaces.CrossConditionRules;
 using Common;
-using Common.Helpers.Wpf;
 using Common.Interfaces;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Devices;
-using EnvironmentChangedRelatedJobElementsDictionary = System.Collections.Generic.IDictionary<BaseInterfaces.IHardwareDependentElementIdentifier, Common.ChangeInfoEnum>;
 
 namespace Managers
 {

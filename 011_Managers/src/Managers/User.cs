@@ -3,11 +3,9 @@ using System.Security.Permissions;
 using Common.Interfaces.Device;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
-using Common.UserManagement.Security.Authentication;
 using ApplicationDiagnostics;
 using System.Security.Principal;
 using System.Windows;
-using Common.Identities.Interfaces;
 
 namespace Managers
 {

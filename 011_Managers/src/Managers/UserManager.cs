@@ -9,12 +9,8 @@ using System.Xml;
 using BaseInterfaces.Enums;
 using Common.Enums;
 using DomainObjects.Devices;
-using Common.Misc;
 using System.Security.Cryptography;
 using Utilities;
-using Common.Interfaces.Database.Info;
-using Localization;
-using Common.Interfaces.Database;
 
 namespace Managers
 {
@@ -131,7 +127,7 @@ namespace Managers
 
                 if (givenPassword != userPassword)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Invalid password");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Invalid password");
                     return false;
                 }
 
@@ -179,7 +175,7 @@ namespace Managers
 
                 if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "No rights to change user without password.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "No rights to change user without password.");
                     return false;
                 }
 
@@ -220,7 +216,7 @@ namespace Managers
                     //Rights must be higher.
                     if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG, "No rights to change password.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "No rights to change password.");
                         return false;
                     }
                 }
@@ -229,7 +225,7 @@ namespace Managers
 
                 if (!serializeAvailableUsers(AvailableUsers))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Cannot serialize users.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot serialize users.");
                     return false;
                 }
 
@@ -264,7 +260,7 @@ namespace Managers
                     //Rights must be higher.
                     if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
                     {
-                        _diagnostics.Logger.log(logLevels.DEBUG, "No rights to enable or disable password.");
+                        _diagnostics.Logger.log(logLevels.Verbose, "No rights to enable or disable password.");
                         return false;
                     }
                 }
@@ -273,7 +269,7 @@ namespace Managers
 
                 if (!serializeAvailableUsers(AvailableUsers))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Cannot serialize users.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Cannot serialize users.");
                     return false;
                 }
 
@@ -393,7 +389,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG, "Cannot save password file:\n" + ex.ToString());
+                _diagnostics.Logger.log(logLevels.Verbose, "Cannot save password file:\n" + ex.ToString());
                 return false;
             }
 
@@ -420,7 +416,7 @@ namespace Managers
             }
             catch (Exception ex)
             {
-                _diagnostics.Logger.log(logLevels.DEBUG, string.Format("Xml document not valid: " + ex.ToString()));
+                _diagnostics.Logger.log(logLevels.Verbose, string.Format("Xml document not valid: " + ex.ToString()));
                 return null;
             }
 
@@ -440,7 +436,7 @@ namespace Managers
                 //Cardinality check.
                 if (currentUserName.Count != 1)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Wrong username tag count.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Wrong username tag count.");
                     continue;
                 }
 
@@ -450,7 +446,7 @@ namespace Managers
 
                 if (!Enum.TryParse(userNameStr, out userType))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Wrong username tag.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Wrong username tag.");
                     continue;
                 }
 
@@ -461,7 +457,7 @@ namespace Managers
                 //Cardinality check.
                 if (currentPassword.Count != 1)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Wrong password tag count.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Wrong password tag count.");
                     continue;
                 }
 
@@ -474,7 +470,7 @@ namespace Managers
                 //Cardinality check.
                 if (currentPasswordEnable.Count != 1)
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Wrong password enabled tag count.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Wrong password enabled tag count.");
                     continue;
                 }
 
@@ -484,7 +480,7 @@ namespace Managers
 
                 if (!bool.TryParse(passwordEnableStr, out temp))
                 {
-                    _diagnostics.Logger.log(logLevels.DEBUG, "Wrong password enabled tag.");
+                    _diagnostics.Logger.log(logLevels.Verbose, "Wrong password enabled tag.");
                     continue;
                 }
 
@@ -501,17 +497,17 @@ namespace Managers
             List<IUser> users = new List<IUser>();
 
             //Administrator
-            User admin = new User(UserClassTypesEnum.ADMINISTRATOR);
+            User admin = new User(UserClassTypesEnum.InstallerBasic);
             admin.Base64Password = getHashBase64(admin.Username);
             users.Add(admin);
 
             //Mobile Computer
-            User mc = new User(UserClassTypesEnum.MOBILECOMPUTER);
+            User mc = new User(UserClassTypesEnum.InstallerExpert);
             mc.Base64Password = getHashBase64(mc.Username);
             users.Add(mc);
 
             //Operator
-            User op = new User(UserClassTypesEnum.OPERATOR);
+            User op = new User(UserClassTypesEnum.Monitor);
             op.Base64Password = getHashBase64(op.Username);
             users.Add(op);
 
@@ -546,12 +542,12 @@ namespace Managers
                 return false;
             }
 
-            if (user1Type == UserClassTypesEnum.MOBILECOMPUTER)
+            if (user1Type == UserClassTypesEnum.InstallerExpert)
             {
                 return true;
             }
 
-            if (user1Type == UserClassTypesEnum.ADMINISTRATOR && user2Type == UserClassTypesEnum.OPERATOR)
+            if (user1Type == UserClassTypesEnum.InstallerBasic && user2Type == UserClassTypesEnum.Monitor)
             {
                 return true;
             }

@@ -3,6 +3,7 @@ namespace Managers
     using ApplicationDiagnostics;
 
     using BaseInterfaces;
+    using BaseInterfaces.Enums;
 
     using Common.Enums;
     using Common.Interfaces.Device;
@@ -168,16 +169,9 @@ namespace Managers
                 return false;
             }
 
-            // terminal is connected and user is operator
-            // reset is needed to set file system in PC mode
-            if (deviceSessionType == ConnectionModes.ACTIVESYNC && user.Type == UserClassTypesEnum.OPERATOR)
-            {
-                return true;
-            }
-
             if ((userDevice as IVSDevice).DeviceEnvironmentChangeSessionActive)
             {
-                if (user.Type == UserClassTypesEnum.OPERATOR || user.Type == UserClassTypesEnum.ADMINISTRATOR)
+                if (user.Type == UserClassTypesEnum.Monitor || user.Type == UserClassTypesEnum.InstallerBasic)
                 {
                     return true;
                 }

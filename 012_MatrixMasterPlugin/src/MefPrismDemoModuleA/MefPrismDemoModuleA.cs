@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Managers.Common;
+using PluginInterface;
+using UIController.Helpers;
 using System.Reflection;
 using System.IO;
 using System.Globalization;

@@ -6,7 +6,7 @@ namespace MatrixMasterPlugin.PropertiesView
     /// <summary>
     /// Interaction logic for AcquisitionTriggerProperties.xaml
     /// </summary>
-    public partial class AcquisitionTriggerProperties : Managers.Common.IAcquisitionTriggerProperties, BaseInterfaces.IPropertiesViewBase
+    public partial class AcquisitionTriggerProperties : UIController.Helpers.IAcquisitionTriggerProperties, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
         public AcquisitionTriggerProperties(BaseInterfaces.IJobBase job

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView
     /// <summary>
     /// Interaction logic for AttGroupPropertyView.xaml
     /// </summary>
-    public partial class AttGroupPropertyView : Managers.Common.IAttGroupPropertyView, BaseInterfaces.IPropertiesViewBase
+    public partial class AttGroupPropertyView : UIController.Helpers.IAttGroupPropertyView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
         public AttGroupPropertyView(BaseInterfaces.IJobBase job

@@ -1,6 +1,6 @@
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
-using Managers.Common;
+using UIController.Helpers;
 
 namespace MatrixMasterPlugin.PropertiesView
 {

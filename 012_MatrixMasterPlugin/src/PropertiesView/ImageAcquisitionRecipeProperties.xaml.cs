@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using BaseInterfaces;
-using Managers.Common;
+using UIController.Helpers;
 using Common.Interfaces.Plugin;
 using BaseInterfaces.Enums;
 

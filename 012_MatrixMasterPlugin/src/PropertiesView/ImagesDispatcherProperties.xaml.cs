@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView
     /// <summary>
     /// Interaction logic for ImagesDispatcherProperties.xaml
     /// </summary>
-    public partial class ImagesDispatcherProperties : Managers.Common.IImagesDispatcherProperties, BaseInterfaces.IPropertiesViewBase
+    public partial class ImagesDispatcherProperties : UIController.Helpers.IImagesDispatcherProperties, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using BaseInterfaces;
-using Managers.Common;
+using UIController.Helpers;
 using Common.Interfaces.Plugin;
 
 namespace MatrixMasterPlugin.PropertiesView

@@ -1,7 +1,7 @@
 using System.ComponentModel.Composition;
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
-using Managers.Common;
+using UIController.Helpers;
 
 namespace MatrixMasterPlugin.PropertiesView
 {

@@ -2,7 +2,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
-using Managers.Common;
+using UIController.Helpers;
 
 namespace MatrixMasterPlugin.PropertiesView
 {

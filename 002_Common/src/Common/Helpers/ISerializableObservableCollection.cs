@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using BaseInterfaces.Enums;
 using Common.Enums;
 namespace Common.Helpers
@@ -26,5 +27,12 @@ namespace Common.Helpers
         /// Appends one more instance of the repeated item.
         /// </summary>
         void AddNewInstance();
+    }
+
+    /// <summary>
+    /// Repeatable schema node holding items of one type.
+    /// </summary>
+    public interface ISerializableObservableCollection<T> : ISerializableObservableCollection, IList<T>, INotifyCollectionChanged
+    {
     }
 }

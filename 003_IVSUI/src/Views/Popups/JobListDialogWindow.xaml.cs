@@ -3,7 +3,6 @@ using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.DomainObjects;
-using IVS_UI.Views.Popups.Popups_Parent;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.Popups;
 

@@ -94,4 +94,23 @@ namespace Common.Enums
         Disabled = 0,
         Enabled = 1
     }
+
+    /// <summary>
+    /// Auto-triggering status of the operating mode ("autotriggeringstatus").
+    /// </summary>
+    public enum enumOnOff
+    {
+        Off = 0,
+        On = 1
+    }
+
+    /// <summary>
+    /// What a result analysis reports when no code is read ("noreadmode"): a no-read event, or a
+    /// failure event.
+    /// </summary>
+    public enum enumResultAnalysisNoReadModeType
+    {
+        NoRead = 0,
+        Fail = 1
+    }
 }

@@ -4,6 +4,7 @@ namespace Common.Helpers
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using DomainObjects.Helpers;
+    using UIController.Helpers;
     using System.Windows;
     using Common.Interfaces.Statistics;
     using Common.Interfaces.DomainObjects;

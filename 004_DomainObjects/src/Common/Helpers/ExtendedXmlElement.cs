@@ -17,6 +17,7 @@ namespace Common.Helpers
 
     using BaseInterfaces.Enums;
 using System.Globalization;
+    using System.Linq.Expressions;
 
     #endregion Using directives
 
@@ -58,6 +59,15 @@ using System.Globalization;
             {
                 handler( this, new PropertyChangedEventArgs( propertyName ) );
             }
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for the property the expression reads, as in
+        /// RaisePropertyChanged( () => Count ).
+        /// </summary>
+        protected void RaisePropertyChanged< T >( Expression< Func< T > > propertyExpression )
+        {
+            RaisePropertyChanged( ( ( MemberExpression )propertyExpression.Body ).Member.Name );
         }
 
         #endregion INotifyPropertyChanged Implementation
@@ -136,7 +146,7 @@ using System.Globalization;
                             else
                             {
                                 retDic.Add( value, facet.Annotation.ToString() );
-                                log( logLevels.Warning, "XsdSchemaParser.getNestedSimpleRestrictionValue - Missing Annotation\\document for '{0}' in schema {1}!", enumerationName, baseSchema.SourceUri );
+                                log( logLevels.Information, "XsdSchemaParser.getNestedSimpleRestrictionValue - Missing Annotation\\document for '{0}' in schema {1}!", enumerationName, baseSchema.SourceUri );
                             }
                         }
                         else
@@ -144,7 +154,7 @@ using System.Globalization;
                             // Without any annotation, the fallback text is the type name followed
                             // by the value, so "Mode" and 2 give "Mode2".
                             retDic.Add( value, enumerationName + value );
-                            log( logLevels.Warning, "XsdSchemaParser.getNestedSimpleRestrictionValue - Missing Annotation\\document for '{0}' in schema {1}!", enumerationName, baseSchema.SourceUri );
+                            log( logLevels.Information, "XsdSchemaParser.getNestedSimpleRestrictionValue - Missing Annotation\\document for '{0}' in schema {1}!", enumerationName, baseSchema.SourceUri );
                         }
                     }
 
@@ -153,12 +163,12 @@ using System.Globalization;
             }
             else
             {
-                log( logLevels.Warning, "XsdSchemaParser.getNestedSimpleRestrictionValue - Invalid passed schema object!" );
+                log( logLevels.Information, "XsdSchemaParser.getNestedSimpleRestrictionValue - Invalid passed schema object!" );
             }
 
             if ( !found )
             {
-                log( logLevels.Warning, "XsdSchemaParser.getNestedSimpleRestrictionValue - Cannot find the type definition for '{0}'", enumerationName );
+                log( logLevels.Information, "XsdSchemaParser.getNestedSimpleRestrictionValue - Cannot find the type definition for '{0}'", enumerationName );
             }
 
             return null;
@@ -208,16 +218,16 @@ using System.Globalization;
                                 return typeof( string );
                             }
 
-                            log( logLevels.Warning, "XsdSchemaParser.getValueType - Unexpected schema type {0} for {1}\\{2}!", paramElement.SchemaTypeName.Name, complexType, paramName );
+                            log( logLevels.Information, "XsdSchemaParser.getValueType - Unexpected schema type {0} for {1}\\{2}!", paramElement.SchemaTypeName.Name, complexType, paramName );
                         }
                         else
                         {
-                            log( logLevels.Warning, "XsdSchemaParser.getValueType - Cannot find the {1} element for {0}!", complexType, paramName );
+                            log( logLevels.Information, "XsdSchemaParser.getValueType - Cannot find the {1} element for {0}!", complexType, paramName );
                         }
                     }
                     else
                     {
-                        log( logLevels.Warning, "XsdSchemaParser.getValueType - Cannot find elements for {0}!", complexType );
+                        log( logLevels.Information, "XsdSchemaParser.getValueType - Cannot find elements for {0}!", complexType );
                     }
                 }
             }
@@ -258,7 +268,7 @@ using System.Globalization;
 
             if ( complextype == null || complextype.ContentTypeParticle.GetType() != typeof( XmlSchemaSequence ) || ( complextype.ContentTypeParticle as XmlSchemaSequence ).Items.Count <= 0 )
             {
-                log( logLevels.Warning, "XsdSchemaParser.getDefaults - Cannot find elements for {0}!", containerName );
+                log( logLevels.Information, "XsdSchemaParser.getDefaults - Cannot find elements for {0}!", containerName );
             }
         }
 
@@ -639,13 +649,13 @@ using System.Globalization;
                             }
                             else
                             {
-                                serializableObservableCollectionExtended.NeedAcquireImageSetter = Common.Enums.NeedAcquireImageEnum.Require_a;
+                                serializableObservableCollectionExtended.NeedAcquireImageSetter = Common.Enums.NeedAcquireImageEnum.Enabled;
                             }
                         }
                     }
                     else
                     {
-                        serializableObservableCollectionExtended.NeedAcquireImageSetter = Common.Enums.NeedAcquireImageEnum.Require_a;
+                        serializableObservableCollectionExtended.NeedAcquireImageSetter = Common.Enums.NeedAcquireImageEnum.Enabled;
                     }
 
                     enumAppInfoNode = xmlInfo.Markup.FirstOrDefault( s => s.Name == "solverel:needGetResult" );
@@ -659,13 +669,13 @@ using System.Globalization;
                              switch ( visibilityAttribute.Value )
                             {
                                 case "Disabled":
-                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.Disabled;
+                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.No;
                                     break;
                                 case "Enabled":
-                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.Enabled;
+                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.Yes;
                                     break;
                                 default:
-                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.Disabled;
+                                     serializableObservableCollectionExtended.NeedGetResultSetter = NeedGetResultEnum.No;
                                     break;
                             }
                         }
@@ -811,13 +821,13 @@ using System.Globalization;
                             }
                             else
                             {
-                                param.NeedAcquireImage = Common.Enums.NeedAcquireImageEnum.Require_a;
+                                param.NeedAcquireImage = Common.Enums.NeedAcquireImageEnum.Enabled;
                             }
                         }
                     }
                     else
                     {
-                        param.NeedAcquireImage = Common.Enums.NeedAcquireImageEnum.Require_a;
+                        param.NeedAcquireImage = Common.Enums.NeedAcquireImageEnum.Enabled;
                     }
 
                     enumAppInfoNode = xmlInfo.Markup.FirstOrDefault( s => s.Name == "solverel:needGetResult" );
@@ -829,13 +839,13 @@ using System.Globalization;
                             switch ( valueAttribute.Value )
                             {
                                 case "Disabled":
-                                    param.NeedGetResult = NeedGetResultEnum.Disabled;
+                                    param.NeedGetResult = NeedGetResultEnum.No;
                                     break;
                                 case "Enabled":
-                                    param.NeedGetResult = NeedGetResultEnum.Enabled;
+                                    param.NeedGetResult = NeedGetResultEnum.Yes;
                                     break;
                                 default:
-                                    param.NeedGetResult = NeedGetResultEnum.Disabled;
+                                    param.NeedGetResult = NeedGetResultEnum.No;
                                     break;
                             }
                         }

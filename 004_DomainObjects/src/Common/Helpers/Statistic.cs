@@ -1,6 +1,7 @@
 using System.Windows;
 using Common.Helpers;
 using DomainObjects.Helpers;
+using UIController.Helpers;
 using Common.Interfaces.Statistics;
 using BaseInterfaces;
 

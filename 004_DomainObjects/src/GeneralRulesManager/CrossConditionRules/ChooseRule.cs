@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Xml;
 using Common.Enums;
 using Common.Interfaces.DomainObjects;
-using Common.Resources.Properties;
 using DomainObjects.Base;
 using DomainObjects.CrossConditionRules;
 using System.Collections.Generic;
@@ -128,7 +127,7 @@ namespace GeneralRulesManager.CrossConditionRules
         public override void Execute(out IList<IParam> affectedParamsChanged)
         {
             // The parameterless overload always evaluates as an engineer user with no start node.
-            Execute(out affectedParamsChanged, UserClassTypesEnum.EngineerUser);
+            Execute(out affectedParamsChanged, UserClassTypesEnum.InstallerExpert);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace GeneralRulesManager.CrossConditionRules
         {
             // The parameterless overload always evaluates as the Engineer user class; this rule
             // does not use the user class.
-            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.Engineer);
+            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.InstallerExpert);
         }
 
         /// <summary>

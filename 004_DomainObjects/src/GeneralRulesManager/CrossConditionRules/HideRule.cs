@@ -141,16 +141,16 @@ namespace GeneralRulesManager.CrossConditionRules
                 {
                     if (ruleResult)
                     {
-                        if (affectedItem.VisibilityState != VisibilityState.Hidden)
+                        if (affectedItem.VisibilityState != VisibilityState.Not_visible)
                         {
                             // Hidden items are marked as changed by the rule, so that later
                             // showing can tell it apart.
-                            affectedItem.VisibilityState = VisibilityState.Hidden;
+                            affectedItem.VisibilityState = VisibilityState.Not_visible;
                             (affectedItem as ICcrVisibilityItem).IsChangedByCcr = true;
                             affectedParams.Add(affectedItem);
                         }
                     }
-                    else if (affectedItem != null && affectedItem.UserVisibility.ContainsKey(currentUser) && affectedItem.UserVisibility[currentUser] == VisibilityState.Hidden)
+                    else if (affectedItem != null && affectedItem.UserVisibility.ContainsKey(currentUser) && affectedItem.UserVisibility[currentUser] == VisibilityState.Not_visible)
                     {
                         //Do nothing
                     }
@@ -164,9 +164,9 @@ namespace GeneralRulesManager.CrossConditionRules
                     }
                     else
                     {
-                        if (affectedItem.VisibilityState != VisibilityState.Visible)
+                        if (affectedItem.VisibilityState != VisibilityState.Enabled)
                         {
-                            affectedItem.VisibilityState = VisibilityState.Visible;
+                            affectedItem.VisibilityState = VisibilityState.Enabled;
                             (affectedItem as ICcrVisibilityItem).IsChangedByCcr = false;
                             // The flag is cleared once the rule stops hiding the item.
                             affectedParams.Add(affectedItem);
@@ -184,7 +184,7 @@ namespace GeneralRulesManager.CrossConditionRules
         public override void Execute(out IList<IParam> affectedParamsChanged)
         {
             // Without a user class, the Engineer class is assumed.
-            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.Engineer);
+            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.InstallerExpert);
         }
     }
 }

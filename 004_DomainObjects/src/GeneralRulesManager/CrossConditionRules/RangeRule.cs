@@ -144,7 +144,7 @@ namespace GeneralRulesManager.CrossConditionRules
         /// <param name="affectedParamsChanged">The affected parameters changed.</param>
         public override void Execute(out IList<IParam> affectedParamsChanged)
         {
-            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.Engineer);
+            Execute(out affectedParamsChanged, currentUser: UserClassTypesEnum.InstallerExpert);
         }
 
         /// <summary>

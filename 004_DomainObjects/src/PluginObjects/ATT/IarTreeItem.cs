@@ -41,14 +41,14 @@ namespace DomainObjects.PluginObjects.ATT
             if (_params.ContainsKey("imageprocessingtool"))
             {
                 ((INotifyCollectionChanged)ImageProcessingTools).CollectionChanged += ImageProcessingToolsCollectionChanged;
-                ((SerializableObservableCollection<IImageProcessingToolType>)ImageProcessingTools).HardcodedVisibilityState = VisibilityState.Hidden;
+                ((SerializableObservableCollection<IImageProcessingToolType>)ImageProcessingTools).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
 
             Type = typeof(IImageAcquisitionRecipeType);
 
             if (ImageProcessingTools != null)
             {
-                ((SerializableObservableCollection<IImageProcessingToolType>)ImageProcessingTools).HardcodedVisibilityState = VisibilityState.Hidden;
+                ((SerializableObservableCollection<IImageProcessingToolType>)ImageProcessingTools).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
-using Localization.Resources.DomainObjects;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job;
 using Common.Enums;
@@ -240,7 +239,7 @@ namespace DomainObjects.PluginObjects.ATT
         /// </summary>
         protected override bool PreSerialize(XmlDocument xmlDoc, XmlElement element)
         {
-            element.SetParamRefKeyAttribute(RefKey);
+            ExtendedXmlElement.SetParamRefKeyAttribute(element, RefKey);
             SerializeChildTools(xmlDoc, element);
 
             return false;
@@ -278,7 +277,7 @@ namespace DomainObjects.PluginObjects.ATT
         /// </summary>
         public void Parse(XmlElement element, IEnumerable<IImageProcessingToolType> imageProcessingTools, IarTreeItem iarTreeItem, int crRefKey, AbstractTreeItem parent = null)
         {
-            var refParamId = element.GetParamRefKeyAttribute();
+            var refParamId = ExtendedXmlElement.GetParamRefKeyAttribute(element);
             IImageProcessingToolType imageProcessingTool = null; 
              // SingleOrDefault throws when two tools share the referenced ParamId; no match throws
              // the explicit exception below.
@@ -287,8 +286,8 @@ namespace DomainObjects.PluginObjects.ATT
             {
                 throw new Exception("Can't find IPT with Key: " + refParamId);
             }
-            ParamId = element.GetParamIdAttribute();
-            RefKey = element.GetParamRefKeyAttribute();
+            ParamId = ExtendedXmlElement.GetParamIdAttribute(element);
+            RefKey = ExtendedXmlElement.GetParamRefKeyAttribute(element);
 
             Initialize(imageProcessingTool,
                 (imageProcessingTool.SetupParameters.Item as ISetupParameter).SearchingRoi.Key,

@@ -1,6 +1,5 @@
 namespace DomainObjects.PluginObjects.Channels
 {
-    using BaseInterfaces.Helpers;
 
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;

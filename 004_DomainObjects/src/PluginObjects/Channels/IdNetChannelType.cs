@@ -3,7 +3,6 @@
 using System.Xml.Schema;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using DomainObjects.PluginObjects.Channels.Base;
 
 #endregion
 

@@ -26,7 +26,7 @@ namespace DomainObjects.PluginObjects.Channels
         {
             if (_params.Keys.Contains("interfacetype") &&
                 (_params["physicalid"] as IParam<string>).Value == "Serialchannel_Aux")
-                (_params["interfacetype"] as Param).HardcodedVisibilityState = Common.Enums.VisibilityState.ReadOnly;
+                (_params["interfacetype"] as Param).HardcodedVisibilityState = Common.Enums.VisibilityState.Disabled;
 
             return (_params["physicalid"] as IParam<string>).Value;
         }

@@ -6,9 +6,6 @@ namespace DomainObjects.PluginObjects.Channels
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using DomainObjects.Base;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
     /// <summary>
     /// The UDP client channel domain object.
     /// </summary>

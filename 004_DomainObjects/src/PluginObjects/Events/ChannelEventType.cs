@@ -9,10 +9,6 @@ namespace DomainObjects.PluginObjects.Events
     using Common.Interfaces;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job.Base;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using GCC = Common.Types.DoTypes.Constants.GeneralConstantsCommon;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
 
     /// <summary>
     /// The channelevt domain object.

@@ -9,9 +9,6 @@ namespace DomainObjects.PluginObjects.Events
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job.Base;
     using DomainObjects.Base;
-    using ET = ApplicationDiagnostics.ExceptionTools;
-    using SeverityLevel = BaseInterfaces.Enums.EnumSeverityLevel;
-    using ViewRequestId = BaseInterfaces.Enums.EnumViewRequestId;
     /// <summary>
     /// The FieldBusEvt Reference DO.
     /// </summary>

@@ -9,7 +9,6 @@ namespace DomainObjects.PluginObjects.Events
     using Common.Interfaces;
     using Common.Interfaces.Job.Base;
     using DomainObjects.Base;
-    using Common.Helpers.AdvancedParams;
     using BaseInterfaces;
 
     /// <summary>

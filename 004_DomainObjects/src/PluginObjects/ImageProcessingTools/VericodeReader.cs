@@ -1,19 +1,10 @@
 using System;
 using System.Linq;
 using System.Xml.Schema;
-using ApplicationDiagnostics.Interfaces;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job;
 using Common.Interfaces.Job.Base;
-using ConstraintRegisterInterfaces;
-using DomainObjects.DomainControllersService.ConstraintsControllerService;
-using DomainObjects.DomainControllersService.TriggerControllerService;
-using DomainObjects.DomainIdGenerator;
-using Interfaces.DomainObjects;
-using Interfaces.DomainObjects.Base;
-using Interfaces.DomainObjects.Structure;
-using WelrezaAccess;
 
 namespace DomainObjects.PluginObjects.ImageProcessingTools
 {

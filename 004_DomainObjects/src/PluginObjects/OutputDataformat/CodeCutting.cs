@@ -139,7 +139,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         element.AppendChild(patternElement);
       }
       else
-        log(logLevels.Logical, SERIALIZE_LOG_MESSAGE, GetType().Name, CodeCuttingElementName, ItemTypeDictionary[CodeCuttingElementName].Name);
+        log(logLevels.Information, SERIALIZE_LOG_MESSAGE, GetType().Name, CodeCuttingElementName, ItemTypeDictionary[CodeCuttingElementName].Name);
       return false;
     }
 

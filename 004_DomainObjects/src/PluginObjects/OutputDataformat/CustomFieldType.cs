@@ -2,7 +2,6 @@ using Common.Attributes;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.Extensions;
 using System.Xml.Schema;
 
 namespace DomainObjects.PluginObjects.OutputDataformat

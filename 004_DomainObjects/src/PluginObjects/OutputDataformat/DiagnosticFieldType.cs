@@ -3,7 +3,6 @@ using Common.Attributes;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.Extensions;
 
 namespace DomainObjects.PluginObjects.OutputDataformat
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Xml.Schema;
 using BaseInterfaces;
-using Common.Constants.TraceLog;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;

@@ -595,7 +595,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
     {
       // Visibility of the collection separator comes from the Param's VisibilityState, not from
       // its value.
-      get { return ((_params["collectionseparator"] as Param).VisibilityState).Equals(VisibilityState.Visible); }
+      get { return ((_params["collectionseparator"] as Param).VisibilityState).Equals(VisibilityState.Enabled); }
     }
 
 
@@ -690,7 +690,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         }
         else
         {
-          log(logLevels.logERROR, SERIALIZE_LOG_MESSAGE, GetType().Name, paramName, _params[paramName].GetType().ToString());
+          log(logLevels.Error, SERIALIZE_LOG_MESSAGE, GetType().Name, paramName, _params[paramName].GetType().ToString());
         }
       }
       return false;

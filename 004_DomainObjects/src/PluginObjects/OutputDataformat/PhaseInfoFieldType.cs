@@ -3,7 +3,6 @@ using System.Xml.Schema;
 using Common.Attributes;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using Extensions.AttachedPropertyInversion;
 using BaseInterfaces;
 
 namespace DomainObjects.PluginObjects.OutputDataformat

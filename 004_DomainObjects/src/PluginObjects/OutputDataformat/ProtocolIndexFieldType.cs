@@ -6,14 +6,12 @@ namespace DomainObjects.PluginObjects.OutputDataformat
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using DomainObjects.Base;
-    using DomainObjects.HelpersEx;
     using DomainObjects.HelpersExPlugin;
     using Common.Helpers;
     using Common.Interfaces.DomainObjects;
     using Common.Interfaces.Job;
     using Common.Interfaces.Job.Base;
     using DomainObjectsInterfaces.Interfaces.Job;
-    using Extensions;
     using global::System.Xml.Schema;
 
     public class ProtocolIndexFieldType : DomainObjectBase, IProtocolIndexFieldType

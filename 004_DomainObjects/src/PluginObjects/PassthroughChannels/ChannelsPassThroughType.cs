@@ -17,7 +17,6 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
     using Common.Interfaces.Job.Base;
     using DomainObjects.Base;
     using DomainObjects.PluginObjects.OutputDataformat;
-    using Extensions;
     using DomainObjects.HelpersExPlugin;
 
     /// <summary>
@@ -467,7 +466,7 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                 else
                 {
                     log(
-                        logLevels.TRACE, 
+                        logLevels.Verbose, 
                         SERIALIZE_LOG_MESSAGE, 
                         new object[] { GetType().Name, key, _params[key].GetType().ToString() });
                 }
@@ -835,7 +834,7 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                 foreach (
                     ISubordinateChild channel in
                         ChannelsContext.InputChannelsPassthroughSet.Where(
-                            chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hide))
+                            chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
                 {
                     IOutputChannelReferenceType match =
                         OutputChannelReferences.FirstOrDefault(s => s.RefKey == ((IParamId) channel).ParamId);
@@ -853,7 +852,7 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                 foreach (
                     ISubordinateChild channel in
                         ChannelsContext.DataformatChannelsSet.Where(
-                            chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Hide))
+                            chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
                 {
                     IOutputChannelReferenceType match =
                         OutputChannelReferences.FirstOrDefault(s => s.RefKey == ((IParamId)channel).ParamId);
@@ -873,7 +872,7 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                     foreach (
                         IFieldbus fieldbus in
                             FieldbusContext.AllFieldbuses.Where(
-                                fldbs => (fldbs as DomainObjectBase).VisibilityState != VisibilityState.Hide))
+                                fldbs => (fldbs as DomainObjectBase).VisibilityState != VisibilityState.Not_visible))
                     {
                         IOutputChannelReferenceType match =
                             OutputChannelReferences.FirstOrDefault(s => s.RefKey == ((IParamId)fieldbus).ParamId);

@@ -226,7 +226,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
                 // The no-match-code list is made visible before its default event is added.
                 if ((Item as ResultMatchCode).NoMatchCodeEvt.Count == 0)
                 {
-                    ((Item as ResultMatchCode).NoMatchCodeEvt as SerializableObservableCollection<INoMatchCodeEvtType>).VisibilityState = Common.Enums.VisibilityState.Visible;  
+                    ((Item as ResultMatchCode).NoMatchCodeEvt as SerializableObservableCollection<INoMatchCodeEvtType>).VisibilityState = Common.Enums.VisibilityState.Enabled;  
                     (Item as ResultMatchCode).NoMatchCodeEvt.Add(new NoMatchCodeEvent(OwnerDocument as IExtendedXmlDocument, _baseSchema) { Key = Key});
                 }
                 (Item as ResultMatchCode).MatchCodeAcquisitionChanged += OnMatchCodeAcquisitionChanged;
@@ -268,7 +268,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
             }
             else
             {
-                log(logLevels.logERROR, SERIALIZE_LOG_MESSAGE, this.GetType().Name, AnalysisElementName, ItemTypeDictionary[AnalysisElementName].Name); 
+                log(logLevels.Error, SERIALIZE_LOG_MESSAGE, this.GetType().Name, AnalysisElementName, ItemTypeDictionary[AnalysisElementName].Name); 
             }
 
             return false;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Schema;
 using Common.Helpers;
-using Common.Interfaces.Auto;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects.Base;

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Xml.Schema;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Helpers;
+using UIController.Helpers;
 
 namespace DomainObjects.PluginObjects.ResultAnalys
 {

@@ -130,7 +130,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
             // Update internals
             foreach (var input in InputsContext)
             {
-                if (input.VisibilityState != Common.Enums.VisibilityState.Hidden)
+                if (input.VisibilityState != Common.Enums.VisibilityState.Not_visible)
                 {
                     // Look for an existing event
 

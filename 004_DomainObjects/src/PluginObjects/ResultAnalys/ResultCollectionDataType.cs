@@ -48,7 +48,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
             get { return ((SerializableObservableCollection<ISuccessEvtType>)(this._params["successevent"])); }
         }
 
-        public event ExpectedMinElements ExpectedMinElementsChanged;
+        public event IntDelegate ExpectedMinElementsChanged;
         
         #region Override methods
 

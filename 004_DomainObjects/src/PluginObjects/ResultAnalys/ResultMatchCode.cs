@@ -41,7 +41,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
 
         void ManageEventReferencesVisibilityState()
         {
-            EventReferencesVisibilityState = ((MatchCodeData as MatchCodeData)["matchcodeacquisition"] as IParam<int>).Value == 1 ? VisibilityState.Shown : VisibilityState.Hidden;
+            EventReferencesVisibilityState = ((MatchCodeData as MatchCodeData)["matchcodeacquisition"] as IParam<int>).Value == 1 ? VisibilityState.Enabled : VisibilityState.Not_visible;
         }
 
         #endregion

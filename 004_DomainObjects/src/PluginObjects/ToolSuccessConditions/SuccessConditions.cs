@@ -6,7 +6,6 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
     using System.Xml;
     using System.Xml.Schema;
 
-    using Common.Exceptions;
 
     using Common.Helpers;
 

@@ -151,7 +151,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
             foreach (object item in _params.Values)
             {
                 // Является ли данная настройка самостоятельной или зависит от других
-                if (item is IParam && (item as IParam).VisibilityState == Common.Enums.VisibilityState.Hidden)
+                if (item is IParam && (item as IParam).VisibilityState == Common.Enums.VisibilityState.Not_visible)
                 {
                     continue;
                 }
@@ -160,7 +160,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
                 {
                     // A collection with even one hidden entry is skipped as a whole, including its
                     // visible entries.
-                    if ((item as ObservableCollection<IParam<string>>).Any(strParam => ((IParam)strParam).VisibilityState == Common.Enums.VisibilityState.Hidden))
+                    if ((item as ObservableCollection<IParam<string>>).Any(strParam => ((IParam)strParam).VisibilityState == Common.Enums.VisibilityState.Not_visible))
                     {
                         continue;
                     }

@@ -170,7 +170,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
             foreach (object item in _params.Values)
             {
                 // Является ли данная настройка самостоятельной или зависит от других
-                if (item is IParam && (item as IParam).VisibilityState == Common.Enums.VisibilityState.Hidden)
+                if (item is IParam && (item as IParam).VisibilityState == Common.Enums.VisibilityState.Not_visible)
                 {
                     continue;
                 }
@@ -179,7 +179,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
                 // entries hold.
                 if (item is ObservableCollection<IParam<string>>)
                 {
-                    if ((item as ObservableCollection<IParam<string>>).Any(strParam => ((IParam)strParam).VisibilityState == Common.Enums.VisibilityState.Hidden))
+                    if ((item as ObservableCollection<IParam<string>>).Any(strParam => ((IParam)strParam).VisibilityState == Common.Enums.VisibilityState.Not_visible))
                     {
                         continue;
                     }

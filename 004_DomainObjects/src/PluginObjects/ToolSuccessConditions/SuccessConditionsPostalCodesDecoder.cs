@@ -8,7 +8,6 @@ using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;
-using DomainObjects.PluginObjects.ToolNameSpace;
 
 namespace DomainObjects.PluginObjects.ToolSuccessConditions
 {
@@ -157,11 +156,11 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
             {
                 // Params whose VisibilityState is Member are skipped; non-IParam entries such as
                 // plain collections are always examined.
-                if (!(param is IParam) || (param as IParam).VisibilityState != VisibilityState.Member)
+                if (!(param is IParam) || (param as IParam).VisibilityState != VisibilityState.Not_visible)
                 {
                     // A collection holding any Member-visible item is skipped whole, so its
                     // contents never turn the filter on.
-                    if (param is ObservableCollection<IParam<string>> && ((param as ObservableCollection<IParam<string>>).Any(strParam => strParam.VisibilityState == VisibilityState.Member)))
+                    if (param is ObservableCollection<IParam<string>> && ((param as ObservableCollection<IParam<string>>).Any(strParam => strParam.VisibilityState == VisibilityState.Not_visible)))
                     {
                         continue;
                     }

@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using System.Runtime.Serialization;
-using Common.Interfaces.Item;
 using System;
 using DomainObjects.Base;
 
@@ -102,11 +101,11 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
             {
                 // Hidden parameters are skipped; entries that are not IParam, such as the content
                 // collections, are always examined.
-                if ((!(param is IParam) || (param as IParam).VisibilityState != Common.Enums.VisibilityState.Hidden))
+                if ((!(param is IParam) || (param as IParam).VisibilityState != Common.Enums.VisibilityState.Not_visible))
                 {
                     // A collection holding any hidden entry is skipped entirely, even if its other
                     // entries are visible.
-                    if ((param is ObservableCollection<IParam<string>>)) if ((param as ObservableCollection<IParam<string>>).Where(strParam => strParam.VisibilityState == Common.Enums.VisibilityState.Hidden).Any()) continue;
+                    if ((param is ObservableCollection<IParam<string>>)) if ((param as ObservableCollection<IParam<string>>).Where(strParam => strParam.VisibilityState == Common.Enums.VisibilityState.Not_visible).Any()) continue;
                     if (param is IParam<int>)
                     {
                         // Integer values are compared as text against the schema default string,

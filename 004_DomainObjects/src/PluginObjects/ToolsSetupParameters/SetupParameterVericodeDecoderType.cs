@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.Item;
 using System.Collections.Generic;
 using System;
 using System.Linq;

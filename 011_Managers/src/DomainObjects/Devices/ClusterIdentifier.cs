@@ -2,22 +2,10 @@ namespace DomainObjects.Devices
 {
     using System;
 
-    using Common.DTOs;
-    using Common.DTOs.Devices;
-    using Common.DTOs.ImageAcquisition;
     using Common.Enums;
-    using Common.Exceptions;
     using Common.Interfaces;
     using Common.Interfaces.DomainObjects;
-    using Common.Models;
-    using Common.Models.Device;
-    using DomainObjects.Devices.Configuration;
-    using DomainObjects.Devices.IARImage;
-    using DomainObjects.Results;
-    using DomainObjects.Results.ConstraintValidation;
-    using DomainObjects.Results.Schema;
     using Managers.Devices;
-    using Utilities.CustomerFacing;
 
     using IClusterIdentifier = Common.Interfaces.IClusterIdentifier;
 

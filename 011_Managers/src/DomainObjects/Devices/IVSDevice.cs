@@ -12,22 +12,17 @@ using Common.Interfaces;
 using Common.Interfaces.Device;
 using Managers;
 using Utilities;
-using Common.Devices.IVSDevice.Network;
 using System.IO;
-using IOUtilities;
 using System.Xml.Schema;
 using Managers.Devices;
-using Managers.LocalizationManagement;
 using Managers.DeviceCommunicationInterface.Base;
 using ApplicationDiagnostics;
-using Utilities.NetworkInfo;
-using Utilities.ProcessUtilities;
 
 namespace DomainObjects.Devices {
     /// <summary>
     /// Efficient Vision Device 
     /// </summary>
-    public class IVSDevice : Managers.Devices.Device, IIVSDevice, IEquatable<IIVSDevice>, IHardwareDependent {
+    public class IVSDevice : Managers.Devices.Device, IIVSDevice, IEthernetDevice, IEquatable<IIVSDevice>, IHardwareDependent {
 
 
         #region Fields
@@ -718,7 +713,7 @@ namespace DomainObjects.Devices {
             // The stream is validated against the schema before parsing, and every failure is
             // reported as null; only the validation failure is logged.
             if (XmlUtilities.IsStreamValid(r, SchemaResults) == false) {
-                _diagnostics.Logger.log(logLevels.logERROR, "Stream is not valid.");
+                _diagnostics.Logger.log(logLevels.Error, "Stream is not valid.");
                 return null;
             }
 
@@ -734,7 +729,7 @@ namespace DomainObjects.Devices {
 
         internal IStatisticsTableBase ParseStatistics(MemoryStream data) {
             if (XmlUtilities.IsStreamValid(data, StatisticsSchema) == false) {
-                _diagnostics.Logger.log(logLevels.logERROR, "Stream is not valid.");
+                _diagnostics.Logger.log(logLevels.Error, "Stream is not valid.");
                 return null;
             }
 
@@ -750,7 +745,7 @@ namespace DomainObjects.Devices {
 
         internal IDiagnosticsTableBase ParseDiagnostics(MemoryStream data) {
             if (XmlUtilities.IsStreamValid(data, DiagnosticsSchema) == false) {
-                _diagnostics.Logger.log(logLevels.logERROR, "Stream is not valid.");
+                _diagnostics.Logger.log(logLevels.Error, "Stream is not valid.");
                 return null;
             }
 

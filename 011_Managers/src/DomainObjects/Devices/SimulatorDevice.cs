@@ -117,7 +117,7 @@ namespace DomainObjects.Devices
                         }
                         catch (Exception e)
                         {
-                            _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.ERROR, "Simulator images folder not valid: " + e.ToString());
+                            _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Simulator images folder not valid: " + e.ToString());
                         }
                     }
                     // 2 Custom images folder for this analyzer
@@ -132,7 +132,7 @@ namespace DomainObjects.Devices
                         }
                         else
                         {
-                            _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.INFO, "Simulator custom default images folder "+imgFolder.FullName+" does not exist, use default." );
+                            _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Simulator custom default images folder "+imgFolder.FullName+" does not exist, use default." );
                         }
                     }
                     if (images != null)
@@ -156,11 +156,11 @@ namespace DomainObjects.Devices
                     }
                     catch (Exception e)
                     {
-                        _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.ERROR, "Private simulator folder not valid: " + e.ToString());
+                        _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Private simulator folder not valid: " + e.ToString());
                     }
                 }
 
-                _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.DEBUG, "Simulator arguments: " + proc.StartInfo.Arguments);
+                _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Verbose, "Simulator arguments: " + proc.StartInfo.Arguments);
                 proc.StartInfo.WorkingDirectory = this.SimulatorRootDirectory;
                 proc.StartInfo.WindowStyle = this.WindowVisible ? ProcessWindowStyle.Normal : ProcessWindowStyle.Hidden;
                 // A failed start is only logged, and IsStarted and OnlineDevice are still set by
@@ -171,7 +171,7 @@ namespace DomainObjects.Devices
                 }
                 catch( Exception e )
                 {
-                    _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.INFO, e.ToString());
+                    _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, e.ToString());
                 }
             }
         }
@@ -196,14 +196,14 @@ namespace DomainObjects.Devices
                 }
                 catch(Exception e)
                 {
-                    _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.DEBUG, "Cannot kill simulator process: " + e.ToString());
+                    _diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Verbose, "Cannot kill simulator process: " + e.ToString());
                 }
 
                 _isStarted = value;
                 if (value)
                 {
                     startSimulator();
-                    IVSDevice dev = new IVSDevice(Common.Interfaces.Device.enumDeviceRoleReduced.STANDALONE, default(EnumClusterOperatingMode), _domainObjectsManagerFactory, _diagnostics, _languagesManager);
+                    IVSDevice dev = new IVSDevice(Common.Interfaces.Device.enumDeviceRoleReduced.Standalone, default(EnumClusterOperatingMode), _domainObjectsManagerFactory, _diagnostics, _languagesManager);
                     dev.StandaloneAddress = IPAddress.Parse("127.0.0.1");
                     dev.AsSimulator = this;
                     OnlineDevice = dev;

@@ -49,7 +49,7 @@ namespace Managers.BackupRestore
 			// the middle of an operation.
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -71,7 +71,7 @@ namespace Managers.BackupRestore
 				// must check for null.
 				if (resultStream == null)
 				{
-					this._diagnostics.Logger.log(logLevels.error, "Cannot create archive.");
+					this._diagnostics.Logger.log(logLevels.Error, "Cannot create archive.");
 					return null;
 				}
 
@@ -87,7 +87,7 @@ namespace Managers.BackupRestore
 		{
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -129,7 +129,7 @@ namespace Managers.BackupRestore
 		{
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -140,7 +140,7 @@ namespace Managers.BackupRestore
 				// Check that the backup Stream is valid
 				if (backupStream == null)
 				{
-					this._diagnostics.Logger.log(logLevels.error, "Device stream is null.");
+					this._diagnostics.Logger.log(logLevels.Error, "Device stream is null.");
 					return null;
 				}
 
@@ -154,7 +154,7 @@ namespace Managers.BackupRestore
 				System.IO.MemoryStream resultStream = CompressionUtilities.CompressStreamsToZipStream(streamsDictionary);
 				if (resultStream == null)
 				{
-					this._diagnostics.Logger.log(logLevels.error, "Cannot create archive.");
+					this._diagnostics.Logger.log(logLevels.Error, "Cannot create archive.");
 					return null;
 				}
 
@@ -170,7 +170,7 @@ namespace Managers.BackupRestore
 		{
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -199,7 +199,7 @@ namespace Managers.BackupRestore
 			enumExternalStorageDeviceOperationResult result;
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -214,7 +214,7 @@ namespace Managers.BackupRestore
 		{
 			lock (this)
 			{
-				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.Administrator))
+				if (!this._userManager.CanExecuteUserTask(this._userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
 				{
 					throw new UserNotAllowedException();
 				}
@@ -246,7 +246,7 @@ namespace Managers.BackupRestore
 				{
 					this.UserDevice.CommunicationInterface.RestoreDefaults(true);
 				}
-				else if (option == RestoreDefaultsOptionsEnum.PartialDefaults)
+				else if (option == RestoreDefaultsOptionsEnum.Environment)
 				{
 					this.UserDevice.CommunicationInterface.RestoreDefaults(false);
 				}

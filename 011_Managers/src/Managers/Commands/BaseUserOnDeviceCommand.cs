@@ -39,7 +39,7 @@ namespace Managers.Commands
 			}
 
 			// In case we have off line and devices with mismatched firmware version, it is not possible to work with devices
-			if (this.CurrentDevice.StartUpResult == enumStartUpResult.MismatchFW)
+			if (this.CurrentDevice.StartUpResult == enumStartUpResult.StartUpFailed)
 			{
 				return false;
 			}

@@ -15,7 +15,7 @@ namespace Managers.Commands
         {
             get
             {
-                return UserClassTypesEnum.User;
+                return UserClassTypesEnum.Monitor;
             }
         }
     }

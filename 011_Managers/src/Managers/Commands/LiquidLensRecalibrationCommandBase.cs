@@ -26,7 +26,7 @@ namespace Managers.Commands
 					return false;
 				}
 
-				if ((this.CurrentDevice as IVSDevice).HardwareInformation.LensType != EnumLensType.Liquid)
+				if ((this.CurrentDevice as IVSDevice).HardwareInformation.LensType != EnumLensType.AutomatedAdjust)
 				{
 					// We support that feature only on liquid lenses
 					return false;
@@ -46,7 +46,7 @@ namespace Managers.Commands
 		{
 			get
 			{
-				return UserClassTypesEnum.User;
+				return UserClassTypesEnum.Monitor;
 			}
 		}
 	}

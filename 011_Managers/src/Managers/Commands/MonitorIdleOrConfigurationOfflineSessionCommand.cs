@@ -72,7 +72,7 @@ namespace Managers.Commands
         {
             get
             {
-                return UserClassTypesEnum.Otometrist;
+                return UserClassTypesEnum.Monitor;
             }
         }
 

@@ -85,7 +85,7 @@ namespace Managers.Commands
         {
             get
             {
-				return UserClassTypesEnum.Monitoring;
+				return UserClassTypesEnum.Monitor;
             }
         }
         #endregion

@@ -43,7 +43,7 @@ namespace Managers.Commands
 
             if (this.SessionType != null)
             {
-                return this.SessionType == ConnectionModes.MONITOR_SESS && this.SessionType != null;
+                return this.SessionType == ConnectionModes.Monitor && this.SessionType != null;
             }
 
             return true;

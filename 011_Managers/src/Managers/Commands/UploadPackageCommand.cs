@@ -14,7 +14,7 @@ namespace Managers.Commands
         {
             get
             {
-                return UserClassTypesEnum.Engineering;
+                return UserClassTypesEnum.InstallerExpert;
             }
         }
 
@@ -56,7 +56,7 @@ namespace Managers.Commands
             this.CurrentDevice = d;
             if (d != null)
             {
-                (this.CurrentDevice as DomainObjects.Devices.IVSDevice).StartUpResult = enumStartUpResult.OK;
+                (this.CurrentDevice as DomainObjects.Devices.IVSDevice).StartUpResult = enumStartUpResult.StartUpOk;
             }
 
             this.fireCanExecuteChangedEvent();

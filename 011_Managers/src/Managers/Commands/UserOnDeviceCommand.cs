@@ -21,7 +21,7 @@ namespace Managers.Commands
 			{
 				// Inside the HasValue guard, the second condition is always false; only a value
 				// other than None disables the command.
-				if (this.LastDeviceOrSlaveConfigurationMode != ConfigurationModes.None || !this.LastDeviceOrSlaveConfigurationMode.HasValue)
+				if (this.LastDeviceOrSlaveConfigurationMode != ConfigurationModes.Offline || !this.LastDeviceOrSlaveConfigurationMode.HasValue)
 				{
 					return false;
 				}
@@ -30,7 +30,7 @@ namespace Managers.Commands
 			if (this.LastDeviceMonitorMode.HasValue)
 			{
 				// Check for none monitoring mode
-				if (this.LastDeviceMonitorMode != MonitorModes.None || !this.LastDeviceMonitorMode.HasValue)
+				if (this.LastDeviceMonitorMode != MonitorModes.Idle || !this.LastDeviceMonitorMode.HasValue)
 				{
 					return false;
 				}

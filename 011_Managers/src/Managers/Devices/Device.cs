@@ -80,8 +80,8 @@ namespace Managers.Devices
                     if (!(deviceSchemaForClassesVersion.Major == 4
                           && (envVersion.Major == 2 || envVersion.Major == 3)))
                     {
-                        this._diagnostics.Logger.log(logLevels.fatalError, "Device environment schema is not compliant with UI one. Device update needed.");
-                        throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.DeviceOlderThanUI);
+                        this._diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. Device update needed.");
+                        throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.DeviceOlderThanUI);
                     }
                 }
 
@@ -91,16 +91,16 @@ namespace Managers.Devices
                 {
                     if (deviceSchemaForClassesVersion.Major < envVersion.SSMajor)
                     {
-                        this._diagnostics.Logger.log(logLevels.fatalError, "Device environment schema is not compliant with UI one. UI update needed.");
-                        throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.DeviceNewerThanUI);
+                        this._diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
+                        throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.DeviceNewerThanUI);
                     }
                 }
                 else
                 {
                     if (deviceSchemaForClassesVersion.Major < envVersion.Major)
                     {
-                        this._diagnostics.Logger.log(logLevels.fatalError, "Device environment schema is not compliant with UI one. UI update needed.");
-                        throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.DeviceNewerThanUI);
+                        this._diagnostics.Logger.log(logLevels.Error, "Device environment schema is not compliant with UI one. UI update needed.");
+                        throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.DeviceNewerThanUI);
                     }
                 }
 
@@ -125,26 +125,26 @@ namespace Managers.Devices
             {
                 if (value == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Hardware info stream is null");
-                    throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Hardware info stream is null");
+                    throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
 
                 // Writes the raw stream to a debug file before validation, so rejected input can
                 // still be inspected.
-                this._diagnostics.Logger.logFile(logLevels.debug, "LastGetHardwareInfoStream.xml", value.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Verbose, "LastGetHardwareInfoStream.xml", value.ToArray());
 
                 if (!XmlUtilities.IsStreamValid(value, this.HardwareInformationSchema))
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Hardware info stream is not valid");
-                    throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Hardware info stream is not valid");
+                    throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
 
                 IHardwareInfoBase hardwareInfo = this.HardwareInformationSchemaDomainObjectsManager.GetHardwareInfoInstance();
 
                 if (!hardwareInfo.Parse(value))
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Cannot parse hardware information");
-                    throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot parse hardware information");
+                    throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
 
                 this.HardwareInformation = hardwareInfo;
@@ -224,16 +224,16 @@ namespace Managers.Devices
         {
             if (!XmlUtilities.IsStreamValid(s, this.EnvironmentSchema))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, "Slave environment stream is not valid");
-                throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                this._diagnostics.Logger.log(logLevels.Error, "Slave environment stream is not valid");
+                throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
             }
 
             IEnvironmentBase currentEnvironment = this.EnvironmentSchemaDomainObjectsManager.GetEnvironmentInstance();
 
             if (!currentEnvironment.Parse(s))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, "Cannot parse slave environment stream.");
-                throw new DeviceConnectionException(Managers.Enums.DeviceConnectionResultEnum.Failed);
+                this._diagnostics.Logger.log(logLevels.Error, "Cannot parse slave environment stream.");
+                throw new DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
             }
 
             this.CurrentEnvironment = currentEnvironment;
@@ -246,7 +246,7 @@ namespace Managers.Devices
         /// </summary>
         internal IJobBase ParseJobFromXmlStream(MemoryStream jobStream)
         {
-            this._diagnostics.Logger.log(logLevels.trace, "ENTER.");
+            this._diagnostics.Logger.log(logLevels.Verbose, "ENTER.");
 
             if (jobStream == null)
             {
@@ -260,7 +260,7 @@ namespace Managers.Devices
 
             if (!XmlUtilities.IsStreamValid(jobStream, this.JobSchema))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, string.Format("Stream is not valid."));
+                this._diagnostics.Logger.log(logLevels.Error, string.Format("Stream is not valid."));
                 return null;
             }
 
@@ -273,14 +273,14 @@ namespace Managers.Devices
 
             if (!job.Parse(jobStream))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, "Cannot parse job stream.");
+                this._diagnostics.Logger.log(logLevels.Error, "Cannot parse job stream.");
                 return null;
             }
 
             job.Version = SchemaVersion.Parse(this.JobSchema.Version);
 
             job.FamilyModel = this.getFamilyModel(this.FamilyName, this.ModelName);
-            this._diagnostics.Logger.log(logLevels.trace, "EXIT.");
+            this._diagnostics.Logger.log(logLevels.Verbose, "EXIT.");
 
             return job;
         }
@@ -291,7 +291,7 @@ namespace Managers.Devices
         /// </summary>
         internal IJobBase ParseJobFromXmlStream(MemoryStream jobStream, XmlSchema jobSchema)
         {
-            this._diagnostics.Logger.log(logLevels.trace, "ENTER.");
+            this._diagnostics.Logger.log(logLevels.Verbose, "ENTER.");
 
             if (jobStream == null)
             {
@@ -305,7 +305,7 @@ namespace Managers.Devices
 
             if (!XmlUtilities.IsStreamValid(jobStream, jobSchema))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, string.Format("Stream is not valid."));
+                this._diagnostics.Logger.log(logLevels.Error, string.Format("Stream is not valid."));
                 return null;
             }
 
@@ -317,11 +317,11 @@ namespace Managers.Devices
 
             if (!job.Parse(jobStream))
             {
-                this._diagnostics.Logger.log(logLevels.fatalError, "Cannot parse job stream.");
+                this._diagnostics.Logger.log(logLevels.Error, "Cannot parse job stream.");
                 return null;
             }
 
-            this._diagnostics.Logger.log(logLevels.trace, "EXIT.");
+            this._diagnostics.Logger.log(logLevels.Verbose, "EXIT.");
 
             return job;
         }
@@ -341,7 +341,7 @@ namespace Managers.Devices
 
                 if (jobSchemaVersion == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Cannot parse schema version.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot parse schema version.");
                     return null;
                 }
 
@@ -349,13 +349,13 @@ namespace Managers.Devices
                 // ParseJobFromXmlStream sets them; any mismatch returns null.
                 if (!job.Version.Equals(jobSchemaVersion))
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Cannot serialize job with different schema version.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot serialize job with different schema version.");
                     return null;
                 }
 
                 if (job.FamilyModel != this.getFamilyModel(this.FamilyName, this.ModelName))
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, "Cannot serialize job with different family or model.");
+                    this._diagnostics.Logger.log(logLevels.Error, "Cannot serialize job with different family or model.");
                     return null;
                 }
 
@@ -363,17 +363,17 @@ namespace Managers.Devices
 
                 if (s == null)
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, string.Format("Stream is null."));
+                    this._diagnostics.Logger.log(logLevels.Error, string.Format("Stream is null."));
                     return null;
                 }
 
-                this._diagnostics.Logger.logFile(logLevels.debug, "LastSerializedConfiguration.xml", s.ToArray());
+                this._diagnostics.Logger.logFile(logLevels.Verbose, "LastSerializedConfiguration.xml", s.ToArray());
 
                 // The serialized output is checked against the job schema again, so a job edited
                 // into an invalid state returns null.
                 if (!XmlUtilities.IsStreamValid(s, this.JobSchema))
                 {
-                    this._diagnostics.Logger.log(logLevels.fatalError, string.Format("Stream is not valid."));
+                    this._diagnostics.Logger.log(logLevels.Error, string.Format("Stream is not valid."));
                     return null;
                 }
 

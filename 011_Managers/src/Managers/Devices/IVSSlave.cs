@@ -58,7 +58,7 @@ namespace Managers.Devices
 
         #region constructor
         public IVSSlave(IExpectedSlave theorical, IDomainObjectsManagerFactory domainObjectsManagerFactory, Diagnostics diagnostics, LanguagesManager languagesManager)
-            : base(enumDeviceRoleReduced.SLAVE, domainObjectsManagerFactory, diagnostics, languagesManager)
+            : base(enumDeviceRoleReduced.Slave, domainObjectsManagerFactory, diagnostics, languagesManager)
         {
             _domainObjectsManagerFactory = domainObjectsManagerFactory;
             _diagnostics = diagnostics;

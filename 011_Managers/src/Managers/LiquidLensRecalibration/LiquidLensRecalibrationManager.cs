@@ -1,11 +1,8 @@
 using System;
 using ApplicationDiagnostics;
 using BaseInterfaces;
-using Common.Conversions;
 using Common.Interfaces.Device;
 using DomainObjects.Devices;
-using DomainObjects.Page;
-using DomainObjects.ROI;
 using Utilities;
 
 namespace Managers.LiquidLensRecalibration

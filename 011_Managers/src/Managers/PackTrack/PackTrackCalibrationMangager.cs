@@ -128,7 +128,7 @@ namespace Managers.PackTrack
             lock (this)
             {
                 // A non-administrator gets an exception rather than a false return.
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.UserClassAdministrator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -153,7 +153,7 @@ namespace Managers.PackTrack
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.UserClassAdministrator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -161,13 +161,13 @@ namespace Managers.PackTrack
                 // Both values checked here are set only by a successful StartCalibration.
                 if (_position == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Missing position info");
+                    _diagnostics.Logger.log(logLevels.Error, "Missing position info");
                     return CalibratePlaneResultEnum.PositionMissing;
                 }
 
                 if (_isMirrored == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Missing isMirrored info");
+                    _diagnostics.Logger.log(logLevels.Error, "Missing isMirrored info");
                     return CalibratePlaneResultEnum.Failed;
                 }
 
@@ -190,7 +190,7 @@ namespace Managers.PackTrack
                 // outputPoint is assigned first because an out parameter must be set before the
                 // method throws or returns early.
                 outputPoint = null;
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.UserClassAdministrator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
@@ -210,20 +210,20 @@ namespace Managers.PackTrack
         {
             lock (this)
             {
-                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.UserClassAdministrator))
+                if (!_userManager.CanExecuteUserTask(_userManager.CurrentUser, UserClassTypesEnum.InstallerBasic))
                 {
                     throw new UserNotAllowedException();
                 }
 
                 if (!_calibrationCompleted)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Calibration not completed");
+                    _diagnostics.Logger.log(logLevels.Error, "Calibration not completed");
                     return false;
                 }
 
                 if (!(UserDevice as DomainObjects.Devices.IVSDevice).CommunicationInterface.PackTrackApplyCalibration())
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Device cannot apply packtrack calibration");
+                    _diagnostics.Logger.log(logLevels.Error, "Device cannot apply packtrack calibration");
                     return false;
                 }
 

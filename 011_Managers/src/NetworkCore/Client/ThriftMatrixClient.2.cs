@@ -10,19 +10,10 @@ using System.IO;
 using Thrift.Transport;
 using DomainObjects.Devices;
 using Thrift;
-using Common.Collections.Interfaces;
 using Common.Interfaces;
 using System.Reflection;
-using NetworkServer.Thrift.DeviceService;
-using NetworkServer.Thrift.MatrixService;
-using Common.Collections;
 using System.Diagnostics;
 using Utilities;
-using NetworkServer.DomainObjects.Common;
-using WakeUpOnLineApplication.DomainObjects;
-using Utilities.DataStreaming;
-using Utilities.DataStreaming.DataTransferStructures;
-using Utilities.DataStreaming.Packets;
 
 namespace NetworkCore.Client
 {
@@ -280,7 +271,7 @@ namespace NetworkCore.Client
                 if (ServiceType != null)
                 {
                     string exceptionMessage = "A session is already active.";
-                    _diagnostics.Logger.log(logLevels.error, exceptionMessage);
+                    _diagnostics.Logger.log(logLevels.Error, exceptionMessage);
                     throw new Managers.Exceptions.GenericFailureException(exceptionMessage);
                 }
                 
@@ -345,7 +336,7 @@ namespace NetworkCore.Client
                         break;
                     default:
                         string exceptionMessage = string.Format("ConnectionMode {0} not supported!", connectionMode.ToString());
-                        Diagnostics.Logger.log(logLevels.error, exceptionMessage);
+                        Diagnostics.Logger.log(logLevels.Error, exceptionMessage);
                         throw new Managers.Exceptions.GenericFailureException(exceptionMessage);
                 }
 
@@ -355,7 +346,7 @@ namespace NetworkCore.Client
                 if (keepAliveMs == null)
                 {
                     string exceptionMessage = "Unable to get keep alive from device.";
-                    Diagnostics.Logger.log(logLevels.error, exceptionMessage);
+                    Diagnostics.Logger.log(logLevels.Error, exceptionMessage);
                     throw new Managers.Exceptions.GenericFailureException(exceptionMessage);
 
                 }

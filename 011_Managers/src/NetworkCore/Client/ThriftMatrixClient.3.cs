@@ -1,8 +1,6 @@
 #pragma warning disable 1591
 using System;
-using NetworkCore.Utilities;
 using ApplicationDiagnostics;
-using Diagnostics;
 using Managers;
 using Managers.DevicesManager;
 using System.Collections.Generic;
@@ -21,9 +19,7 @@ using Thrift.Transport;
 using System.Windows.Interop;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.Plugin.DeviceInterface;
 using Managers.DeviceCommunicationInterface.Base;
-using MatrixServiceAbstract;
 
 namespace NetworkCore.Client
 {
@@ -150,9 +146,9 @@ namespace NetworkCore.Client
                 if (response == null)
                 {
                     stopThreadAsync(ThreadTypes.CodeAutoLearnCollector);
-                    Logger.log(logLevels.error, "Result is null.");
-                    if (bp != null)
-                        bp();
+                    Logger.log(logLevels.Error, "Result is null.");
+                    if (CodeAutolearnErrorEvent != null)
+                        CodeAutolearnErrorEvent();
                     DeviceInternalMode = InternalModes.ConfigurationOffline;
                     return;
                 }
@@ -165,8 +161,8 @@ namespace NetworkCore.Client
                     case NetworkServer.Thrift.ReturnType.OK:
                         stopThreadAsync(ThreadTypes.CodeAutoLearnCollector);
 
-                        Logger.log(logLevels.info, "Found codes!");
-                        Logger.logFile(logLevels.info, "LastCodeAutolearnPartialResults.xml", response.ResultsXml);
+                        Logger.log(logLevels.Information, "Found codes!");
+                        Logger.logFile(logLevels.Information, "LastCodeAutolearnPartialResults.xml", response.ResultsXml);
 
                         callOnBaseConfigurationServiceNew<string, bool>(
                         typeof(MatrixService.Client).GetMethod("IsFunctionalityImplemented"),
@@ -183,12 +179,12 @@ namespace NetworkCore.Client
                             _partialCodeAutolearnXml = new MemoryStream(response.AttXml);
 
                         if (_partialCodeAutolearnXml.Length > 0)
-                            Logger.logFile(logLevels.info, "LastCodeAutolearnPartialConfiguration.xml", _partialCodeAutolearnXml.ToArray());
+                            Logger.logFile(logLevels.Information, "LastCodeAutolearnPartialConfiguration.xml", _partialCodeAutolearnXml.ToArray());
 
                         // The reported percentage is what the device sent; Finished below always
                         // reports 100.
-                        if (bm != null)
-                            bm(
+                        if (CodeAutolearnProgress != null)
+                            CodeAutolearnProgress(
                                 _partialCodeAutolearnXml,
                                 new MemoryStream(response.ResultsXml),
                                 _codeAutolearnStartRecipe.ParamId,
@@ -215,24 +211,24 @@ namespace NetworkCore.Client
                         // ConfigurationOffline.
                         if (_partialCodeAutolearnXml.Length > 0)
                         {
-                            Logger.log(logLevels.info, "Found codes!");
-                            Logger.logFile(logLevels.info, "LastCodeAutolearnFinalConfiguration.xml", _partialCodeAutolearnXml.ToArray());
-                            Logger.logFile(logLevels.info, "LastCodeAutolearnFinalResults.xml", response.ResultsXml);
+                            Logger.log(logLevels.Information, "Found codes!");
+                            Logger.logFile(logLevels.Information, "LastCodeAutolearnFinalConfiguration.xml", _partialCodeAutolearnXml.ToArray());
+                            Logger.logFile(logLevels.Information, "LastCodeAutolearnFinalResults.xml", response.ResultsXml);
 
-                            if (bm != null)
-                                bm(
+                            if (CodeAutolearnProgress != null)
+                                CodeAutolearnProgress(
                                     _partialCodeAutolearnXml,
                                     new MemoryStream(response.ResultsXml),
                                     _codeAutolearnStartRecipe.ParamId,
                                     100,
                                     (Device as IVSDevice).SchemaResults);
-                            if (bn != null)
-                                bn(true);
+                            if (CodeAutolearnEnds != null)
+                                CodeAutolearnEnds(true);
                         }
                         else
                         {
-                            if (bn != null)
-                                bn(false);
+                            if (CodeAutolearnEnds != null)
+                                CodeAutolearnEnds(false);
                             DeviceInternalMode = InternalModes.ConfigurationOffline;
                         }
                         break;
@@ -241,9 +237,9 @@ namespace NetworkCore.Client
                         break;
                     default:
                         stopThreadAsync(ThreadTypes.CodeAutoLearnCollector);
-                        Logger.log(logLevels.error, "Code autolearn failure with error {0}!", response.ReturnType.ToString());
-                        if (bp != null)
-                            bp();
+                        Logger.log(logLevels.Error, "Code autolearn failure with error {0}!", response.ReturnType.ToString());
+                        if (CodeAutolearnErrorEvent != null)
+                            CodeAutolearnErrorEvent();
                         DeviceInternalMode = InternalModes.ConfigurationOffline;
                         break;
                 }
@@ -263,7 +259,7 @@ namespace NetworkCore.Client
                 if (DeviceInternalMode == null)
                 {
                     stopThreadAsync(ThreadTypes.ImagesResultsCollector);
-                    Logger.log(logLevels.error, "Not expected state.");
+                    Logger.log(logLevels.Error, "Not expected state.");
                     return;
                 }
 
@@ -295,18 +291,18 @@ namespace NetworkCore.Client
 
                 if (returnValue == null)
                 {
-                    Logger.log(logLevels.error, "Get result return value is null.");
+                    Logger.log(logLevels.Error, "Get result return value is null.");
                     stopThreadAsync(ThreadTypes.ImagesResultsCollector);
                     return;
                 }
                 else if (returnValue.ReturnType == NetworkServer.Thrift.ReturnType.Waiting)
                 {
-                    Logger.log(logLevels.info, "Result not ready!");
+                    Logger.log(logLevels.Information, "Result not ready!");
                     return;
                 }
                 else if (returnValue.ReturnType != NetworkServer.Thrift.ReturnType.OK)
                 {
-                    Logger.log(logLevels.error, "Unsuccesfull result: {0}", Enum.GetName(typeof(NetworkServer.Thrift.ReturnType), returnValue.ReturnType));
+                    Logger.log(logLevels.Error, "Unsuccesfull result: {0}", Enum.GetName(typeof(NetworkServer.Thrift.ReturnType), returnValue.ReturnType));
                     stopThreadAsync(ThreadTypes.ImagesResultsCollector);
                     return;
                 }
@@ -336,13 +332,13 @@ namespace NetworkCore.Client
                 if (returnValue.ImagesResult == null)
                 {
                     stopThreadAsync(ThreadTypes.ImagesResultsCollector);
-                    Logger.log(logLevels.error, "Images result list cannot be null.");
+                    Logger.log(logLevels.Error, "Images result list cannot be null.");
                     return;
                 }
                 else if (returnValue.ImagesResult.Count == 0)
                 {
                     stopThreadAsync(ThreadTypes.ImagesResultsCollector);
-                    Logger.log(logLevels.error, "Images result list should contain at least one item.");
+                    Logger.log(logLevels.Error, "Images result list should contain at least one item.");
                     return;
                 }
 
@@ -372,7 +368,7 @@ namespace NetworkCore.Client
                     if (bitmap == null)
                     {
                         stopThreadAsync(ThreadTypes.ImagesResultsCollector);
-                        Logger.log(logLevels.error, "BitmapSource is null");
+                        Logger.log(logLevels.Error, "BitmapSource is null");
                         return;
                     }
 
@@ -407,9 +403,9 @@ namespace NetworkCore.Client
                     // Devices that support GetExtraImage report to the bh listeners; all others
                     // report to bg.
                     if (HasFunctionalityImplemented("GetExtraImage"))
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bh, deviceResult);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDeviceEnhanced, deviceResult);
                     else
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bg, deviceResult);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDevice, deviceResult);
                 }
                 else
                 {
@@ -418,7 +414,7 @@ namespace NetworkCore.Client
                     if (bitmap == null)
                     {
                         stopThreadAsync(ThreadTypes.ImagesResultsCollector);
-                        Logger.log(logLevels.error, "BitmapSource is null");
+                        Logger.log(logLevels.Error, "BitmapSource is null");
                         return;
                     }
 
@@ -434,7 +430,7 @@ namespace NetworkCore.Client
                     {
                         if (toolsResults.Length == 0)
                         {
-                            Logger.log(logLevels.info, "0 bytes results from device");
+                            Logger.log(logLevels.Information, "0 bytes results from device");
                             toolsResults = null;
                         }
                     }
@@ -467,13 +463,13 @@ namespace NetworkCore.Client
                     };
 
                     if (HasFunctionalityImplemented("GetExtraImage"))
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bh, deviceResult);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDeviceEnhanced, deviceResult);
                     else
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bg, deviceResult);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDevice, deviceResult);
 
                 }
 
-                Logger.log(logLevels.info, "Sent images and results.");
+                Logger.log(logLevels.Information, "Sent images and results.");
             }
         }
 
@@ -530,8 +526,8 @@ namespace NetworkCore.Client
                     // OK is an intermediate image. It reports progress 0 and shows the frame, and
                     // the collector keeps running.
                     case NetworkServer.Thrift.ReturnType.OK:
-                        if (bi != null)
-                            bi(0);
+                        if (ImageAutolearnProgress != null)
+                            ImageAutolearnProgress(0);
 
                         if (scaleFactor != 100)
                         {
@@ -551,7 +547,7 @@ namespace NetworkCore.Client
                             ImagesResult = null,
                             ResultsSchema = (Device as IVSDevice).SchemaResults
                         };
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bg, data);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDevice, data);
                         break;
                     // The collector is stopped before the final result is fetched, with the same
                     // scale and focus line as the partial polls.
@@ -568,9 +564,9 @@ namespace NetworkCore.Client
 
                         if (photometryAutolearnResult == null)
                         {
-                            if (bl != null)
-                                bl();
-                            Logger.log(logLevels.error, "Image autolearn failed.");
+                            if (ImageAutolearnError != null)
+                                ImageAutolearnError();
+                            Logger.log(logLevels.Error, "Image autolearn failed.");
                             break;
                         }
 
@@ -579,9 +575,9 @@ namespace NetworkCore.Client
                         if (photometryAutolearnResult.ReturnType != NetworkServer.Thrift.ReturnType.Completed &&
                             photometryAutolearnResult.ReturnType != NetworkServer.Thrift.ReturnType.Acquiring)
                         {
-                            if (bl != null)
-                                bl();
-                            Logger.log(logLevels.error, "Image autolearn failed.");
+                            if (ImageAutolearnError != null)
+                                ImageAutolearnError();
+                            Logger.log(logLevels.Error, "Image autolearn failed.");
                             break;
                         }
 
@@ -604,11 +600,11 @@ namespace NetworkCore.Client
 
                         // Progress 100 is reported before the result, and the result before the
                         // final image is shown.
-                        if (bi != null)
-                            bi(100);
+                        if (ImageAutolearnProgress != null)
+                            ImageAutolearnProgress(100);
 
-                        if (bj != null)
-                            bj(result);
+                        if (PhotometryAutolearnEnds != null)
+                            PhotometryAutolearnEnds(result);
 
                         var deviceData = new DeviceData()
                         {
@@ -630,22 +626,22 @@ namespace NetworkCore.Client
                             ImagesResult = null,
                             ResultsSchema = (Device as IVSDevice).SchemaResults
                         };
-                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(bg, deviceData);
+                        DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDevice, deviceData);
 
-                        Logger.log(logLevels.warning, "Completed!");
+                        Logger.log(logLevels.Information, "Completed!");
                         break;
                     case NetworkServer.Thrift.ReturnType.Cancelled:
                         stopThreadAsync(ThreadTypes.PhotoAutoLearnCollector);
-                        Logger.log(logLevels.warning, "Photometry autoLearn stopped!");
+                        Logger.log(logLevels.Information, "Photometry autoLearn stopped!");
                         break;
                     // Waiting leaves the collector running for the next poll.
                     case NetworkServer.Thrift.ReturnType.Waiting:
                         break;
                     default:
                         stopThreadAsync(ThreadTypes.PhotoAutoLearnCollector);
-                        Logger.log(logLevels.error, "Not expected result.");
-                        if (bl != null)
-                            bl();
+                        Logger.log(logLevels.Error, "Not expected result.");
+                        if (ImageAutolearnError != null)
+                            ImageAutolearnError();
                         break;
                 }
             }

@@ -7,56 +7,28 @@ using Thrift;
 
 using DomainObjects;
 using DomainObjects.Devices;
-using DomainObjects.RecipesEditor;
 using Managers.Exceptions;
 using Utilities;
 using ApplicationDiagnostics;
-using Localization;
-using Localization.Resources;
-using MultilanguageTexts;
-using NetworkServer.Devices;
 using PluginInterface;
-using PluginInterface.Recipes;
-using Plugins.AlgorithmsViper;
 using BaseInterfaces;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using System.IO;
-using DomainObjects.RecipesEditor.FocusAutolearnRecipeSpecific;
-using DomainObjects.RecipesEditor.GeometricAlignmentSpecific;
-using DomainObjects.RecipesEditor.IndependentImageTask.UIFilters;
-using DomainObjects.RecipesEditor.RecipePhases;
 using Managers.DevicesManager;
 
 using Managers.DeviceCommunicationInterface.Base;
-using Managers.ModifiedSpotParameters;
 using NetworkServer.Thrift;
-using NetworkServer.Thrift.MatrixService;
-using NetworkServer.Thrift.ToolsResults;
-using Utilities.Threading;
-using Utilities.Measurements;
-using Managers.SyncGroup;
 using NetworkServer;
 using System.ComponentModel.Composition;
 
-using CalibrationChartPublicInterface;
 
-using Plugins.AlgorithmsViper.Exceptions;
-using Plugins.AlgorithmsViper.PackTrack;
-using Plugins.AlgorithmsViper.PackTrack.Interfaces;
-using Plugins.AlgorithmsViper.TCIS.Interfaces;
-using Constants = Plugins.AlgorithmsViper.Constants;
-using Utilities.ImageUtils;
 
  
 
-using DomainObjects.Devices.Monitoring;
-using DomainObjects.Devices.Monitoring.DataStructures;
 
-using Managers.ModifiedSpotParameters.Interfaces;
 using System.Runtime.Remoting.Messaging;
 using ICSharpCode.SharpZipLib.Zip;
-using NetworkServer.Common.GenericModels.DataTypes;
 using System.Net.Sockets;
 
 
@@ -106,11 +78,11 @@ namespace NetworkCore.Client
                 {
                     case NetworkServer.Thrift.ReturnType.Success:
                         {
-                            if (bi != null)
+                            if (ImageAutolearnProgress != null)
                             {
                                 // Progress is reported as 0 for every partial image; only a
                                 // finished autolearn reports 100.
-                                bi(0);
+                                ImageAutolearnProgress(0);
                             }
                             if (scaleFactor != 100)
                             {
@@ -132,7 +104,7 @@ namespace NetworkCore.Client
                                 ImagesResult = null,
                                 ResultsSchema = (Device as IVSDevice).SchemaResults
                             };
-                            bg.InvokeSyncOnInvocationList(data);
+                            ReceivedNewDataFromDevice.InvokeSyncOnInvocationList(data);
                         }
                         return;
 
@@ -148,11 +120,11 @@ namespace NetworkCore.Client
                         if (autolearnResult == null)
                         {
                             stopThreadAsync(ThreadTypes.FocusAutoLearnCollector);
-                            if (bl != null)
+                            if (ImageAutolearnError != null)
                             {
-                                bl();
+                                ImageAutolearnError();
                             }
-                            Diagnostics.Logger.log(logLevels.error, "Image autolearn failed.");
+                            Diagnostics.Logger.log(logLevels.Error, "Image autolearn failed.");
                             return;
                         }
 
@@ -161,11 +133,11 @@ namespace NetworkCore.Client
                         if (autolearnResult.ReturnType != NetworkServer.Thrift.ReturnType.AutoLearnFinished)
                         {
                             stopThreadAsync(ThreadTypes.FocusAutoLearnCollector);
-                            if (bl != null)
+                            if (ImageAutolearnError != null)
                             {
-                                bl();
+                                ImageAutolearnError();
                             }
-                            Diagnostics.Logger.log(logLevels.error, "Image autolearn failed.");
+                            Diagnostics.Logger.log(logLevels.Error, "Image autolearn failed.");
                             return;
                         }
 
@@ -198,13 +170,13 @@ namespace NetworkCore.Client
                                                 },
                             FinalImage = ms
                         };
-                        if (bi != null)
+                        if (ImageAutolearnProgress != null)
                         {
-                            bi(100);
+                            ImageAutolearnProgress(100);
                         }
-                        if (bk != null)
+                        if (FocusAutolearnEnds != null)
                         {
-                            bk(result2);
+                            FocusAutolearnEnds(result2);
                         }
 
                         DeviceData data2 = new DeviceData
@@ -227,22 +199,22 @@ namespace NetworkCore.Client
                             ImagesResult = null,
                             ResultsSchema = (Device as IVSDevice).SchemaResults
                         };
-                        bg.InvokeSyncOnInvocationList(data2);
-                        Diagnostics.Logger.log(logLevels.info, "Completed!");
+                        ReceivedNewDataFromDevice.InvokeSyncOnInvocationList(data2);
+                        Diagnostics.Logger.log(logLevels.Information, "Completed!");
                         return;
 
                     case NetworkServer.Thrift.ReturnType.AutoLearnCancelled:
                         stopThreadAsync(ThreadTypes.FocusAutoLearnCollector);
-                        Diagnostics.Logger.log(logLevels.info, "Photometry autoLearn stopped!");
+                        Diagnostics.Logger.log(logLevels.Information, "Photometry autoLearn stopped!");
                         return;
 
                     // Any unexpected return type stops polling and raises the failure callback.
                     default:
                         stopThreadAsync(ThreadTypes.FocusAutoLearnCollector);
-                        Diagnostics.Logger.log(logLevels.error, "Not expected result.");
-                        if (bl != null)
+                        Diagnostics.Logger.log(logLevels.Error, "Not expected result.");
+                        if (ImageAutolearnError != null)
                         {
-                            bl();
+                            ImageAutolearnError();
                         }
                         return;
 
@@ -270,9 +242,9 @@ namespace NetworkCore.Client
                 if (progress == null)
                 {
                     stopThreadAsync(ThreadTypes.DPMAutoLearnCollector);
-                    if (bs != null)
+                    if (DPMAutolearnError != null)
                     {
-                        bs();
+                        DPMAutolearnError();
                     }
                     return;
                 }
@@ -286,9 +258,9 @@ namespace NetworkCore.Client
 
                     if (result == null)
                     {
-                        if (bs != null)
+                        if (DPMAutolearnError != null)
                         {
-                            bs();
+                            DPMAutolearnError();
                         }
                         return;
                     }
@@ -312,16 +284,16 @@ namespace NetworkCore.Client
                         {
                             ms = new MemoryStream(result.XmlJob);
                         }
-                        if (bt != null)
+                        if (DPMAutolearnCompleted != null)
                         {
-                            bt(ms);
+                            DPMAutolearnCompleted(ms);
                         }
                     }
                     else
                     {
-                        if (bt != null)
+                        if (DPMAutolearnCompleted != null)
                         {
-                            bt(null);
+                            DPMAutolearnCompleted(null);
                         }
                         DeviceInternalMode = InternalModes.ConfigurationOffline;
                     }
@@ -329,9 +301,9 @@ namespace NetworkCore.Client
                     return;
                 }
 
-                if (bu != null)
+                if (DPMAutolearnProgress != null)
                 {
-                    bu(new Managers.DPMAutolearnProgressInfo() { Progress = progress.Percent });
+                    DPMAutolearnProgress(new Managers.DPMAutolearnProgressInfo() { Progress = progress.Percent });
                 }
             }
         }
@@ -349,7 +321,7 @@ namespace NetworkCore.Client
                 }
                 catch (Exception ex)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Exception occurred while polling live offline images: " + ex.ToString());
+                    Diagnostics.Logger.log(logLevels.Error, "Exception occurred while polling live offline images: " + ex.ToString());
                     stopThreadAsync(ThreadTypes.LiveOfflineCollector);
                     return;
                 }
@@ -379,7 +351,7 @@ namespace NetworkCore.Client
                     }
                     catch (Exception ex)
                     {
-                        Diagnostics.Logger.log(logLevels.error, "Exception occurred while polling continuous live offline images: " + ex.ToString());
+                        Diagnostics.Logger.log(logLevels.Error, "Exception occurred while polling continuous live offline images: " + ex.ToString());
                         stopThreadAsync(ThreadTypes.LiveOfflineCollector);
                     }
                 }
@@ -408,7 +380,7 @@ namespace NetworkCore.Client
                     }
                     catch (Exception ex)
                     {
-                        Diagnostics.Logger.log(logLevels.error, "Exception occurred while polling continuous offline images: " + ex.ToString());
+                        Diagnostics.Logger.log(logLevels.Error, "Exception occurred while polling continuous offline images: " + ex.ToString());
                         stopThreadAsync(ThreadTypes.ContinuousOfflineCollector);
                         return;
                     }
@@ -426,7 +398,7 @@ namespace NetworkCore.Client
                     }
                     catch (Exception ex)
                     {
-                        Diagnostics.Logger.log(logLevels.error, "Exception occurred while polling continuous offline results: " + ex.ToString());
+                        Diagnostics.Logger.log(logLevels.Error, "Exception occurred while polling continuous offline results: " + ex.ToString());
                         stopThreadAsync(ThreadTypes.ContinuousOfflineCollector);
                         return;
                     }
@@ -439,7 +411,7 @@ namespace NetworkCore.Client
         /// </summary>
         private void thriftFailure(Managers.ThriftResponseHandler hndlr)
         {
-            Diagnostics.Logger.log(logLevels.info, hndlr.ThriftResposeException.ToString());
+            Diagnostics.Logger.log(logLevels.Information, hndlr.ThriftResposeException.ToString());
 
             // If we got NetworkServer.Thrift.Failure, not trying to express a communication problem, just retry poll again in the next polling;
             // else, keep it simple & close the socket.
@@ -462,7 +434,7 @@ namespace NetworkCore.Client
                 // autolearn or offline configuration.
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -498,7 +470,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -548,7 +520,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -582,7 +554,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -604,7 +576,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -633,7 +605,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 

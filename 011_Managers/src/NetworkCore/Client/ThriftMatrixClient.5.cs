@@ -81,13 +81,13 @@ namespace NetworkCore.Client
                 switch (info.StartUpResult)
                 {
                     case StartUpResultEnum.Failed:
-                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.Failed;
+                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpFailed;
                         break;
                     case StartUpResultEnum.PassedWithOpenWarnings:
-                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.PassedWithOpenWarnings;
+                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpJobNotLoaded;
                         break;
                     case StartUpResultEnum.Passed:
-                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.Passed;
+                        result.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpOk;
                         break;
                 }
 
@@ -95,13 +95,13 @@ namespace NetworkCore.Client
                 switch (info.Status)
                 {
                     case DeviceStatusEnum.Online:
-                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Online;
+                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Running;
                         break;
                     case DeviceStatusEnum.Offline:
-                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Offline;
+                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Configuration;
                         break;
                     default:
-                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Unknown;
+                        result.Status = Common.Interfaces.Device.enumDeviceStatus.Error;
                         break;
                 }
 
@@ -145,10 +145,10 @@ namespace NetworkCore.Client
                 switch (plane)
                 {
                     case PackTrackPlaneEnum.Far:
-                        planeThrift = PackTrackPlane.Far;
+                        planeThrift = PackTrackPlane.FarPlane;
                         break;
                     case PackTrackPlaneEnum.Near:
-                        planeThrift = PackTrackPlane.Near;
+                        planeThrift = PackTrackPlane.NearPlane;
                         break;
                 }
 
@@ -171,10 +171,10 @@ namespace NetworkCore.Client
                     case PackTrackCalibrationResult.CalibrationCompleted:
                         return CalibratePlaneResultEnum.CalibrationCompleted;
 
-                    case PackTrackCalibrationResult.CalibrationFailed:
+                    case PackTrackCalibrationResult.Failure:
                         return CalibratePlaneResultEnum.Failed;
 
-                    case PackTrackCalibrationResult.ExecutionTimeout:
+                    case PackTrackCalibrationResult.DevicePositionNotSet:
                         return CalibratePlaneResultEnum.Failed;
 
                     case PackTrackCalibrationResult.PartiallyCalibrated:
@@ -210,10 +210,10 @@ namespace NetworkCore.Client
                 switch (plane)
                 {
                     case PackTrackPlaneEnum.Far:
-                        planeThrift = PackTrackPlane.Far;
+                        planeThrift = PackTrackPlane.FarPlane;
                         break;
                     case PackTrackPlaneEnum.Near:
-                        planeThrift = PackTrackPlane.Near;
+                        planeThrift = PackTrackPlane.NearPlane;
                         break;
                 }
 
@@ -286,7 +286,7 @@ namespace NetworkCore.Client
                         ppi = result.ImagePPi;
                         return PpiAutolearnResultEnum.Ok;
 
-                    case NetworkServer.Thrift.PpiAutolearnResult.RunFailed:
+                    case NetworkServer.Thrift.PpiAutolearnResult.ExtraImageMissing:
                         return PpiAutolearnResultEnum.Failure;
 
                     case NetworkServer.Thrift.PpiAutolearnResult.TextChartNotFound:
@@ -312,7 +312,7 @@ namespace NetworkCore.Client
 
                 if (info == null)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Returned generic device info is null.");
+                    Diagnostics.Logger.log(logLevels.Error, "Returned generic device info is null.");
                     return false;
                 }
                   
@@ -337,39 +337,39 @@ namespace NetworkCore.Client
                 switch (info.ClusterMode)
                 {
                     case ClusterMode.Active:
-                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.Active;
+                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.Synchronized;
                         break;
                     case ClusterMode.NonActive:
-                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.NonActive;
+                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.Multidata;
                         break;
                     default:
-                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.Active;
+                        device.ClusterOperatingMode = BaseInterfaces.Enums.EnumClusterOperatingMode.Synchronized;
                         break;
                 }
 
                 switch (info.StartUpResult)
                 {
                     case StartUpResultEnum.Failed:
-                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.Failed;
+                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpFailed;
                         break;
                     case StartUpResultEnum.PassedWithOpenWarnings:
-                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.PassedWithOpenWarnings;
+                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpJobNotLoaded;
                         break;
                     case StartUpResultEnum.Passed:
-                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.Passed;
+                        device.StartUpResult = Common.Interfaces.Device.enumStartUpResult.StartUpOk;
                         break;
                 }
 
                 switch (info.Status)
                 {
                     case DeviceStatusEnum.Online:
-                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Online;
+                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Running;
                         break;
                     case DeviceStatusEnum.Offline:
-                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Offline;
+                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Configuration;
                         break;
                     default:
-                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Unknown;
+                        device.StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Error;
                         break;
                 }
 
@@ -384,7 +384,7 @@ namespace NetworkCore.Client
                         device.SetDeviceRoleReducedFromInfo(Common.Interfaces.Device.enumDeviceRoleReduced.Slave, true);
                         break;
                     case ClusterRoleEnum.Single:
-                        device.SetDeviceRoleReducedFromInfo(Common.Interfaces.Device.enumDeviceRoleReduced.Single, true);
+                        device.SetDeviceRoleReducedFromInfo(Common.Interfaces.Device.enumDeviceRoleReduced.Standalone, true);
                         break;
                     default:
                         throw new NotImplementedException();                      
@@ -410,7 +410,7 @@ namespace NetworkCore.Client
                     //not allowed
                     if (DeviceInternalMode != null)
                     {
-                        _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                        _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                         throw new NotImplementedException();
                     }
                 }
@@ -450,7 +450,7 @@ namespace NetworkCore.Client
                 }
                 catch (Exception ex)
                 {
-                    Diagnostics.Logger.log(logLevels.warn, ex.ToString());
+                    Diagnostics.Logger.log(logLevels.Information, ex.ToString());
                 }
             }
     
@@ -479,7 +479,7 @@ namespace NetworkCore.Client
                 }
                 catch (Exception ex)
                 {
-                    Diagnostics.Logger.log(logLevels.warn, ex.ToString());
+                    Diagnostics.Logger.log(logLevels.Information, ex.ToString());
                 }
 
                 _terminalClient = null;
@@ -496,7 +496,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode is not configuration offline.");
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode is not configuration offline.");
                     throw new NotImplementedException();
                 }
 
@@ -522,13 +522,13 @@ namespace NetworkCore.Client
 
                 if (result == null)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Cannot start dpm autolearn.");
+                    Diagnostics.Logger.log(logLevels.Error, "Cannot start dpm autolearn.");
                     return false;
                 }
 
                 if (!result.Result)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Cannot start dpm autolearn.");
+                    Diagnostics.Logger.log(logLevels.Error, "Cannot start dpm autolearn.");
                     return false;
                 }
 
@@ -550,7 +550,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationDPMAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -578,7 +578,7 @@ namespace NetworkCore.Client
                 newJob = null;
                 if (DeviceInternalMode != InternalModes.ConfigurationDPMAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -596,7 +596,7 @@ namespace NetworkCore.Client
                         param.EndMode = DPMAutolearnEndMode.Replace;
                         break;
                     default:
-                        Diagnostics.Logger.log(logLevels.error, "End mode not valid.");
+                        Diagnostics.Logger.log(logLevels.Error, "End mode not valid.");
                         throw new NotImplementedException();
                 }
 
@@ -609,7 +609,7 @@ namespace NetworkCore.Client
 
                 if (!result.Result)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Result is not ok.");
+                    Diagnostics.Logger.log(logLevels.Error, "Result is not ok.");
                     throw new NotImplementedException();
                 }
 
@@ -645,7 +645,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode is not configuration offline.");
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode is not configuration offline.");
                     throw new NotImplementedException();
                 }
 
@@ -687,7 +687,7 @@ namespace NetworkCore.Client
 
                 if (DeviceInternalMode != InternalModes.ConfigurationRecordingImages)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 

@@ -3,34 +3,20 @@ using System.Collections.Generic;
 using System.Threading;
 using NetworkServer.Thrift;
 using Common.Interfaces;
-using Common.Interfaces.Camera;
-using Common.Interfaces.Calibration;
-using Common.Interfaces.Networking;
 using Managers;
-using Managers.ConfigurationService;
 using Managers.Devices;
 using Managers.DeviceCommunicationInterface.Base;
-using Managers.DeviceCommunicationInterface.Common;
-using Managers.Devices.DiagnosticsLogUtility;
 using System.Collections;
 using Utilities;
-using NetworkServer.Thrift.MatrixService;
-using Managers.ConfigurationService.ThriftAPIAdaptors;
-using Managers.NodeJSListenerAPI;
-using Managers.ConfigurationService.ThriftAPIAdaptors.Calibration;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Linq;
 using BaseInterfaces.Enums;
 using NetworkCore.Client;
-using NetworkServer.Thrift.BaseDeviceService;
 using System.Net;
 using Managers.Exceptions;
 using System.Reflection;
 using BaseInterfaces;
-using BaseInterfaces.Model.Network;
-using Utilities.Calibration;
-using Shared.Analysis;
 using ApplicationDiagnostics;
 using System.ServiceModel;
 using ICSharpCode.SharpZipLib.Zip;
@@ -63,7 +49,7 @@ namespace NetworkCore.Client
                     }
                     catch (Exception e)
                     {
-                        _diagnostics.Logger.log(logLevels.error, "Managed exception: " + e.ToString());
+                        _diagnostics.Logger.log(logLevels.Error, "Managed exception: " + e.ToString());
 
                         if (ServiceType.HasValue)
                             raiseDisconnectionEvent();
@@ -127,14 +113,14 @@ namespace NetworkCore.Client
             {
                 try
                 {
-                    _diagnostics.Logger.log(logLevels.error, "MultipleDevicesUploadPackage " + ipAddress.ToString() + " " + p.Length);
+                    _diagnostics.Logger.log(logLevels.Error, "MultipleDevicesUploadPackage " + ipAddress.ToString() + " " + p.Length);
                     callThriftWithTimeout( client, typeof(NetworkServer.Thrift.MatrixService.Client).GetMethod("UploadPackage"),
                          p.ToArray(), _timeoutUpdatePackageMs, true, out resStatus);
                 }
                 catch (Exception e)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Exception: " + e.ToString());
-                    cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailed");
+                    _diagnostics.Logger.log(logLevels.Error, "Exception: " + e.ToString());
+                    MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailed");
                     disconnectFromService(client);
                  
                     return;
@@ -142,24 +128,24 @@ namespace NetworkCore.Client
                 switch (resStatus)
                 {
                     case NetworkServer.Thrift.ReturnType.OUT_OF_MEMORY:
-                        cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedOutOfMemory");
+                        MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedOutOfMemory");
                         disconnectFromService(client);
                      
                         return;
                     case NetworkServer.Thrift.ReturnType.CORRUPTED_FILE:
-                        cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedCorruptedFile");
+                        MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedCorruptedFile");
                         disconnectFromService(client);
                   
                         return;
                     case NetworkServer.Thrift.ReturnType.INCOMPATIBLE_MODEL:
-                        cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedIncompatibleModel");
+                        MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailedIncompatibleModel");
                         disconnectFromService(client);
                    
                         return;
                     case NetworkServer.Thrift.ReturnType.NO_ERROR:
                         break;
                     default:
-                        cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailed");
+                        MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.UploadPackageFailed");
                         disconnectFromService(client);
 
                         return;
@@ -171,8 +157,8 @@ namespace NetworkCore.Client
             }
             catch(Exception e)
             {
-                _diagnostics.Logger.log(logLevels.error, "Exception: " + e.ToString());
-                cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.ResetFailed");
+                _diagnostics.Logger.log(logLevels.Error, "Exception: " + e.ToString());
+                MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.ResetFailed");
                 disconnectFromService(client);
   
                 return;
@@ -181,10 +167,10 @@ namespace NetworkCore.Client
       
             if (resStatus != NetworkServer.Thrift.ReturnType.NO_ERROR)
             {
-                cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.ResetFailed");
+                MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.ResetFailed");
                 return;
             }
-            cp.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.Success");
+            MultipleDevicesUploadPackage.Invoke(ipAddress, "PopupMessage.MultiDeviceUpload.Success");
         }
 
         #endregion
@@ -236,12 +222,12 @@ namespace NetworkCore.Client
                 ConfigurationStatus configurationStatus;
                 switch (configurationMode)
                 {
-                    case ConfigurationModes.Normal:
+                    case ConfigurationModes.Offline:
                         configurationStatus = ConfigurationStatus.CONFIGURATION_READY;
                         break;
-                    case ConfigurationModes.Operator:
-                    case ConfigurationModes.TechnnologyExpert:
-                        configurationStatus = configurationMode == ConfigurationModes.Operator ? ConfigurationStatus.OPERATOR_READY : ConfigurationStatus.EXPERT_READY;
+                    case ConfigurationModes.Run:
+                    case ConfigurationModes.LiveRun:
+                        configurationStatus = configurationMode == ConfigurationModes.Run ? ConfigurationStatus.OPERATOR_READY : ConfigurationStatus.EXPERT_READY;
                         break;
                     default:
                         throw new NotImplementedException();

@@ -1,15 +1,7 @@
 using Common.Enums;
-using Common.Exceptions;
 using Common.Interfaces;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.Logger;
-using Common.Interfaces.Service;
-using PluginInterface.DomainModel.ImageAcquisitionRecipeParameters;
-using PluginInterface.DomainModel.ImageAcquisitionStates;
-using PluginInterface.DomainObjects;
-using PluginInterface.Exceptions;
-using PluginInterface.Service;
 using System;
 using System.Linq;
 using System.Net.Sockets;
@@ -17,28 +9,15 @@ using System.Threading;
 using System.Timers;
 using Managers;
 using Thrift;
-using NetworkCore.Client.DataObjets;
-using MatrixClient;
 using Managers.DeviceCommunicationInterface.Base;
-using NetworkCore.Client.Enums;
-using Common.Devices.Json;
-using Common.DomainObjects;
-using Managers.WeighingFactorsTableClass;
-using Common.Device.Json;
 using SchemaVersion = Common.Interfaces.SchemaVersion;
-using MatrixClient.Events;
 using NetworkServer.Thrift;
 using ISchemaVersion = Common.Interfaces.SchemaVersion;
 using ApplicationDiagnostics;
-using MatrixClient.Requests;
 using ICSharpCode.SharpZipLib.Zip;
-using Managers.TimingStatisticsManager;
 using Thrift.Collections;
-using NetworkServer.Data.Enums;
 using Thrift.Server;
 using Thrift.Protocol;
-using Managers.UpdateManager;
-using Managers.WeighingFactorsTableClass.Enums;
 using Managers.LiquidLensRecalibration;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
@@ -72,70 +51,70 @@ namespace NetworkCore.Client
 
                     if (!value.HasValue)
                     {
-                        DelegatesUtilities.InvokeSyncOnInvocationList(cb, null);
-                        DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, null);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                         return;
                     }
                     switch (value.Value)
                     {
                         case InternalModes.ConfigurationOffline:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.Offline);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Offline);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationLiveOffline:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.LiveOffline);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.LiveOffline);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationContinuousLiveOffline:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.ContinuousLiveOffline);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.ContinuousLiveOffline);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationContinuousOffline:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.ContinuousOffline);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.ContinuousOffline);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationLiveRun:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.LiveRun);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.LiveRun);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationRun:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.Run);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Run);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationRecordingImages:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         // Net autoset, liquid-lens recalibration and every autolearn mode are
                         // reported to listeners as RecordingImages, so listeners cannot tell these
                         // modes apart.
                         case InternalModes.ConfigurationNetAutoset:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationLQLRecalibration:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationImageAutolearn:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationDPMAutolearn:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.ConfigurationCodeAutolearn:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, ConfigurationModes.RecordingImages);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         case InternalModes.MonitorIdle:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, null);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, MonitorModes.Idle);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, MonitorModes.Idle);
                             break;
                         case InternalModes.MonitorPolling:
-                            DelegatesUtilities.InvokeSyncOnInvocationList(cb, null);
-                            DelegatesUtilities.InvokeSyncOnInvocationList(ca, MonitorModes.Polling);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, null);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, MonitorModes.Polling);
                             break;
                         // Any mode added to InternalModes must be mapped here, or setting it
                         // throws after the field has already been stored.
@@ -233,7 +212,7 @@ namespace NetworkCore.Client
                 {
                     if (_stopRequest[threadType])
                     {
-                        _diagnostics.Logger.log(logLevels.logINFORMATION, threadType + " had a stop request...");
+                        _diagnostics.Logger.log(logLevels.Information, threadType + " had a stop request...");
                         // Clearing the flag and pulsing wakes the thread waiting in
                         // insertStopRequestAndJoin. With grace set, the loop keeps running after
                         // acknowledging the stop, so a start request arriving during the stop is
@@ -243,7 +222,7 @@ namespace NetworkCore.Client
 
                         if (!_grace[threadType])
                         {
-                            _diagnostics.Logger.log(logLevels.logINFORMATION, threadType + "stop request removed...");
+                            _diagnostics.Logger.log(logLevels.Information, threadType + "stop request removed...");
                             break;
                         }
                     }
@@ -255,7 +234,7 @@ namespace NetworkCore.Client
                     {
                         (workInfo as WorkInfo).CurrentInterval = (workInfo as WorkInfo).Step;
 
-                        _diagnostics.Logger.log(logLevels.logINFORMATION, "[" + threadType + "] BEGIN!");
+                        _diagnostics.Logger.log(logLevels.Information, "[" + threadType + "] BEGIN!");
 
                         try
                         {
@@ -263,13 +242,13 @@ namespace NetworkCore.Client
                         }
                         catch (Exception ex)
                         {
-                            _diagnostics.Logger.log(logLevels.logERROR, threadType + " had an exception...");
-                            _diagnostics.Logger.log(logLevels.logERROR, "[" + threadType + "] Exception:\n" + ex);
+                            _diagnostics.Logger.log(logLevels.Error, threadType + " had an exception...");
+                            _diagnostics.Logger.log(logLevels.Error, "[" + threadType + "] Exception:\n" + ex);
 
                             // we are aborting this work, so it is not needed another stop request ...
                             if (_stopRequest[threadType])
                             {
-                                _diagnostics.Logger.log(logLevels.logINFORMATION, threadType + " had a stop request...(Exception)");
+                                _diagnostics.Logger.log(logLevels.Information, threadType + " had a stop request...(Exception)");
                                 _stopRequest[threadType] = false;
                                 Monitor.PulseAll(this);
                             }
@@ -280,22 +259,22 @@ namespace NetworkCore.Client
                             _abortevent[threadType]();
                             _collectors[threadType] = null;
 
-                            _diagnostics.Logger.log(logLevels.logINFORMATION, "[" + threadType + "] EXIT!");
+                            _diagnostics.Logger.log(logLevels.Information, "[" + threadType + "] EXIT!");
                             break;
                         }
 
-                        _diagnostics.Logger.log(logLevels.logINFORMATION, "[" + threadType + "] END!");
+                        _diagnostics.Logger.log(logLevels.Information, "[" + threadType + "] END!");
                     }
                     else
                     {
                         (workInfo as WorkInfo).CurrentInterval += (workInfo as WorkInfo).Step;
                     }
                 }
-                _diagnostics.Logger.log(logLevels.logINFORMATION, "Sleep...");
+                _diagnostics.Logger.log(logLevels.Information, "Sleep...");
                 // Sleep happens outside the lock so other callers, including a stopper waiting on
                 // the monitor, can take it between passes.
                 Thread.Sleep((workInfo as WorkInfo).Step);
-                _diagnostics.Logger.log(logLevels.logINFORMATION, "Awake...");
+                _diagnostics.Logger.log(logLevels.Information, "Awake...");
             }
         }
 
@@ -308,7 +287,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                _diagnostics.Logger.log(logLevels.logINFORMATION, "START request for " + type);
+                _diagnostics.Logger.log(logLevels.Information, "START request for " + type);
 
                 // It will stop soon ...
                 if (_stopRequest[type])
@@ -317,17 +296,17 @@ namespace NetworkCore.Client
 
                     if (!grace)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Managing stop request for " + type);
+                        _diagnostics.Logger.log(logLevels.Error, "Managing stop request for " + type);
                         return false;
                     }
-                    _diagnostics.Logger.log(logLevels.logINFORMATION, "Received grace request for " + type);
+                    _diagnostics.Logger.log(logLevels.Information, "Received grace request for " + type);
                     return false;
                 }
 
                 // This collector is already running ...
                 if (isCollectorRunning(type))
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Collector of " + type + " is already running");
+                    _diagnostics.Logger.log(logLevels.Error, "Collector of " + type + " is already running");
                     return false;
                 }
 
@@ -369,7 +348,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                _diagnostics.Logger.log(logLevels.logINFORMATION, "STOP request for " + t);
+                _diagnostics.Logger.log(logLevels.Information, "STOP request for " + t);
 
                 // It is already waiting for a stop request ...
                 if (_stopRequest[t])
@@ -377,14 +356,14 @@ namespace NetworkCore.Client
                     // It is normal that cluster table collector is already stopping
                     if (t != ThreadTypes.ClusterTableCollector)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Stop request for " + t + " already done");
+                        _diagnostics.Logger.log(logLevels.Error, "Stop request for " + t + " already done");
                     }
 
                     // ... and now it should stop also in grace mode ...
                     if (_grace[t])
                     {
                         _grace[t] = false;
-                        _diagnostics.Logger.log(logLevels.logINFORMATION, "Grace request for " + t + " removed");
+                        _diagnostics.Logger.log(logLevels.Information, "Grace request for " + t + " removed");
                     }
                     return;
                 }
@@ -392,7 +371,7 @@ namespace NetworkCore.Client
                 // It is not running ...
                 if (!isCollectorRunning(t))
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Collector of " + t + " is not running");
+                    _diagnostics.Logger.log(logLevels.Error, "Collector of " + t + " is not running");
                     return;
                 }
 
@@ -441,8 +420,8 @@ namespace NetworkCore.Client
 
         public event Action<LiquidLensRecalibrationResult> LiquidLensRecalibrationResult
         {
-            add { cq += value; }
-            remove { cq -= value; }
+            add { EventOnLqlRecalibrationStopped += value; }
+            remove { EventOnLqlRecalibrationStopped -= value; }
         }
 
         /// <summary>
@@ -450,8 +429,8 @@ namespace NetworkCore.Client
         /// </summary>
         public event Action LiquidLensRecalibrationError
         {
-            add { cs += value; }
-            remove { cs -= value; }
+            add { EventOnLqlRecalibrationError += value; }
+            remove { EventOnLqlRecalibrationError -= value; }
         }
         #endregion
 
@@ -480,7 +459,7 @@ namespace NetworkCore.Client
                 // before the device call, so it stays stored even if the start fails.
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Internal mode is not configuration offline.");
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode is not configuration offline.");
                     throw new NotImplementedException();
                 }
 
@@ -491,7 +470,7 @@ namespace NetworkCore.Client
                     recipe.ParamId, _timeoutDefaultMs, out success);
                 if (!success)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Cannot start lql recalibration.");
+                    _diagnostics.Logger.log(logLevels.Error, "Cannot start lql recalibration.");
                     throw new NotImplementedException();
                 }
 
@@ -509,7 +488,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationLQLRecalibration)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
                 }
 
@@ -527,7 +506,7 @@ namespace NetworkCore.Client
                         _timeoutDefaultMs, out success);
                     if (!success)
                     {
-                        _diagnostics.Logger.log(logLevels.logERROR, "Cannot stop lql recalibration.");
+                        _diagnostics.Logger.log(logLevels.Error, "Cannot stop lql recalibration.");
                         throw new NotImplementedException();
                     }
                 }

@@ -6,66 +6,27 @@ using System.Linq;
 using System.Security.Cryptography;
 using ApplicationDiagnostics;
 using BaseInterfaces;
-using Common.Constants;
 using Common.Enums;
-using Common.Enums.Device;
-using Common.Exceptions;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.SDK;
-using Common.Models;
-using Common.Models.Device;
-using Common.Models.Device.DataListeners;
-using Common.Models.Device.DataListeners.Results;
-using Common.Models.Device.RuntimeBackup;
-using Common.Models.Device.Tools;
 using DomainObjects.Devices;
-using DomainObjects.Results;
-using DomainObjects.Results.Schema;
-using InSightLibCS;
-using ManagedMxLib;
-using Managers.DataListeners;
 using Managers.DeviceCommunicationInterface.Base;
 using Managers.DevicesManager;
-using Managers.FactoryReset;
-using Managers.Forecolor;
-using Managers.Forecolor.DTOs;
-using Managers.Forecolor.DTOs.Requests;
-using Managers.Forecolor.DTOs.Responses;
 using Managers.LiquidLensRecalibration;
-using Managers.ManualTrigger.Entities.DTOs;
-using Managers.ManualTrigger.Utils;
-using Managers.MatrixCommunication;
-using Managers.MatrixCommunication.TransportLayerCommands;
-using Managers.UdsDeviceDiscoverer;
 using Microsoft.Win32;
-using NetworkCore.Client.Thrift.HelperFunctions;
 using NetworkServer;
 using NetworkServer.Thrift;
 using Newtonsoft.Json;
 using Thrift.Protocol;
 using Thrift.Transport;
 using Utilities;
-using Utilities.Constants;
-using Common.Enums.Autolearn;
-using Common.Models.Device.ImageFormat;
-using Common.Models.Device.Monitoring;
-using Common.Models.PhaseTimes;
-using Managers.Focus3D.Command;
-using Managers.Focus3D.Entities;
-using DomainObjects.Devices.Configuration;
-using Managers.PhaseTimes.Helpers;
-using Models.Focus3D.DomainObjects;
-using Managers.DeviceConfiguration.BasicConfiguration;
-using Managers.Focus3D.Scripts;
-using NetworkServer.ServerEntities;
 
 namespace NetworkCore.Client
 {
     /// <summary>
     /// Implements the device communications for a Matrix device via TCP/IP.
     /// </summary>
-    internal partial class ThriftMatrixClient : IDeviceCommunicationInterface, ILqlRecalibrationAPI, IRestoreFactoryDefaultsAPI
+    internal partial class ThriftMatrixClient : IDeviceCommunicationInterface, Managers.ILqlRecalibrationAPI, Managers.IRestoreFactoryDefaultsAPI
     {
 
         private enum InternalModes
@@ -83,7 +44,8 @@ namespace NetworkCore.Client
             ConfigurationRecordingImages,
             ConfigurationLQLRecalibration,
             MonitorIdle,
-            MonitorPolling
+            MonitorPolling,
+            None
         }
 
         private enum ThreadTypes
@@ -137,7 +99,7 @@ namespace NetworkCore.Client
                 // mode is left unchanged here.
                 if (recalibrationResult == null)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, $"Lql recalibration result is null.");
+                    _diagnostics.Logger.log(logLevels.Error, $"Lql recalibration result is null.");
                     this.stopThreadAsync(ThreadTypes.LQLRecalibrationCollector);
                     return;
                 }
@@ -149,11 +111,11 @@ namespace NetworkCore.Client
                 switch (recalibrationResult.Status)
                 {
                     case LqlRecalibrationStatus.ErrorOccurred:
-                        _diagnostics.Logger.log(logLevels.logERROR, $"Lql recalibration error.");
+                        _diagnostics.Logger.log(logLevels.Error, $"Lql recalibration error.");
                         this.stopThreadAsync(ThreadTypes.LQLRecalibrationCollector);
                         // Subscribers are notified of the failure with no payload after the
                         // collector thread has been asked to stop.
-                        DelegatesUtilities.InvokeSyncOnInvocationList(cs);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(EventOnLqlRecalibrationError);
                         this.DeviceInternalMode = InternalModes.ConfigurationOffline;
                         break;
                     case LqlRecalibrationStatus.InProgress:
@@ -186,7 +148,7 @@ namespace NetworkCore.Client
                                     ImagesResult   = null,
                                     ResultsSchema  = (Device as IVSDevice).SchemaResults
                                 };
-                                DelegatesUtilities.InvokeSyncOnInvocationList(bg, imageData);
+                                DelegatesUtilities.InvokeSyncOnInvocationList(ReceivedNewDataFromDevice, imageData);
                             }
                         }
 
@@ -208,7 +170,7 @@ namespace NetworkCore.Client
                             recalibrationResult.ReadingDistanceSd;
                         // Distances are raised before the final image, so listeners receive the
                         // numbers even when no image follows.
-                        DelegatesUtilities.InvokeSyncOnInvocationList(cq, lqlRecalibrationResult);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(EventOnLqlRecalibrationStopped, lqlRecalibrationResult);
 
                         // The final image is optional. It is sent only when present and non-empty,
                         // using the same scaling rule as the progress images.
@@ -235,13 +197,13 @@ namespace NetworkCore.Client
                                 ImagesResult   = null,
                                 ResultsSchema  = (Device as IVSDevice).SchemaResults
                             };
-                            DelegatesUtilities.InvokeSyncOnInvocationList(bg, imageData);
+                            DelegatesUtilities.InvokeSyncOnInvocationList(ReceivedNewDataFromDevice, imageData);
                         }
 
                         this.DeviceInternalMode = InternalModes.ConfigurationOffline;
                         break;
                     default:
-                        _diagnostics.Logger.log(logLevels.logERROR, $"Lql recalibration not expected result.");
+                        _diagnostics.Logger.log(logLevels.Error, $"Lql recalibration not expected result.");
                         this.stopThreadAsync(ThreadTypes.LQLRecalibrationCollector);
                         this.DeviceInternalMode = InternalModes.ConfigurationOffline;
                         break;
@@ -306,7 +268,7 @@ namespace NetworkCore.Client
             {
                 if (this.DeviceInternalMode != null && this.DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, $"Internal mode: {DeviceInternalMode}");
+                    _diagnostics.Logger.log(logLevels.Error, $"Internal mode: {DeviceInternalMode}");
                     throw new NotImplementedException();
                 }
                 this.callOnBaseConfigurationServiceNew(
@@ -316,7 +278,7 @@ namespace NetworkCore.Client
 
                 if (returnType != ReturnType.Success)
                 {
-                    _diagnostics.Logger.log(logLevels.logERROR, $"Restore factory defaults failed.");
+                    _diagnostics.Logger.log(logLevels.Error, $"Restore factory defaults failed.");
                     throw new NotImplementedException();
                 }
             }

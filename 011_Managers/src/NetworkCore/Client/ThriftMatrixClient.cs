@@ -7,60 +7,21 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Timers;
 using System.Xml.Schema;
-using NetworkCore.Base;
 #region Internals
 using ApplicationDiagnostics;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
 using Common;
-using Common.Comparers;
-using Common.Criterias.GradingCriterias.FocusGradingCriteria;
-using Common.Criterias.GradingCriterias.PhotometryGradingCriteria;
 using Common.Enums;
-using Common.Exceptions;
-using Common.Exceptions.CommunicationExceptions;
-using Common.Extensions;
 using Common.Interfaces.Device;
-using Common.SessionObjectInterfaces;
-using Common.Utils;
-using Localization;
 using Managers;
-using Managers.ClusterManager;
-using Managers.CodeAutolearnManager;
-using Managers.ConsolidateFileEngine;
 using Managers.DevicesManager;
-using Managers.DPMAutolearnManager;
-using Managers.DPMAutolearnResults;
-using Managers.JobLicenseManager;
-using Managers.JobManager;
-using Managers.JobManager.ConsolidatedJob;
-using Managers.MediaStreamer;
-using Managers.OrcException;
-using Managers.Registry;
-using Managers.SessionsManager;
-using Managers.SystemSettingsModelManager;
-using Managers.SystemSettingsModelManager.NetworkCore.Client;
-using Managers.SystemSettingsModelManager.Objects.NetworkCore.Client;
 using Utilities;
-using Common.Interfaces.JobDataManager;
-using Common.Interfaces.Images;
 using Managers.DeviceCommunicationInterface.Base;
 using Thrift.Transport;
 using Thrift.Protocol;
-using MatrixService;
 using NetworkServerThrift = NetworkServer.Thrift;
-using Managers.TaskManager;
-using AutoGrading.AutoLearn;
-using AutoGrading.Core;
-using AutoGrading.Grading.CodeQuality;
-using AutoGrading.Grading.DataAnalyzers;
-using Managers.LicenseManager;
-using Managers.MonitorResults;
-using Managers.IVSApplicationResourcesRefManager;
 using Managers.LiquidLensRecalibration;
-using Managers.ThriftBaseConfigServiceManager;
-using Managers.ThriftBaseConfigServiceManager.Results;
-using Managers.ThriftBaseConfigServiceManager.ThriftConversions;
 #endregion
 
 namespace NetworkCore.Client
@@ -94,7 +55,10 @@ namespace NetworkCore.Client
         /// opens a socket must skip it, since -1 is not a valid port.
         /// </summary>
         private const int DUMMY_SERVICE_PORT = -1; // not used on network
-        private const int THRIFT_DAEMON_PORT = 40000;
+        /// <summary>
+        /// The device's Thrift port. Tests point it at a device stand-in on a free port.
+        /// </summary>
+        internal static int THRIFT_DAEMON_PORT = 40000;
         private const int TERMINAL_PORT = 4321;
 
         private const int BUFFER_SIZE = 8096;
@@ -166,7 +130,7 @@ namespace NetworkCore.Client
 
 
 
-        private readonly SynchronizationManager _synchronization;
+        private SynchronizationManager _synchronization;
         private ConnectionModes? _serviceType;
 
         private IIVSDevice _device;

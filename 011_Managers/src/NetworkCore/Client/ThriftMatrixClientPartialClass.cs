@@ -4,16 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using ApplicationDiagnostics;
-using BaseConfigurationServiceNew;
 using BaseInterfaces;
 using Common.Interfaces;
 using Common.Interfaces.Device;
 using DomainObjects.Devices;
-using Localization;
 using Managers.DeviceCommunicationInterface.Base;
 using Managers.DevicesManager;
 using NetworkServer.Thrift;
-using NetworkServer.Thrift.MatrixService;
 using Utilities;
 
 namespace NetworkCore.Client
@@ -39,7 +36,7 @@ namespace NetworkCore.Client
                 // it is logged and thrown, and no data is delivered.
                 if (!result.Any())
                 {
-                    Diagnostics.Logger.log(logLevels.error, "GetExtraImageLine returned empty line");
+                    Diagnostics.Logger.log(logLevels.Error, "GetExtraImageLine returned empty line");
                     throw new InvalidOperationException("GetExtraImageLine returned empty line");
                 }
                 var imagesResult = new List<MemoryStream>();
@@ -60,7 +57,7 @@ namespace NetworkCore.Client
                 };
                 // Runs synchronously under the lock, so every handler in the list completes before
                 // this method returns.
-                DelegatesUtilities.InvokeSyncOnInvocationList(bg, dd);
+                DelegatesUtilities.InvokeSyncOnInvocationList(ReceivedNewDataFromDevice, dd);
             }
         }
         List<System.IO.MemoryStream> getBitmapSourceList(List<Image> images, double multiplier_width, double multiplier_height)
@@ -78,7 +75,7 @@ namespace NetworkCore.Client
             }
             return bitmapSourceList;
         }
-        public void PhotometryAutolearnStart(IImageAcquisitionRecipeBase recipe, int maxExposureTimeUs, IPhotometryAutolearnInfo info)
+        public void PhotometryAutolearnStart(IImageAcquisitionRecipeBase recipe, int maxExposureTimeUs, Managers.IPhotometryAutolearnInfo info)
         {
             lock (this)
             {
@@ -86,12 +83,12 @@ namespace NetworkCore.Client
                 // time without calling End or Stop throws here.
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
                 if(info == null)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Info is null");
+                    _diagnostics.Logger.log(logLevels.Error, "Info is null");
                     throw new InvalidOperationException("Info is null");
                 }
 
@@ -106,7 +103,7 @@ namespace NetworkCore.Client
                 _jobSerializedBeforeImageAutolearn = getCurrentJob();
                 if (_jobSerializedBeforeImageAutolearn == null)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "_jobSerializedBeforeImageAutolearn is null");
+                    _diagnostics.Logger.log(logLevels.Error, "_jobSerializedBeforeImageAutolearn is null");
                     throw new InvalidOperationException("_jobSerializedBeforeImageAutolearn is null");
                 }
                 ReturnType result;
@@ -115,7 +112,7 @@ namespace NetworkCore.Client
 
                 if (result != ReturnType.success)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Start result is not success: " + result);
+                    _diagnostics.Logger.log(logLevels.Error, "Start result is not success: " + result);
                     throw new InvalidOperationException("Start result is not success: " + result);
                 }
 
@@ -131,7 +128,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
 
@@ -141,7 +138,7 @@ namespace NetworkCore.Client
                 _jobSerializedBeforeImageAutolearn = getCurrentJob();
                 if (_jobSerializedBeforeImageAutolearn == null)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "_jobSerializedBeforeImageAutolearn is null");
+                    _diagnostics.Logger.log(logLevels.Error, "_jobSerializedBeforeImageAutolearn is null");
                     throw new InvalidOperationException("_jobSerializedBeforeImageAutolearn is null");
                 }
                 ReturnType result;
@@ -151,7 +148,7 @@ namespace NetworkCore.Client
 
                 if (result != ReturnType.success)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Focus autolearn failed to start.");
+                    _diagnostics.Logger.log(logLevels.Error, "Focus autolearn failed to start.");
                     throw new InvalidOperationException("Focus autolearn failed to start.");
                 }
 
@@ -175,7 +172,7 @@ namespace NetworkCore.Client
                 // ConfigurationOffline.
                 if (DeviceInternalMode != InternalModes.ConfigurationImageAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
 
@@ -227,7 +224,7 @@ namespace NetworkCore.Client
                 newJobIfNeeded = null;
                 if (DeviceInternalMode != InternalModes.ConfigurationImageAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
                 if (keepResult)
@@ -256,7 +253,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationImageAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
                 // Stop checks both collectors because the mode does not record which kind of image
@@ -272,7 +269,7 @@ namespace NetworkCore.Client
                     {
                         // A failed service stop is only logged. The mode is still reset to
                         // ConfigurationOffline below.
-                        _diagnostics.Logger.log(logLevels.error, "StopPhotometryAutolearn failed: " + result);
+                        _diagnostics.Logger.log(logLevels.Error, "StopPhotometryAutolearn failed: " + result);
                     }
                 }
                 if (isCollectorRunning(ThreadTypes.FocusAutoLearnCollector))
@@ -282,7 +279,7 @@ namespace NetworkCore.Client
                     callOnBaseConfigurationServiceNew(typeof(MatrixService.Client).GetMethod("StopFocusAutolearn"), timeout_ms: _timeoutDefaultMs, outParamMarshaller: out result);
                     if (result != ReturnType.success)
                     {
-                        _diagnostics.Logger.log(logLevels.error, "StopFocusAutolearn failed: " + result);
+                        _diagnostics.Logger.log(logLevels.Error, "StopFocusAutolearn failed: " + result);
                     }
                 }
                 DeviceInternalMode = InternalModes.ConfigurationOffline;
@@ -306,7 +303,7 @@ namespace NetworkCore.Client
             {
                 if (DeviceInternalMode != InternalModes.ConfigurationOffline)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Internal mode: " + DeviceInternalMode);
+                    _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new InvalidOperationException("Internal mode: " + DeviceInternalMode);
                 }
 
@@ -335,16 +332,16 @@ namespace NetworkCore.Client
                 // leaves the recipe stored.
                 if (serializedRoi == null)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "Stream is null.");
+                    Diagnostics.Logger.log(logLevels.Error, "Stream is null.");
                     return retVal;
                 }
-                Diagnostics.Logger.logFile(logLevels.debug, "LastCodeAutolearnRoiStream.xml", serializedRoi.ToArray());
+                Diagnostics.Logger.logFile(logLevels.Verbose, "LastCodeAutolearnRoiStream.xml", serializedRoi.ToArray());
                 var currentJob = getCurrentJob();
                 if (currentJob == null)
                 {
                     return retVal;
                 }
-                Diagnostics.Logger.logFile(logLevels.debug, "LastDeviceConfigurationBeforeCodeAutolearnStart.xml", currentJob.ToArray());
+                Diagnostics.Logger.logFile(logLevels.Verbose, "LastDeviceConfigurationBeforeCodeAutolearnStart.xml", currentJob.ToArray());
 
                 // The mode is switched before the collector is started inside codeAutolearnStart.
                 // If the start fails, the mode is put back to ConfigurationOffline.
@@ -397,14 +394,14 @@ namespace NetworkCore.Client
                     // is logged and turned into a false return.
                     startThread(ThreadTypes.CodeAutoLearnCollector, false);
                     retVal = true;
-                    if (bq != null)
+                    if (CodeAutolearnNextEvent != null)
                     {
-                        bq();
+                        CodeAutolearnNextEvent();
                     }
                 }
                 catch (Exception ex)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "ClientManager: ", ex.ToString());
+                    Diagnostics.Logger.log(logLevels.Error, "ClientManager: ", ex.ToString());
                 }
             }
             return retVal;
@@ -435,11 +432,11 @@ namespace NetworkCore.Client
                 // below still run.
                 if (result != ReturnType.success)
                 {
-                    if (bo != null)
+                    if (CodeAutolearnStopEvent != null)
                     {
-                        bo(false);
+                        CodeAutolearnStopEvent(false);
                     }
-                    Diagnostics.Logger.log(logLevels.error, "Cannot stop code autolearn.");
+                    Diagnostics.Logger.log(logLevels.Error, "Cannot stop code autolearn.");
                     retVal = false;
                 }
                 if (_partialCodeAutolearnXml == null)
@@ -452,9 +449,9 @@ namespace NetworkCore.Client
                     needEnd = false;
                     DeviceInternalMode = InternalModes.ConfigurationOffline;
                 }
-                if (bo != null)
+                if (CodeAutolearnStopEvent != null)
                 {
-                    bo(true);
+                    CodeAutolearnStopEvent(true);
                 }
                 return retVal;
             }
@@ -469,12 +466,12 @@ namespace NetworkCore.Client
                 newJob = null;
                 if (DeviceInternalMode != InternalModes.ConfigurationCodeAutolearn)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Status is not code autolearn.");
+                    _diagnostics.Logger.log(logLevels.Error, "Status is not code autolearn.");
                     throw new InvalidOperationException("Status is not code autolearn.");
                 }
 
                 EndCodeAutolearnResult autolearnResult;
-                var endCodeAutolearnParameters = new EndCodeAutolearnParameters() { EndMode = endModes };
+                var endCodeAutolearnParameters = new EndCodeAutolearnParameters() { EndMode = (CodeAutolearnEndMode)endModes };
                 callOnBaseConfigurationServiceNew(typeof(MatrixService.Client).GetMethod("EndCodeAutolearn"),
                     args: endCodeAutolearnParameters, timeout_ms: _timeoutCodeAutolearnEnd_ms, outParamMarshaller: out autolearnResult);
 
@@ -482,10 +479,10 @@ namespace NetworkCore.Client
                 // without throwing.
                 if (autolearnResult.ReturnType != ReturnType.success)
                 {
-                    Diagnostics.Logger.log(logLevels.error, "EndCodeAutolearn returned: " + autolearnResult.ReturnType);
-                    if (bp != null)
+                    Diagnostics.Logger.log(logLevels.Error, "EndCodeAutolearn returned: " + autolearnResult.ReturnType);
+                    if (CodeAutolearnErrorEvent != null)
                     {
-                        bp();
+                        CodeAutolearnErrorEvent();
                     }
                     DeviceInternalMode = InternalModes.ConfigurationOffline;
                     return;
@@ -510,7 +507,7 @@ namespace NetworkCore.Client
                 }
 
                 // The job is written to the log before the mode changes.
-                _diagnostics.Logger.logFile(logLevels.output, "ConfigurationOnDeviceAfterCodeAutolearn.xml", job.ToArray());
+                _diagnostics.Logger.logFile(logLevels.Information, "ConfigurationOnDeviceAfterCodeAutolearn.xml", job.ToArray());
                 newJob = job;
                 DeviceInternalMode = InternalModes.ConfigurationOffline;
             }
@@ -545,7 +542,7 @@ namespace NetworkCore.Client
 
                 if (res.ReturnType != ReturnType.success)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Result is not success");
+                    _diagnostics.Logger.log(logLevels.Error, "Result is not success");
                     throw new InvalidOperationException("Result is not success");
                 }
 
@@ -603,7 +600,7 @@ namespace NetworkCore.Client
 
                 if (res.ReturnType != ReturnType.success)
                 {
-                    _diagnostics.Logger.log(logLevels.error, "Result is not success.");
+                    _diagnostics.Logger.log(logLevels.Error, "Result is not success.");
                     throw new InvalidOperationException("Result is not success.");
                 }
 
@@ -648,7 +645,7 @@ namespace NetworkCore.Client
                         ImagesResult = imagesResult,
                         ResultsSchema = vsDevice.SchemaResults
                     };
-                    DelegatesUtilities.InvokeSyncOnInvocationList(bg, dd);
+                    DelegatesUtilities.InvokeSyncOnInvocationList(ReceivedNewDataFromDevice, dd);
                 }
                 return iBitmapsource;
             }

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for EthernetIpChannelPropertiesView.xaml
     /// </summary>
-    public partial class EthernetIpChannelPropertiesView : Managers.Common.IEthernetIpChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class EthernetIpChannelPropertiesView : UIController.Helpers.IEthernetIpChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

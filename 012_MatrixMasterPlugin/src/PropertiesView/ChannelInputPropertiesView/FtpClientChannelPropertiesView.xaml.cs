@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for FtpClientChannelPropertiesView.xaml
     /// </summary>
-    public partial class FtpClientChannelPropertiesView : Managers.Common.IFtpClientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class FtpClientChannelPropertiesView : UIController.Helpers.IFtpClientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for HmsFieldbusChannelPropertiesView.xaml
     /// </summary>
-    public partial class HmsFieldbusChannelPropertiesView : Managers.Common.IHmsFieldbusChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class HmsFieldbusChannelPropertiesView : UIController.Helpers.IHmsFieldbusChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

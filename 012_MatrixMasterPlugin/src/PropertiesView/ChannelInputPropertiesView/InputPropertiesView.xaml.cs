@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for InputPropertiesView.xaml
     /// </summary>
-    public partial class InputPropertiesView : Managers.Common.IInputPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class InputPropertiesView : UIController.Helpers.IInputPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

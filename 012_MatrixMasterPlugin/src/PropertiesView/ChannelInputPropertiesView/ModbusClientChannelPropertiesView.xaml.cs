@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for ModbusClientChannelPropertiesView.xaml
     /// </summary>
-    public partial class ModbusClientChannelPropertiesView : Managers.Common.IModbusClientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class ModbusClientChannelPropertiesView : UIController.Helpers.IModbusClientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

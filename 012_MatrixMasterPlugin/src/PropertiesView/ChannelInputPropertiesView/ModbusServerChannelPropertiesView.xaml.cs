@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for ModbusServerChannelPropertiesView.xaml
     /// </summary>
-    public partial class ModbusServerChannelPropertiesView : Managers.Common.IModbusServerChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class ModbusServerChannelPropertiesView : UIController.Helpers.IModbusServerChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -2,7 +2,7 @@ using System.Windows.Controls;
 
 namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
 {
-    public partial class ProfinetIOChannelPropertiesView : Managers.Common.IProfinetIOChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class ProfinetIOChannelPropertiesView : UIController.Helpers.IProfinetIOChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
         public ProfinetIOChannelPropertiesView(BaseInterfaces.IJobBase job

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for SerialChannelPropertiesView.xaml
     /// </summary>
-    public partial class SerialChannelPropertiesView : Managers.Common.ISerialChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class SerialChannelPropertiesView : UIController.Helpers.ISerialChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

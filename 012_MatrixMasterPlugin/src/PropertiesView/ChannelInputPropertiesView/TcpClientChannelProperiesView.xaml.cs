@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for TcpClientChannelProperiesView.xaml
     /// </summary>
-    public partial class TcpClientChannelProperiesView : Managers.Common.ITcpClientChannelProperiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class TcpClientChannelProperiesView : UIController.Helpers.ITcpClientChannelProperiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for TcpServerChannelPropertiesView.xaml
     /// </summary>
-    public partial class TcpServerChannelPropertiesView : Managers.Common.ITcpServerChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class TcpServerChannelPropertiesView : UIController.Helpers.ITcpServerChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -5,7 +5,7 @@ namespace MatrixMasterPlugin.PropertiesView.ChannelInputPropertiesView
     /// <summary>
     /// Interaction logic for UdpClientChannelPropertiesView.xaml
     /// </summary>
-    public partial class UdpCkientChannelPropertiesView : Managers.Common.IUdpCkientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
+    public partial class UdpCkientChannelPropertiesView : UIController.Helpers.IUdpCkientChannelPropertiesView, BaseInterfaces.IPropertiesViewBase
     {
         #region Constructor
 

@@ -23,8 +23,6 @@ namespace UIController.Base
     using BaseInterfaces;
     using BaseInterfaces.Enums;
     using UIController.Commands.Menu.File.Save;
-    using WpfCustomFileDialog;
-    using UIController.Commands.Menu.StartUp;
     using UIController.Controls;
     using UIController.Commands.Menu.File;
     using UIController.WindowsInterfaces;

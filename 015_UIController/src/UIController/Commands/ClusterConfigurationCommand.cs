@@ -8,7 +8,6 @@ using UIController.WindowsInterfaces;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
 using Common.Enums;
-using Managers.Modes;
 using UIController.Helpers;
 using Managers.Enums;
 using Managers.Exceptions;

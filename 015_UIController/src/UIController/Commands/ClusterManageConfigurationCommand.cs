@@ -11,7 +11,6 @@ namespace UIController.Commands
     using ApplicationDiagnostics;
 
     using DomainObjects;
-    using DomainObjects.Enums;
     using UIController.Base;
     using UIController.WindowsInterfaces;
     using UIController.Helpers;
@@ -19,7 +18,6 @@ namespace UIController.Commands
     using Managers;
     using Managers.Commands;
     using Managers.Exceptions;
-    using Managers.Events;
 
     using Utilities;
     using System.Windows;

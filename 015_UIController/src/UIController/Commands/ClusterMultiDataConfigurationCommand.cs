@@ -1,7 +1,6 @@
 using System;
 using UIController.Commands.Menu.File.Configuration;
 using UIController.Helpers;
-using UIController.ViewModels.Windows;
 
 namespace UIController.Commands
 {

@@ -12,13 +12,11 @@ namespace UIController.Commands
     using Common.Interfaces.Device;
 
     using DomainObjects;
-    using DomainObjects.Enums;
     using UIController.Base;
     using UIController.Helpers;
 
     using Managers;
     using Managers.Commands;
-    using Managers.Events;
 
     using Utilities;
     using ApplicationDiagnostics;

@@ -8,7 +8,6 @@ namespace UIController.Commands
     using Common.Enums;
 
     using DomainObjects;
-    using DomainObjects.Enums;
     using UIController.Base;
     using UIController.ViewModels.DeviceJobSelection;
 

@@ -9,7 +9,6 @@ namespace UIController.Commands
     using DomainObjects;   
     using UIController.Base;
     using UIController.Helpers;
-    using UIController.ViewModels.Windows;
 
     using Managers;
     using Managers.Commands;

@@ -2,24 +2,19 @@ using BaseInterfaces;
 using Common.Interfaces.Device;
 using Managers;
 using Managers.Enums;
-using Managers.Modes;
 using System;
 using System.Windows;
 using UIController.Base;
 using UIController.Commands;
 using UIController.WindowsInterfaces;
-using VisionControlInterfaces;
 using Managers.Exceptions;
-using Utilities.Extensions;
 using UIController.Helpers;
 using Common.Interfaces.DialogWindows;
 using Common.Enums;
-using Managers.DiagnosticModule;
 using ApplicationDiagnostics;
 using Managers.Commands;
 using Utilities;
 using ApplicationConfiguration;
-using UIController.Base.AppSelectionPages;
 using System.Windows.Controls;
 
 namespace UIController.Commands

@@ -12,7 +12,6 @@ namespace UIController.Commands
     using DomainObjects;   
     using UIController.Base;
     using UIController.Helpers;
-    using UIController.ViewModels.Windows;
 
     using System.Windows.Media.Imaging;
 
@@ -21,7 +20,6 @@ namespace UIController.Commands
     using Managers.Exceptions;
     using Utilities;
 
-    using VisionControlInterfaces;
 
     /// <summary>
     /// Loads an offline image into the current configuration

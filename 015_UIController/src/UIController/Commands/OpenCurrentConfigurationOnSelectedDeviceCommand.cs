@@ -1,6 +1,5 @@
 using System;
 using UIController.Helpers;
-using UIController.ViewModels.Windows;
 
 namespace UIController.Commands
 {
@@ -11,14 +10,11 @@ namespace UIController.Commands
     using ApplicationDiagnostics;
 
     using DomainObjects;
-    using DomainObjects.Enums;
-    using DomainObjects.Masks;
     using UIController.Base;
 
     using Managers;
     using Managers.Commands;
     using Managers.Exceptions;
-    using Managers.Interfaces;
 
     using Utilities;
 

@@ -1,7 +1,5 @@
 using BaseInterfaces;
 using BaseInterfaces.Enums;
-using Common.DeviceCommunication;
-using Common.DialogWindows;
 using Common.Enums;
 using Common.Interfaces.Device;
 using Common.Interfaces.DialogWindows;
@@ -9,15 +7,12 @@ using Managers;
 using Managers.Commands;
 using Managers.DeviceCommunicationInterface.Base;
 using Managers.Exceptions;
-using Managers.Modes;
 using System;
 using System.Windows;
 using UIController.Base;
 using UIController.Helpers;
 using UIController.WindowsInterfaces;
 using Utilities;
-using Utilities.Extensions;
-using VisionControlInterfaces;
 
 namespace UIController.Commands
 {

@@ -11,8 +11,6 @@ using BaseInterfaces;
 using Common.Interfaces;
 using Common.Interfaces.Controls;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.DomainObjects.ProxyWrappers;
-using Extensions;
 using UIController.Base;
 using UIController.Converters;
 using Image = System.Windows.Controls.Image;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Windows;
 using Managers.Commands;
-using Common.Localization;
 
 namespace UIController.UIControllerManagers
 {

@@ -16,7 +16,7 @@ namespace VisionControlLibrary.Controls
     [TemplatePart(Name = "PART_Content", Type = typeof(System.Windows.Controls.ContentPresenter))]
     [TemplatePart(Name = "PART_CircularRoiShape", Type = typeof(CircularRoi))]
     [TemplatePart(Name = "PART_RectangleShape", Type = typeof(Rectangle))]
-    [TemplatePart(Name = "PART_PieControl", Type = typeof(PieControl))]
+    [TemplatePart(Name = "PART_PieControl", Type = typeof(PieShape))]
     [TemplatePart(Name = "PART_EllipseShape", Type = typeof(Ellipse))]
     [ContentProperty("Content")]
     public class VisionToolRoiControl :
@@ -30,7 +30,7 @@ namespace VisionControlLibrary.Controls
         /// that.
         /// </summary>
         private Ellipse _ellipseShape = null;
-        private PieControl _pieControl = null;
+        private PieShape _pieControl = null;
         private Rectangle _rectangleShape = null;
         private PolygonalRoi _polygonCanvas = null;
 
@@ -264,7 +264,7 @@ namespace VisionControlLibrary.Controls
             _rectangleShape = (Rectangle)GetTemplateChild("PART_RectangleShape");
             _ellipseShape = (Ellipse)GetTemplateChild("PART_EllipseShape");
             _polygonCanvas = (PolygonalRoi)GetTemplateChild("PART_PolygonCanvas");
-            _pieControl = (PieControl)GetTemplateChild("PART_PieControl");
+            _pieControl = (PieShape)GetTemplateChild("PART_PieControl");
 
             // First point where the visual states exist, so the initial colour is set here.
             ApplySelectedState();

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Absolute value of the job model.
+    /// Absolute value of a statistic entry.
     /// </summary>
     public interface IAbsoluteValueType
     {

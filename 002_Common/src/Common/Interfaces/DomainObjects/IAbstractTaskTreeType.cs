@@ -1,9 +1,15 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Abstract task tree of the job model.
+    /// Tree of image acquisition recipes and the image processing tools under them.
     /// </summary>
     public interface IAbstractTaskTreeType
     {
+        ObservableCollection<IIarTreeItemType> IarTreeItems { get; }
+        IEnumerable<IImageProcessingToolTreeItemType> ImageProcessingToolTreeItems { get; }
+        void ManageTreeItemsHierarchy();
     }
 }

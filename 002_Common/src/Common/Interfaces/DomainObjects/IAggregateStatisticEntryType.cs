@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Aggregate statistic entry of the job model.
+    /// Statistic entry aggregated over the cluster.
     /// </summary>
     public interface IAggregateStatisticEntryType
     {

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Analysis evt reference of the job model.
+    /// Event that refers to a result analysis.
     /// </summary>
-    public interface IAnalysisEvtReferenceType
+    public interface IAnalysisEvtReferenceType : IEvent
     {
+        string EventName { get; set; }
     }
 }

@@ -1,9 +1,19 @@
+using System;
+using System.Collections.Generic;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Analysis of the job model.
+    /// Analysis of a result analysis element and the events it raises.
     /// </summary>
-    public interface IAnalysisType
+    public interface IAnalysisType : IDomainObject
     {
+        string AnalysisElementName { get; }
+        IEnumerable<IResultCollectionEvent> EventsSet { get; }
+        object Item { get; }
+        event EventHandler AntypeChanged;
+        event EventHandler MatchCodeAcquisitionChanged;
+        void ChangeType(Type type);
+        void SetMessageKey(int key);
     }
 }

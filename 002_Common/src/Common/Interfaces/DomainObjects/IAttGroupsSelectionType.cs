@@ -1,9 +1,13 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att groups selection of the job model.
+    /// Selection of acquisition groups by input and channel events.
     /// </summary>
     public interface IAttGroupsSelectionType
     {
+        ISerializableObservableCollection<IChannelEvtType> ChannelEvents { get; set; }
+        ISerializableObservableCollection<IInputLevelType> InputEvents { get; set; }
     }
 }

@@ -1,9 +1,20 @@
+using System.Collections.ObjectModel;
+using Common.Helpers;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att groups of the job model.
+    /// Acquisition groups of the task tree and the events that select them.
     /// </summary>
-    public interface IAttGroupsType
+    public interface IAttGroupsType : IParamountChild
     {
+        IChannelType ChannelsContext { get; set; }
+        IFieldbusType FieldbusesContext { get; set; }
+        ISerializableObservableCollection<IInputLevelType> InputEvents { get; }
+        ISerializableObservableCollection<IInputType> InputsContext { get; set; }
+        int Key { get; set; }
+        ObservableCollection<IAttTreeItemType> TreeItemsList { get; }
+        void RemoveAttTreeItem(IAttTreeItemType attTreeItemType);
     }
 }

@@ -1,9 +1,13 @@
+using System.Collections.ObjectModel;
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att result of the job model.
+    /// Results of the tools of one acquisition, parsed from the results XML.
     /// </summary>
-    public interface IAttResultType
+    public interface IAttResultType : IAttResultBase, ISerializable
     {
+        ObservableCollection<IToolResultType> ToolResults { get; }
     }
 }

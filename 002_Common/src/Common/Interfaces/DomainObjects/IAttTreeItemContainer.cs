@@ -1,9 +1,12 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att tree item container of the job model.
+    /// Holds the task-tree items below it.
     /// </summary>
     public interface IAttTreeItemContainer
     {
+        ISerializableObservableCollection<IAttTreeItemType> AttTreeItems { get; }
     }
 }

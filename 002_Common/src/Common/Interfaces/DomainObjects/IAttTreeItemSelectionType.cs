@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att tree item selection of the job model.
+    /// Selection of task-tree items by events.
     /// </summary>
     public interface IAttTreeItemSelectionType
     {

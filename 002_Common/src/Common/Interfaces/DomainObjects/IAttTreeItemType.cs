@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att tree item of the job model.
+    /// Item of the task tree that refers to a recipe or a tool.
     /// </summary>
-    public interface IAttTreeItemType
+    public interface IAttTreeItemType : IAttTreeItemContainer
     {
+        void AddAttTreeItem(IAttTreeItemType attTreeItem);
     }
 }

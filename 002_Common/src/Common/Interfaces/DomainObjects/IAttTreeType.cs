@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Att tree of the job model.
+    /// Task tree of the acquisition groups.
     /// </summary>
-    public interface IAttTreeType
+    public interface IAttTreeType : IAttTreeItemContainer
     {
     }
 }

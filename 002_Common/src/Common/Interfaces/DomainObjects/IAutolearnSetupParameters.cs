@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Autolearn setup parameters of the job model.
+    /// Setup parameters used by code autolearn.
     /// </summary>
     public interface IAutolearnSetupParameters
     {

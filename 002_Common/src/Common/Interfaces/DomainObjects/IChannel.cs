@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Channel of the job model.
+    /// Communication channel (serial, TCP, UDP, FTP, ID-NET, HID) of a task.
     /// </summary>
-    public interface IChannel
+    public interface IChannel : ISubordinateChild
     {
+        int Key { get; }
     }
 }

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Channel evt of the job model.
+    /// Event raised by a channel.
     /// </summary>
-    public interface IChannelEvtType
+    public interface IChannelEvtType : IEvent
     {
+        string EventName { get; set; }
     }
 }

@@ -1,9 +1,12 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Cluster array of the job model.
+    /// Configurations of the devices of a cluster.
     /// </summary>
     public interface IClusterArrayType
     {
+        ISerializableObservableCollection<INetworkDeviceType> ClusterConfigurations { get; }
     }
 }

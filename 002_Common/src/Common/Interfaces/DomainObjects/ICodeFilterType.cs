@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Code filter of the job model.
+    /// Filter applied to the codes of a result analysis.
     /// </summary>
     public interface ICodeFilterType
     {

@@ -1,9 +1,11 @@
+using Common.Interfaces.Job;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Collection id tool field of the job model.
+    /// Message field with the id of a tool of a result collection.
     /// </summary>
-    public interface ICollectionIdToolFieldType
+    public interface ICollectionIdToolFieldType : IFieldTypeItem
     {
     }
 }

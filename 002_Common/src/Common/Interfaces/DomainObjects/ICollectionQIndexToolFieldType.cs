@@ -1,9 +1,11 @@
+using Common.Interfaces.Job;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Collection q index tool field of the job model.
+    /// Message field with the quality index of a tool of a result collection.
     /// </summary>
-    public interface ICollectionQIndexToolFieldType
+    public interface ICollectionQIndexToolFieldType : IFieldTypeItem
     {
     }
 }

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Cr location of the job model.
+    /// Location of a cropping region.
     /// </summary>
     public interface ICrLocationType
     {
+        int X { get; set; }
+        int Y { get; set; }
     }
 }

@@ -1,9 +1,16 @@
+using System;
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Cr roi of the job model.
+    /// Region of interest of a cropping region.
     /// </summary>
-    public interface ICrRoiType
+    public interface ICrRoiType : IDomainObject, IRoi, IDisposable
     {
+        ISizeType Size { get; }
+        event EventHandler RoiChange;
+        void Initialize(IAcquisitionSensorBase acquisitionSensor);
+        void SizeChanged();
     }
 }

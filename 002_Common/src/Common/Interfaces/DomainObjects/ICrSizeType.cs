@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Cr size of the job model.
+    /// Size of a cropping region.
     /// </summary>
-    public interface ICrSizeType
+    public interface ICrSizeType : IDomainObject
     {
     }
 }

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom aim1 d of the job model.
+    /// Custom AIM identifier for 1D symbologies.
     /// </summary>
     public interface ICustomAim1DType
     {
+        string CustomAim { get; }
+        int Symbology { get; }
     }
 }

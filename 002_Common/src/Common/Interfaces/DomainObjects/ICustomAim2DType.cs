@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom aim2 d of the job model.
+    /// Custom AIM identifier for 2D symbologies.
     /// </summary>
     public interface ICustomAim2DType
     {
+        string CustomAim { get; }
+        int Symbology { get; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom aim identifiers of the job model.
+    /// Custom AIM identifiers of the data format.
     /// </summary>
     public interface ICustomAimIdentifiersType
     {

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom aim postal of the job model.
+    /// Custom AIM identifier for postal symbologies.
     /// </summary>
     public interface ICustomAimPostalType
     {
+        string CustomAim { get; }
+        int Symbology { get; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom field of the job model.
+    /// Message field with custom text.
     /// </summary>
     public interface ICustomFieldType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Custom of the job model.
+    /// Custom settings of the environment.
     /// </summary>
     public interface ICustomType
     {

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Device reference item of the job model.
+    /// Reference to a device of the cluster.
     /// </summary>
     public interface IDeviceReferenceItem
     {
+        int RefKey { get; set; }
     }
 }

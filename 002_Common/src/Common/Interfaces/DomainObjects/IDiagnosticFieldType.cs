@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Diagnostic field of the job model.
+    /// Message field with diagnostic data.
     /// </summary>
     public interface IDiagnosticFieldType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Diagnostic info of the job model.
+    /// Diagnostic information of a diagnostic entry.
     /// </summary>
     public interface IDiagnosticInfoType
     {

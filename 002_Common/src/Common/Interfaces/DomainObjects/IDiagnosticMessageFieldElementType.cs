@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Diagnostic message field element of the job model.
+    /// Kind of field of a diagnostic message.
     /// </summary>
-    public interface IDiagnosticMessageFieldElementType
+    public interface IDiagnosticMessageFieldElementType : IMessageFieldElementType
     {
     }
 }

@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Diagnostic message field of the job model.
+    /// Field of a diagnostic message.
     /// </summary>
-    public interface IDiagnosticMessageFieldType
+    public interface IDiagnosticMessageFieldType : IMessageField
     {
+        IMessageFieldElementType FieldType { get; }
+        int Number { get; set; }
+        int ToolNumber { get; set; }
     }
 }

@@ -1,9 +1,14 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Domain object of the job model.
+    /// Node of the job model: keyed parameters, change notification, copy and comparison.
     /// </summary>
-    public interface IDomainObject
+    public interface IDomainObject : IDomainObjectBase
     {
+        bool HasNodesWithShortcut { get; }
+        IDomainObject CopyItem();
+        bool EqualsDomainObject(IDomainObject other);
     }
 }

@@ -1,9 +1,17 @@
+using System;
+using System.Collections.ObjectModel;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Encoder sensor of the job model.
+    /// Encoder sensor of the operating mode.
     /// </summary>
-    public interface IEncoderSensorType
+    public interface IEncoderSensorType : IParamountChild
     {
+        int EncoderType { get; set; }
+        ObservableCollection<IInputType> InputsContext { get; set; }
+        event EventHandler EncoderTypeValueChanged;
+        void HardcodeVisibilityManaging();
     }
 }

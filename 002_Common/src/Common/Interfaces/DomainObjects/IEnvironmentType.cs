@@ -1,9 +1,13 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Environment of the job model.
+    /// Device environment settings.
     /// </summary>
-    public interface IEnvironmentType
+    public interface IEnvironmentType : IEnvironmentBase, IDomainObject
     {
+        IClusterBase Cluster { get; }
+        string StartupJobName { get; }
     }
 }

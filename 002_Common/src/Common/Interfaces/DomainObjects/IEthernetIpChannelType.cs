@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Ethernet ip channel of the job model.
+    /// EtherNet/IP fieldbus channel.
     /// </summary>
-    public interface IEthernetIpChannelType
+    public interface IEthernetIpChannelType : IFieldbus
     {
     }
 }

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Event of the job model.
+    /// Event of the operating mode, identified by key and referenced item.
     /// </summary>
-    public interface IEvent
+    public interface IEvent : IDomainObject
     {
+        int Key { get; set; }
+        int RefKey { get; set; }
     }
 }

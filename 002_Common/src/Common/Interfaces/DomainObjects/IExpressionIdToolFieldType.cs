@@ -1,9 +1,12 @@
+using Common.Interfaces.Job;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Expression id tool field of the job model.
+    /// Message field with the id of a tool of an expression.
     /// </summary>
-    public interface IExpressionIdToolFieldType
+    public interface IExpressionIdToolFieldType : IDomainObject, IFieldTypeItem
     {
+        ILabel ReferencedLabel { get; set; }
     }
 }

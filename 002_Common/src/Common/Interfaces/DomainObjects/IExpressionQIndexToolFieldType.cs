@@ -1,9 +1,12 @@
+using Common.Interfaces.Job;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Expression q index tool field of the job model.
+    /// Message field with the quality index of a tool of an expression.
     /// </summary>
-    public interface IExpressionQIndexToolFieldType
+    public interface IExpressionQIndexToolFieldType : IDomainObject, IFieldTypeItem
     {
+        ILabel ReferencedLabel { get; set; }
     }
 }

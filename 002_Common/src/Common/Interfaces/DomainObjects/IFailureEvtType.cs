@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Failure evt of the job model.
+    /// Result-collection event raised on failure.
     /// </summary>
-    public interface IFailureEvtType
+    public interface IFailureEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Found position of the job model.
+    /// Position where a code was found.
     /// </summary>
-    public interface IFoundPositionType
+    public interface IFoundPositionType : IDomainObject
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Ftp client channel of the job model.
+    /// FTP client channel.
     /// </summary>
-    public interface IFtpClientChannelType
+    public interface IFtpClientChannelType : IChannel
     {
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// General att settings of the job model.
+    /// General settings of the task tree.
     /// </summary>
     public interface IGeneralAttSettingsType
     {

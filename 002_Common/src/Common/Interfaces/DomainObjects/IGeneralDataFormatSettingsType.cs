@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// General data format settings of the job model.
+    /// General settings of the output data format.
     /// </summary>
     public interface IGeneralDataFormatSettingsType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Generic cutting of the job model.
+    /// Generic cutting of a message field.
     /// </summary>
     public interface IGenericCuttingType
     {

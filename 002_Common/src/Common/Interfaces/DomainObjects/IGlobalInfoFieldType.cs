@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Global info field of the job model.
+    /// Message field with global information.
     /// </summary>
     public interface IGlobalInfoFieldType
     {

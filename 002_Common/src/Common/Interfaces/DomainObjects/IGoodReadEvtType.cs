@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Good read evt of the job model.
+    /// Result-collection event raised on a good read.
     /// </summary>
-    public interface IGoodReadEvtType
+    public interface IGoodReadEvtType : IResultCollectionEvent
     {
     }
 }

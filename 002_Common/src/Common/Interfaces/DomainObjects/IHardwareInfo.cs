@@ -1,9 +1,11 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hardware info of the job model.
+    /// Hardware information of the device.
     /// </summary>
-    public interface IHardwareInfo
+    public interface IHardwareInfo : IHardwareInfoBase
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hid channel of the job model.
+    /// HID channel.
     /// </summary>
-    public interface IHidChannelType
+    public interface IHidChannelType : IChannel
     {
     }
 }

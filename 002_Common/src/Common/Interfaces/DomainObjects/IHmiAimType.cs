@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hmi aim of the job model.
+    /// HMI aim settings.
     /// </summary>
     public interface IHmiAimType
     {

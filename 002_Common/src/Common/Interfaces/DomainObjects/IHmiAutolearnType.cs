@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hmi autolearn of the job model.
+    /// HMI autolearn settings.
     /// </summary>
     public interface IHmiAutolearnType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hmi config of the job model.
+    /// HMI configuration settings.
     /// </summary>
     public interface IHmiConfigType
     {

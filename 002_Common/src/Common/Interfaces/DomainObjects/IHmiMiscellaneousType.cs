@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hmi miscellaneous of the job model.
+    /// Miscellaneous HMI settings.
     /// </summary>
     public interface IHmiMiscellaneousType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hmi test mode of the job model.
+    /// HMI test mode settings.
     /// </summary>
     public interface IHmiTestModeType
     {

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Hms fieldbus channel of the job model.
+    /// HMS fieldbus channel.
     /// </summary>
-    public interface IHmsFieldbusChannelType
+    public interface IHmsFieldbusChannelType : IFieldbus
     {
     }
 }

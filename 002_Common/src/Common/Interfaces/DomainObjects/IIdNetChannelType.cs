@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Id net channel of the job model.
+    /// ID-NET channel.
     /// </summary>
-    public interface IIdNetChannelType
+    public interface IIdNetChannelType : IChannel
     {
     }
 }

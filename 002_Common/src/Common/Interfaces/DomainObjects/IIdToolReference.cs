@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Id tool reference of the job model.
+    /// Reference to an image processing tool by id.
     /// </summary>
     public interface IIdToolReference
     {
+        int RefKey { get; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Image acquisition sequence of the job model.
+    /// Sequence of image acquisitions.
     /// </summary>
     public interface IImageAcquisitionSequence
     {

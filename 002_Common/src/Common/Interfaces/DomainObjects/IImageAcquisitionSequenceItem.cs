@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Image acquisition sequence item of the job model.
+    /// Item of an image acquisition sequence.
     /// </summary>
     public interface IImageAcquisitionSequenceItem
     {

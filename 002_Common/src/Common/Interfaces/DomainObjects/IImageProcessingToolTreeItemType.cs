@@ -1,9 +1,13 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Image processing tool tree item of the job model.
+    /// Task-tree node of an image processing tool.
     /// </summary>
-    public interface IImageProcessingToolTreeItemType
+    public interface IImageProcessingToolTreeItemType : IAbstractTreeItem
     {
+        string ElementName { get; }
+        IImageProcessingToolType ImageProcessingTool { get; set; }
+        IIarTreeItemType ParentIar { get; }
+        void AddParent(IAbstractTreeItem parentItem, bool addAsChild = true);
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Image result of the job model.
+    /// Image result of a tool.
     /// </summary>
     public interface IImageResultType
     {

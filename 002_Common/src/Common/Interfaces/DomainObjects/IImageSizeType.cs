@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Image size of the job model.
+    /// Size of a result image.
     /// </summary>
     public interface IImageSizeType
     {

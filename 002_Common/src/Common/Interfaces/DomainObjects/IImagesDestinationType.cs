@@ -1,9 +1,16 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Images destination of the job model.
+    /// Destination of saved images.
     /// </summary>
     public interface IImagesDestinationType
     {
+        IChannelType ChannelsContext { get; set; }
+        int Key { get; set; }
+        ISerializableObservableCollection<IOutputChannelReferenceType> OutputChannelReferences { get; }
+        bool AddChannelReference(object child);
+        void RemoveChannelReference(object child, bool notify = true);
     }
 }

@@ -1,9 +1,13 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Images dispatcher of the job model.
+    /// Dispatcher of the images to their destinations.
     /// </summary>
     public interface IImagesDispatcherType
     {
+        ISerializableObservableCollection< IImagesDestinationType> ImagesDestination { get; }
+        bool IfInternalRAMBufferPresent();
     }
 }

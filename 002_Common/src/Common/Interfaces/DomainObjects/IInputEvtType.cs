@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Input evt of the job model.
+    /// Event raised by an input.
     /// </summary>
-    public interface IInputEvtType
+    public interface IInputEvtType : IEvent
     {
+        int Edge { get; set; }
+        string EventName { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Input general settings of the job model.
+    /// General settings of the inputs.
     /// </summary>
     public interface IInputGeneralSettingsType
     {

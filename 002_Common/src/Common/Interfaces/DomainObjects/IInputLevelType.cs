@@ -1,9 +1,12 @@
+using System;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Input level of the job model.
+    /// Event raised by an input level.
     /// </summary>
-    public interface IInputLevelType
+    public interface IInputLevelType : IEvent
     {
+        String EventName { get; set; }
     }
 }

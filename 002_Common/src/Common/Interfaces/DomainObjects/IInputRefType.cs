@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Input ref of the job model.
+    /// Reference to an input.
     /// </summary>
-    public interface IInputRefType
+    public interface IInputRefType : IEvent
     {
+        string EventName { get; set; }
     }
 }

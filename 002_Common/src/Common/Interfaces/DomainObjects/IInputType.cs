@@ -1,9 +1,12 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Input of the job model.
+    /// Input of a task.
     /// </summary>
-    public interface IInputType
+    public interface IInputType : ISubordinateChild, IHardwareDependentElement
     {
+        bool IsInnerInput { get; set; }
     }
 }

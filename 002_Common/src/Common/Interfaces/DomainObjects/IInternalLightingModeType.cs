@@ -1,9 +1,11 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Internal lighting mode of the job model.
+    /// Internal lighting mode of the hardware.
     /// </summary>
-    public interface IInternalLightingModeType
+    public interface IInternalLightingModeType : IInternalLightingMode
     {
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Internal lighting modes of the job model.
+    /// Internal lighting modes of the hardware.
     /// </summary>
     public interface IInternalLightingModesType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Internal lighting of the job model.
+    /// Internal lighting of an image acquisition recipe.
     /// </summary>
     public interface IInternalLightingType
     {

@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Internal trigger item context of the job model.
+    /// Trigger item shown in the output internal-trigger lists.
     /// </summary>
-    public interface IInternalTriggerItemContext
+    public interface IInternalTriggerItemContext : IKeyItem, IParamId
     {
+        object AnalysisType { get; set; }
+        string TranslationId { get; }
+        void SetName(string translationId);
     }
 }

@@ -1,9 +1,13 @@
+using BaseInterfaces;
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Job of the job model.
+    /// Job: the tasks it runs.
     /// </summary>
-    public interface IJobType
+    public interface IJobType : IJobBase
     {
+        ISerializableObservableCollection<ITaskType> Tasks { get; }
     }
 }

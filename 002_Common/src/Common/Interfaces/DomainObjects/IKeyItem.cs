@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Key item of the job model.
+    /// Element numbered by a key.
     /// </summary>
     public interface IKeyItem
     {
+        int Key { get; set; }
     }
 }

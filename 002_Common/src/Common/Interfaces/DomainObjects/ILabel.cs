@@ -1,9 +1,15 @@
+using System.Collections.ObjectModel;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Label of the job model.
+    /// Label of an expression: the fields and results it refers to.
     /// </summary>
     public interface ILabel
     {
+        int Key { get; set; }
+        int ParsedParamId { get; }
+        ObservableCollection<object> ReferedFields { get; }
+        ObservableCollection<IResultElementType> ResultItems { get; }
     }
 }

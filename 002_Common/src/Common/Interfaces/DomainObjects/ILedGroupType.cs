@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Led group of the job model.
+    /// LED group of the hardware.
     /// </summary>
     public interface ILedGroupType
     {
+        IList<int> LedChains { get; }
+        int ValueAttribute { get; }
     }
 }

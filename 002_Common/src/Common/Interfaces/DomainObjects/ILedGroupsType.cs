@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Led groups of the job model.
+    /// LED groups of the hardware.
     /// </summary>
     public interface ILedGroupsType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Local enhanced output of the job model.
+    /// Enhanced local output.
     /// </summary>
     public interface ILocalEnhancedOutputType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Local output of the job model.
+    /// Local output.
     /// </summary>
     public interface ILocalOutputType
     {

@@ -1,9 +1,14 @@
+using System.Collections.ObjectModel;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Match code data of the job model.
+    /// Match-code data of a result analysis.
     /// </summary>
-    public interface IMatchCodeDataType
+    public interface IMatchCodeDataType : IParamountChild
     {
+        ObservableCollection<IInputType> InputsContext { get; set; }
+        int MatchCodeAquisition { get; }
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Match code evt of the job model.
+    /// Result-collection event raised on a match code.
     /// </summary>
-    public interface IMatchCodeEvtType
+    public interface IMatchCodeEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Message field of the job model.
+    /// Field of a message.
     /// </summary>
     public interface IMessageField
     {

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Message field element of the job model.
+    /// Kind of a message field: the element it holds.
     /// </summary>
     public interface IMessageFieldElementType
     {
+        string FieldTypeElementName { get; set; }
+        object Item { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Message of the job model.
+    /// Message with fields and channel references.
     /// </summary>
     public interface IMessageType
     {
+        void RemoveMessageField(IMessageField mf);
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Miscellanea of the job model.
+    /// Miscellaneous settings.
     /// </summary>
     public interface IMiscellaneaType
     {

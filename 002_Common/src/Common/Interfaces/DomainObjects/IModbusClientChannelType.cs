@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Modbus client channel of the job model.
+    /// Modbus client channel.
     /// </summary>
-    public interface IModbusClientChannelType
+    public interface IModbusClientChannelType : IFieldbus
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Modbus server channel of the job model.
+    /// Modbus server channel.
     /// </summary>
-    public interface IModbusServerChannelType
+    public interface IModbusServerChannelType : IFieldbus
     {
     }
 }

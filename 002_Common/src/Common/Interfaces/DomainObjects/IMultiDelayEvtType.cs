@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Multi delay evt of the job model.
+    /// Multi-delay event.
     /// </summary>
-    public interface IMultiDelayEvtType
+    public interface IMultiDelayEvtType : IEvent
     {
     }
 }

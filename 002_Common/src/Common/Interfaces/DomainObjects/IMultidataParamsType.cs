@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Multidata params of the job model.
+    /// Multidata parameters.
     /// </summary>
     public interface IMultidataParamsType
     {

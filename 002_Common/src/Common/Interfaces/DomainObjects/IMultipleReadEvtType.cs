@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Multiple read evt of the job model.
+    /// Result-collection event raised on a multiple read.
     /// </summary>
-    public interface IMultipleReadEvtType
+    public interface IMultipleReadEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,12 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Network device of the job model.
+    /// Device of the cluster network.
     /// </summary>
-    public interface INetworkDeviceType
+    public interface INetworkDeviceType : IClusterIdentifier, IExpectedSlave
     {
+        string ClusterReadingPointNetAddress { get; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// No code evt of the job model.
+    /// Result-collection event raised when no code is found.
     /// </summary>
     public interface INoCodeEvtType
     {

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// No match code evt of the job model.
+    /// Result-collection event raised when the code does not match.
     /// </summary>
-    public interface INoMatchCodeEvtType
+    public interface INoMatchCodeEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// No read evt of the job model.
+    /// Result-collection event raised on a no read.
     /// </summary>
-    public interface INoReadEvtType
+    public interface INoReadEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output channel reference item of the job model.
+    /// Channel reference item shown in the output lists.
     /// </summary>
     public interface IOutputChannelReferenceItem
     {
+        IOutputChannelReferenceType ChannelReference { get; }
+        bool IsChecked { get; set; }
+        object Item { get; }
     }
 }

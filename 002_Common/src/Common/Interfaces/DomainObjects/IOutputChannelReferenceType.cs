@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output channel reference of the job model.
+    /// Reference to an output channel.
     /// </summary>
-    public interface IOutputChannelReferenceType
+    public interface IOutputChannelReferenceType : IDomainObject
     {
+        int RefKey { get; set; }
     }
 }

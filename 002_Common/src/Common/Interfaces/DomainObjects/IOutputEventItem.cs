@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output event item of the job model.
+    /// Event item shown in the output lists.
     /// </summary>
     public interface IOutputEventItem
     {

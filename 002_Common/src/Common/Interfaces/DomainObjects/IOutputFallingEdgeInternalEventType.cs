@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output falling edge internal event of the job model.
+    /// Internal event that switches an output off.
     /// </summary>
     public interface IOutputFallingEdgeInternalEventType
     {

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output falling edge internal trigger of the job model.
+    /// Internal trigger that switches an output off.
     /// </summary>
     public interface IOutputFallingEdgeInternalTriggerType
     {
+        IParamSet Triggers { get; }
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format condition1 d decoder of the job model.
+    /// Output format conditions of a 1D decoder.
     /// </summary>
-    public interface IOutputFormatCondition1DDecoderType
+    public interface IOutputFormatCondition1DDecoderType : IToolOutputFormatCondition
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format condition2 d decoder of the job model.
+    /// Output format conditions of a 2D decoder.
     /// </summary>
-    public interface IOutputFormatCondition2DDecoderType
+    public interface IOutputFormatCondition2DDecoderType : IToolOutputFormatCondition
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format condition filter of the job model.
+    /// Output format conditions of a filter.
     /// </summary>
-    public interface IOutputFormatConditionFilterType
+    public interface IOutputFormatConditionFilterType : IToolOutputFormatCondition
     {
     }
 }

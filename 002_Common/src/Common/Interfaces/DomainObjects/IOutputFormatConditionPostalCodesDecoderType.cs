@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format condition postal codes decoder of the job model.
+    /// Output format conditions of a postal codes decoder.
     /// </summary>
-    public interface IOutputFormatConditionPostalCodesDecoderType
+    public interface IOutputFormatConditionPostalCodesDecoderType : IToolOutputFormatCondition
     {
     }
 }

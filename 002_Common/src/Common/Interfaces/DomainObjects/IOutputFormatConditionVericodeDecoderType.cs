@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format condition vericode decoder of the job model.
+    /// Output format conditions of a Vericode decoder.
     /// </summary>
-    public interface IOutputFormatConditionVericodeDecoderType
+    public interface IOutputFormatConditionVericodeDecoderType : IToolOutputFormatCondition
     {
     }
 }

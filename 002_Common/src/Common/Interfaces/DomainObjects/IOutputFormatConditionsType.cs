@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output format conditions of the job model.
+    /// Output format conditions of a tool.
     /// </summary>
     public interface IOutputFormatConditionsType
     {
+        object Item { get; set; }
     }
 }

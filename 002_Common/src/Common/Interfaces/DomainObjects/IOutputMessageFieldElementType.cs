@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output message field element of the job model.
+    /// Kind of field of an output message.
     /// </summary>
-    public interface IOutputMessageFieldElementType
+    public interface IOutputMessageFieldElementType : IMessageFieldElementType
     {
     }
 }

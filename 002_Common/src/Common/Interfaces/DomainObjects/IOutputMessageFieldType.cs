@@ -1,9 +1,14 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output message field of the job model.
+    /// Field of an output message.
     /// </summary>
-    public interface IOutputMessageFieldType
+    public interface IOutputMessageFieldType : IMessageField, IDomainObject
     {
+        int FieldJustification { get; set; }
+        IMessageFieldElementType FieldType { get; }
+        int FillingMode { get; set; }
+        int Number { get; set; }
+        int ToolNumber { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output rising edge internal event of the job model.
+    /// Internal event that switches an output on.
     /// </summary>
     public interface IOutputRisingEdgeInternalEventType
     {

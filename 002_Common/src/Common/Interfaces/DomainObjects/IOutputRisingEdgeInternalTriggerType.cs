@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Output rising edge internal trigger of the job model.
+    /// Internal trigger that switches an output on.
     /// </summary>
     public interface IOutputRisingEdgeInternalTriggerType
     {
+        IParamSet Triggers { get; }
     }
 }

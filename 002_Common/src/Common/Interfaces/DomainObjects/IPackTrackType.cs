@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Pack track of the job model.
+    /// PackTrack settings.
     /// </summary>
     public interface IPackTrackType
     {

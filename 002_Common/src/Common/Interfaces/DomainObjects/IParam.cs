@@ -11,7 +11,7 @@ namespace Common.Interfaces.DomainObjects
     /// </summary>
     public interface IParam : IXPath, IUserVisibilityItem, ICrossConditionRuleParamPropertiesContainter, IRuleSetContainer
     {
-        VisibilityState VisibilityState { get; }
+        VisibilityState VisibilityState { get; set; }
         decimal MinOccurs { get; }
         decimal MaxOccurs { get; }
         string TranslationId { get; }

@@ -1,9 +1,14 @@
+using System.Collections.ObjectModel;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Param set extended of the job model.
+    /// Multi-selection parameter that reports items it unchecks.
     /// </summary>
-    public interface IParamSetExtended
+    public interface IParamSetExtended : IParamSet
     {
+        ObservableCollection<IParamSetItem> Set { get; }
+        event StringArgEventHandler SetItemChecked;
+        event StringArgEventHandler SetItemUnchecked;
     }
 }

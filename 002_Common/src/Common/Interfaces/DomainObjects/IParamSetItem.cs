@@ -1,9 +1,15 @@
+using System.Collections.Generic;
+using System.Windows;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Param set item of the job model.
+    /// Item of a multi-selection parameter.
     /// </summary>
     public interface IParamSetItem
     {
+        KeyValuePair<int, string> Item { get; }
+        Visibility ItemVisiblity { get; set; }
+        bool State { get; set; }
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Partial read evt of the job model.
+    /// Result-collection event raised on a partial read.
     /// </summary>
-    public interface IPartialReadEvtType
+    public interface IPartialReadEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Pass through message field element of the job model.
+    /// Kind of field of a pass-through message.
     /// </summary>
-    public interface IPassThroughMessageFieldElementType
+    public interface IPassThroughMessageFieldElementType : IMessageFieldElementType
     {
     }
 }

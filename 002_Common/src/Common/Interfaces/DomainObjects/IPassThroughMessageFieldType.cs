@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Pass through message field of the job model.
+    /// Field of a pass-through message.
     /// </summary>
-    public interface IPassThroughMessageFieldType
+    public interface IPassThroughMessageFieldType : IMessageField
     {
+        IMessageFieldElementType FieldType { get; }
+        int Number { get; set; }
+        int ToolNumber { get; set; }
     }
 }

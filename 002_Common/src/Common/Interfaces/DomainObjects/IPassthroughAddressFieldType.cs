@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Passthrough address field of the job model.
+    /// Pass-through address field.
     /// </summary>
     public interface IPassthroughAddressFieldType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Passthrough data field of the job model.
+    /// Pass-through data field.
     /// </summary>
     public interface IPassthroughDataFieldType
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Pattern cutting of the job model.
+    /// Pattern cutting of a message field.
     /// </summary>
     public interface IPatternCuttingType
     {

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Periodic evt of the job model.
+    /// Periodic event.
     /// </summary>
-    public interface IPeriodicEvtType
+    public interface IPeriodicEvtType : IEvent
     {
     }
 }

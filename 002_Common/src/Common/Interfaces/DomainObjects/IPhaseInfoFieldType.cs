@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Phase info field of the job model.
+    /// Message field with reading-phase information.
     /// </summary>
     public interface IPhaseInfoFieldType
     {

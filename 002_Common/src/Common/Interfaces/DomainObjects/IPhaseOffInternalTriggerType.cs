@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Phase off internal trigger of the job model.
+    /// Internal trigger that ends the reading phase.
     /// </summary>
     public interface IPhaseOffInternalTriggerType
     {
+        IParamSet Triggers { get; }
     }
 }

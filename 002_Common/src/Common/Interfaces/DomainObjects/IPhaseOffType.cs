@@ -1,9 +1,19 @@
+using System.Collections.ObjectModel;
+using Common.Helpers;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Phase off of the job model.
+    /// Reading-phase-off settings and events.
     /// </summary>
-    public interface IPhaseOffType
+    public interface IPhaseOffType : IParamountChild
     {
+        IChannelType ChannelsContext { get; set; }
+        IFieldbusType FieldbusesContext { get; set; }
+        ISerializableObservableCollection<IInputEvtType> InputEvents { get; }
+        ObservableCollection<IInputType> InputsContext { get; set; }
+        IPhaseOffInternalTriggerType InternalTrigger { get; }
+        void ClearEvents();
     }
 }

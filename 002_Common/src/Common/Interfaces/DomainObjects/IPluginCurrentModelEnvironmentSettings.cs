@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Plugin current model environment settings of the job model.
+    /// Environment settings of the current device model.
     /// </summary>
-    public interface IPluginCurrentModelEnvironmentSettings
+    public interface IPluginCurrentModelEnvironmentSettings : IEnvironmentType
     {
     }
 }

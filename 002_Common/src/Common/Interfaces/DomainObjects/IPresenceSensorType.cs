@@ -1,9 +1,13 @@
+using System.Collections.ObjectModel;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Presence sensor of the job model.
+    /// Presence sensor of the operating mode.
     /// </summary>
-    public interface IPresenceSensorType
+    public interface IPresenceSensorType : IParamountChild
     {
+        ObservableCollection<IInputType> InputsContext { get; set; }
     }
 }

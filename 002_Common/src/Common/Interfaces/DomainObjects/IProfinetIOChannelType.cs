@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Profinet IO channel of the job model.
+    /// PROFINET IO channel.
     /// </summary>
-    public interface IProfinetIOChannelType
+    public interface IProfinetIOChannelType : IFieldbus
     {
     }
 }

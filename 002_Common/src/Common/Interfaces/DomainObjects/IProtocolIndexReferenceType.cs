@@ -1,9 +1,13 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Protocol index reference of the job model.
+    /// Reference to a protocol index.
     /// </summary>
     public interface IProtocolIndexReferenceType
     {
+        int RefKey { get; set; }
+        bool IsCompatible(IDomainObjectBase item);
     }
 }

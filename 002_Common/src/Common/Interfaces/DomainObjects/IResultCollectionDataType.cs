@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result collection data of the job model.
+    /// Result collection data of a result analysis.
     /// </summary>
     public interface IResultCollectionDataType
     {

@@ -1,9 +1,13 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result collection event of the job model.
+    /// Event raised by a result collection, with its message.
     /// </summary>
-    public interface IResultCollectionEvent
+    public interface IResultCollectionEvent : IEvent
     {
+        string ItemName { get; }
+        IOutputMessageType Message { get; set; }
+        int ParamId { get; }
+        IOutputMessageType CreateMessage(IResultAnalysisType resultAnalysis);
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result count data of the job model.
+    /// Result count data of a result analysis.
     /// </summary>
     public interface IResultCountDataType
     {

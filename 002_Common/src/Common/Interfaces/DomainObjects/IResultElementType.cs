@@ -1,9 +1,14 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result element of the job model.
+    /// Element of a result analysis that refers to a tool.
     /// </summary>
-    public interface IResultElementType
+    public interface IResultElementType : IDomainObject
     {
+        bool IsOperator { get; }
+        object Item { get; }
+        int ParamId { get; }
+        IImageProcessingToolType Tool { get; set; }
+        void SetToolReference(IImageProcessingToolType tool);
     }
 }

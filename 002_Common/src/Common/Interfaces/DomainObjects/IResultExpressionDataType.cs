@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result expression data of the job model.
+    /// Result expression data of a result analysis.
     /// </summary>
     public interface IResultExpressionDataType
     {

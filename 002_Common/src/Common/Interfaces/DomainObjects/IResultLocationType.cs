@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result location of the job model.
+    /// Location of a result.
     /// </summary>
     public interface IResultLocationType
     {
+        double X { get; }
+        double Y { get; }
     }
 }

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result match code data of the job model.
+    /// Match-code data of a result analysis.
     /// </summary>
     public interface IResultMatchCodeDataType
     {
+        IMatchCodeDataType MatchCodeData { get; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result presentation data of the job model.
+    /// Result presentation data of a result analysis.
     /// </summary>
     public interface IResultPresentationDataType
     {

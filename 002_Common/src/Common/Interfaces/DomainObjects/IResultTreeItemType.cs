@@ -1,9 +1,13 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result tree item of the job model.
+    /// Item of the result tree.
     /// </summary>
     public interface IResultTreeItemType
     {
+        int RefKey { get; }
+        ISerializableObservableCollection<IResultTreeItemType> ResultTreeItems { get; }
     }
 }

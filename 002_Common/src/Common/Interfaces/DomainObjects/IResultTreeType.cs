@@ -1,9 +1,12 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Result tree of the job model.
+    /// Result tree of a result analysis.
     /// </summary>
     public interface IResultTreeType
     {
+        ISerializableObservableCollection<IResultTreeItemType> ResultTreeItems { get; }
     }
 }

@@ -1,9 +1,15 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Rising edge event of the job model.
+    /// Events that switch an output on.
     /// </summary>
     public interface IRisingEdgeEventType
     {
+        ISerializableObservableCollection<IAnalysisEvtReferenceType> AnalysisEvents { get; }
+        ISerializableObservableCollection<IChannelEvtType> ChannelEvents { get; }
+        ISerializableObservableCollection<IInputEvtType> InputEvents { get; }
+        IOutputRisingEdgeInternalTriggerType InternalTrigger { get; }
     }
 }

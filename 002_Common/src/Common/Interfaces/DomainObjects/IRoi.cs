@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Roi of the job model.
+    /// Region of interest with a location.
     /// </summary>
     public interface IRoi
     {
+        ILocationType Location { get; }
     }
 }

@@ -1,9 +1,22 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Roi of the job model.
+    /// Region of interest of a tool.
     /// </summary>
-    public interface IRoiType
+    public interface IRoiType : IDomainObject, IRoiBase
     {
+        bool IsEnabledParamChangedNotification { get; set; }
+        int Key { get; }
+        ILocationType Location { get; }
+        double MinHeight { get; }
+        double MinWidth { get; }
+        ISizeType Size { get; }
+        void ConvertRoiSize();
+        void CorrectLocation(ICrRoiType crRoi);
+        ILocationType GetNewLocation(int x, int y);
+        void InvokeAtomicEvent();
+        void SetCorrectingRoi(ICrRoiType roi);
     }
 }

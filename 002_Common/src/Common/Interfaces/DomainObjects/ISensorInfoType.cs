@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Sensor info of the job model.
+    /// Sensor information of the hardware.
     /// </summary>
     public interface ISensorInfoType
     {

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Sensor of the job model.
+    /// Sensors of a task.
     /// </summary>
     public interface ISensorType
     {
+        IEncoderSensorType EncoderSensor { get; }
+        IPresenceSensorType PresenceSensor { get; }
     }
 }

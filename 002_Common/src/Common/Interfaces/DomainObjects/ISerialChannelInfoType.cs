@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Serial channel info of the job model.
+    /// Serial channel of the hardware.
     /// </summary>
     public interface ISerialChannelInfoType
     {
+        IParamSet BaudRates { get; }
+        string PhysicalId { get; }
     }
 }

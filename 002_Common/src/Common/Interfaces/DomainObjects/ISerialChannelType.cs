@@ -1,9 +1,11 @@
+using BaseInterfaces;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Serial channel of the job model.
+    /// Serial channel.
     /// </summary>
-    public interface ISerialChannelType
+    public interface ISerialChannelType : IChannel, IHardwareDependentElement
     {
     }
 }

@@ -1,9 +1,16 @@
+using System;
+using System.Collections.Generic;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter of the job model.
+    /// Setup parameters of a tool.
     /// </summary>
-    public interface ISetupParameter
+    public interface ISetupParameter : IDomainObject
     {
+        string ItemName { get; }
+        Int32 Key { get; set; }
+        IRoiType SearchingRoi { get; }
+        Dictionary<string, uint> SupportedParentItems { get; }
     }
 }

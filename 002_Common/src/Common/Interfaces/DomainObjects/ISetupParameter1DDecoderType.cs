@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter1 d decoder of the job model.
+    /// Setup parameters of a 1D decoder.
     /// </summary>
-    public interface ISetupParameter1DDecoderType
+    public interface ISetupParameter1DDecoderType : ISetupParameter
     {
     }
 }

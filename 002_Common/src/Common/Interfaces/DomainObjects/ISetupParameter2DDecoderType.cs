@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter2 d decoder of the job model.
+    /// Setup parameters of a 2D decoder.
     /// </summary>
-    public interface ISetupParameter2DDecoderType
+    public interface ISetupParameter2DDecoderType : ISetupParameter
     {
     }
 }

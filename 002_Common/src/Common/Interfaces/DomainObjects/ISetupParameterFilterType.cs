@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter filter of the job model.
+    /// Setup parameters of a filter.
     /// </summary>
-    public interface ISetupParameterFilterType
+    public interface ISetupParameterFilterType : ISetupParameter
     {
     }
 }

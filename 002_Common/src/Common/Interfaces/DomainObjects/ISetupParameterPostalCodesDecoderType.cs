@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter postal codes decoder of the job model.
+    /// Setup parameters of a postal codes decoder.
     /// </summary>
-    public interface ISetupParameterPostalCodesDecoderType
+    public interface ISetupParameterPostalCodesDecoderType : ISetupParameter
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameter vericode decoder of the job model.
+    /// Setup parameters of a Vericode decoder.
     /// </summary>
-    public interface ISetupParameterVericodeDecoderType
+    public interface ISetupParameterVericodeDecoderType : ISetupParameter
     {
     }
 }

@@ -1,9 +1,13 @@
+using System;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Setup parameters of the job model.
+    /// Holder of the setup parameters of a tool.
     /// </summary>
     public interface ISetupParametersType
     {
+        object Item { get; set; }
+        event EventHandler<EventArgs> NameChanged;
     }
 }

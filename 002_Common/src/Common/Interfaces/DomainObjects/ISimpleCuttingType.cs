@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Simple cutting of the job model.
+    /// Simple cutting of a message field.
     /// </summary>
     public interface ISimpleCuttingType
     {

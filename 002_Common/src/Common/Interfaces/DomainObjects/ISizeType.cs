@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Size of the job model.
+    /// Size of a region of interest.
     /// </summary>
-    public interface ISizeType
+    public interface ISizeType : ICrSizeType
     {
+        int Height { get; set; }
+        int Width { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Slave diagnostic info of the job model.
+    /// Diagnostic information of a slave device.
     /// </summary>
     public interface ISlaveDiagnosticInfoType
     {

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Slave statistic values of the job model.
+    /// Statistic values of a slave device.
     /// </summary>
     public interface ISlaveStatisticValuesType
     {
+        int StationNumber { get; }
     }
 }

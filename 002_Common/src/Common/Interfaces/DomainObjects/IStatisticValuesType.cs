@@ -1,9 +1,15 @@
+using Common.Helpers;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Statistic values of the job model.
+    /// Values of a statistic entry.
     /// </summary>
     public interface IStatisticValuesType
     {
+        ISerializableObservableCollection<IAbsoluteValueType> AbsoluteValues { get; }
+        ISerializableObservableCollection<IParam<double>> PercentageValues { get; }
+        ISerializableObservableCollection<IAbsoluteValueType> WindowAbsoluteValues { get; }
+        ISerializableObservableCollection<IParam<double>> WindowPercentageValues { get; }
     }
 }

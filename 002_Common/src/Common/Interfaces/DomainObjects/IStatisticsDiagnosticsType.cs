@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Statistics diagnostics of the job model.
+    /// Statistics and diagnostics settings.
     /// </summary>
     public interface IStatisticsDiagnosticsType
     {

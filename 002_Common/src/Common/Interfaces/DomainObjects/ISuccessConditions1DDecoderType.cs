@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions1 d decoder of the job model.
+    /// Success conditions of a 1D decoder.
     /// </summary>
-    public interface ISuccessConditions1DDecoderType
+    public interface ISuccessConditions1DDecoderType : IToolSuccessCondition
     {
     }
 }

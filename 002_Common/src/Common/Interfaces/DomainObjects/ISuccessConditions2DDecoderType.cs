@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions2 d decoder of the job model.
+    /// Success conditions of a 2D decoder.
     /// </summary>
-    public interface ISuccessConditions2DDecoderType
+    public interface ISuccessConditions2DDecoderType : IToolSuccessCondition
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions filter of the job model.
+    /// Success conditions of a filter.
     /// </summary>
-    public interface ISuccessConditionsFilterType
+    public interface ISuccessConditionsFilterType : IToolSuccessCondition
     {
     }
 }

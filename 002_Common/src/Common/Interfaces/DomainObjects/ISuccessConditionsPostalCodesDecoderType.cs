@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions postal codes decoder of the job model.
+    /// Success conditions of a postal codes decoder.
     /// </summary>
-    public interface ISuccessConditionsPostalCodesDecoderType
+    public interface ISuccessConditionsPostalCodesDecoderType : IToolSuccessCondition
     {
     }
 }

@@ -1,9 +1,13 @@
+using System;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions of the job model.
+    /// Holder of the success conditions of a tool.
     /// </summary>
     public interface ISuccessConditionsType
     {
+        object Item { get; set; }
+        void ImageProcessingToolNameChanged(object sender, EventArgs e);
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success conditions vericode decoder of the job model.
+    /// Success conditions of a Vericode decoder.
     /// </summary>
-    public interface ISuccessConditionsVericodeDecoderType
+    public interface ISuccessConditionsVericodeDecoderType : IToolSuccessCondition
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Success evt of the job model.
+    /// Result-collection event raised on success.
     /// </summary>
-    public interface ISuccessEvtType
+    public interface ISuccessEvtType : IResultCollectionEvent
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tcp client channel of the job model.
+    /// TCP client channel.
     /// </summary>
-    public interface ITcpClientChannelType
+    public interface ITcpClientChannelType : IChannel
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tcp server channel of the job model.
+    /// TCP server channel.
     /// </summary>
-    public interface ITcpServerChannelType
+    public interface ITcpServerChannelType : IChannel
     {
     }
 }

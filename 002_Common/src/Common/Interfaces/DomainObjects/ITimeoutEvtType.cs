@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Timeout evt of the job model.
+    /// Timeout event.
     /// </summary>
-    public interface ITimeoutEvtType
+    public interface ITimeoutEvtType : IEvent
     {
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool output format condition of the job model.
+    /// Output format conditions of one tool kind.
     /// </summary>
-    public interface IToolOutputFormatCondition
+    public interface IToolOutputFormatCondition : IDomainObject
     {
     }
 }

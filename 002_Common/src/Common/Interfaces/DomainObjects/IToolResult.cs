@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool result of the job model.
+    /// Result of one tool kind.
     /// </summary>
-    public interface IToolResult
+    public interface IToolResult : IDomainObject
     {
+        uint IptKey { get; set; }
+        bool LogicalResult { get; set; }
     }
 }

@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool result1 d decoder of the job model.
+    /// Result of a 1D decoder.
     /// </summary>
-    public interface IToolResult1DDecoderType
+    public interface IToolResult1DDecoderType : IToolResult
     {
+        double Angle { get; }
+        string FoundCodeContent { get; }
+        IFoundPositionType FoundPosition { get; }
     }
 }

@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool result2 d decoder of the job model.
+    /// Result of a 2D decoder.
     /// </summary>
-    public interface IToolResult2DDecoderType
+    public interface IToolResult2DDecoderType : IToolResult
     {
+        double Angle { get; }
+        string FoundCodeContent { get; }
+        IFoundPositionType FoundPosition { get; }
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool result filter of the job model.
+    /// Result of a filter.
     /// </summary>
-    public interface IToolResultFilterType
+    public interface IToolResultFilterType : IToolResult
     {
     }
 }

@@ -1,9 +1,20 @@
+using System.Windows.Media;
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool result of the job model.
+    /// Result of a tool on an image.
     /// </summary>
-    public interface IToolResultType
+    public interface IToolResultType : IChoiceItem
     {
+        ImageSource Image { get; set; }
+        int ImageId { get; }
+        bool IsSelected { get; set; }
+        bool LogicalResult { get; }
+        int ParamRefKey { get; }
+        int ParamRefKey2 { get; }
+        int PhaseId { get; }
+        int ResultNumber { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Tool success condition of the job model.
+    /// Success conditions of one tool kind.
     /// </summary>
-    public interface IToolSuccessCondition
+    public interface IToolSuccessCondition : IDomainObject
     {
+        void DefineImageProcessingToolImage();
     }
 }

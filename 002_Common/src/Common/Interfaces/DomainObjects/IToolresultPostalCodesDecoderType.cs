@@ -1,9 +1,12 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Toolresult postal codes decoder of the job model.
+    /// Result of a postal codes decoder.
     /// </summary>
-    public interface IToolresultPostalCodesDecoderType
+    public interface IToolresultPostalCodesDecoderType : IToolResult
     {
+        double Angle { get; }
+        string FoundCodeContent { get; }
+        IFoundPositionType FoundPosition { get; }
     }
 }

@@ -1,9 +1,11 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Toolresult vericode decoder of the job model.
+    /// Result of a Vericode decoder.
     /// </summary>
-    public interface IToolresultVericodeDecoderType
+    public interface IToolresultVericodeDecoderType : IToolResult
     {
+        string FoundCodeContent { get; }
+        IFoundPositionType FoundPosition { get; }
     }
 }

@@ -1,9 +1,9 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Udp client channel of the job model.
+    /// UDP client channel.
     /// </summary>
-    public interface IUdpClientChannelType
+    public interface IUdpClientChannelType : IChannel
     {
     }
 }

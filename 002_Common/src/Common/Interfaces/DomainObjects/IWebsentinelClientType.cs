@@ -1,7 +1,7 @@
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
-    /// Websentinel client of the job model.
+    /// Websentinel client settings.
     /// </summary>
     public interface IWebsentinelClientType
     {

@@ -1,9 +1,10 @@
 namespace Common.Interfaces.Job
 {
     /// <summary>
-    /// Field type item of the job model.
+    /// Message field kind that checks its cutting pattern.
     /// </summary>
     public interface IFieldTypeItem
     {
+        void CheckCuttingPattern();
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.Statistics
 {
     /// <summary>
-    /// Diagnostic settings of the job model.
+    /// Diagnostic shown in the monitor charts.
     /// </summary>
     public interface IDiagnosticSettings
     {

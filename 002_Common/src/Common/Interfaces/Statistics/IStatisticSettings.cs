@@ -1,9 +1,14 @@
+using BaseInterfaces;
+using Common.Interfaces.DomainObjects;
+
 namespace Common.Interfaces.Statistics
 {
     /// <summary>
-    /// Statistic settings of the job model.
+    /// Statistic shown in the monitor charts.
     /// </summary>
     public interface IStatisticSettings
     {
+        IStatisticEntryType Item { get; set; }
+        IStatistic Statistic { get; }
     }
 }

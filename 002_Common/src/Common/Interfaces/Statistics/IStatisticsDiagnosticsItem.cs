@@ -1,7 +1,7 @@
 namespace Common.Interfaces.Statistics
 {
     /// <summary>
-    /// Statistics diagnostics item of the job model.
+    /// Marks the statistics and diagnostics elements.
     /// </summary>
     public interface IStatisticsDiagnosticsItem
     {

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.Statistics
 {
     /// <summary>
-    /// Variable visibility item of the job model.
+    /// Statistic whose visibility can change.
     /// </summary>
     public interface IVariableVisibilityItem
     {

@@ -1,9 +1,15 @@
+using Common.Interfaces.DomainObjects;
+using Common.Interfaces.Job;
+
 namespace DomainObjectsInterfaces.Interfaces.Job
 {
     /// <summary>
-    /// Protocol index field of the job model.
+    /// Message field with a protocol index.
     /// </summary>
-    public interface IProtocolIndexFieldType
+    public interface IProtocolIndexFieldType : IFieldTypeItem
     {
+        IProtocolIndexReferenceType ProtocolIndexReference { get; }
+        void ProtocolIndexSubscription();
+        bool SetSourceChannelReference(object child);
     }
 }

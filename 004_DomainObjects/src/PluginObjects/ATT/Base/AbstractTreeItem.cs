@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Xml.Schema;
+using BaseInterfaces;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DomainObjects.Base;

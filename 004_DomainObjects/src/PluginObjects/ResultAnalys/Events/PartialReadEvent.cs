@@ -3,7 +3,6 @@ using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using Localization;
-using Localization.Extensions;
 using DomainObjects.PluginObjects.OutputDataformat;
 
 namespace DomainObjects.PluginObjects.ResultAnalys.Events

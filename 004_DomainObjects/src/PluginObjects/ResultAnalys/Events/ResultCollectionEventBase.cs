@@ -4,7 +4,6 @@ using Common.Attributes;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.DomainObjects.ObserverPattern;
 using DomainObjects.Base;
 
 namespace DomainObjects.PluginObjects.ResultAnalys.Events

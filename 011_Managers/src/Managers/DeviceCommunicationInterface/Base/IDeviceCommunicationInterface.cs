@@ -9,8 +9,6 @@ using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Interfaces;
 using Common.Interfaces.Device;
-using Common.Interfaces.Diagnostics.FailureData;
-using Common.Models.HardwareSettings;
 using Managers.DevicesManager;
 using Managers.Enums;
 using Managers.GenericDeviceInfo;

@@ -11,7 +11,6 @@ using Common.Interfaces;
 using Localization;
 using UIController.Base;
 using UIController.Helpers;
-using UIController.JobContent.JobContent;
 using UIController.SplitButton;
 
 namespace UIController.JobContent.ActionButtons

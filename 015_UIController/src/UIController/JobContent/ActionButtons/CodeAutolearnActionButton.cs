@@ -9,7 +9,6 @@ using Common.Helpers.Converters;
 using Common.Interfaces;
 using Localization;
 using UIController.Base;
-using UIController.JobContent.JobContent;
 using UIController.SplitButton;
 
 namespace UIController.JobContent.ActionButtons

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.UIController;
 using Localization;
 using UIController.Base;
 using UIController.Converters;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common.Enums;
 using Common.Interfaces.Managers;
-using Common.Localization;
 using Common.PopupManager;
 using UIController.Base;
 

@@ -13,16 +13,12 @@ using Managers.DeviceCommunicationInterface.Base;
 using Common.Interfaces.DomainObjects;
 using UIController.ViewModels.Base;
 using Managers;
-using Managers.DeviceParamsCommunication;
-using Common.StaticClasses.FormatsConversion;
 using Common.Enums;
 using System.Windows.Threading;
 using UIController.ViewModels.JobConfigurationMode.UserControls;
 using UIController.UIControllerManagers.PopupManager;
-using Common.Interfaces.Constants;
 using Common.Helpers;
 using Common;
-using Common.AttributeTypes;
 using BaseInterfaces;
 
 namespace UIController.ViewModels.CodeAutolearn

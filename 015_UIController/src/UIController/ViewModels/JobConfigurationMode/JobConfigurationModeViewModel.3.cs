@@ -16,19 +16,13 @@ using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using Common.PopupManager;
-using DomainObjectsManager.Utility;
 using Localization;
 using UIController.Base;
 using UIController.Commands;
 using UIController.Helpers;
-using UIController.Resources;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.CodeAutolearn;
-using UIController.ViewModels.MonitorMode.Common;
-using UIController.ViewModels.MonitorMode.GradeComparison;
 using UIController.WindowsInterfaces;
-using VisionControlInterfaces;
-using VisionControlInterfaces.Tools;
 using MessageBox = ApplicationDiagnostics.ExceptionManager.MessageBox;
 
 namespace UIController.ViewModels.JobConfigurationMode

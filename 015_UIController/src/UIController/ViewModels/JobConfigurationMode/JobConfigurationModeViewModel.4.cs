@@ -9,84 +9,49 @@ namespace UIController.ViewModels.JobConfigurationMode
 
     using GalaSoft.MvvmLight.Command;
 
-    using UIController.Configuration;
     using Helpers;
-    using Helpers.EventsArgs;
     using Base;
     using JobConfigurationStepsManager;
     using Utilities;
-    using Utilities.Extension;
     using ViewModels.Base;
-    using UIController.Dictionairies;
     using Managers;
     using ViewModels.CodeAutolearn;
 
-    using Base.Enums;
     using global::BaseInterfaces;
     using global::BaseInterfaces.Enums;
     using global::ApplicationDiagnostics;
-    using Common.Converters;
     using Common.Helpers;
     using Common.Interfaces.Controls;
-    using Common.Interfaces.Controls.CodeAutolearn;
     using Common.Interfaces.Device;
-    using Common.Interfaces.Drawing;
     using Common.Interfaces.DomainObjects;
-    using Common.Macros;
 
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Messaging;
 
-    using XsdSerializeOnlitools.Config;
 
     using Common;
-    using DomainObjectsManager.ToolTypes;
     using Common.PopupManager;
 
-    using SharpObservation;
 
-    using UcManagers;
 
-    using UIController.Configuration.GeneralConfiguration.XsdSerialized;
-    using Common.Layout;
-    using Common.Interfaces.TcpIp;
 
-    using DomainObjectsInterfaces.UcLayouts;
 
-    using Extensions;
 
-    using Managers.UcManagers.VisionControl;
 
-    using VisionControlInterfaces;
 
-    using XsdSerializedJobBase;
 
-    using XsdSerializedJobConfiguration.ChildrenImages;
 
-    using XsdSerializedJobConfiguration.FieldOfView;
 
-    using Controls.WpfVisionControl;
 
     using Microsoft.Win32;
 
-    using Utilities.Math;
 
-    using DomainObjectsInterfaces.Standards;
-    using Layout;
 
-    using OsLayoutVisionTool;
 
-    using UIController.ViewModels.Base.PopupManager;
-    using BaseConverters;
 
-    using VisionControlInterfaces.Tools;
 
-    using XsdSerializedJobConfiguration.Tools;
 
-    using Common.SettingsVerifier;
     using DomainObjectsInterfaces;
-    using UIController.UserControls.JobConfiguration.VisionControl.VisionControlLayout;
-    using UIController.UserControls.JobConfiguration.VisionControl.Graphs;
 
     using Size = System.Windows.Size;
     public partial class JobConfigurationModeViewModel : IvsSessionWindowViewModelBase, ICanChangeJobViewModel

@@ -1,7 +1,6 @@
 using System.IO;
 using Common.Enums;
 using Common.Interfaces.Device;
-using Common.TerminalLibrary;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Managers;
@@ -13,9 +12,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using BaseConverters.Helpers;
 using Common.Helpers;
-using Common.Helpers.Icv;
 using Common.Interfaces;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.DomainObjects;

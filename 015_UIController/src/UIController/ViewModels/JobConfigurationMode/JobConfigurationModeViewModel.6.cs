@@ -9,35 +9,19 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
-using Common.DomainObjectsExtensions;
 using Common.Enums;
 using Common.Helpers;
-using Common.Imaging;
-using Common.Interfaces.Config;
-using Common.Interfaces.DataManagement;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
-using Common.Interfaces.VisionControls.Base;
-using Common.Presenter;
-using Common.Properties;
-using Common.Utilities;
-using DomainObjectsInterfaces.CommonInterfaces;
 using UIController.Base;
 using UIController.Commands;
-using UIController.Commands.Menu.AppTray;
 using UIController.Commands.Menu.File;
-using UIController.Commands.Menu.Image;
-using UIController.Configuration;
 using UIController.Helpers;
-using UIController.Presenter;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.CodeAutolearn;
-using UIController.ViewModels.NetworkSetup;
 using UIController.ViewModels.Popups;
 using UIController.ViewModels.Popups.UiSettingsViewModel;
 using UIController.WindowsInterfaces;
-using UIController.Workers;
-using VisionControls.Editors;
 
 namespace UIController.ViewModels.JobConfigurationMode
 {

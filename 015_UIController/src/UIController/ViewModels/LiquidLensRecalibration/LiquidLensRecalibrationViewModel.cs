@@ -25,7 +25,6 @@ using UIController.ViewModels.Base;
 using UIController.WindowsInterfaces;
 using Common.Helpers.Converters;
 using DomainObjects;
-using Common.Helpers.GpioEmulator.Enum;
 
 namespace UIController.ViewModels.LiquidLensRecalibration
 {

@@ -10,8 +10,6 @@ using System.Windows;
 using System.Windows.Input;
 using UIController.Base;
 using UIController.Commands;
-using UIController.DomainObjects;
-using UIController.Properties;
 using Common.Helpers.SelectableCollection;
 using Common.Interfaces.Controls;
 using Common.Interfaces.Job.Base;

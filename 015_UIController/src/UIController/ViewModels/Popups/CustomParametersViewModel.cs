@@ -9,9 +9,7 @@ using Managers;
 using ApplicationDiagnostics;
 using UIController.Base;
 using UIController.Helpers;
-using UIController.Tools;
 using UIController.ViewModels.Base;
-using UIController.Models;
 
 namespace UIController.ViewModels.Popups
 {

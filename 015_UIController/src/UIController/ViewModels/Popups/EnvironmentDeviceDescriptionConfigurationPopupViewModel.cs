@@ -8,11 +8,9 @@ using Managers;
 using Managers.Exceptions;
 using ApplicationDiagnostics;
 using UIController.Base;
-using UIController.Views.Popups;
 using System.Linq;
 using UIController.ViewModels.ClusterNetworkSetup;
 using UIController.Helpers;
-using UIController.Tools;
 using UIController.ViewModels.Base;
 
 namespace UIController.ViewModels.Popups

@@ -8,7 +8,6 @@ using ApplicationDiagnostics;
 using UIController.Base;
 using UIController.Controls;
 using UIController.Helpers;
-using UIController.Tools;
 using UIController.ViewModels.Base;
 using System.Collections.Generic;
 using System.Linq;

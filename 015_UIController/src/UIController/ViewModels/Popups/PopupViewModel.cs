@@ -12,9 +12,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
 using Common;
 using ApplicationDiagnostics;
-using DataConnectionManager;
-using Common.Interfaces.Strings;
-using UIController.VisionControls;
 
 namespace UIController.ViewModels.Popups
 {

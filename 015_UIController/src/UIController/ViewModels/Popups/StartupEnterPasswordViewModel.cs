@@ -10,7 +10,7 @@ using Common.PopupManager;
 using GalaSoft.MvvmLight.Command;
 using UIController.Base;
 using UIController.ViewModels.Base;
-using ApplicationConfiguration.SettingsManager;
+using static ApplicationConfiguration.SettingsManager;
 using BaseInterfaces.Enums;
 
 namespace UIController.ViewModels.Popups

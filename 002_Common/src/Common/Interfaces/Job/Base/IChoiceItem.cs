@@ -1,9 +1,11 @@
 namespace Common.Interfaces.Job.Base
 {
     /// <summary>
-    /// Choice item of the job model.
+    /// Element that holds one item chosen among several kinds.
     /// </summary>
     public interface IChoiceItem
     {
+        object Item { get; set; }
+        void SetItemsXpath();
     }
 }

@@ -1,9 +1,15 @@
+using BaseInterfaces;
+using Common.Interfaces.DomainObjects;
+
 namespace Common.Interfaces.Job.Base
 {
     /// <summary>
-    /// Referencable of the job model.
+    /// Element that refers to another element by key.
     /// </summary>
     public interface IReferencable
     {
+        int RefKey { get; set; }
+        bool IsCompatible(IDomainObjectBase item);
+        void SetReferencedItem(IDomainObject referencedItem);
     }
 }

@@ -1,7 +1,7 @@
 namespace Common.Interfaces.Job.Base
 {
     /// <summary>
-    /// Tree item of the job model.
+    /// Marks the elements shown as items of the job tree.
     /// </summary>
     public interface ITreeItem
     {

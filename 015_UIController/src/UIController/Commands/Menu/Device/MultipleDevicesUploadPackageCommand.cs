@@ -8,12 +8,8 @@ using System.Xml;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using DomainObjectManager;
-using DomainObjectManager.BusinessObjects;
 using BaseInterfaces;
-using UIController.UIControllerManagers.LanguagesManager;
 using BaseInterfaces.Enums;
-using DomainObjectManager.GoldenConfigurations;
 using UIController.Base;
 using UIController.WindowsInterfaces;
 using Microsoft.Win32;
@@ -22,8 +18,6 @@ using Managers.UserManager;
 using Common.PopupManager;
 using Managers;
 using Managers.Exceptions;
-using BaseInterfaces.Commands;
-using BaseInterfaces.UserManager;
 using Common;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
@@ -32,12 +26,9 @@ using System.Security.Cryptography;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using System.Threading;
-using Managers.Synchronization.UserDevice.RtfUpdatePackage;
 using UIController.Helpers;
 using UIController.Commands.Menu.Device;
-using Common.Extensions;
 using ApplicationConfiguration;
-using DomainObjectsInterfaces.CoreClasses;
 
 namespace UIController.Commands.Menu.Device
 {

@@ -7,7 +7,6 @@ using System.Windows;
 using Managers;
 using Managers.Enums;
 using System.IO;
-using VisionControlInterfaces;
 using ApplicationConfiguration;
 using UIController.ViewModels;
 using System.Windows.Controls;

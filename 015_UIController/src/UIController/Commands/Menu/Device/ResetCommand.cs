@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Common.Enums;
-using Common.Interfaces.ViewModel;
 using Localization;
 using Managers;
 using Managers.Commands;

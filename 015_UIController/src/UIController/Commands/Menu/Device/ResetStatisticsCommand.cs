@@ -1,7 +1,6 @@
 using System;
 using Managers.Commands;
 using Managers;
-using Managers.Modes;
 using UIController.Base;
 using Common.Interfaces.Device;
 using System.Windows;

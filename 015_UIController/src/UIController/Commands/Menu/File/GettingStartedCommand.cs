@@ -1,4 +1,3 @@
-using UIController.UIControllerManagers.LanguagesManager;
 using UIController.Base;
 using BaseInterfaces.Enums;
 using System.IO;
@@ -6,7 +5,6 @@ using Managers;
 using Managers.Exceptions;
 using ApplicationConfiguration;
 using Common.Interfaces.Device;
-using Managers.Synchronization.UserDevice.RtfUpdatePackage;
 using Managers.Commands;
 using UIController.Helpers;
 using Microsoft.Win32;

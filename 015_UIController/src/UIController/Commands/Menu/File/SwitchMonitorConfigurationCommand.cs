@@ -6,7 +6,6 @@ using ApplicationConfiguration;
 using Managers;
 using Managers.Commands;
 using BaseInterfaces;
-using Common.Comparators;
 using Common.Enums;
 using Common.Interfaces.Device;
 using UIController.Base;

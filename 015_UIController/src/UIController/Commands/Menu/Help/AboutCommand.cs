@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using UIController.Base;
 using UIController.WindowsInterfaces;
-using Common.Localization;
 
 namespace UIController.Commands.Menu.Help
 {

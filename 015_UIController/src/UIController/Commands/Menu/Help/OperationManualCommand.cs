@@ -4,7 +4,6 @@ using System.Windows.Input;
 using UIController.Base;
 using UIController.WindowsInterfaces;
 using Common.Interfaces.DialogWindows;
-using Common.Interfaces.ViewModel;
 
 namespace UIController.Commands.Menu.Help
 {

@@ -8,7 +8,6 @@ using GalaSoft.MvvmLight.Command;
 
 using ApplicationDiagnostics;
 using System.Xml;
-using BaseConverters;
 using UIController.Base;
 using Utilities;
 using Common;

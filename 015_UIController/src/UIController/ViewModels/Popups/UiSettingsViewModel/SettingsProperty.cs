@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ApplicationConfiguration.SettingsManager;
+using static ApplicationConfiguration.SettingsManager;
 using UIController.Base;
 
 namespace UIController.ViewModels.Popups.UiSettingsViewModel {

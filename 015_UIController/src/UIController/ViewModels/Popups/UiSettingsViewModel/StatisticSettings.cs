@@ -1,11 +1,7 @@
 using System;
 using System.ComponentModel;
-using Common.Commands.UI_Custom_Commands;
-using Common.Commands.UI_Custom_Commands.Statistics;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Statistics;
-using UIController.Localization;
-using UIController.Utility.LogValidationRules;
 
 namespace UIController.ViewModels.Popups.UiSettingsViewModel
 {

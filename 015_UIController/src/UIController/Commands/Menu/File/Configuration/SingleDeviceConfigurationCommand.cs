@@ -3,7 +3,6 @@ using UIController.Base;
 
 using Common.Enums;
 using Common.Helpers;
-using Common.Resources.Resources;
 using Common.Interfaces.Device;
 
 using Managers;

@@ -9,7 +9,6 @@ using Common.Enums.AdminValueUpdateEnums;
 using Common.EventArgsObjects;
 using Common.Exceptions.LowLevelException;
 using Common.Interfaces.Device;
-using Common.Interfaces.ViewModel;
 using DomainObjectsInterfaces;
 using Localization;
 using Managers;

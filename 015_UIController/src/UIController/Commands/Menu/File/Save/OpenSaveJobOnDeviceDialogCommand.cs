@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Enums;
 using Common.Interfaces.Device;
-using Common.Localization;
 using Managers;
 using Managers.Commands;
 using Managers.Exceptions;

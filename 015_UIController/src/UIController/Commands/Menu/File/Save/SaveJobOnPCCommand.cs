@@ -4,13 +4,8 @@ using System.Linq;
 using System.Windows;
 using ApplicationConfiguration;
 using BaseInterfaces.Enums;
-using BaseInterfaces.EventArg;
-using Common.Enums.AdminValueUpdateEnums;
-using Common.EventArgsObjects;
-using Common.Exceptions.LowLevelException;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.Device;
-using Common.Interfaces.ViewModel;
 using UIController.Controls;
 using Localization;
 using Managers;
@@ -18,7 +13,6 @@ using Managers.Commands;
 using Managers.Exceptions;
 using UIController.Base;
 using ApplicationDiagnostics;
-using WpfCustomFileDialog;
 
 namespace UIController.Commands.Menu.File.Save
 {

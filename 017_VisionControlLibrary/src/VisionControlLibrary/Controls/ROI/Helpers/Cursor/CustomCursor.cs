@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using VisionControlLibrary.Properties;
 
 namespace VisionControlLibrary.Controls.ROI.Helpers.Cursor
 {
@@ -10,7 +9,7 @@ namespace VisionControlLibrary.Controls.ROI.Helpers.Cursor
         /// <summary>
         /// Reduces the value modulo eight, so 11 maps to 3; negative values keep their sign.
         /// </summary>
-        public static CursorType GetNormalizedCursorType(int cursorValue)
+        public static CursorType GetNormalizedCursorType(this int cursorValue)
         {
             try
             {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using VisionControlLibrary.Controls.ROI.AdornerDecorator;
-using VisionControlLibrary.Utilities;
 
 namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
 {
@@ -48,7 +46,7 @@ namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
 
         #region ... Angle ...
 
-        public static double GetNormalizedAngle(AdornedElement element)
+        public static double GetNormalizedAngle(this AdornedElement element)
         {
             var angle = GetAngle(element);
             return GetNormalizedAngle(angle);
@@ -60,7 +58,7 @@ namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
             return angle % 360;
         }
 
-        public static double GetAngle(AdornedElement element)
+        public static double GetAngle(this AdornedElement element)
         {
             return element.Angle;
         }

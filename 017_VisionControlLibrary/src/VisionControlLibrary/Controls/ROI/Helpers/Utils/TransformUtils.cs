@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using VisionControlLibrary.Controls.ROI.AdornerDecorator;
 
 namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
 {

@@ -1,0 +1,10 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Statistic entry of the statistics table.
+    /// </summary>
+    public interface IStatisticEntryType
+    {
+        int Key { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.DomainObjects
+{
+    /// <summary>
+    /// Time stamp of the statistics.
+    /// </summary>
+    public interface ITimeStampType
+    {
+    }
+}

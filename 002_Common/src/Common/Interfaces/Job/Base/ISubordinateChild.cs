@@ -1,9 +1,0 @@
-namespace Common.Interfaces.Job.Base
-{
-    /// <summary>
-    /// Subordinate child of the job model.
-    /// </summary>
-    public interface ISubordinateChild
-    {
-    }
-}

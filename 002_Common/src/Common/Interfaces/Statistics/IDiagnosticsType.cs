@@ -1,9 +1,0 @@
-namespace Common.Interfaces.Statistics
-{
-    /// <summary>
-    /// Diagnostics of the job model.
-    /// </summary>
-    public interface IDiagnosticsType
-    {
-    }
-}

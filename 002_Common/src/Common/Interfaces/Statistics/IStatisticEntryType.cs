@@ -1,9 +1,0 @@
-namespace Common.Interfaces.Statistics
-{
-    /// <summary>
-    /// Statistic entry of the job model.
-    /// </summary>
-    public interface IStatisticEntryType
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Common.Interfaces.Statistics
-{
-    /// <summary>
-    /// Statistics of the job model.
-    /// </summary>
-    public interface IStatisticsType
-    {
-    }
-}

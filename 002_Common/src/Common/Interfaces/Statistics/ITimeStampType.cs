@@ -1,9 +1,0 @@
-namespace Common.Interfaces.Statistics
-{
-    /// <summary>
-    /// Time stamp of the job model.
-    /// </summary>
-    public interface ITimeStampType
-    {
-    }
-}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+
+namespace NetworkServer.Thrift
+{
+  /// <summary>
+  /// The job after the DPM autolearn.
+  /// </summary>
+  [System.Serializable]
+  public class EndDPMAutolearnResult : global::Thrift.Protocol.TBase
+  {
+    private bool _result;
+    private byte[] _xmlJob;
+    public Isset __isset;
+    [System.Serializable]
+    public struct Isset {
+      public bool result;
+      public bool xmlJob;
+    }
+
+    public bool Result
+    {
+      get
+      {
+        return _result;
+      }
+      set
+      {
+        __isset.result = true;
+        this._result = value;
+      }
+    }
+
+    public byte[] XmlJob
+    {
+      get
+      {
+        return _xmlJob;
+      }
+      set
+      {
+        __isset.xmlJob = true;
+        this._xmlJob = value;
+      }
+    }
+
+    public void Read (global::Thrift.Protocol.TProtocol iprot)
+    {
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        global::Thrift.Protocol.TField field = iprot.ReadFieldBegin();
+        if (field.Type == global::Thrift.Protocol.TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == global::Thrift.Protocol.TType.Bool) {
+              Result = iprot.ReadBool();
+            } else { 
+              global::Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == global::Thrift.Protocol.TType.String) {
+              XmlJob = iprot.ReadBinary();
+            } else { 
+              global::Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            global::Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(global::Thrift.Protocol.TProtocol oprot) {
+      global::Thrift.Protocol.TStruct struc = new global::Thrift.Protocol.TStruct("EndDPMAutolearnResult");
+      oprot.WriteStructBegin(struc);
+      global::Thrift.Protocol.TField field = new global::Thrift.Protocol.TField();
+      if (__isset.result) {
+        field.Name = "result";
+        field.Type = global::Thrift.Protocol.TType.Bool;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(Result);
+        oprot.WriteFieldEnd();
+      }
+      if (XmlJob != null && __isset.xmlJob) {
+        field.Name = "xmlJob";
+        field.Type = global::Thrift.Protocol.TType.String;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBinary(XmlJob);
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+    public override string ToString() {
+      System.Text.StringBuilder __sb = new System.Text.StringBuilder("EndDPMAutolearnResult(");
+      __sb.Append("Result: ");
+      __sb.Append(Result);
+      __sb.Append(",XmlJob: ");
+      __sb.Append(XmlJob);
+      __sb.Append(")");
+      return __sb.ToString();
+    }
+  }
+}

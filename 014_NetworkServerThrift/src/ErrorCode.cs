@@ -1,0 +1,7 @@
+namespace NetworkServer.Thrift
+{
+	public enum ErrorCode
+	{
+		NoError = 0,
+	}
+}

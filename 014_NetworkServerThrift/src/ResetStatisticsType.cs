@@ -1,0 +1,7 @@
+namespace NetworkServer.Thrift
+{
+	public enum ResetStatisticsType
+	{
+		ALL_STATISTICS = 0,
+	}
+}

@@ -1,0 +1,9 @@
+namespace NetworkServer.Thrift
+{
+	/// <summary>
+	/// No member is named by the code; the number read from the wire is kept as it is.
+	/// </summary>
+	public enum SlaveType
+	{
+	}
+}

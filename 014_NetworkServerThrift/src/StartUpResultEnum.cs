@@ -1,0 +1,9 @@
+namespace NetworkServer.Thrift
+{
+	public enum StartUpResultEnum
+	{
+		Passed = 0,
+		PassedWithOpenWarnings = 1,
+		Failed = 2,
+	}
+}

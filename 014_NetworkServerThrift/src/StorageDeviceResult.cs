@@ -1,0 +1,9 @@
+namespace NetworkServer.Thrift
+{
+	public enum StorageDeviceResult
+	{
+		Ok = 0,
+		NotOk = 1,
+		NotConnected = 2,
+	}
+}

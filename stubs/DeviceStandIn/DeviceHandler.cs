@@ -1,0 +1,385 @@
+// Part of the device stand-in (see Program.cs): identity, sessions, templates and the plug-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using NetworkServer.Thrift;
+
+namespace DeviceStandIn
+{
+    /// <summary>
+    /// The device: answers every call of MatrixService.Iface from what it holds in its folders.
+    /// Calls that need real optics or decoding answer with a failure; calls behind a functionality
+    /// the stand-in does not report are refused.
+    /// </summary>
+    public partial class DeviceHandler : MatrixService.Iface
+    {
+        private const string PLUGIN_FILE = "MatrixMasterPlugin.dll";
+        private const int KEEP_ALIVE_MS = 10000;
+
+        /// <summary>
+        /// The functionalities of Constants.IMPLEMENTED_FUNCTIONALITIES that this stand-in serves.
+        /// </summary>
+        private static readonly string[] FUNCTIONALITIES = { "RestoreFactoryDefaults", "FileCompression", "ScaledAcquireImage", "EnhancedRestore" };
+
+        /// <summary>
+        /// One Thrift connection is served by one thread, so the session of a call is the one its
+        /// thread opened.
+        /// </summary>
+        [ThreadStatic]
+        private static Session _session;
+
+        private readonly List<Session> _sessions = new List<Session>();
+        private readonly string _configurationFolder;
+        private readonly string _pluginFolder;
+        private readonly Dictionary<string, string> _configuration;
+
+        private class Session
+        {
+            public bool Configuration;
+            public bool JobChanged;
+            public bool Closed;
+        }
+
+        public DeviceHandler(string configurationFolder, string imagesFolder, string dataFolder, string pluginFolder)
+        {
+            _configurationFolder = configurationFolder;
+            _imagesFolder = imagesFolder;
+            _dataFolder = dataFolder;
+            _pluginFolder = pluginFolder;
+            Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
+
+            // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it).
+            _configuration = new Dictionary<string, string>();
+            string configFile = configurationFolder == null ? null : Path.Combine(configurationFolder, "ConfigFile.cfg");
+            if (configFile != null && File.Exists(configFile))
+            {
+                foreach (string line in File.ReadAllLines(configFile))
+                {
+                    int equal = line.IndexOf('=');
+                    if (equal > 0)
+                    {
+                        _configuration[line.Substring(0, equal).Trim()] = line.Substring(equal + 1).Trim();
+                    }
+                }
+            }
+            loadStartupJob();
+        }
+
+        #region Identity
+
+        public string GetVersionIDL()
+        {
+            return Constants.VERSION;
+        }
+
+        public bool IsFunctionalityImplemented(string functionality)
+        {
+            return FUNCTIONALITIES.Contains(functionality);
+        }
+
+        /// <summary>
+        /// The family is the configuration folder's name up to its first '_', as ModelsManager
+        /// reads it; the rest comes from ConfigFile.cfg.
+        /// </summary>
+        public GenericDeviceInfo GetGenericDeviceInfo()
+        {
+            return new GenericDeviceInfo
+            {
+                IsDataValid = true,
+                Name = configuration("DeviceName", Family + "_" + configuration("ModelName", "")),
+                Family = Family,
+                IsSimulator = true,
+                ModelName = configuration("ModelName", ""),
+                SerialNumber = configuration("SerialNumber", ""),
+                SoftwareVersion = configuration("SoftwareVersion", Constants.VERSION),
+                BootVersion = configuration("BootVersion", ""),
+                RecoveryVersion = configuration("RecoveryVersion", ""),
+                LoaderVersion = configuration("LoaderVersion", ""),
+                JobSchemaVersion = jobSchemaVersion(),
+                Role = ClusterRoleEnum.Single,
+                VlVersion = configuration("VlVersion", ""),
+                MvlVersion = configuration("MvlVersion", ""),
+                ClusterMode = ClusterMode.Active,
+                StartUpResult = _startupJobLoaded ? StartUpResultEnum.Passed : StartUpResultEnum.PassedWithOpenWarnings,
+                Status = DeviceStatusEnum.Online
+            };
+        }
+
+        public GenericDeviceInfo GetGenericDeviceInfoSlave(string netAddress)
+        {
+            throw noSlave(netAddress);
+        }
+
+        public EthernetInfo GetEthernetInfo()
+        {
+            return new EthernetInfo { IPAddress = "127.0.0.1", EthernetBuiltIn = true };
+        }
+
+        public ClusterTable GetClusterTable()
+        {
+            return new ClusterTable
+            {
+                Master = new ClusterMasterDevice
+                {
+                    FamilyName = Family,
+                    ModelName = configuration("ModelName", ""),
+                    SerialNumber = configuration("SerialNumber", ""),
+                    ClusterMode = ClusterMode.Active
+                },
+                ClusterDevices = new List<ClusterSlaveDevice>()
+            };
+        }
+
+        public bool ShowMe(bool active)
+        {
+            Console.WriteLine(active ? "Show me: on" : "Show me: off");
+            return true;
+        }
+
+        public bool ShowMeSlave(bool active, string netAddress)
+        {
+            throw noSlave(netAddress);
+        }
+
+        public ErrorCode GetLastError()
+        {
+            return ErrorCode.NoError;
+        }
+
+        private string Family
+        {
+            get { return _configurationFolder == null ? "" : new DirectoryInfo(_configurationFolder).Name.Split('_')[0]; }
+        }
+
+        private string configuration(string key, string otherwise)
+        {
+            string value;
+            return _configuration.TryGetValue(key, out value) ? value : otherwise;
+        }
+
+        /// <summary>
+        /// The version attribute of the job schema served, if it has one.
+        /// </summary>
+        private string jobSchemaVersion()
+        {
+            string path = templatePath("JobSchema.xsd");
+            if (path == null)
+            {
+                return "";
+            }
+            var schema = new XmlDocument();
+            schema.Load(path);
+            return schema.DocumentElement.GetAttribute("version");
+        }
+
+        private static NotSupportedException noSlave(string netAddress)
+        {
+            return new NotSupportedException("The stand-in has no cluster slave " + netAddress);
+        }
+
+        #endregion
+
+        #region Sessions
+
+        public StartServiceResult StartService(bool startConfigurationSession)
+        {
+            lock (_sessions)
+            {
+                // A configuration session takes the device over from the monitoring ones.
+                if (startConfigurationSession)
+                {
+                    foreach (Session other in _sessions.Where(s => !s.Configuration))
+                    {
+                        other.Closed = true;
+                    }
+                }
+                _sessions.Remove(_session);
+                _session = new Session { Configuration = startConfigurationSession };
+                _sessions.Add(_session);
+            }
+            return new StartServiceResult { ReturnType = ReturnType.Success };
+        }
+
+        public void EndService()
+        {
+            lock (_sessions)
+            {
+                _sessions.Remove(_session);
+                _session = null;
+            }
+        }
+
+        public int GetKeepAliveMs()
+        {
+            return KEEP_ALIVE_MS;
+        }
+
+        /// <summary>
+        /// Tells the caller's session what changed since its last keep-alive, once.
+        /// </summary>
+        public KeepAliveInfo KeepAlive()
+        {
+            lock (_sessions)
+            {
+                var info = new KeepAliveInfo { JobChanged = false, SessionClosed = false };
+                if (_session != null)
+                {
+                    info.JobChanged = _session.JobChanged;
+                    info.SessionClosed = _session.Closed;
+                    _session.JobChanged = false;
+                    _session.Closed = false;
+                }
+                return info;
+            }
+        }
+
+        public ReturnType StartSession()
+        {
+            return _session != null ? ReturnType.Success : ReturnType.Failure;
+        }
+
+        public ReturnType EndSession()
+        {
+            return _session != null ? ReturnType.Success : ReturnType.Failure;
+        }
+
+        public ReturnType StartSessionSlave(string netAddress)
+        {
+            return ReturnType.Failure;
+        }
+
+        public ReturnType EndSessionSlave(string netAddress)
+        {
+            return ReturnType.Failure;
+        }
+
+        public ReturnType ChangeStatus(ConfigurationStatus status)
+        {
+            lock (this)
+            {
+                _status = status;
+            }
+            return ReturnType.Success;
+        }
+
+        public ReturnType ChangeStatusSlave(ConfigurationStatus status, string netAddress)
+        {
+            return ReturnType.Failure;
+        }
+
+        /// <summary>
+        /// The other sessions learn at their next keep-alive that the running job changed.
+        /// </summary>
+        private void jobChanged()
+        {
+            lock (_sessions)
+            {
+                foreach (Session other in _sessions.Where(s => s != _session))
+                {
+                    other.JobChanged = true;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Templates and plug-in
+
+        /// <summary>
+        /// Templates are files: the configuration folder's first, then the data folder's, then
+        /// the schemas shipped next to the stand-in (Templates).
+        /// </summary>
+        public byte[] GetCompiledTemplate(string templateName)
+        {
+            string path = templatePath(templateName);
+            return path == null ? new byte[0] : zip(File.ReadAllBytes(path), templateName);
+        }
+
+        public byte[] GetCompiledTemplateSlave(string templateName, string netAddress)
+        {
+            throw noSlave(netAddress);
+        }
+
+        public byte[] DownloadPlugin()
+        {
+            string path = Path.Combine(_pluginFolder, PLUGIN_FILE);
+            return File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+        }
+
+        /// <summary>
+        /// Name and version of the plug-in assembly held; both null when there is none.
+        /// </summary>
+        public PluginInfo GetPluginInfo()
+        {
+            string path = Path.Combine(_pluginFolder, PLUGIN_FILE);
+            if (!File.Exists(path))
+            {
+                return new PluginInfo();
+            }
+            AssemblyName name = AssemblyName.GetAssemblyName(path);
+            return new PluginInfo { Name = name.Name, Version = name.Version.ToString() };
+        }
+
+        private string templatePath(string templateName)
+        {
+            if (templateName != Path.GetFileName(templateName))
+            {
+                return null;
+            }
+            foreach (string folder in new[] { _configurationFolder, _dataFolder, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates") })
+            {
+                if (folder != null && File.Exists(Path.Combine(folder, templateName)))
+                {
+                    return Path.Combine(folder, templateName);
+                }
+            }
+            return null;
+        }
+
+        #endregion
+
+        #region Compression
+
+        /// <summary>
+        /// Files travel as a zip of one entry, as FileCompression tells the client.
+        /// </summary>
+        private static byte[] zip(byte[] content, string name)
+        {
+            var stream = new MemoryStream();
+            using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+            {
+                using (Stream entry = archive.CreateEntry(name).Open())
+                {
+                    entry.Write(content, 0, content.Length);
+                }
+            }
+            return stream.ToArray();
+        }
+
+        /// <summary>
+        /// The first entry of a zip; an empty array stays empty.
+        /// </summary>
+        private static byte[] unzip(byte[] zipped)
+        {
+            if (zipped == null || zipped.Length == 0)
+            {
+                return new byte[0];
+            }
+            using (var archive = new ZipArchive(new MemoryStream(zipped), ZipArchiveMode.Read))
+            {
+                using (Stream entry = archive.Entries.First().Open())
+                {
+                    var content = new MemoryStream();
+                    entry.CopyTo(content);
+                    return content.ToArray();
+                }
+            }
+        }
+
+        #endregion
+    }
+}
