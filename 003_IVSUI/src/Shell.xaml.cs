@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Common.Enums;
 using Common.Interfaces.Device;
-using IVS_UI.Commands.Menu.Device;
 using IVS_UI.Views;
 using IVS_UI.Views.DeviceJobSelection;
 using IVS_UI.Views.JobConfigurationMode;
@@ -27,7 +26,6 @@ using IVS_UI.Views.Popups;
 using BaseInterfaces;
 using UIController.UIControllerManagers;
 using Common.Interfaces.DialogWindows;
-using UIController.Enums;
 using System.Collections;
 
 namespace IVS_UI
@@ -609,7 +607,7 @@ namespace IVS_UI
             }
             catch (Exception exception)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, exception.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, exception.ToString());
             }
         }
 
@@ -649,7 +647,7 @@ namespace IVS_UI
                 }
                 catch (Exception exception)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, exception.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, exception.ToString());
                 }
             }));
         }

@@ -656,9 +656,9 @@ namespace DomainObjects
         public void AddNewInstance()
         {
             if (this is SerializableObservableCollection<IParam<Double>>)
-                (this as SerializableObservableCollection<IParam<Double>>).Add(new Param<Double>("element", ParentElement.OwnerDocument, ParentElement.BaseSchema));
+                (this as SerializableObservableCollection<IParam<Double>>).Add(new Param<Double>("element", ParentElement.OwnerDocument as IExtendedXmlDocument, ParentElement.BaseSchema));
             if (this is SerializableObservableCollection<IParam<String>>)
-                (this as SerializableObservableCollection<IParam<String>>).Add(new Param<String>("element", ParentElement.OwnerDocument, ParentElement.BaseSchema));
+                (this as SerializableObservableCollection<IParam<String>>).Add(new Param<String>("element", ParentElement.OwnerDocument as IExtendedXmlDocument, ParentElement.BaseSchema));
         }
 
         /// <summary>

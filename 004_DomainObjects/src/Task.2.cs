@@ -310,5 +310,43 @@ namespace DomainObjects
 
             IsEnabledParamChangedNotification = true;
         }
+
+        /// <summary>
+        /// Removes from every output message the protocol index fields that still refer to a
+        /// removed channel or fieldbus.
+        /// </summary>
+        private void RemoveProtocolIndexFields(object removedChannel)
+        {
+            var paramId = (removedChannel as DomainObjectBase).ParamId;
+            foreach (var message in OutputDataFormat.OutputMessages)
+            {
+                var fields = message.MessageFields.Where(field => (field.FieldType.Item is IProtocolIndexFieldType) && (field.FieldType.Item as IProtocolIndexFieldType).ProtocolIndexReference.RefKey == paramId).ToList();
+                foreach (var field in fields)
+                {
+                    message.MessageFields.Remove(field);
+                }
+            }
+        }
+
+        /// <summary>
+        /// An HMS fieldbus takes over the main serial port, so while one is in the job (the one
+        /// just added, or one read with the job) the first serial channel is hidden. RemoveFieldbus
+        /// shows it again.
+        /// </summary>
+        private void PresetChannelsVisibility(IFieldbus addedFieldbus)
+        {
+            if (addedFieldbus is IHmsFieldbusChannelType || Fieldbuses.AllFieldbuses.OfType<IHmsFieldbusChannelType>().Any())
+            {
+                var serialChannel = Channels.SerialChannels.FirstOrDefault();
+                if (serialChannel != null)
+                {
+                    (serialChannel as DomainObjectBase).VisibilityState = Common.Enums.VisibilityState.Not_visible;
+                    if (addedFieldbus != null && no != null)
+                    {
+                        no(this, EventArgs.Empty);
+                    }
+                }
+            }
+        }
     }
 }

@@ -280,6 +280,27 @@ namespace DomainObjects
             RunVoidAtomicMethod(new Action(OnOperatingModeChanged));
         }
 
+        /// <summary>
+        /// Brings the task items that depend on the operating mode in line with it: the encoder
+        /// sensor's input visibility and the attention group options.
+        /// </summary>
+        private void OnOperatingModeChanged()
+        {
+            Sensors.EncoderSensor.HardcodeVisibilityManaging();
+            ManageAttGroupsVisibility();
+        }
+
+        /// <summary>
+        /// Attention groups can only split several acquisition recipes, so the group selection is
+        /// offered only while the job has more recipes than the schema minimum.
+        /// </summary>
+        private void ManageAttGroupsVisibility()
+        {
+            var recipes = Att.ImageAcquisitionSettings.ImageAcquisitionRecipes;
+            (OperatingMode.GeneralSettings as GeneralOpModeSettings).SetStartAcquisitionVisibility(
+                recipes.Count > (recipes as SerializableObservableCollection<IImageAcquisitionRecipeType>).MinOccurs);
+        }
+
         private void AddResultElement(IImageProcessingToolType tool, IResultAnalysisType resultAnalysis)
         {
             var resultElement = new ResultElement(OwnerDocument as IExtendedXmlDocument, _baseSchema);

@@ -17,7 +17,6 @@ using DomainObjectsInterfaces.Interfaces;
 using DomainObjectsInterfaces.Interfaces.Job;
 using GalaSoft.MvvmLight.Threading;
 using Image = System.Windows.Controls.Image;
-using TagType = DomainObjectsInterfaces.Interfaces.Job.TagType;
 
 namespace DomainObjects
 {

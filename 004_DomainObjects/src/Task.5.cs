@@ -383,7 +383,7 @@ namespace DomainObjects
             RunVoidAtomicMethod(
                 () =>
                 {
-                    var imagesDestinationInstance = new ImagesDestination(OwnerDocument, _baseSchema);
+                    var imagesDestinationInstance = new ImagesDestination(OwnerDocument as IExtendedXmlDocument, _baseSchema);
 
                     if (ImagesDispatcher.IfInternalRAMBufferPresent())
                     {
@@ -412,7 +412,7 @@ namespace DomainObjects
             RunVoidAtomicMethod(
                 () =>
                 {
-                    var channelPassthroughInstance = new ChannelsPassThroughType(OwnerDocument, _baseSchema);
+                    var channelPassthroughInstance = new ChannelsPassThroughType(OwnerDocument as IExtendedXmlDocument, _baseSchema);
                     channelPassthroughInstance.SetHardcodedDefaultConfiguration();
                     channelPassthroughInstance.ChannelsContext = Channels;
 
@@ -450,7 +450,7 @@ namespace DomainObjects
                     {
                         (ProtocolIndexChannels as SerializableObservableCollection<IProtocolIndexType>).HardcodedVisibilityState = VisibilityState.Enabled;
                     }
-                    var protocolIndexInstance = new ProtocolIndexType(OwnerDocument, _baseSchema);
+                    var protocolIndexInstance = new ProtocolIndexType(OwnerDocument as IExtendedXmlDocument, _baseSchema);
                     protocolIndexInstance.SetHardcodedDefaultConfiguration();
                     var availableChannels = Channels.InputChannelsProtocolIndexSet.Where(chnl => (chnl as DomainObjectBase).VisibilityState != VisibilityState.Not_visible);
                     // Channels are tried before fieldbuses, so a free channel is always chosen

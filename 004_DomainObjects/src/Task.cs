@@ -138,6 +138,16 @@ namespace DomainObjects
         /// store the source list of the displayed enum with key=id
         /// </summary>
         private Dictionary<int, string> _outputInternalTriggerEnumSource;
+
+        /// <summary>
+        /// Handlers of MainChannelChanged.
+        /// </summary>
+        private System.EventHandler no;
+
+        /// <summary>
+        /// Handlers of TaskItemsWereTransformed.
+        /// </summary>
+        private System.EventHandler np;
         #endregion
         #region Properties
         #endregion
@@ -224,6 +234,119 @@ namespace DomainObjects
             OnNoReadModeChanged(resultAnalysis, resultAnalysis.NoReadMode);
             OnMulreadModeChanged(resultAnalysis, resultAnalysis.MultipleReadMode);
             OnPartialReadModeChanged(resultAnalysis, resultAnalysis.PartialReadMode);
+        }
+
+        /// <summary>
+        /// A result analysis in no-read mode reports a missing code with a no-read event, in fail
+        /// mode with a failure event; the other event and its message are removed.
+        /// </summary>
+        private void OnNoReadModeChanged(object sender, int mode)
+        {
+            var resultAnalysis = sender as DomainObjects.PluginObjects.ResultAnalys.ResultAnalysis;
+            var eventContainer = resultAnalysis == null ? null : resultAnalysis.CollectionType.Item as EventContainerBase;
+            if (eventContainer == null)
+            {
+                return;
+            }
+
+            RunVoidAtomicMethod(() =>
+            {
+                if (mode == (int)enumResultAnalysisNoReadModeType.Fail)
+                {
+                    RemoveNoReadEvent(eventContainer, resultAnalysis);
+                    AddFailureEvent(eventContainer);
+                }
+                else
+                {
+                    RemoveFailureEvent(eventContainer, resultAnalysis);
+                    AddNoReadEvent(eventContainer);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The multiple-read event and its message exist only while the mode is enabled.
+        /// </summary>
+        private void OnMulreadModeChanged(object sender, int mode)
+        {
+            var resultAnalysis = sender as DomainObjects.PluginObjects.ResultAnalys.ResultAnalysis;
+            var eventContainer = resultAnalysis == null ? null : resultAnalysis.CollectionType.Item as EventContainerBase;
+            if (eventContainer == null)
+            {
+                return;
+            }
+
+            RunVoidAtomicMethod(() =>
+            {
+                if (mode == (int)EnumNoMulread.Enabled)
+                {
+                    AddMultipleReadEvent(eventContainer);
+                }
+                else
+                {
+                    RemoveMulReadEvent(eventContainer, resultAnalysis);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The partial-read event and its message exist only while partial reads are reported on
+        /// their own, not treated as a no-read or a good read.
+        /// </summary>
+        private void OnPartialReadModeChanged(object sender, int mode)
+        {
+            var resultAnalysis = sender as DomainObjects.PluginObjects.ResultAnalys.ResultAnalysis;
+            var eventContainer = resultAnalysis == null ? null : resultAnalysis.CollectionType.Item as EventContainerBase;
+            if (eventContainer == null)
+            {
+                return;
+            }
+
+            RunVoidAtomicMethod(() =>
+            {
+                if (mode == (int)EnumPartialRead.Enabled)
+                {
+                    AddPartialReadEvent(eventContainer);
+                }
+                else
+                {
+                    RemovePartialReadEvent(eventContainer, resultAnalysis);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Gives every output message the event type of the result event that refers to it, so the
+        /// messages of the no-read, failure, multiple-read and partial-read events can be found
+        /// again (the type is not written to the job).
+        /// </summary>
+        private void MarkOutputMessageType(object collectionItem)
+        {
+            var eventContainer = collectionItem as EventContainerBase;
+            if (eventContainer == null)
+            {
+                return;
+            }
+
+            foreach (var message in OutputDataFormat.OutputMessages.OfType<OutputMessage>())
+            {
+                if (eventContainer.HasNoReadEvent && eventContainer.NoReadEvent.Any(s => s.RefKey == message.ParamId))
+                {
+                    message.EventType = EnumMessageEventType.NoRead;
+                }
+                else if (eventContainer.HasFailureEvent && eventContainer.FailureEvent.Any(s => s.RefKey == message.ParamId))
+                {
+                    message.EventType = EnumMessageEventType.Failure;
+                }
+                else if (eventContainer.HasMultipleReadEvent && eventContainer.MultipleReadEvent.Any(s => s.RefKey == message.ParamId))
+                {
+                    message.EventType = EnumMessageEventType.MultipleRead;
+                }
+                else if (eventContainer.HasPartialReadEvent && eventContainer.PartialReadEvent.Any(s => s.RefKey == message.ParamId))
+                {
+                    message.EventType = EnumMessageEventType.PartialRead;
+                }
+            }
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Common.Interfaces;
 using Localization;
 using UIController.Base;
-using UIController.MergeControl;
 using UIController.SplitButton;
 
 namespace DrabeVan.Controls

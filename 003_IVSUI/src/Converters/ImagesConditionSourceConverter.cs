@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Data;
 using Common.Interfaces.DomainObjects;
-using DomainObjectsInterfaces;
 
 namespace IVS_UI.Converters
 {

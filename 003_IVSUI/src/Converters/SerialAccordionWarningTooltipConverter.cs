@@ -24,19 +24,19 @@ namespace IVS_UI.Converters
 
             switch ((value as Managers.SerialDriverInformation).DriverStatus)
             {
-                case Common.Enums.SerialDriverStatus.Success:
+                case Common.Enums.SerialDriverStatus.Ready:
                     // An empty string leaves no warning on success.
                     return "";
 
-                case Common.Enums.SerialDriverStatus.Com0ComNotReady:
+                case Common.Enums.SerialDriverStatus.Not_Ready:
                     // Each message is looked up through the language manager, with the English
                     // text as fallback.
                     return WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("DeviceJobSelection.Accordion.Com0ComNotReady", "Text", "com0com not ready");
 
-                case Common.Enums.SerialDriverStatus.Com0ComNotInstalled:
+                case Common.Enums.SerialDriverStatus.Not_Installed:
                     return WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("DeviceJobSelection.Accordion.Com0ComNotInstalled", "Text", "com0com not installed");
 
-                case Common.Enums.SerialDriverStatus.BusySerialPorts:
+                case Common.Enums.SerialDriverStatus.BusyPorts:
                     // For example, busy ports "COM3" give "COM3 already in use".
                     return (value as Managers.SerialDriverInformation).BusyPorts + " " + WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("DeviceJobSelection.Accordion.BusySerialPorts", "Text", "already in use");
 

@@ -17,13 +17,13 @@ namespace IVS_UI.Converters
             System.Globalization.CultureInfo culture)
         {
             // The cast throws unless the bound value is a boxed enumStartUpResult.
-            if ((enumStartUpResult) value == enumStartUpResult.Bad)
+            if ((enumStartUpResult) value == enumStartUpResult.StartUpFailed)
             {
                 // A new brush is built from the colour resource on each call.
                 return new SolidColorBrush((Color)System.Windows.Application.Current.Resources["RedColor"]);
             }
 
-            if ((enumStartUpResult) value == enumStartUpResult.Warn)
+            if ((enumStartUpResult) value == enumStartUpResult.StartUpJobNotLoaded)
             {
                 return new SolidColorBrush((Color)System.Windows.Application.Current.Resources["YellowColor"]);
             }

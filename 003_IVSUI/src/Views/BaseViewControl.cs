@@ -27,7 +27,7 @@ namespace IVS_UI.Views
             }
             catch (Exception exception)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                                                                                     "Placeholder View Dispose error\n" +
                                                                                     exception + " " +
                                                                                     exception.StackTrace);

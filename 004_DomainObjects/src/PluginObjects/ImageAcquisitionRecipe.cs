@@ -39,6 +39,20 @@ namespace DomainObjects.PluginObjects
         public ImageAcquisitionRecipe(IExtendedXmlDocument doc, XmlSchema schema) :
             this(ELEMENT_NAME, doc, schema) { }
 
+        /// <summary>
+        /// Builds the recipe from the document and schema: it takes its default name and the
+        /// setup parameter kinds it may hold, and follows its cropping regions' changes.
+        /// </summary>
+        public ImageAcquisitionRecipe(string name, IExtendedXmlDocument doc, XmlSchema schema)
+            : base(name, doc, schema)
+        {
+            SupportedParentItems = new Dictionary<string, uint>();
+            SupportedChildItems = new Dictionary<string, uint>();
+            FillSupportedChildsCollection();
+            SetName();
+            CroppingRegions.CollectionChanged += onCroppingRegionsCollectinChanged;
+        }
+
         public IParamSet LedChains
         {
             // Reads through the internal lighting child, so it throws if "internallighting" is

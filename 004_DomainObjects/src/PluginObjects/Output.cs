@@ -441,7 +441,7 @@ namespace DomainObjects.PluginObjects
             get => 
                 this._generalSettings;
             set => 
-                (this._generalSettings = value);
+                this._generalSettings = value;
         }
 
         public IResultAnalysisType ResultAnalysis
@@ -449,7 +449,7 @@ namespace DomainObjects.PluginObjects
             get => 
                 this._resultAnalysis;
             set => 
-                (this._resultAnalysis = value);
+                this._resultAnalysis = value;
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using DomainObjects.Base;
 using System.Xml.Schema;
 using Common.Interfaces.DomainObjects;
 using Common.Helpers;
-using Resources = Localization.Resources;
 
 namespace DomainObjects.ToolResults
 {

@@ -559,7 +559,7 @@ namespace DrabeVan.Controls.OperatingModeControl
             AddParamountChild(mode.AcquisitionTrigger);
             // The presence sensor is shown only in the ASC mode. The phase-on and phase-off boxes
             // are shown only in CLU.
-            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.ASC)
+            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PackTrackMode)
             {
                 AddParamountChild(CurrentTask.Sensors.PresenceSensor);
             }
@@ -569,7 +569,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                 AddParamountChild(CurrentTask.Sensors.EncoderSensor);
             }
 
-            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.CLU)
+            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PhaseMode)
             {
                 AddParamountChild(mode.ReadingPhaseOn, true);
                 AddParamountChild(mode.ReadingPhaseOffType, true);
@@ -835,7 +835,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                 AddSubordinateChilds(input);
             }
 
-            if (task.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.CLU)
+            if (task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PhaseMode)
             {
                 foreach (var trigger in task.OperatingMode.ReadingPhaseOffType.InternalTrigger.Triggers.ItemsSource)
                 {
@@ -929,7 +929,7 @@ namespace DrabeVan.Controls.OperatingModeControl
 
             // Protocol indexes are drawn only in the CLU and ASC modes. In other modes the
             // protocol index gets no box and no handler.
-            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType != (int)OpMode.CLU && CurrentTask.OperatingMode.GeneralSettings.OpModeType != (int)OpMode.ASC)
+            if (CurrentTask.OperatingMode.GeneralSettings.OpModeType != (int)EnumOpModeType.PhaseMode && CurrentTask.OperatingMode.GeneralSettings.OpModeType != (int)EnumOpModeType.PackTrackMode)
             {
                 return;
             }
@@ -1031,7 +1031,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                 point = new Point(HORIZONTAL_MARGIN_LEFT_S_ITEMS, GetVerticalMarginBetweenSubordinateItems());
                 // Only shown subordinates take up a row. A hidden item is placed at the next slot
                 // without advancing the counter.
-                if (newItem.DataContext is IDomainObjectBase && (newItem.DataContext as IDomainObjectBase).VisibilityState == VisibilityState.IsShown)
+                if (newItem.DataContext is IDomainObjectBase && (newItem.DataContext as IDomainObjectBase).VisibilityState == VisibilityState.Enabled)
                 {
                     _subordinateItemsCount++;
                 }
@@ -1451,7 +1451,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                                             && ((selectedBusItem as DesignerItem).DataContext as ITriggerType).IsEnabled)
                                         || (((selectedBusItem as DesignerItem).DataContext is IPhaseOnType
                                              || (selectedBusItem as DesignerItem).DataContext is IPhaseOffType)
-                                            && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.CLU))
+                                            && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PhaseMode))
                                     {
                                         conn.IsActivate = true;
                                     }
@@ -1486,7 +1486,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                             if (selectedSubItem != null)
                             {
                                 if ((selectedSubItem.DataContext is ITriggerType && (selectedSubItem.DataContext as ITriggerType).IsEnabled)
-                                    || ((selectedSubItem.DataContext is IPhaseOnType || selectedSubItem.DataContext is IPhaseOffType) && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.CLU))
+                                    || ((selectedSubItem.DataContext is IPhaseOnType || selectedSubItem.DataContext is IPhaseOffType) && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PhaseMode))
                                 {
                                     conn.IsActivate = true;
                                 }
@@ -1519,7 +1519,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                             if (selectedSubItem != null)
                             {
                                 if ((selectedSubItem.DataContext is ITriggerType && (selectedSubItem.DataContext as ITriggerType).IsEnabled)
-                                    || ((selectedSubItem.DataContext is IPhaseOnType || selectedSubItem.DataContext is IPhaseOffType) && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)OpMode.CLU))
+                                    || ((selectedSubItem.DataContext is IPhaseOnType || selectedSubItem.DataContext is IPhaseOffType) && CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PhaseMode))
                                 {
                                     conn.IsActivate = true;
                                 }

@@ -337,7 +337,7 @@ namespace DrabeVan.Controls.OutputSetupControl
                                             if (
                                                 (designerItem.DataContext is ITriggerType && ((ITriggerType)designerItem.DataContext).IsEnabled)
                                                 ||
-                                                ((designerItem.DataContext is IPhaseOnType || designerItem.DataContext is IPhaseOffType) && canvas.CurrentTask.OperatingMode.GeneralSettings.OpModeType == OperatingModeType.Phase)
+                                                ((designerItem.DataContext is IPhaseOnType || designerItem.DataContext is IPhaseOffType) && canvas.CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)Common.Enums.EnumOpModeType.PhaseMode)
                                             )
                                             {
                                                 connection.IsActivate = true;
@@ -375,7 +375,7 @@ namespace DrabeVan.Controls.OutputSetupControl
                                             if (
                                                 (designerItem.DataContext is ITriggerType && ((ITriggerType)designerItem.DataContext).IsEnabled)
                                                 ||
-                                                ((designerItem.DataContext is IPhaseOnType || designerItem.DataContext is IPhaseOffType) && canvas.CurrentTask.OperatingMode.GeneralSettings.OpModeType == OperatingModeType.Phase)
+                                                ((designerItem.DataContext is IPhaseOnType || designerItem.DataContext is IPhaseOffType) && canvas.CurrentTask.OperatingMode.GeneralSettings.OpModeType == (int)Common.Enums.EnumOpModeType.PhaseMode)
                                             )
                                             {
                                                 connection.IsActivate = true;

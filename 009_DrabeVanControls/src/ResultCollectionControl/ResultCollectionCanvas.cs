@@ -629,7 +629,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
                     + (_subordinateItemsCount + 1) * GetVerticalMarginBetweenSubordinateItems());
                 // The counter advances only for Actual objects. A non-Actual channel takes the
                 // same slot as the next one and is drawn under it.
-                if (newItem.DataContext is IDomainObjectBase && (newItem.DataContext as IDomainObjectBase).VisibilityState == Common.Enums.VisibilityState.Actual)
+                if (newItem.DataContext is IDomainObjectBase && (newItem.DataContext as IDomainObjectBase).VisibilityState == Common.Enums.VisibilityState.Enabled)
                     _subordinateItemsCount++;
             }
             else
@@ -757,7 +757,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
             if (CurrentTask.Channels.DataformatChannelsSet != null)
             {
                 // Channels marked NotActual are not drawn. Fieldbuses get no such filter.
-                foreach (var item in CurrentTask.Channels.DataformatChannelsSet.Where(chnl => (chnl as IDomainObject).VisibilityState != Common.Enums.VisibilityState.NotActual))
+                foreach (var item in CurrentTask.Channels.DataformatChannelsSet.Where(chnl => (chnl as IDomainObject).VisibilityState != Common.Enums.VisibilityState.Not_visible))
                     AddSubordinateChilds(item);
             }
             if (CurrentTask.Fieldbuses.AllFieldbuses != null)

@@ -371,7 +371,7 @@ namespace DrabeVan.Controls.TerminalControl
                         catch (Exception eg)
                         {
                             _filePath = Path.Combine(new VersionManager().CommonApplicationDataFolder, "Console.log");
-                            Diagnostics.Logger.log(logLevels.logERROR, "Connot create Console.log directory" + eg.ToString());
+                            Diagnostics.Logger.log(logLevels.Error, "Connot create Console.log directory" + eg.ToString());
                         }
                     }
                     var sw = new StreamWriter(_filePath, true);

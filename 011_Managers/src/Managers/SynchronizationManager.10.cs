@@ -20,7 +20,7 @@ using Utilities;
 
 namespace Managers
 {
-    public partial class SynchronizationManager
+    public partial class SynchronizationManager : ISynchronizationManagerConfigurationSession
     {
         #region Public
 

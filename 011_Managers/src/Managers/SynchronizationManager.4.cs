@@ -218,7 +218,7 @@ namespace Managers
                 }
 
                 // Only PackTrack true detection and FastTrack get slave rules; within FastTrack,
-                // every mode other than PhaseMode takes the multi-data rules.
+                // every mode other than Synchronized takes the multi-data rules.
                 if (opMode == EnumOpModeType.PackTrackMode)
                 {
                     job.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesSlave();

@@ -271,7 +271,7 @@ namespace Managers
                 // aplico la regla sobre el clon para seguir trabajando sobre el mismo cuando sea necesario
                 IJobBase ij = this.CurrentJob.Clone() as IJobBase;
                 // Only the pack-track and roll-track cluster modes are supported; roll-track uses
-                // phase-mode rules when clusterOperatingMode is PhaseMode and multi-data rules
+                // phase-mode rules when clusterOperatingMode is Synchronized and multi-data rules
                 // otherwise, including when it is null.
                 if(operatingMode == EnumOpModeType.PackTrackMode)
                 {

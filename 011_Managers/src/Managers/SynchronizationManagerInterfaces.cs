@@ -129,4 +129,12 @@ namespace Managers
     {
         Int32 PhaseId { get; }
     }
+
+    /// <summary>
+    /// What a command needs to know of the configuration session before it changes the device.
+    /// </summary>
+    public interface ISynchronizationManagerConfigurationSession
+    {
+        bool TemporaryChangesExistsOnDeviceAfterEnteringConfiguration { get; }
+    }
 }

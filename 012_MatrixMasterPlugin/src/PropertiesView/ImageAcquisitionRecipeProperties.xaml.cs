@@ -28,7 +28,7 @@ namespace MatrixMasterPlugin.PropertiesView
 
          // Autolearn focus is offered only for a variable-aperture lens. Hidden, unlike Collapsed,
          // keeps the button's layout space.
-         if (hardwareInfo.LensType == EnumLensType.VariableApperture)
+         if (hardwareInfo.LensType == EnumLensType.AutomatedAdjust)
             FocusAutolearnCommandButton.Visibility = Visibility.Visible;
          else
             FocusAutolearnCommandButton.Visibility = Visibility.Hidden;
@@ -37,7 +37,7 @@ namespace MatrixMasterPlugin.PropertiesView
          // fixed aperture.
          if (environment != null)
          {            
-            if (hardwareInfo.LensType == EnumLensType.FixedApperture)
+            if (hardwareInfo.LensType == EnumLensType.Fixed)
                AcquirePPICommandButton.Visibility = Visibility.Visible;
             else
                AcquirePPICommandButton.Visibility = Visibility.Hidden;
@@ -59,7 +59,7 @@ namespace MatrixMasterPlugin.PropertiesView
          AcquirePPICommandButton.SetBinding(Button.CommandParameterProperty, environmentBinding);
 
          // The expander is shown if the ppi parameter is Public or the acquire button is visible.
-         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState == Common.Enums.VisibilityState.Public ||
+         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState == Common.Enums.VisibilityState.Enabled ||
              AcquirePPICommandButton.Visibility == Visibility.Visible)
             PPIExpander.Visibility = Visibility.Visible;
          else
@@ -68,8 +68,8 @@ namespace MatrixMasterPlugin.PropertiesView
          // This must stay after the expander check: it changes a Public ppi to ReadOnly, which
          // would otherwise hide the expander whenever the button is hidden. A Hidden ppi is left
          // Hidden.
-         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState != Common.Enums.VisibilityState.Hidden)
-         (environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState = Common.Enums.VisibilityState.ReadOnly;
+         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState != Common.Enums.VisibilityState.Not_visible)
+         (environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState = Common.Enums.VisibilityState.Disabled;
          
          Unloaded += OnPvUnloaded;
       }

@@ -36,11 +36,11 @@ namespace ApplicationConfiguration
 					// settings provider can locate it. If it throws, the error is logged and the
 					// fallback copy below still runs.
 					_currentSettings.Upgrade();
-					_currentDiagnostics.Logger.log(logLevels.debug, "Upgraded application settings.");
+					_currentDiagnostics.Logger.log(logLevels.Verbose, "Upgraded application settings.");
 				}
 				catch (Exception exc)
 				{
-					_currentDiagnostics.Logger.log(logLevels.error, "Cannot update settigs: " + exc.ToString());
+					_currentDiagnostics.Logger.log(logLevels.Error, "Cannot update settigs: " + exc.ToString());
 				}
 
 				// The flag is read a second time because Upgrade may have brought over Upgraded as
@@ -86,10 +86,10 @@ namespace ApplicationConfiguration
 
 		private FileInfo findPreviousMajorMinorVersionMoreRecentUserConfiguration(DirectoryInfo currentVersionDirectory, string exeNameWithExtension)
 		{
-			_currentDiagnostics.Logger.log(logLevels.debug, "Start searching from: " + currentVersionDirectory.FullName);
+			_currentDiagnostics.Logger.log(logLevels.Verbose, "Start searching from: " + currentVersionDirectory.FullName);
 			if (!currentVersionDirectory.Exists)
 			{
-				_currentDiagnostics.Logger.log(logLevels.debug, currentVersionDirectory.FullName + " does not exist.");
+				_currentDiagnostics.Logger.log(logLevels.Verbose, currentVersionDirectory.FullName + " does not exist.");
 				return null;
 			}
 			DirectoryInfo baseApplicationDirectory = currentVersionDirectory.Parent;

@@ -48,47 +48,47 @@ namespace UIController
             List<SerialBaudRate> baudRates = new List<SerialBaudRate>();
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_921600)))
             {
-                baudRates.Add(SerialBaudRate.Baud921600);
+                baudRates.Add(SerialBaudRate.BaudRate_921600);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_460800)))
             {
-                baudRates.Add(SerialBaudRate.Baud460800);
+                baudRates.Add(SerialBaudRate.BaudRate_460800);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_230400)))
             {
-                baudRates.Add(SerialBaudRate.Baud230400);
+                baudRates.Add(SerialBaudRate.BaudRate_230400);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_115200)))
             {
-                baudRates.Add(SerialBaudRate.Baud115200);
+                baudRates.Add(SerialBaudRate.BaudRate_115200);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_57600)))
             {
-                baudRates.Add(SerialBaudRate.Baud57600);
+                baudRates.Add(SerialBaudRate.BaudRate_57600);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_38400)))
             {
-                baudRates.Add(SerialBaudRate.Baud38400);
+                baudRates.Add(SerialBaudRate.BaudRate_38400);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_19200)))
             {
-                baudRates.Add(SerialBaudRate.Baud19200);
+                baudRates.Add(SerialBaudRate.BaudRate_19200);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_9600)))
             {
-                baudRates.Add(SerialBaudRate.Baud9600);
+                baudRates.Add(SerialBaudRate.BaudRate_9600);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_4800)))
             {
-                baudRates.Add(SerialBaudRate.Baud4800);
+                baudRates.Add(SerialBaudRate.BaudRate_4800);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_2400)))
             {
-                baudRates.Add(SerialBaudRate.Baud2400);
+                baudRates.Add(SerialBaudRate.BaudRate_2400);
             }
             if ((bool)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.Serial_1200)))
             {
-                baudRates.Add(SerialBaudRate.Baud1200);
+                baudRates.Add(SerialBaudRate.BaudRate_1200);
             }
          
             //Must be created befor the managers

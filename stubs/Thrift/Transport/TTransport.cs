@@ -188,7 +188,7 @@ namespace Thrift.Transport
             {
                 return inputStream.Read(buf, off, len);
             }
-            catch (IOException ex) when (ex.InnerException is SocketException && ((SocketException)ex.InnerException).SocketErrorCode == SocketError.TimedOut)
+            catch (IOException ex) when (isTimeout(ex.InnerException as SocketException))
             {
                 throw new TTransportException(TTransportException.ExceptionType.TimedOut, "Read timed out", ex);
             }
@@ -210,6 +210,14 @@ namespace Thrift.Transport
                 throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot flush null outputstream");
             }
             outputStream.Flush();
+        }
+
+        /// <summary>
+        /// A receive timeout shows as TimedOut, or as WouldBlock on some runtimes (Mono).
+        /// </summary>
+        private static bool isTimeout(SocketException ex)
+        {
+            return ex != null && (ex.SocketErrorCode == SocketError.TimedOut || ex.SocketErrorCode == SocketError.WouldBlock);
         }
 
         private void initStreams()

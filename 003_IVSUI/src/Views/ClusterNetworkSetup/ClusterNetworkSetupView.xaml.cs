@@ -8,11 +8,9 @@ using System.Windows.Threading;
 using Common.Enums;
 using Common.Interfaces;
 using Common.Interfaces.Device;
-using Common.Interfaces.Domain;
 using HelpOnLine;
 using UIController.Helpers;
 using UIController.ViewModels.ClusterNetworkSetup;
-using UIController.Windows;
 using IMainWindow = UIController.WindowsInterfaces.IMainWindow;
 
 #endregion

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using IvsUI.ViewModels.LL;
 
 namespace IVS_UI.Views.LiquidLensRecalibration
 {

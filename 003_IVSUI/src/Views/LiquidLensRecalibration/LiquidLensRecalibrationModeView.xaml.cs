@@ -1,15 +1,11 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using BaseInterfaces;
-using Common.AutoFocusProcess;
-using Common.Resources.LiquidLensRecalibration;
 using HelpOnLine;
-using IVS_UI.Layout;
-using IVS_UI.Properties;
 using Managers.LiquidLensRecalibration;
-using Managers.Navigator;
 using UIController.Helpers;
 using System.Windows.Input;
 
@@ -17,7 +13,6 @@ using UIController.ViewModels.Base;
 
 using UIController.ViewModels.LiquidLensRecalibration;
 using UIController.WindowsInterfaces;
-using VisionControlLibrary.Helpers;
 
 namespace IVS_UI.Views.LiquidLensRecalibration
 {
@@ -116,6 +111,15 @@ namespace IVS_UI.Views.LiquidLensRecalibration
             // not navigate again.
             WebBrowser.Loaded -= WebBrowserOnLoaded;
         }
+        /// <summary>
+        /// Opens a page of the current help folder in the help browser: the clicked link, or the
+        /// one kept while the browser was not loaded yet.
+        /// </summary>
+        private void WebBrowserNavigateToLink(string link)
+        {
+            WebBrowser.Navigate(new Uri(OnlineHelpResourceHelper.Current.GetStringUriFromTheme(link ?? _currentLink)));
+        }
+
         private void WebBrowser_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs navigationEventArgs)
         {
             if (_isClick)

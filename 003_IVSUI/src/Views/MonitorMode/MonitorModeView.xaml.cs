@@ -11,13 +11,11 @@ using Common.Delegates;
 using Common.Enums;
 using Common.Interfaces;
 using HelpOnLine;
-using IVS_UI.Helpers;
 using UIController.Helpers;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.JobConfigurationMode;
 using UIController.ViewModels.Monitor;
 using UIController.ViewModels.Popups.UiSettingsViewModel;
-using UIController.ViewModels.Production;
 using UIController.WindowsInterfaces;
 
 namespace IVS_UI.Views.MonitorMode {
@@ -168,6 +166,15 @@ namespace IVS_UI.Views.MonitorMode {
         }
 
  
+        /// <summary>
+        /// Opens a page of the current help folder in the help browser: the clicked link, or the
+        /// one kept while the browser was not loaded yet.
+        /// </summary>
+        private void WebBrowserNavigateToLink(string link)
+        {
+            WebBrowser.Navigate(new Uri(OnlineHelpResourceHelper.Current.GetStringUriFromTheme(link ?? _currentLink)));
+        }
+
         /// <summary>
         /// Runs after every navigation, including the default help page; a pending click is
         /// consumed once.

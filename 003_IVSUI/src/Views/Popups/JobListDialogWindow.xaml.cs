@@ -1,4 +1,3 @@
-using Common.ComplexTypes;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DialogWindows;

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Localization;
-using Localization.Properties;
 using UIController.Base;
-using UIController.Consts;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.Popups;
 

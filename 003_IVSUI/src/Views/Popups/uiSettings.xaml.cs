@@ -1,13 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
-using Controls;
 using Common.Interfaces.DialogWindows;
 using UIController.Base;
-using UIController.Consts;
 using UIController.Converters;
 using UIController.WindowsInterfaces;
 using UIController.ViewModels.Base;
-using UIController.ViewModels.CodeEditor.Builds;
 using UIController.ViewModels.Popups.UiSettingsViewModel;
 
 namespace IVS_UI.Views.Popups

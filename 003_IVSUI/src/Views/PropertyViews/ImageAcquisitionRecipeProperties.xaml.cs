@@ -5,8 +5,6 @@ using System.Windows.Data;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Plugin;
-using DomainObjectsInterfaces.Interfaces;
-using IVS_UI.ViewModels;
 using Microsoft.Win32;
 using HelpOnLine;
 using UIController;
@@ -55,20 +53,20 @@ namespace IVS_UI.Views.PropertyViews
             // environment is skipped, and a failure is only logged, so the view still opens.
             if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject((IDomainObjectBase)Environment, out reInfo))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                                                                   "Cannot subscribe environment to general rules manager");
             }
 
             // Focus autolearn is offered only for a focusable lens; Hidden rather than Collapsed
             // keeps its layout space.
-            FocusAutolearnCommandButton.Visibility = hardwareInfo.LensType == EnumLensType.FocusAble
+            FocusAutolearnCommandButton.Visibility = hardwareInfo.LensType == EnumLensType.AutomatedAdjust
                                                                         ? Visibility.Visible
                                                                         : Visibility.Hidden;
             // PPI acquisition needs both a fixed-focus lens and an environment to pass as the
             // command parameter.
             if (environment != null)
             {
-                AcquirePPICommandButton.Visibility = hardwareInfo.LensType == EnumLensType.FixedFocus
+                AcquirePPICommandButton.Visibility = hardwareInfo.LensType == EnumLensType.Fixed
                                                                         ? Visibility.Visible
                                                                         : Visibility.Hidden;
             }
@@ -104,7 +102,7 @@ namespace IVS_UI.Views.PropertyViews
             Managers.IRulesExecutionInfo reInfo;
             if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject((IDomainObjectBase)Environment, out reInfo))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                                                                   "Cannot subscribe environment to general rules manager");
             }
         }

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Plugin;
-using DomainObjectsInterfaces.Interfaces;
-using IVS_UI.ViewModels;
 using Microsoft.Win32;
 using HelpOnLine;
 using UIController.Base;

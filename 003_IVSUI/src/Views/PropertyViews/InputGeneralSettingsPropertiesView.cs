@@ -2,20 +2,9 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using UIController.Items;
 using UIController.Helpers;
 using UIController;
-using VisionControlLibrary.Misc;
-using IVS_UI.Configs;
-using IVS_UI.HelpClasses;
-using IVS_UI.Subitems;
-using ObjectModel;
 using BaseInterfaces;
-using DrabeVan.Graphical.CubicChart;
-using DomainObjectsInterfaces;
-using DomainObjectsInterfaces.ObjectStates;
-using DomainObjectsInterfaces.ObjectStates.BaseStates;
-using Common.Interfaces.ApplicationLog;
 using Common.Interfaces.Plugin;
 
 namespace IVS_UI.Views.PropertyViews

@@ -1,8 +1,5 @@
 using System.Windows.Controls;
-using IVS_UI.ViewModels;
 using Common.Interfaces.Plugin;
-using DomainObjectsInterfaces.Interfaces;
-using IVS_UI.Properties;
 using Common.Interfaces.DomainObjects;
 using System.Windows;
 using UIController.Base;

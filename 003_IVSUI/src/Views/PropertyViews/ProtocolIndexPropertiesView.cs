@@ -2,11 +2,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using UIController.Items;
 using UIController.Helpers;
 using UIController;
-using IVS_UI.Configs;
-using ObjectModel;
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
 

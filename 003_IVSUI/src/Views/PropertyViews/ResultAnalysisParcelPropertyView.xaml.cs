@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
-using Common.Constants.Application;
 
 using UIController.Helpers;
 using Common.Interfaces.Plugin;

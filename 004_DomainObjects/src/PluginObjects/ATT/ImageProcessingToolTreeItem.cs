@@ -298,7 +298,7 @@ namespace DomainObjects.PluginObjects.ATT
             {
                 foreach (var childIptElement in childIptElements)
                 {
-                    var childIpttreeitem = new ImageProcessingToolTreeItem(OwnerDocument, _baseSchema);
+                    var childIpttreeitem = new ImageProcessingToolTreeItem(OwnerDocument as IExtendedXmlDocument, _baseSchema);
                     childIpttreeitem.Parse(childIptElement as XmlElement, imageProcessingTools, iarTreeItem, -1,this);
                     // Change notifications are suppressed only while the child is linked, so
                     // loading does not report parameter changes.

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml.Schema;
 using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
@@ -19,6 +20,19 @@ namespace DomainObjects.PluginObjects.Channels
     public class FieldbusType : DomainObjectBase, IFieldbusType
     {
         public event EventHandler<NotifyCollectionChangedEventArgs> CollectionChanged;
+
+        /// <summary>
+        /// Builds the fieldbus lists from the document and schema; changes of every list are
+        /// forwarded through this object's CollectionChanged event.
+        /// </summary>
+        public FieldbusType(string name, IExtendedXmlDocument doc, XmlSchema schema)
+            : base(name, doc, schema)
+        {
+            foreach (var list in Values.OfType<INotifyCollectionChanged>())
+            {
+                list.CollectionChanged += RaiseCollectionChanged;
+            }
+        }
 
         public ISerializableObservableCollection<IEthernetIpChannelType> EthernetIpChannels
         {

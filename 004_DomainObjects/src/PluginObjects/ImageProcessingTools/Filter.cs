@@ -41,9 +41,9 @@ namespace DomainObjects.PluginObjects.ImageProcessingTools
                 // A value not found in the enum source is ignored rather than raising, so an
                 // unknown symbology silently keeps the default.
                 if (items.Any())
-                    ((((SetupParameters.Item as
+                    (((SetupParameters.Item as
                         IParamTool<string, object>)["searchingsymbology"] as IParam<int>)).Value =
-                     items.First().Key);
+                     items.First().Key;
             }
 
             // The ContainsKey guard keeps Add from throwing when the rules dictionary already

@@ -39,9 +39,9 @@ namespace DomainObjects.PluginObjects.ImageProcessingTools
                 var item = (((SetupParameters.Item as
                               IParamTool<string, object>)["searchingsymbology"] as
                              IParam).EnumSource).First(s => s.Value == searchingsymbology);
-                ((((SetupParameters.Item as
+                (((SetupParameters.Item as
                     IParamTool<string, object>)["searchingsymbology"] as
-                   IParam<int>)).Value = item.Key);
+                   IParam<int>)).Value = item.Key;
             }
 
             // The ContainsKey guard avoids the exception Add raises on an existing key.

@@ -401,7 +401,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         outputChannelReference.ObjectChangedEvent += this.OnNotifyAtomicChange;
         // Unlike the other add paths, this one also passes the reference's param and atomic change
         // events up to this message.
-        this.InvokeAtomicChangeEvent( boolDontsetIsChanged: false, notifyParent: false);
+        this.InvokeAtomicChangeEvent( false, false);
       }
     }
     
@@ -415,7 +415,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
       this.RemoveSubscription( reference);
       reference.ParamChangedEvent -= this.OnNotifyParamChanged;
       (reference as OutputChannelReference).ObjectChangedEvent -= this.OnNotifyAtomicChange;
-      this.InvokeAtomicChangeEvent( false, notifyParent: false);
+      this.InvokeAtomicChangeEvent( false, false);
     }
 
     /// <summary>

@@ -57,11 +57,11 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
         /// </summary>
         public readonly Dictionary<string, string> ItemNameDictionary = new Dictionary<string, string>
                                                                             {
-                                                                                {"customfieldtype", Common.Localization.Resources.JobConfiguration.FieldEditableControl.Custom},
-                                                                                {"passthroughdatafieldtype", Common.Localization.Resources.JobConfiguration.FieldEditableControl.PassthroughData},
+                                                                                {"customfieldtype", "JobConfiguration.FieldEditableControl.Custom"},
+                                                                                {"passthroughdatafieldtype", "JobConfiguration.FieldEditableControl.PassthroughData"},
                                                                                 {
                                                                                     "passthroughaddressfieldtype",
-                                                                                    Common.Localization.Resources.JobConfiguration.FieldEditableControl.PassthroughAddress
+                                                                                    "JobConfiguration.FieldEditableControl.PassthroughAddress"
                                                                                 }
                                                                             };
 

@@ -135,7 +135,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
                     {
                         // удаляем параметр из child xml-узлов
                         // remove param from child xml-nodes
-                        this.RemoveChild(_item);
+                        this.RemoveChild(_item as XmlNode);
                     }
                 }
 
@@ -147,7 +147,7 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
                 {
                     // Appending before SetItemsXpath keeps the item's XPath built as this XPath
                     // plus its element name.
-                    AppendChild(_item);
+                    AppendChild(_item as XmlNode);
                     SetItemsXpath();
 
                     AddSubscription(_item);

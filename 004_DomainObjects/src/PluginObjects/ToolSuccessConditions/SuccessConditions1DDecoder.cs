@@ -16,6 +16,18 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
     [DataContract]
     public class SuccessConditions1DDecoder : Base.DomainObjectBase, ISuccessConditions1DDecoderType
     {
+        /// <summary>
+        /// Builds the 1D decoder success conditions from the document and schema, and recomputes
+        /// IsCodeFilter whenever an inner param or an expected code list changes.
+        /// </summary>
+        public SuccessConditions1DDecoder(string name, IExtendedXmlDocument doc, System.Xml.Schema.XmlSchema schema)
+            : base(name, doc, schema)
+        {
+            ParamChangedEvent += OnParamChangedEvent;
+            ExpectedCodeContent.CollectionChanged += CodeContentOnCollectionChanged;
+            NotExpectedCodeContent.CollectionChanged += CodeContentOnCollectionChanged;
+        }
+
         #region Properties
 
         // Если выделен любой Code Content Area, то показываем это через filter-image

@@ -155,7 +155,7 @@ namespace DomainObjects.PluginObjects.ToolsSetupParameters
                     {
                         // удаляем параметр из child xml-узлов
                         // remove param from child xml-nodes
-                        RemoveChild(_item);
+                        RemoveChild(_item as XmlNode);
                     }
                 }
 
@@ -175,7 +175,7 @@ namespace DomainObjects.PluginObjects.ToolsSetupParameters
                 {
                     // The child is appended before the XPath is set, because the item's XPath is
                     // built from this object's XPath plus the item's element name.
-                    AppendChild(_item);
+                    AppendChild(_item as XmlNode);
                     SetItemsXpath();
 
                     AddSubscription(_item);

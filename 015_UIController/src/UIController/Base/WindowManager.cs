@@ -24,6 +24,7 @@ namespace UIController.Base
     using BaseInterfaces.Enums;
     using UIController.Commands.Menu.File.Save;
     using UIController.Controls;
+    using WpfCustomFileDialog;
     using UIController.Commands.Menu.File;
     using UIController.WindowsInterfaces;
     using UIController.Helpers;
@@ -1056,7 +1057,7 @@ namespace UIController.Base
             MonitorModes? monitorModes,
             ConfigurationModes? configurationModes)
         {
-            if (connectionModes == ConnectionModes.Master
+            if (connectionModes == ConnectionModes.Configuration
                 && connectionModes != null)
             {
                 if (monitorModes != null)
@@ -1266,7 +1267,7 @@ namespace UIController.Base
                         }
                         catch (Exception e)
                         {
-                            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, e.ToString());
+                            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, e.ToString());
                         }
                     }));
         }
@@ -1295,8 +1296,8 @@ namespace UIController.Base
         {
             // Logged twice, once with the full text and once with the stack trace only. The
             // exception object must be an Exception, or the cast yields null and the call throws.
-            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "\nAPPDOMAIN UNHANDLED EXCEPTION:\n" + (e.ExceptionObject as Exception).ToString());
-            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "\nAPPDOMAIN UNHANDLED EXCEPTION STACK TRACE:\n" + (e.ExceptionObject as Exception).StackTrace);
+            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "\nAPPDOMAIN UNHANDLED EXCEPTION:\n" + (e.ExceptionObject as Exception).ToString());
+            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "\nAPPDOMAIN UNHANDLED EXCEPTION STACK TRACE:\n" + (e.ExceptionObject as Exception).StackTrace);
             // Clearing _application makes any later shutDown skip Application.Shutdown. Any
             // further call that goes through _application.Dispatcher would throw.
             this._application = null;
@@ -1322,8 +1323,8 @@ namespace UIController.Base
             // crash log.
             message = message + "\n(" + LogFolderPath + ")";
 
-            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "\nAPPLICATION DISPATCHER UNHANDLED EXCEPTION:\n" + e.Exception.ToString());
-            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "\nAPPLICATION DISPATCHER EXCEPTION STACK TRACE:\n" + e.Exception.StackTrace);
+            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "\nAPPLICATION DISPATCHER UNHANDLED EXCEPTION:\n" + e.Exception.ToString());
+            Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "\nAPPLICATION DISPATCHER EXCEPTION STACK TRACE:\n" + e.Exception.StackTrace);
             // The unrecoverable error is reported before shutDown disposes the components and ends
             // the application.
             Instance.UIControllerComponent.Diagnostics.ErrorManager.UnrecoverableError(new ErrorInformation() { Description = message });

@@ -31,7 +31,7 @@ namespace UIController.Commands
         {
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.debug, "Enter.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Verbose, "Enter.");
                 
                 // Reset on each run, since the field keeps its value between executions.
                 _changeRoleToMaster = false;
@@ -76,7 +76,7 @@ namespace UIController.Commands
                     { return; }
                 }
                 // The role change needs a configuration session, so the service starts before it.
-                if (!DeviceSelectionHelper.StartService(ConnectionModes.ConfigurationMode))
+                if (!DeviceSelectionHelper.StartService(ConnectionModes.Configuration))
                 { return; }
 
                 ISynchronizationInformationExtended syncInfo;
@@ -106,7 +106,7 @@ namespace UIController.Commands
                     catch (Exception ex)
                     {
                         // Other failures are logged and reported but leave the session open.
-                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Cannot change role: " + ex.ToString());
+                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot change role: " + ex.ToString());
                         WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SetupMasterFailure", "Text", ""));
                         return;
                     }
@@ -117,7 +117,7 @@ namespace UIController.Commands
                 }
 
                 
-                WindowManager.Instance.ResetContentPlaceholder(false, typeof(IDevicesListView), false);
+                WindowManager.Instance.ResetContentPlaceholder(typeof(IDeviceJobSelectionView), false);
                 // true is passed to the cluster setup view as its only argument.
                 WindowManager.Instance.SetContentPlaceholder(typeof(IClusterNetworkSetupView), false, null, new object[] { true });
             }), null);

@@ -53,7 +53,7 @@ namespace UIController.Commands
         /// </summary>
         protected override void customExecute(object parameter)
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logLEVEL_DEBUG, "Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter.");
 
             IIVSDevice device = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
 
@@ -73,21 +73,21 @@ namespace UIController.Commands
                 switch (eventArgs.ChosedCommandName)
                 {
                     case DEFAULT_MULTIDATA_COMMAND:
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMeasure, EnumClusterOperatingMode.MultiData, eventArgs.InvolvedSlaves, out _failedSlaves);
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, eventArgs.InvolvedSlaves, out _failedSlaves);
                         break;
                     case CLONE_MASTER_COMMAND:
                         WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CloneCurrentConfigurationOnCluster(eventArgs.InvolvedSlaves, out _failedSlaves);
                         break;
                     case DEFAULT_PHASE_MODE_COMMAND:
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMeasure, EnumClusterOperatingMode.BaseCluster, eventArgs.InvolvedSlaves, out _failedSlaves);
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, eventArgs.InvolvedSlaves, out _failedSlaves);
                         break;
                     case DEFAULT_PACKTRACK_COMMAND:
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PackTrackMeasure, EnumClusterOperatingMode.BaseCluster, eventArgs.InvolvedSlaves, out _failedSlaves);
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PackTrackMode, EnumClusterOperatingMode.Synchronized, eventArgs.InvolvedSlaves, out _failedSlaves);
                         break;
                     // Any unknown command name gets the same setup as DEFAULT_MULTIDATA_COMMAND:
                     // phase measure in multi-data mode.
                     default:
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMeasure, EnumClusterOperatingMode.MultiData, eventArgs.InvolvedSlaves, out _failedSlaves);
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, eventArgs.InvolvedSlaves, out _failedSlaves);
                         break;
                 }
 
@@ -105,10 +105,10 @@ namespace UIController.Commands
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }

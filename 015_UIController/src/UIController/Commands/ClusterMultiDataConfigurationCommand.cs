@@ -40,7 +40,7 @@ namespace UIController.Commands
         /// </summary>
         protected override void customExecute(object parameter)
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logLEVEL_DEBUG, "Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter.");
 
             // The device is saved before Disconnect, so it can be selected again afterwards.
             IIVSDevice saveDevice = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
@@ -67,7 +67,7 @@ namespace UIController.Commands
 
             // Starts a session with the default phase-measure job in multi-data mode. The offline
             // master image is not passed on, so the view gets null for it.
-            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default", false, Common.Enums.EnumOpModeType.PhaseMeasure, EnumClusterOperatingMode.MultiData, out synchronizationInformation, out currentOfflineMasterImage))
+            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default", false, Common.Enums.EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out synchronizationInformation, out currentOfflineMasterImage))
                 return;
 
             
@@ -85,10 +85,10 @@ namespace UIController.Commands
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }

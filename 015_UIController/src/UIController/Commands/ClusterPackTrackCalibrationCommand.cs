@@ -47,7 +47,7 @@ namespace UIController.Commands
         protected override void customExecute(object parameter)
         {
             // Log enter the method.
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.debug,"Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Verbose,"Enter.");
             
             // Gets a copy of the selected device.
             var selectedDevice = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
@@ -76,7 +76,7 @@ namespace UIController.Commands
             BaseInterfaces.IImageAcquisitionRecipeBase tempRecipe;
             // Unlike phase mode, no cluster operating mode is passed; the session opens in
             // pack-track calibration mode on the "Default" job.
-            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default",false, Common.Enums.EnumOpModeType.packTrackCalibrationMode, null, out synchInformation, out tempRecipe))
+            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default",false, Common.Enums.EnumOpModeType.PackTrackMode, null, out synchInformation, out tempRecipe))
             {
                 return;
             }
@@ -107,7 +107,7 @@ namespace UIController.Commands
             get
             {
                 // Calibration needs administrator level.
-                return UserClassTypesEnum.administrator;
+                return UserClassTypesEnum.InstallerBasic;
             }
         }
 

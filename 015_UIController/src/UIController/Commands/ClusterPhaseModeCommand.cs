@@ -31,7 +31,7 @@ namespace UIController.Commands
         protected override void customExecute(object parameter)
         {
             // Log enter the method.
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.debug,"Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Verbose,"Enter.");
                         
             // Gets a copy of the selected device.
             var selectedDevice = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
@@ -60,7 +60,7 @@ namespace UIController.Commands
             BaseInterfaces.IImageAcquisitionRecipeBase tempRecipe;
             // The "Default" job is opened in smart cluster phase mode with the cluster in
             // configuration operating mode; on failure the placeholder stays empty.
-            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default",false, Common.Enums.EnumOpModeType.smartClusterPhase, EnumClusterOperatingMode.configuration, out synchInformation, out tempRecipe))
+            if (!DeviceSelectionHelper.StartMasterConfigurationSessionWithDefaultJob("Default",false, Common.Enums.EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out synchInformation, out tempRecipe))
             {
                 return;
             }
@@ -86,7 +86,7 @@ namespace UIController.Commands
             get
             {
                 // Only administrators may enter phase mode.
-                return UserClassTypesEnum.administrator;
+                return UserClassTypesEnum.InstallerBasic;
             }
         }
         

@@ -53,10 +53,10 @@ namespace UIController.Commands
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Administrator; }
+            get { return UserClassTypesEnum.InstallerBasic; }
         }
 
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }
@@ -109,7 +109,7 @@ namespace UIController.Commands
             baudRates.Reverse();
 
 
-            Managers.CheckDevicePresenceEnum cpe;
+            global::Managers.CheckDevicePresenceEnum cpe;
             // Probes the port with every baud rate. When no connection is returned, cpe gives the
             // reason.
             ISerialPortConnection serialDevice = WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.GetSerialPortConnection(portName, parity, stopbits, databits, baudRates, out cpe);
@@ -119,16 +119,16 @@ namespace UIController.Commands
                 // A presence result not listed here raises no event at all.
                 switch (cpe)
                 {
-                    case CheckDevicePresenceEnum.PortInUse:
+                    case CheckDevicePresenceEnum.AlreadyOpened:
                         DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.PortAlreadyOpen);
                         break;
                     case CheckDevicePresenceEnum.Failure:
                         DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.Failure);
                         break;
-                    case CheckDevicePresenceEnum.NoDevice:
+                    case CheckDevicePresenceEnum.NotFound:
                         DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.NoDevice);
                         break;
-                    case CheckDevicePresenceEnum.WrongParameters:
+                    case CheckDevicePresenceEnum.UnsupportedBaudrate:
                         DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.WrongParameters);
                         break;
                 }

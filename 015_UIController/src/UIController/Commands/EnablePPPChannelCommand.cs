@@ -13,7 +13,7 @@ namespace UIController.Commands
 
     using Managers;
     using Managers.Commands;
-    using Managers.Events;
+    using BaseInterfaces.Enums;
 
     using Utilities;
     using ApplicationDiagnostics;
@@ -48,10 +48,10 @@ namespace UIController.Commands
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Administrator; }
+            get { return UserClassTypesEnum.InstallerBasic; }
         }
 
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }

@@ -17,7 +17,7 @@ namespace UIController.Commands
     /// <summary>
     /// Requests the full image from the device
     /// </summary>
-    public class GetSerialDeviceFullImageCommand : Managers.Commands.UserOnDeviceCommand
+    public class GetSerialDeviceFullImageCommand : global::Managers.Commands.UserOnDeviceCommand
     {
        
         public GetSerialDeviceFullImageCommand(Common.Interfaces.Device.IIVSDevice currentDevice)
@@ -58,14 +58,14 @@ namespace UIController.Commands
             return base.customCanExecute(parameter);
         }
      
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
         protected override void concreteClassCustomDispose()

@@ -24,7 +24,7 @@ namespace UIController.Commands
     /// <summary>
     /// Loads an offline image into the current configuration
     /// </summary>
-    public class LoadImageCommand : Managers.Commands.UserOnDeviceCommand
+    public class LoadImageCommand : global::Managers.Commands.UserOnDeviceCommand
     {
         /// <summary>
         /// Path is not used to load the image; it is only echoed back in LoadImageCompleted.
@@ -65,7 +65,7 @@ namespace UIController.Commands
             }
             catch (Exception exc)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logLEVEL_WARN, exc.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, exc.ToString());
                 DeviceSelectionHelper.ManageException(new LoadImageException());
                 SendLoadImageCompleted(null, Path, false);
                 return;
@@ -83,14 +83,14 @@ namespace UIController.Commands
             return base.customCanExecute(parameter);
         }
      
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
         protected override void concreteClassCustomDispose()

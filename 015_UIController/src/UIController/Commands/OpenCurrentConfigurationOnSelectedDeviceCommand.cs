@@ -38,7 +38,7 @@ namespace UIController.Commands
         /// </summary>
         protected override void customExecute(object parameter)
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logLEVEL_DEBUG, "Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter.");
 
             IIVSDevice saveDevice = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
            
@@ -76,10 +76,10 @@ namespace UIController.Commands
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
-        protected override Managers.Managers getManagers()
+        protected override global::Managers.Managers getManagers()
         {
             return WindowManager.Instance.UIControllerComponent.Managers;
         }

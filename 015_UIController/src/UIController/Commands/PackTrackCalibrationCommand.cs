@@ -33,7 +33,7 @@ namespace UIController.Commands
             // changes views.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.info, "Enter NewJobCommandExecuted");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Enter NewJobCommandExecuted");
                 if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice == null)
                 {
                     WindowManager.Instance.ShowMessageBox("Select a device.");
@@ -69,7 +69,7 @@ namespace UIController.Commands
                 IImageAcquisitionRecipeBase acquisitionRecipeBase = null;
 
                 // handle the case when we are currently in configuration mode.
-                if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.ConfigurationMode)
+                if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
                 {
                     // In a configuration session, the slave session is ended before the job is
                     // opened on the master.
@@ -90,7 +90,7 @@ namespace UIController.Commands
 
                     // The view is reset before opening the job; if opening fails, the devices list
                     // stays shown.
-                    WindowManager.Instance.ResetContentPlaceholder(false, typeof(IDevicesListView), false);
+                    WindowManager.Instance.ResetContentPlaceholder(typeof(IDeviceJobSelectionView), false);
                     if (!DeviceSelectionHelper.OpenJobFromDeviceConfigurationSession(job, isExclusiveEdit: false, 
                         syncInformation: out isi, acquisitionRecipeBase: out acquisitionRecipeBase))
                     { return; }
@@ -115,7 +115,7 @@ namespace UIController.Commands
                         { return; }
                     }
 
-                    WindowManager.Instance.ResetContentPlaceholder(false, typeof(IDevicesListView), false);
+                    WindowManager.Instance.ResetContentPlaceholder(typeof(IDeviceJobSelectionView), false);
                     if (!DeviceSelectionHelper.StartConfigurationSessionOnJob(job, false, out isi, out acquisitionRecipeBase))
                     { return; }
                 }
@@ -128,7 +128,7 @@ namespace UIController.Commands
                 // the session.
                 WindowManager.Instance.SetContentPlaceholder(typeof(IPackTrackView), false, acquisitionRecipeBase, isi.CurrentJob);
 
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.info, "Exit NewJobCommandExecuted");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Exit NewJobCommandExecuted");
             }), null);
         }
 
@@ -141,7 +141,7 @@ namespace UIController.Commands
         }
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Guest; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
 

@@ -13,6 +13,7 @@ using Common.Interfaces.Controls;
 using Common.Interfaces.DomainObjects;
 using UIController.Base;
 using UIController.Converters;
+using MatrixMasterPlugin.Converters;
 using Image = System.Windows.Controls.Image;
 using Rectangle = System.Windows.Shapes.Rectangle;
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace UIController.Helpers
 {
-    internal class ConvertersHelper : INotifyPropertyChanged
+    public class ConvertersHelper : INotifyPropertyChanged
     {
         private int _stepNumber;
         public int StepNumber

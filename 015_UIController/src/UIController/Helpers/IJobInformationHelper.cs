@@ -69,7 +69,7 @@ namespace UIController.Helpers
             }
 
             // With no changes at all an empty message is still logged.
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logLevelLow, mesage);
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, mesage);
         }
     }
 }

@@ -122,7 +122,7 @@ namespace UIController.Helpers
                         }
                         catch (Exception e)
                         {
-                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logLevelLow,
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose,
                                 "Cannot change access control:\n" + e);
                         }
                     }

@@ -107,13 +107,13 @@ namespace UIController.Helpers
             get
             {
                 if (Device != null && 
-                    Device.StatusEnum == enumDeviceStatus.Unknown)
+                    Device.StatusEnum == enumDeviceStatus.Error)
                 {
                     return true;
                 }
                 if (Slave != null &&
                     Slave.OnlineDevice != null && 
-                    Slave.OnlineDevice.StatusEnum == enumDeviceStatus.Unknown )
+                    Slave.OnlineDevice.StatusEnum == enumDeviceStatus.Error )
                 {
                     return true;
                 }

@@ -10,6 +10,9 @@ namespace Common.Interfaces.DomainObjects
     {
         ObservableCollection<IIarTreeItemType> IarTreeItems { get; }
         IEnumerable<IImageProcessingToolTreeItemType> ImageProcessingToolTreeItems { get; }
+        ObservableCollection<IImageProcessingToolType> ImageProcessingTools { get; }
+        int GetIarToolsCount(IAbstractTreeItem item);
+        int GetIptsCount(IAbstractTreeItem item = null);
         void ManageTreeItemsHierarchy();
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using BaseInterfaces;
 using Common.Helpers;
 
@@ -14,6 +15,7 @@ namespace Common.Interfaces.DomainObjects
         IImageAcquisitionSettingsType ImageAcquisitionSettings { get; }
         ISerializableObservableCollection<IImageProcessingToolType> ImageProcessingTools { get; }
         bool IsCurrentIarTreeItemEmpty { get; }
+        event EventHandler ParentChanged;
         IImageAcquisitionRecipeType AddImageAcquisitionRecipe(IHardwareInfoBase hardwareInfo, IImageAcquisitionRecipeType iar = null);
         void AddImageProcessingTool(IImageProcessingToolTreeItemType imageProcessingToolTreeItem, IAbstractTreeItem parent);
         IImageProcessingToolType GetImageProcessingTool(string toolName, string searchingsymbology = null);

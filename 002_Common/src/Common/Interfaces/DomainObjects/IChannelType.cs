@@ -26,6 +26,7 @@ namespace Common.Interfaces.DomainObjects
         ISerializableObservableCollection<IUdpClientChannelType> UdpClientChannels { get; }
         event EventHandler<NotifyCollectionChangedEventArgs> CollectionChanged;
         bool AddChannel(IChannel channelType);
+        bool IsPossibleToRemove(object selectedItem);
         bool RemoveChannel(IChannel channelType);
     }
 }

@@ -8,6 +8,7 @@ namespace Common.Interfaces.DomainObjects
     /// </summary>
     public interface ICrRoiType : IDomainObject, IRoi, IDisposable
     {
+        IAcquisitionSensorBase AcquisitionSensor { get; set; }
         ISizeType Size { get; }
         event EventHandler RoiChange;
         void Initialize(IAcquisitionSensorBase acquisitionSensor);

@@ -13,6 +13,7 @@ namespace Common.Interfaces.DomainObjects
         IEnumerable<IFieldbus> AllFieldbuses { get; }
         event EventHandler<NotifyCollectionChangedEventArgs> CollectionChanged;
         bool AddFieldbus(IFieldbus channelType);
+        bool IsPossibleToRemove(object selectedItem);
         bool RemoveFieldbus(IFieldbus channelType);
         void SetVisibilityState(VisibilityState visibilityState);
     }

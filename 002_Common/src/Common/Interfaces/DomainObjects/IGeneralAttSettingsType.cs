@@ -3,7 +3,7 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// General settings of the task tree.
     /// </summary>
-    public interface IGeneralAttSettingsType
+    public interface IGeneralAttSettingsType : IDomainObject
     {
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Media;
 using Common.Helpers;
 
 namespace Common.Interfaces.DomainObjects
@@ -8,10 +9,13 @@ namespace Common.Interfaces.DomainObjects
     /// </summary>
     public interface IIarTreeItemType : IAbstractTreeItem
     {
+        ImageSource CurrentImage { get; set; }
+        ICollection<IToolResultViewBase> CurrentResults { get; set; }
         IGeneralAttSettingsType GeneralAttSettings { get; }
         IImageAcquisitionRecipeType ImageAcquisitionRecipe { get; set; }
         IEnumerable<IImageProcessingToolTreeItemType> ImageProcessingToolTreeItems { get; }
         ISerializableObservableCollection<IImageProcessingToolType> ImageProcessingTools { get; }
         IImageProcessingToolTreeItemType CreateIptTreeItem(IImageProcessingToolType imageProcessingTool, int crRefKey = -1);
+        IEnumerable<IImageProcessingToolTreeItemType> GetAllChildItems();
     }
 }

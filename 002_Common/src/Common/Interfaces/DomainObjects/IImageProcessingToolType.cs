@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using BaseInterfaces.Enums;
 
 namespace Common.Interfaces.DomainObjects
@@ -8,8 +9,10 @@ namespace Common.Interfaces.DomainObjects
     /// </summary>
     public interface IImageProcessingToolType : IDomainObject
     {
+        ObservableCollection<object> CurrentResults { get; }
         UserClassTypesEnum CurrentUserType { get; set; }
         bool IsFilter { get; }
+        int Key { get; set; }
         int ParamId { get; }
         IAbstractTreeItem SelectedParent { get; }
         ISetupParametersType SetupParameters { get; }

@@ -9,5 +9,6 @@ namespace Common.Interfaces.DomainObjects
     public interface IJobType : IJobBase
     {
         ISerializableObservableCollection<ITaskType> Tasks { get; }
+        object UserProfile { get; set; }
     }
 }

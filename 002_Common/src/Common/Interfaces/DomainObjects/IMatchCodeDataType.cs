@@ -10,5 +10,6 @@ namespace Common.Interfaces.DomainObjects
     {
         ObservableCollection<IInputType> InputsContext { get; set; }
         int MatchCodeAquisition { get; }
+        bool RefreshExpectedCodeContent(ObservableCollection<IToolResultType> toolResults);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using BaseInterfaces;
+using Common.Enums;
 
 namespace Common.Interfaces.DomainObjects
 {
@@ -23,5 +24,6 @@ namespace Common.Interfaces.DomainObjects
         bool AddEvent(object child, bool isRising);
         void RemoveFallingEvent(object child);
         bool RemoveRisingEvent(object child);
+        void SetVisibilityState(VisibilityState visibilityState);
     }
 }

@@ -7,5 +7,6 @@ namespace Common.Interfaces.DomainObjects
     /// </summary>
     public interface ISerialChannelType : IChannel, IHardwareDependentElement
     {
+        IParam<int> BaudRate { get; }
     }
 }

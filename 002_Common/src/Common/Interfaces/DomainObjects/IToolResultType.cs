@@ -11,6 +11,7 @@ namespace Common.Interfaces.DomainObjects
         ImageSource Image { get; set; }
         int ImageId { get; }
         bool IsSelected { get; set; }
+        new IToolResult Item { get; set; }
         bool LogicalResult { get; }
         int ParamRefKey { get; }
         int ParamRefKey2 { get; }

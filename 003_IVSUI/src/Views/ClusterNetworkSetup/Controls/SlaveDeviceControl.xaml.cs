@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using IVS_UI.CodedUIControlsManager;
 using Common.Interfaces;
 using UIController.Helpers;
 using UIController.ViewModels.ClusterNetworkSetup;

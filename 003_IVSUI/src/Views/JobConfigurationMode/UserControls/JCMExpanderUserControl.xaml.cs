@@ -1,4 +1,3 @@
-using Common.Interfaces.Controllers;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,14 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 using System.Windows;
 using System.Text.RegularExpressions;
-using UIController.Items;
 using UIController;
 using UIController.Helpers;
-using IVS_UI.Configs;
-using ObjectModel;
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
-using UIController.Items.ChannelInputProperties.Base;
 
 namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
 {

@@ -2,16 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using VisionControlLibrary.Misc;
-using UIController.Items;
 using UIController.Helpers;
 using UIController;
-using IVS_UI.Configs;
-using ObjectModel;
 using BaseInterfaces;
-using DomainObjectsInterfaces;
 using Common.Interfaces.Plugin;
-using UIController.Items.ChannelInputProperties.Base;
 
 namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
 {

@@ -3,17 +3,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using VisionControlLibrary.Misc;
-using UIController.Items;
 using UIController.Helpers;
 using UIController;
 using DrabeVan.Controls;
-using IVS_UI.Configs;
-using ObjectModel;
 using BaseInterfaces;
-using DSCommand.Commands.Outputs;
 using Common.Interfaces.Plugin;
-using UIController.Items.ChannelInputProperties.Base;
 
 namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
 {

@@ -4,15 +4,10 @@ using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows;
 using DrabeVan.Controls;
-using VisionControlLibrary.Misc;
-using UIController.Items;
 using UIController.Helpers;
 using UIController;
-using IVS_UI.Configs;
-using ObjectModel;
 using BaseInterfaces;
 using Common.Interfaces.Plugin;
-using UIController.Items.ChannelInputProperties.Base;
 
 namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
 {

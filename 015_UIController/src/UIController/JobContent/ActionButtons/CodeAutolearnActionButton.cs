@@ -10,6 +10,7 @@ using Common.Interfaces;
 using Localization;
 using UIController.Base;
 using UIController.SplitButton;
+using UIController.Converters;
 
 namespace UIController.JobContent.ActionButtons
 {

@@ -203,7 +203,7 @@ namespace UIController.UIControllerManagers.PopupManager
                 }
 
                 string messageTranslationId = _popupInformationIDsTranslationIDsDictionaries[args.InformationId];
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Info, "Popup message translation ID: " + messageTranslationId);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Popup message translation ID: " + messageTranslationId);
 
                 // Masked ids are logged but neither stored as last nor raised.
                 if (_popupInformationIDsMasked.Contains(args.InformationId))

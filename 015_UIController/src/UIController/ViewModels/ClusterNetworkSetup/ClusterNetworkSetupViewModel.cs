@@ -826,7 +826,7 @@ namespace UIController.ViewModels.ClusterNetworkSetup
             // false is returned so the constructor can leave the screen.
             if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartNetAutoset())
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot start net autoset.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot start net autoset.");
                 WindowManager.Instance.ShowMessageBox("Cannot start net autoset.");
                 return false;
             }
@@ -1043,13 +1043,13 @@ namespace UIController.ViewModels.ClusterNetworkSetup
                     {
                         // Any failure during the fetch is reported to the caller as a cancelled
                         // device connection, and the dialog is not shown.
-                        throw new DeviceConnectionException(DeviceConnectionResultEnum.deviceConnectionResultCancelled);
+                        throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                     }
                 }
             }
             catch (Exception)
             {
-                throw new DeviceConnectionException(DeviceConnectionResultEnum.deviceConnectionResultCancelled);
+                throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
             }
 
             // Only a result of -1 from an unsuccessful dialog is treated as cancellation. Any
@@ -1058,7 +1058,7 @@ namespace UIController.ViewModels.ClusterNetworkSetup
             {
                 if (dialogResult == -1)
                 {
-                    throw new DeviceConnectionException(DeviceConnectionResultEnum.deviceConnectionResultCancelled);
+                    throw new DeviceConnectionException(DeviceConnectionResultEnum.Failed);
                 }
             }
         }
@@ -1084,7 +1084,7 @@ namespace UIController.ViewModels.ClusterNetworkSetup
             catch (Exception e)
             {
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text", string.Empty));
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot set environment: " + e.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + e.ToString());
                 return;
             }
 

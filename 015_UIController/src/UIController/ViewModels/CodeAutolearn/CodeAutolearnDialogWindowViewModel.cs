@@ -173,7 +173,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 _isAddChecked = value;
                 if (value == true)
                 {
-                    EndMode = enumCodeAutolearnEndModes.CodeAutolearnEndMode_Add;
+                    EndMode = enumCodeAutolearnEndModes.Add;
                 }
                 RaisePropertyChanged("IsAddChecked");
             }
@@ -191,7 +191,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 _isReplaceChecked = value;
                 if (value == true)
                 {
-                    EndMode = enumCodeAutolearnEndModes.CodeAutolearnEndMode_AddReplace;
+                    EndMode = enumCodeAutolearnEndModes.Replace;
                 }
                 RaisePropertyChanged("IsReplaceChecked");
             }
@@ -209,7 +209,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 _isDiscardChecked = value;
                 if (value == true)
                 {
-                    EndMode = enumCodeAutolearnEndModes.CodeAutolearnEndMode_Discard;
+                    EndMode = enumCodeAutolearnEndModes.Discard;
                 }
                 RaisePropertyChanged("IsDiscardChecked");
             }
@@ -241,7 +241,7 @@ namespace UIController.ViewModels.CodeAutolearn
 
             if (!PopupManager.Current.Subscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.LOG_ERROR, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot subscribe popup manager client.");
             }
 
             WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CodeAutolearnProgressEvent += OnCodeAutolearnProgress;
@@ -302,7 +302,7 @@ namespace UIController.ViewModels.CodeAutolearn
         /// </summary>
         public void ResetView()
         {
-            EndMode = enumCodeAutolearnEndModes.CodeAutolearnEndMode_Add;
+            EndMode = enumCodeAutolearnEndModes.Add;
             IsFirstStepVisible = true;
 
             IsAddRadioButtonEnabled = true;
@@ -402,7 +402,7 @@ namespace UIController.ViewModels.CodeAutolearn
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.LOG_ERROR, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 ShowPopupMessage("CodeAutolearn.EndAutolearnFailed", PopupInformationLevels.Error);
             }
 
@@ -421,7 +421,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 bool readyToEndAutolearn;
                 if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CodeAutolearnStop(out readyToEndAutolearn))
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.LOG_ERROR,
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                         "CodeAutolearnManager.CodeAutolearnStop failed!");
                     // display failed information
                     ShowPopupMessage("CodeAutolearn.StopAutolearnFailed",
@@ -435,7 +435,7 @@ namespace UIController.ViewModels.CodeAutolearn
             }
             catch (Exception)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.LOG_ERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "CodeAutolearnManager.CodeAutolearnStop failed!");
                 // display failed information
                 ShowPopupMessage("CodeAutolearn.StopAutolearnFailed", 
@@ -458,7 +458,7 @@ namespace UIController.ViewModels.CodeAutolearn
         {
             if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CodeAutolearnNext())
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.LOG_ERROR, 
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, 
                     "CodeAutolearnManager.CodeAutolearnNext failed!");
                 // display failed information
                 ShowPopupMessage("CodeAutolearn.NextAutolearnFailed",

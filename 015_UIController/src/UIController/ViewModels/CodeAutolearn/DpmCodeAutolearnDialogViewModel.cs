@@ -103,7 +103,7 @@ namespace UIController.ViewModels.CodeAutolearn
             // Subscribing can fail. That is only logged, and construction goes on.
             if (!PopupManager.Current.Subscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
             }
         }
         #endregion
@@ -882,7 +882,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                     ShowPopupMessage("DpmAutolearn.StopReordingImages", PopupInformationLevels.Error);
                     return false;
                 }
@@ -1088,7 +1088,7 @@ namespace UIController.ViewModels.CodeAutolearn
                         catch (Exception ex)
                         {
                             WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.
-                                log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                                log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                             ShowPopupMessage("DpmAutolearn.StartDPMAutolearn", PopupInformationLevels.Error);
                             return;
                         }
@@ -1128,7 +1128,7 @@ namespace UIController.ViewModels.CodeAutolearn
                         }
                         catch (Exception ex)
                         {
-                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                             ClosePopup();
                             ShowPopupMessage("DpmAutolearn.EndDPMAutolearn", PopupInformationLevels.Error);
                         }
@@ -1239,7 +1239,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartDPMAutolearn(CurrentIar, imagesDb))
                 {
                     ClosePopup();
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Start Dpm Failed");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Start Dpm Failed");
                     ShowPopupMessage("DpmAutolearn.StartDPMAutolearn", PopupInformationLevels.Error);
                     return;
                 }
@@ -1247,7 +1247,7 @@ namespace UIController.ViewModels.CodeAutolearn
             catch (Exception ex)
             {
                 ClosePopup();
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 ShowPopupMessage("DpmAutolearn.StartDPMAutolearn", PopupInformationLevels.Error);
                 return;
             }
@@ -1323,7 +1323,7 @@ namespace UIController.ViewModels.CodeAutolearn
                 }
                 catch (Exception)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "DmpCodeAutolearn.StopDPMAutolearn failed!");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "DmpCodeAutolearn.StopDPMAutolearn failed!");
                     ShowPopupMessage("DPMAutolearn.StopDPMAutolearnFailed", PopupInformationLevels.Error);
                 }
             }

@@ -354,7 +354,7 @@ namespace UIController.ViewModels.CodeAutolearn
             // only logged.
             if (!PopupManager.Current.Subscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
             }
         }
 

@@ -72,7 +72,7 @@ namespace UIController.ViewModels.CodeAutolearn
                     // The casts assume the region is an IParamTool<string, object> and that
                     // "exposuretime" holds an IParam<int>; otherwise an InvalidCastException is
                     // thrown.
-                    MaxExposureTime = ((IParam<int>)((IParamTool<string, object>)CurrentIar.CroppingRegions[0])["exposuretime"]).MaxValue;
+                    MaxExposureTime = (int)((IParam<int>)((IParamTool<string, object>)CurrentIar.CroppingRegions[0])["exposuretime"]).MaxValue;
                 }
                 RaisePropertyChanged("IsStaticChecked");
             }

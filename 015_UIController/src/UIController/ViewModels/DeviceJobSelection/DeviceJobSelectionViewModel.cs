@@ -507,7 +507,7 @@ namespace UIController.ViewModels.DeviceJobSelection
             : base(mainWindow)
         {
             // Sets the shared converter's mode for the whole application, not just for this view.
-            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.ConfigutationModeFinal;
+            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Offline;
 
             this.IsHelpTabItemSelected = true;
             this.IsHelpTabItemHidden = false;
@@ -561,7 +561,7 @@ namespace UIController.ViewModels.DeviceJobSelection
             }
             else
             {
-                this.CurrentUser = UserClassTypesEnum.None;
+                this.CurrentUser = UserClassTypesEnum.Monitor;
             }
         }
 
@@ -631,7 +631,7 @@ namespace UIController.ViewModels.DeviceJobSelection
 
             if (device is IIVSDevice)
             {
-                if ((device as IIVSDevice).StatusEnum != enumDeviceStatus.DSR_OK)
+                if ((device as IIVSDevice).StatusEnum != enumDeviceStatus.Running)
                 {
                     return false;
                 }
@@ -645,7 +645,7 @@ namespace UIController.ViewModels.DeviceJobSelection
                     return false;
                 }
 
-                if ((device as IIVSSlave).OnlineDevice.StatusEnum != enumDeviceStatus.DSR_OK)
+                if ((device as IIVSSlave).OnlineDevice.StatusEnum != enumDeviceStatus.Running)
                 {
                     return false;
                 }
@@ -659,7 +659,7 @@ namespace UIController.ViewModels.DeviceJobSelection
                     return false;
                 }
 
-                if ((device as ISimulatorDevice).OnlineDevice.StatusEnum != enumDeviceStatus.DSR_OK)
+                if ((device as ISimulatorDevice).OnlineDevice.StatusEnum != enumDeviceStatus.Running)
                 {
                     return false;
                 }

@@ -53,7 +53,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             }
             // Operators may not delete fieldbuses or protocol entries. Other user types fall
             // through to the general rules.
-            if (CurrentUserType == UserClassTypesEnum.Operator)
+            if (CurrentUserType == UserClassTypesEnum.Monitor)
             {
                 if (CurrentTreeItem is IFieldbus || CurrentTreeItem is IProtocolIndexType)
                 {
@@ -71,7 +71,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 return;
             // A group is refused while the collection is at or below its minimum, e.g. MinOccurs 1
             // with Count 1 keeps the last group.
-            if (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains(deleteTask) && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Count <= CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.MinOccurs)
+            if (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)deleteTask) && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Count <= CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.MinOccurs)
             {
                 WindowManager.Instance.ShowMessageBox(
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -104,7 +104,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // above its MinOccurs. A channel must be in the reading-phase set and allowed by
             // Channels. A fieldbus must be listed and allowed by Fieldbuses. A group needs only
             // membership, because its minimum was checked above.
-            if ((deleteTask is IInputType && CurrentJob.Tasks.First().Inputs.Contains(deleteTask) && deleteTask.MinOccurs < CurrentJob.Tasks.First().Inputs.Count) || (deleteTask is IChannel && CurrentJob.Tasks.First().Channels.ReadingPhaseChannelsSet.Contains((IChannel) deleteTask) && Task.Channels.IsPossibleToRemove(deleteTask)) || (deleteTask is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask)) || (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains(deleteTask)))
+            if ((deleteTask is IInputType && CurrentJob.Tasks.First().Inputs.Contains((IInputType)deleteTask) && deleteTask.MinOccurs < CurrentJob.Tasks.First().Inputs.Count) || (deleteTask is IChannel && CurrentJob.Tasks.First().Channels.ReadingPhaseChannelsSet.Contains((IChannel) deleteTask) && Task.Channels.IsPossibleToRemove(deleteTask)) || (deleteTask is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask)) || (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)deleteTask)))
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -292,7 +292,7 @@ namespace UIController.ViewModels.JobConfigurationMode
         {
             // The cluster notice is informational only, and the tool is still added after it.
             // Filters do not trigger it.
-            if (Task.OperatingMode.GeneralSettings.ClusterOperatingMode == ClusterModesEnum.Master)
+            if (Task.OperatingMode.GeneralSettings.ClusterOperatingMode == (int)EnumClusterOperatingMode.Synchronized)
             {
                 if (SelectedClusterDevice is IIVSSlave || (SelectedClusterDevice is IIVSDevice && (SelectedClusterDevice as IIVSDevice).AsSlave != null))
                 {
@@ -342,7 +342,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                     // A child is added only when the current tool accepts the new one and the new
                     // one does not accept the current one. Otherwise the new tool becomes a
                     // sibling.
-                    if (currentIptTreeItem.CheckIsCompatible(newIptTreeItem) && !newIptTreeItem.CheckIsCompatible(currentIptTreeItem))
+                    if (currentIptTreeItem.CheckIsCompatible(newIptTreeItem, false) && !newIptTreeItem.CheckIsCompatible(currentIptTreeItem, false))
                     {
                         if (CurrentJob.Tasks.First().AddImageProcessingTool(newIptTreeItem, currentIptTreeItem))
                         {
@@ -394,7 +394,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                         SetSelectedItemCommand.Execute(newIptTreeItem);
                     }
                 }
-                else if (SelectedIarTreeItem.CheckIsCompatible(newIptTreeItem))
+                else if (SelectedIarTreeItem.CheckIsCompatible(newIptTreeItem, false))
                 {
                     AddVisionTool(visionToolInstance);
                     if (CurrentJob.Tasks.First().AddImageProcessingTool(newIptTreeItem, SelectedIarTreeItem))

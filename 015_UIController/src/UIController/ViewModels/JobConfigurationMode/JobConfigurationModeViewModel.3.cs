@@ -5,8 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using BaseConverters;
 using BaseInterfaces;
+using BaseInterfaces.Enums;
 using Common;
 using Common.Enums;
 using Common.Helpers;
@@ -23,7 +23,6 @@ using UIController.Helpers;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.CodeAutolearn;
 using UIController.WindowsInterfaces;
-using MessageBox = ApplicationDiagnostics.ExceptionManager.MessageBox;
 
 namespace UIController.ViewModels.JobConfigurationMode
 {
@@ -426,9 +425,8 @@ namespace UIController.ViewModels.JobConfigurationMode
             // Tools added from the vision control are editable only while the job can be changed.
             visiontool.IsEditable = CanChangeJob;
             var newIptTreeItem = SelectedIarTreeItem.CreateIptTreeItem(visiontool.ImageProcessingTool);
-            // existingIPT is true because the tool object already exists in the vision control;
-            // only its tree item is new.
-            Task.AddImageProcessingTool(newIptTreeItem, SelectedIarTreeItem, existingIPT:true);
+            // The tool object already exists in the vision control; only its tree item is new.
+            Task.AddImageProcessingTool(newIptTreeItem, SelectedIarTreeItem);
             SetSelectedItemCommand.Execute(newIptTreeItem);
         }
 
@@ -453,7 +451,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // event, fewer than 10 groups exist, and at least one group has more than one tree
             // item.
             if(IsNotMonitor() 
-                && this.Task.OperatingMode.GeneralSettings.GroupSelectionCriteria != OperatingModeGroupCriteria.ExternalEvent
+                && this.Task.OperatingMode.GeneralSettings.GroupSelectionCriteria != (int)GroupSelectionCriterion.ExternalEvent
                 && this.Task.OperatingMode.GeneralSettings.AttGroups.Count < 10
                 && this.Task.OperatingMode.GeneralSettings.AttGroups.Any(s=>s.TreeItemsList.Count > 1))
             {
@@ -493,7 +491,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 isSlave = true;
             // Editing is blocked on a slave (IVS slave or an IVS device flagged as slave) only
             // when the first task runs in Synchronized cluster mode.
-            return this.IsNotMonitor() && !(this.CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == ClusterOperatingMode.Synchronized && isSlave);
+            return this.IsNotMonitor() && !(this.CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == (int)EnumClusterOperatingMode.Synchronized && isSlave);
         }
 
         public bool IsNotMonitorAndNotSynchronizedSlave(Type param)
@@ -503,7 +501,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 isSlave = true;
             else if (this.SelectedClusterDevice is IIVSDevice && (this.SelectedClusterDevice as IIVSDevice).IsSlave)
                 isSlave = true;
-            return this.IsNotMonitor() && !(this.CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == ClusterOperatingMode.Synchronized && isSlave);
+            return this.IsNotMonitor() && !(this.CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == (int)EnumClusterOperatingMode.Synchronized && isSlave);
         }
 
         /// <summary>
@@ -539,7 +537,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         private bool CanChangeToCollectionOrParcel(Type arg)
         {
-            return this.IsNotMonitorAndNotSynchronizedSlave() && !(this.Task.OperatingMode.GeneralSettings.OpModeType == OperatingModeType.Inspection);
+            return this.IsNotMonitorAndNotSynchronizedSlave() && !(this.Task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode);
         }
 
         private bool CanDeleteCollection()
@@ -550,7 +548,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         private bool CanChangeToPresentation(Type type)
         {
-            return this.IsNotMonitorAndNotSynchronizedSlave() && this.Task.OperatingMode.GeneralSettings.OpModeType == OperatingModeType.Presentation;
+            return this.IsNotMonitorAndNotSynchronizedSlave() && this.Task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode;
         }
 
         private bool IsAddMessageEnabled()
@@ -594,7 +592,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // recipe is still expanded.
             bool isAutolearnRecognized = Enum.TryParse<ToolBarAutolearn>(typeAutolearn, false, out autolearnEx);
 
-            if (isAutolearnRecognized && autolearnEx == ToolBarAutolearn.Autolearn)
+            if (isAutolearnRecognized && autolearnEx == ToolBarAutolearn.CodeAutolearn)
             {
                 ExecuteCodeAutolearnInit();
             }

@@ -10,7 +10,7 @@ namespace UIController.ViewModels.JobConfigurationMode
     using GalaSoft.MvvmLight.Command;
 
     using Helpers;
-    using Base;
+    using UIController.Base;
     using JobConfigurationStepsManager;
     using Utilities;
     using ViewModels.Base;
@@ -181,6 +181,10 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         #region Events
 
+        private IntegerEventHandler ls;
+        private Action lt;
+        private Action<bool> lu;
+
         #region CurrentIptChanged
 
         /// <summary>
@@ -316,7 +320,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                             this.ClusterRole = ivsSlave != null ?
                                               string.Format("{0} {1}", EnumDeviceRole.Slave, ivsSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress) :
                                               device.IsMaster ?
-                                              EnumDeviceRole.Master.ToString() : EnumDeviceRole.Alone.ToString();
+                                              EnumDeviceRole.Master.ToString() : EnumDeviceRole.Standalone.ToString();
                         }
                     }));
             }
@@ -359,9 +363,9 @@ namespace UIController.ViewModels.JobConfigurationMode
                 // Embedded configuration, firmware update and OTP configuration count as not
                 // playing; any other known mode counts as playing, and a null mode counts as not
                 // playing.
-                if (configurationMode == ConfigurationModes.EmbeddedConfiguration
-                    || configurationMode == ConfigurationModes.UpdateFirmware
-                    || configurationMode ==ConfigurationModes.OtpConfiguration)
+                if (configurationMode == ConfigurationModes.Offline
+                    || configurationMode == ConfigurationModes.ContinuousOffline
+                    || configurationMode ==ConfigurationModes.ContinuousLiveOffline)
                 {
                     _isPlaying = false;
                 }
@@ -379,11 +383,11 @@ namespace UIController.ViewModels.JobConfigurationMode
 
             // Changing job is allowed only in those same three modes, so a null mode also blocks
             // it.
-            CanChangeJob = ((configurationMode == ConfigurationModes.EmbeddedConfiguration || configurationMode == ConfigurationModes.UpdateFirmware || configurationMode == ConfigurationModes.OtpConfiguration) ? true : false);
+            CanChangeJob = ((configurationMode == ConfigurationModes.Offline || configurationMode == ConfigurationModes.ContinuousOffline || configurationMode == ConfigurationModes.ContinuousLiveOffline) ? true : false);
 
             // A null mode falls back to EmbeddedConfiguration for the adjustability converter, but
             // CurrenSessionMode keeps the null.
-            Common.Helpers.Converters.AdjustabilityConverter.Current.CurrentConfigurationMode = configurationMode ?? ConfigurationModes.EmbeddedConfiguration;
+            Common.Helpers.Converters.AdjustabilityConverter.Current.CurrentConfigurationMode = configurationMode ?? ConfigurationModes.Offline;
             CurrenSessionMode = configurationMode;
         }
 
@@ -465,7 +469,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             
             // This reads UserDevice without a null check, so a reconnection with no user device
             // throws here.
-            this.ClusterRole = device.IsSlave ? string.Format("{0} {1}", EnumDeviceRole.Slave, WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.AsSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress) : device.IsMaster ? EnumDeviceRole.Master.ToString() : EnumDeviceRole.Alone.ToString();
+            this.ClusterRole = device.IsSlave ? string.Format("{0} {1}", EnumDeviceRole.Slave, WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.AsSlave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress) : device.IsMaster ? EnumDeviceRole.Master.ToString() : EnumDeviceRole.Standalone.ToString();
         }
 
         /// <summary>
@@ -483,7 +487,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
             if (imageAndToolResults == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Null imageAndToolResults unexpected!");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Null imageAndToolResults unexpected!");
                 return;
             }
 

@@ -329,7 +329,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // changes made by the user are logged.
             if (!_startStep)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logINFO, "User change selected step on " + JobConfigurationStepsManager.JobConfigurationStepsManager.Current.SelectedStepSubitemName);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "User change selected step on " + JobConfigurationStepsManager.JobConfigurationStepsManager.Current.SelectedStepSubitemName);
             }
             _startStep = false;
 

@@ -31,7 +31,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
 		private bool _startStep = true;
 		private bool _isCroppingGridVisible = true;
-		private string _clusterRole = EnumDeviceRole.LocalDevice.ToString();
+		private string _clusterRole = EnumDeviceRole.Standalone.ToString();
 		private bool _isDeviceTreeEnabled = true;
 		private Dictionary<int, bool> _upperTabVisibility = new Dictionary<int, bool>();
 
@@ -93,14 +93,14 @@ namespace UIController.ViewModels.JobConfigurationMode
 			{
 				return _selectedStepNumber;
 			}
-			// The lv handlers fire before the helper tools are hidden and before the
+			// The SelectedStepNumberChanged handlers fire before the helper tools are hidden and before the
 			// notifications, so they see the new step number.
 			set
 			{
 				_selectedStepNumber = value;
-				if (lv != null)
+				if (SelectedStepNumberChanged != null)
 				{
-					lv(this, EventArgs.Empty);
+					SelectedStepNumberChanged(this, EventArgs.Empty);
 				}
 
 				VisionControlHelperToolsPresenterVisibility = Visibility.Collapsed;
@@ -136,7 +136,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 							// cropping region. For example, a calibration position of 300 with
 							// CroppingRegion.Y at 120 sends focus line 180. The cast to int
 							// truncates any fraction.
-							if (CurrentIar.CroppingRegionOrientation.Value == (int)CroppingRegionOrientations.Portrait)
+							if (CurrentIar.CroppingRegionOrientation.Value == (int)CroppingRegionOrientations.Vertical)
 							{
 								focusPosition = _focusCalibrationPosition - CurrentIar.CroppingRegion.Y;
 							}
@@ -461,7 +461,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
 				// Only a ManualInLoop session changes the device mode. In any other session the
 				// setter returns with CanPlayPause still false and _isPlaying unchanged.
-				if (UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.ManualInLoop)
+				if (UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
 				{
 					if (value)
 					{
@@ -475,11 +475,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                             {
     							try
     							{
-    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.RunOnceWithSave);
+    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.LiveOffline);
     							}
     							catch (Exception ex)
     							{
-    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
     								WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
     								RaisePropertyChanged("IsPlaying");
     								CanPlayPause = true;
@@ -496,11 +496,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                             {
     							try
     							{
-    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.RunOnce);
+    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Run);
     							}
     							catch (Exception ex)
     							{
-    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
     								WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
     								CanPlayPause = true;
     								RaisePropertyChanged("IsPlaying");
@@ -521,11 +521,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                         {
     						try
     						{
-    							WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Idle);
+    							WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Offline);
     						}
     						catch (Exception ex)
     						{
-    							WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+    							WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
     							WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
     							CanPlayPause = true;
     							RaisePropertyChanged("IsPlaying");
@@ -560,7 +560,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 				// This mirrors IsPlaying. Continuous capture is only requested on the image
 				// parameters step (ContinuousWithSave) or the code settings step (Continuous). On
 				// any other step CanContinuousPlayPause stays false and nothing is dispatched.
-				if (UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.ManualInLoop)
+				if (UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
 				{
 					if (value)
 					{
@@ -571,11 +571,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                             {
     							try
     							{
-    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.ContinuousWithSave);
+    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.ContinuousLiveOffline);
     							}
     							catch (Exception ex)
     							{
-    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
     								WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
     								RaisePropertyChanged("IsContinuousPlaying");
     								CanContinuousPlayPause = true;
@@ -593,11 +593,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                             {
     							try
     							{
-    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Continuous);
+    								WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.ContinuousOffline);
     							}
     							catch (Exception ex)
     							{
-    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+    								WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
     								WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
     								CanContinuousPlayPause = true;
     								RaisePropertyChanged("IsContinuousPlaying");
@@ -617,11 +617,11 @@ namespace UIController.ViewModels.JobConfigurationMode
                         {
 						    try
 						    {
-							    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Idle);
+							    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, ConfigurationModes.Offline);
 						    }
 						    catch (Exception ex)
 						    {
-							    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, ex.ToString());
+							    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, ex.ToString());
 							    WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
 							    CanContinuousPlayPause = true;
 							    RaisePropertyChanged("IsContinuousPlaying");
@@ -732,7 +732,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 				}
 				catch (Exception e)
 				{
-					WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.WARN, e.ToString());
+					WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, e.ToString());
 				}
 
 				RaisePropertyChanged("IsGridViewMode");

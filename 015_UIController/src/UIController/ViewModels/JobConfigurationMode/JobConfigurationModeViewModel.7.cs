@@ -179,7 +179,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             {
                 lt();
             }
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "CurrentUserJobModelChangedExecute..started.", new object[] { });
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "CurrentUserJobModelChangedExecute..started.", new object[] { });
             InitializeFromJobManagerCurrentJob();
 
             if (CurrentJob != null)
@@ -258,7 +258,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             }
 
             ReUpdateVisionControlResults();
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "CurrentUserJobModelChangedExecute..finished.", new object[] { });
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "CurrentUserJobModelChangedExecute..finished.", new object[] { });
             // This assumes CurrentJob is non-null by this point, unlike the guarded block above.
             CurrentJob.Tasks.First().SetHardcodedCollectionsVisibility(CurrentUserType);
 
@@ -271,18 +271,18 @@ namespace UIController.ViewModels.JobConfigurationMode
             // If an administrator edits a job whose profile is set to a lower user class, the
             // job's profile is raised to Administrator. A job with no profile (null) is left
             // unchanged.
-            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != (int)UserClassTypesEnum.Administrator)
+            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != (int)UserClassTypesEnum.InstallerBasic)
             {
-                if (CurrentUserType == UserClassTypesEnum.Administrator)
-                    CurrentJob.UserProfile = (int)UserClassTypesEnum.Administrator;
+                if (CurrentUserType == UserClassTypesEnum.InstallerBasic)
+                    CurrentJob.UserProfile = (int)UserClassTypesEnum.InstallerBasic;
             }
         }
         protected void OnObjectChangedEvent(bool needAcquireImage, bool needGetResult)
         {
-            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != (int)UserClassTypesEnum.Administrator)
+            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != (int)UserClassTypesEnum.InstallerBasic)
             {
-                if (CurrentUserType == UserClassTypesEnum.Administrator)
-                    CurrentJob.UserProfile = (int)UserClassTypesEnum.Administrator;
+                if (CurrentUserType == UserClassTypesEnum.InstallerBasic)
+                    CurrentJob.UserProfile = (int)UserClassTypesEnum.InstallerBasic;
             }
         }
         private void ReUpdateVisionControlResults()
@@ -359,7 +359,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             {
                 foreach (var item in Task.Leds)
                 {
-                    item.SetVisibilityState(value ? VisibilityState.Visible : VisibilityState.Hidden);
+                    item.SetVisibilityState(value ? VisibilityState.Enabled : VisibilityState.Not_visible);
                 }
             }
 
@@ -384,14 +384,14 @@ namespace UIController.ViewModels.JobConfigurationMode
             // true.
             _isChangingCurrentIar = true;
 
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "Enter.", new object[] { });
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Enter.", new object[] { });
 
             if (SelectedIarTreeItem == null || SelectedIarTreeItem.ImageAcquisitionRecipe.CroppingRegions == null)
                 return;
 
             CurrentIar = SelectedIarTreeItem.ImageAcquisitionRecipe;
 
-            if (CurrentIar.CroppingRegionsOrientation != CroppingRegionsOrientation.Undefined)
+            if (CurrentIar.CroppingRegionsOrientation != 0)
             {
                 VisionControlCroppingGridVisibility = Visibility.Visible;
                 if (SelectedStepName == IMAGE_PARAMETERS_STEP_SUB_ITEM_NAME)

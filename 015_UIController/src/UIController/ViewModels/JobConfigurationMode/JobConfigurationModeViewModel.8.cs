@@ -10,11 +10,7 @@ using System.Windows.Media.Imaging;
 using ApplicationDiagnostics;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
-using BaseInterfaces.EventArgs;
-using BaseInterfaces.Interfaces;
 using Common;
-using Common.Errors;
-using Common.FrameworkExtensions;
 using Common.Helpers;
 using Common.Helpers.Converters;
 using Common.Helpers.SelectableCollection;
@@ -38,7 +34,6 @@ using Utilities;
 using Application = System.Windows.Application;
 using IParamId = Common.Interfaces.DomainObjects.IParamId;
 using IToolResultType = Common.Interfaces.DomainObjects.IToolResultType;
-using ViewMode = Common.Models.ViewMode;
 
 namespace UIController.ViewModels.JobConfigurationMode
 {
@@ -69,7 +64,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 }
                 else
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.warn,
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information,
                         "Filmstrip: received null image or tool results.");
                 }
             }
@@ -79,7 +74,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 // handling below is skipped as well.
                 if (FilmStripSelectedItem == null)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.warn,
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information,
                         "ImageAndToolResults is null.");
                     return;
                 }
@@ -180,7 +175,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 CurrentJobListItem = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager
                     .UserDevice.CurrentJobListItem;
                 IsFocusCalibrationEnabled = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager
-                                                .UserDevice.HardwareInformation.LensType == EnumLensType.Motorized;
+                                                .UserDevice.HardwareInformation.LensType == EnumLensType.AutomatedAdjust;
 
                 CurrenSessionMode = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager
                     .UserDevice.LastDeviceConfigurationMode;
@@ -322,7 +317,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                     return null;
                 }
                 return GetPropertyViewHelper.GetDomainObjectPropertyView(_mainWindow, CurrentJob,

@@ -157,7 +157,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "LiquidLensRecalibrationManager.Failed to clear permanent LQL correctin table!" + ex.Message);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "LiquidLensRecalibrationManager.Failed to clear permanent LQL correctin table!" + ex.Message);
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.ClearPermaDataFailed", "Text"),                   
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
             }
@@ -181,7 +181,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Start liquid lens recalibration failed!" + ex.Message);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Start liquid lens recalibration failed!" + ex.Message);
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.StartRecalibrationFailed", "Text"),                       
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
@@ -211,7 +211,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Stop liquid lens recalibration failed!" + ex.Message);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Stop liquid lens recalibration failed!" + ex.Message);
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.StopRecalibrationFailed", "Text"),                   
                      WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"),
                     MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -242,7 +242,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Save liquid lens recalibration failed!" + ex.Message);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Save liquid lens recalibration failed!" + ex.Message);
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SaveRecalibrationInfoFailed", "Text"),                       
              WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
@@ -267,7 +267,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cancel liquid lens recalibration failed! " + ex.Message);
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cancel liquid lens recalibration failed! " + ex.Message);
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CancelRecalibrationInfoFailed", "Text"),                       
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
@@ -315,7 +315,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Set liquid lens correction failed!\n" + ex.Message);
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Set liquid lens correction failed!\n" + ex.Message);
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SetTemporaryLqlCorrectionFailed", "Text"),                       
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
@@ -611,7 +611,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                 {
                     CanPlayPause = false;
                     // The device mode is only switched in an online session.
-                    if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Online)
+                    if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
                     {
                         if (value)
                         {
@@ -625,7 +625,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                                 }
                                 catch (Exception exception)
                                 {
-                                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exception.ToString());
+                                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exception.ToString());
                                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                                     CanPlayPause = true;
                                     // Notifies without changing _isPlaying, so a bound toggle
@@ -648,11 +648,11 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                                 
                                     // Leaving live play puts the device back into Normal
                                     // configuration mode.
-                                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, BaseInterfaces.Enums.ConfigurationModes.Normal);
+                                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(CurrentIar, BaseInterfaces.Enums.ConfigurationModes.Offline);
                                 }
                                 catch (Exception exception)
                                 {
-                                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exception.ToString());
+                                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exception.ToString());
                                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text"), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                                     CanPlayPause = true;
                                     RaisePropertyChanged(() => IsPlaying);
@@ -717,7 +717,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                     Maximum = 5000;
                     SliderValue = (CorrectionValue = 0);
 
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logWARN, "Not able to get current liquid lens correction info.");                    
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Not able to get current liquid lens correction info.");                    
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CurrentLiquidLensCorrectionInfoMissing", "Text"),                         
                       WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
@@ -814,7 +814,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         /// </summary>
         private void OnLiquidLensRecalibrationError()
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Liquid lens recalibration failed!");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Liquid lens recalibration failed!");
             WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.LiquidLensRecalibrationFailed", "Text"),                   
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK, MessageBoxImage.Hand);
             CanPlayPause = true;
@@ -914,8 +914,8 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         {
             // Jobs may be changed only in Normal mode, and a null mode counts as not Normal. For
             // the adjustability converter, however, a null mode is treated as Normal.
-            CanChangeJob = obj.HasValue && (obj.Value == ConfigurationModes.Normal);
-            AdjustabilityConverter.Current.CurrentConfigurationMode = obj.HasValue ? obj.Value : ConfigurationModes.Normal;
+            CanChangeJob = obj.HasValue && (obj.Value == ConfigurationModes.Offline);
+            AdjustabilityConverter.Current.CurrentConfigurationMode = obj.HasValue ? obj.Value : ConfigurationModes.Offline;
         }
 
         /// <summary>
@@ -953,7 +953,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
 
             CurrentJob = job as IJobType;
 
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logDEBUG, "CurrentUserJobModelChangedExecute..started.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..started.");
             InitializeFromJobManagerCurrentJob();
             if (CurrentJob != null)
             {
@@ -989,7 +989,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
             {
                 _justReconnected = false;
             }
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logDEBUG, "CurrentUserJobModelChangedExecute..finished.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..finished.");
         }
 
         /// <summary>
@@ -1019,7 +1019,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         /// </summary>
         protected override void OnCurrentIarTreeItemChanged()
         {          
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logDEBUG, "Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter.");
             if ((SelectedIarTreeItem == null) || (SelectedIarTreeItem.ImageAcquisitionRecipe.CroppingRegions == null))
             {
                 return;
@@ -1072,14 +1072,14 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                 }
                 else
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logWARN, "Filmstrip: received null image or tool results.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Filmstrip: received null image or tool results.");
                 }
             }
             else
             {
                 if (FilmStripSelectedItem == null)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "ImageAndToolResults is null.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "ImageAndToolResults is null.");
                     return;
                 }
                 if (!FilmStripSelectedItem.IsJustAdded && (FilmStripSelectedItem.Image != null))
@@ -1113,7 +1113,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         {
             if (imageAndToolResults == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Null imageAndToolResults unexpected!");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Null imageAndToolResults unexpected!");
                 return;
             }
 

@@ -7,7 +7,7 @@ namespace UIController.ViewModels.MainWindow
 	using System.Windows;
 	using System.Windows.Input;
 	using System.Windows.Threading;
-	using ApplicationConfiguration.SettingsManager;
+	using static ApplicationConfiguration.SettingsManager;
 	using ApplicationDiagnostics;
 	using BaseInterfaces;
 	using BaseInterfaces.Enums;
@@ -272,7 +272,7 @@ namespace UIController.ViewModels.MainWindow
 			// Type throws here before ChangeCurrentUser is reached.
 			if (!WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(defUser, defUser.Type.ToString()))
 			{
-				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot log.");
+				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot log.");
 			}
 		}
 
@@ -644,7 +644,7 @@ namespace UIController.ViewModels.MainWindow
 		{
 			if (!PopupManager.Current.Subscribe(client))
 			{
-				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot subscribe popup manager client.");
+				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot subscribe popup manager client.");
 			}
 		}
 

@@ -95,7 +95,7 @@ namespace UIController.ViewModels.Menu
 
             if (stream == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot load menu items.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot load menu items.");
                 return;
             }
 
@@ -117,8 +117,8 @@ namespace UIController.ViewModels.Menu
             }
             catch (Exception exc)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "IVS_UI_Menu.xml load failed " + " " + exc.ToString());
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.logFile(logLevels.logERROR, "IVS_UI_Menu.xml: ", mStream2.ToArray());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "IVS_UI_Menu.xml load failed " + " " + exc.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.logFile(logLevels.Error, "IVS_UI_Menu.xml: ", mStream2.ToArray());
                 // Rethrowing with "throw exc" resets the stack trace to this line; the original
                 // trace survives only in the logged text.
                 throw exc;

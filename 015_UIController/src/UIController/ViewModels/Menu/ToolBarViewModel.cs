@@ -84,7 +84,7 @@ namespace UIController.ViewModels.Menu
             // ToolBarItems stays null.
             if (stream == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot load toolbar items.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot load toolbar items.");
                 return;
             }
             // Rewound because a caller-supplied stream may already have been read.
@@ -103,7 +103,7 @@ namespace UIController.ViewModels.Menu
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox("Toolbar issue: " + ex);
             }
             // Keeps CurrentUser bindings up to date; Unsubscribe must be called to drop this

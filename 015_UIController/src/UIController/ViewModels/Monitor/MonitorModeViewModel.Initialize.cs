@@ -297,6 +297,11 @@ namespace UIController.ViewModels.Monitor
 
         public System.Windows.Point CalibrationPoint { get; set; }
 
+        /// <summary>
+        /// Supplied by the view's filmstrip: adds an image (with its results) to the filmstrip.
+        /// </summary>
+        public ICommand AddNewImageCommand { get; set; }
+
         #endregion
         #region Properties
 
@@ -328,7 +333,7 @@ namespace UIController.ViewModels.Monitor
             }
         }
 
-        private MonitorModes? _currentSessionMode = MonitorModes.NORMAL_MODE;
+        private MonitorModes? _currentSessionMode = MonitorModes.Idle;
         public MonitorModes? CurrentSessionMode
         {
             get
@@ -662,7 +667,7 @@ namespace UIController.ViewModels.Monitor
                             new Action(() =>
                                        {
                                            if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceMonitorSessionMode(
-                                               MonitorModes.CONTINUOUS_SNAP_MODE,
+                                               MonitorModes.Polling,
                                                monitorSettings))
                                            {
                                                WindowManager.Instance.ShowMessageBox(
@@ -686,7 +691,7 @@ namespace UIController.ViewModels.Monitor
                             new Action(() =>
                                        {
                                            if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceMonitorSessionMode(
-                                               MonitorModes.NORMAL_MODE,
+                                               MonitorModes.Idle,
                                                monitorSettings))
                                            {
                                                WindowManager.Instance.ShowMessageBox(

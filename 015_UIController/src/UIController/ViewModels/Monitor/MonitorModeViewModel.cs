@@ -149,7 +149,7 @@ namespace UIController.ViewModels.Monitor
                 this.CurrentJobChange();
             }
 
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.debugAll, "CurrentUserJobModelChangedExecute..started.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..started.");
 
             this.initializeControls();
             this.initializeFromJobManagerCurrentJob();
@@ -185,7 +185,7 @@ namespace UIController.ViewModels.Monitor
                 this.InitCurrentTreeItem(defaultRecipe);
             }
 
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.debugAll, "CurrentUserJobModelChangedExecute..finished.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..finished.");
 
             // Runs even when CurrentJob was null after the cast; a job that is not an IJobType
             // reaches this line with CurrentJob null.
@@ -199,7 +199,7 @@ namespace UIController.ViewModels.Monitor
         /// </summary>
         private void OnParamChangedEvent(string parameterName, IParamTool<string, object> parameterSerializationBaseParentObject)
         {
-            if (this.CurrentJob.UserProfile != null && (int)this.CurrentJob.UserProfile != 1 && this.CurrentUserType == UserClassTypesEnum.Expert)
+            if (this.CurrentJob.UserProfile != null && (int)this.CurrentJob.UserProfile != 1 && this.CurrentUserType == UserClassTypesEnum.InstallerExpert)
             {
                 this.CurrentJob.UserProfile = 1;
             }
@@ -210,7 +210,7 @@ namespace UIController.ViewModels.Monitor
         /// </summary>
         protected void OnObjectChangedEvent(bool needAcquireImage, bool needGetResult)
         {
-            if (this.CurrentJob.UserProfile != null && (int)this.CurrentJob.UserProfile != 1 && this.CurrentUserType == UserClassTypesEnum.Expert)
+            if (this.CurrentJob.UserProfile != null && (int)this.CurrentJob.UserProfile != 1 && this.CurrentUserType == UserClassTypesEnum.InstallerExpert)
             {
                 this.CurrentJob.UserProfile = 1;
             }
@@ -319,7 +319,7 @@ namespace UIController.ViewModels.Monitor
         /// </summary>
         protected override void OnCurrentIarTreeItemChanged()
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.debugAll, "Enter.");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter.");
 
             if (this.SelectedIarTreeItem == null || this.SelectedIarTreeItem.ImageAcquisitionRecipe.CroppingRegions == null)
             {
@@ -329,7 +329,7 @@ namespace UIController.ViewModels.Monitor
             this.CurrentIar = this.SelectedIarTreeItem.ImageAcquisitionRecipe;
 
             // cropping
-            if (this.CurrentIar.CroppingRegionsOrientation != CroppingRegionsOrientationEnum.NONE)
+            if (this.CurrentIar.CroppingRegionsOrientation != 0)
             {
                 // The cropping grid is only shown here, never hidden, so it stays visible after
                 // switching to a recipe without cropping.
@@ -378,7 +378,7 @@ namespace UIController.ViewModels.Monitor
             }
             else
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.warning, "Filmstrip: received null image or tool results.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Filmstrip: received null image or tool results.");
             }
 
             if (this.FilmStripSelectedItem != null && this.FilmStripSelectedItem.IsJustAdded)
@@ -421,7 +421,7 @@ namespace UIController.ViewModels.Monitor
         {
             this.CanChangeJob = false;
 
-            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.MonitorMode;
+            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Run;
 
             this.CurrentJobListItem = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.CurrentJobListItem;
             this.ConnectedDevicesModels = new ObservableCollection<IIVSDevice>();
@@ -540,7 +540,7 @@ namespace UIController.ViewModels.Monitor
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 return null;
             }
 
@@ -674,7 +674,7 @@ namespace UIController.ViewModels.Monitor
         {
             if (obj.HasValue)
             {
-                if (obj.Value == MonitorModes.NORMAL_MODE)
+                if (obj.Value == MonitorModes.Idle)
                 {
                     this._isPlaying = false;
                 }
@@ -709,7 +709,7 @@ namespace UIController.ViewModels.Monitor
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 }
             }));
         }
@@ -798,7 +798,7 @@ namespace UIController.ViewModels.Monitor
 
             if (imageAndToolResults == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "Null imageAndToolResults unexpected!");
                 return;
             }

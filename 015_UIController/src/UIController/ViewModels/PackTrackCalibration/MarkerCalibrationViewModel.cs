@@ -39,9 +39,9 @@ namespace UIController.ViewModels.PackTrackCalibration
             };
 
             // Перевод координат в метры в плоскости "Barrier Zone"
-            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.PixelToPlaneCoordinates(PackTrackPlaneEnum.Barrier, pack2D, out _near);
+            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.PixelToPlaneCoordinates(PackTrackPlaneEnum.Near, pack2D, out _near);
             // Перевод координат в метры в плоскости "Busy Zone"
-            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.PixelToPlaneCoordinates(PackTrackPlaneEnum.Report, pack2D, out _far);
+            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.PixelToPlaneCoordinates(PackTrackPlaneEnum.Far, pack2D, out _far);
 
             // The out arguments write the fields directly without notifying, so the view learns of
             // both new points only here.

@@ -100,7 +100,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             CurrentJob = job as IJobType;
 
             WindowManager.Instance.
-                UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "CurrentUserJobModelChangedExecute..started.");
+                UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "CurrentUserJobModelChangedExecute..started.");
 
             InitializeFromJobManagerCurrentJob();
 
@@ -150,7 +150,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             }
 
             WindowManager.Instance.
-                UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "CurrentUserJobModelChangedExecute..finished.");
+                UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "CurrentUserJobModelChangedExecute..finished.");
         }
         /// <summary>
         /// Handles the object changed event received from configuration.
@@ -159,10 +159,10 @@ namespace UIController.ViewModels.PackTrackCalibration
         {
             // Any edit made by an operator switches a non-user profile to the user profile, so the
             // job is marked as changed from its preset.
-            if (CurrentJob.UserProfile != null && CurrentJob.UserProfile != UserProfiles.USR_PROFILE_USR
-                && CurrentUserType == UserClassTypesEnum.OPERATOR)
+            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != 1
+                && CurrentUserType == UserClassTypesEnum.Monitor)
             {
-                CurrentJob.UserProfile = UserProfiles.USR_PROFILE_USR;
+                CurrentJob.UserProfile = 1;
             }
         }
 
@@ -171,10 +171,10 @@ namespace UIController.ViewModels.PackTrackCalibration
         /// </summary>
         private void OnParamChangedEvent(string parameterName, IParamTool<string, object> parameterSerializationBaseParentObject)
         {
-            if (CurrentJob.UserProfile != null && CurrentJob.UserProfile != UserProfiles.USR_PROFILE_USR
-                && CurrentUserType == UserClassTypesEnum.OPERATOR)
+            if (CurrentJob.UserProfile != null && (int)CurrentJob.UserProfile != 1
+                && CurrentUserType == UserClassTypesEnum.Monitor)
             {
-                CurrentJob.UserProfile = UserProfiles.USR_PROFILE_USR;
+                CurrentJob.UserProfile = 1;
             }
         }
 
@@ -257,7 +257,7 @@ namespace UIController.ViewModels.PackTrackCalibration
         {
             if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.ApplyPackTrackCalibration())
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot apply PackTrack calibration!");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot apply PackTrack calibration!");
             }
 
             // The in-progress and completed flags are cleared whether or not the apply succeeded;
@@ -275,7 +275,7 @@ namespace UIController.ViewModels.PackTrackCalibration
 
             if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.PackTrackCalibrationManager.StartCalibration(SelectedDevicePosition, IsMirrored))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot start PackTrack calibration!");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot start PackTrack calibration!");
             }
 
             // Progress is reset and the in-progress flag is set even when StartCalibration fails;
@@ -324,7 +324,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             _nearTimer.Stop();
 
             if (_calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted
-                || _calibrateNearResult == CalibratePlaneResultEnum.PlaneCalibrated)
+                || _calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted)
             {
                 NearPlaneCalibrationProgress = 100d;
             }
@@ -350,7 +350,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             _farTimer.Stop();
 
             if (_calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted
-                || _calibrateFarResult == CalibratePlaneResultEnum.PlaneCalibrated)
+                || _calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted)
             {
                 FarPlaneCalibrationProgress = 100d;
             }
@@ -763,11 +763,11 @@ namespace UIController.ViewModels.PackTrackCalibration
             {
                 WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(
                     (IImageAcquisitionRecipeBase)CurrentIar,
-                    isPlaying ? ConfigurationModes.Live : ConfigurationModes.Idle);
+                    isPlaying ? ConfigurationModes.LiveRun : ConfigurationModes.Offline);
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox(
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotChangeDeviceMode", "Text", ""),
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text", ""),
@@ -796,7 +796,7 @@ namespace UIController.ViewModels.PackTrackCalibration
         protected override void OnCurrentIarTreeItemChanged()
         {
             WindowManager.Instance.
-                UIControllerComponent.Diagnostics.Logger.log(logLevels.logINFO, "Enter.");
+                UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Enter.");
 
             // The cast check means that non-IAR tree items are ignored.
             if ((SelectedIarTreeItem as IIarTreeItemType) == null
@@ -855,7 +855,7 @@ namespace UIController.ViewModels.PackTrackCalibration
                 else
                 {
                     WindowManager.Instance.
-                        UIControllerComponent.Diagnostics.Logger.log(logLevels.logWARNING, "Filmstrip: received null image or tool results.");
+                        UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Filmstrip: received null image or tool results.");
                 }
             }
             else
@@ -863,7 +863,7 @@ namespace UIController.ViewModels.PackTrackCalibration
                 if (FilmStripSelectedItem == null)
                 {
                     WindowManager.Instance.
-                        UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "ImageAndToolResults is null.");
+                        UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "ImageAndToolResults is null.");
                     return;
                 }
 
@@ -1004,8 +1004,8 @@ namespace UIController.ViewModels.PackTrackCalibration
         {
             // Job changes are allowed only while the device is idle. A null mode compares false
             // here, but below it is treated as Idle for the converter.
-            CanChangeJob = obj == ConfigurationModes.Idle;
-            AdjustabilityConverter.Current.CurrentConfigurationMode = obj.HasValue ? obj.Value : ConfigurationModes.Idle;
+            CanChangeJob = obj == ConfigurationModes.Offline;
+            AdjustabilityConverter.Current.CurrentConfigurationMode = obj.HasValue ? obj.Value : ConfigurationModes.Offline;
         }
 
         private void OnLastPackTrackCalibrationInfoChanged(IPackTrackCalibrationInfo obj)
@@ -1033,7 +1033,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             // get actual acquired image pointer
             if (imageAndToolResults == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "Null imageAndToolResults unexpected!");
                 return;
             }

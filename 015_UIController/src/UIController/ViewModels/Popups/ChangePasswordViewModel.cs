@@ -30,7 +30,7 @@ namespace UIController.ViewModels.Popups
             // A failed subscribe is only logged, the popup still opens, and popup messages may
             // then not be shown.
             if (!PopupManager.Current.Subscribe(this))
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
         }
 
         #region Commands Properties

@@ -177,7 +177,7 @@ namespace UIController.ViewModels.Popups
                 // connection is kept.
                 if (!IPAddress.TryParse(ipAddress, out ip))
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Cannot parse ip address: " + ipAddress);
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot parse ip address: " + ipAddress);
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotParseIpAddress", "Text"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     return;
                 }
@@ -224,7 +224,7 @@ namespace UIController.ViewModels.Popups
             switch (result)
             {
                 case ConnectToDataResult.WrongParameters:
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " wrong parameters");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " wrong parameters");
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.WrongParametes", "Text", "Wrong Parameters"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.ForceSerialPortConnectionResetEvent();
                     break;
@@ -233,24 +233,24 @@ namespace UIController.ViewModels.Popups
                     DeviceSelectionHelper.SetUserDevice(spc.OnlineDevice);
                     break;
                 case ConnectToDataResult.NoDevice:
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " no device connected");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " no device connected");
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.NoDeviceConnected", "Text", "No Device Connected"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.ForceSerialPortConnectionResetEvent();
                     break;
                 case ConnectToDataResult.DeviceAlreadyConnected:
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " is already connected");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " is already connected");
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SerialPortAlreadyConnected", "Text", "Already Connected"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.ForceSerialPortConnectionResetEvent();
                     break;
                 case ConnectToDataResult.PortAlreadyOpen:
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " is already in use");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " is already in use");
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SerialPortAlreadyInUse", "Text", "Port Already in Use"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.ForceSerialPortConnectionResetEvent();
                     break;
                 // Any result not listed above, including new enum members, is reported as a PPP
                 // connection failure.
                 default:
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " PPP Connection Failure");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Serial Port " + WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.PortNames[SelectedSerialPort] + " PPP Connection Failure");
                     WindowManager.Instance.ShowMessageBox(string.Format(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SerialPortPPPConnectionFailure", "Text", "PPP Connection Failure"), WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder), WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text"), MessageBoxButton.OK);
                     WindowManager.Instance.UIControllerComponent.Managers.SerialPortConnectionManager.ForceSerialPortConnectionResetEvent();
                     break;

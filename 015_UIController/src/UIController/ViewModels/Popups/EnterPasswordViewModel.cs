@@ -28,7 +28,7 @@ namespace UIController.ViewModels.Popups
         public EnterPasswordViewModel()
         {
             if (!PopupManager.Current.Subscribe(this))
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
         }
 
         //Properties
@@ -109,7 +109,7 @@ namespace UIController.ViewModels.Popups
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
 
                     return;
                 }

@@ -226,7 +226,7 @@ namespace UIController.ViewModels.Popups
                 catch (Exception ex)
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.ERROR, "Cannot set environment: " + ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
                     // Other failures close the popup as failed, then execution continues with
                     // synchronizationInformation still null.
                     ClosePopup(false);

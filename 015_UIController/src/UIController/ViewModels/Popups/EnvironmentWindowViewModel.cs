@@ -39,7 +39,7 @@ namespace UIController.ViewModels.Popups
         private IPackTrackCalibrationInfo _packTrackCalibratinInfo;
         private ICommand _aquirePpiCommand;
         /// <summary>
-        /// XML names of changed parameters flagged NeedResetEnum.Ivs; a name is stored once even if
+        /// XML names of changed parameters flagged NeedResetEnum.Device; a name is stored once even if
         /// the parameter changes many times.
         /// </summary>
         private readonly IList<string> _changedNeedResetParamList = new List<string>();
@@ -103,12 +103,12 @@ namespace UIController.ViewModels.Popups
         /// </summary>
         private void Environment_ParamChangedEvent(string parameterName, IParamTool<string, object> parameterSerializationBaseParentObject)
         {
-            if ((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Ivs)
+            if ((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Device)
             {
                 if (!_changedNeedResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
                     _changedNeedResetParamList.Add((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name);
             }
-            if ((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.IvsGUI)
+            if ((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Gui)
             {
                 if (!_changedNeedGUIResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
                 {
@@ -244,7 +244,7 @@ namespace UIController.ViewModels.Popups
                 catch (System.Exception ex)
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, "Cannot set environment: " + ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot set environment: " + ex.ToString());
                     // Other failures close the popup but continue, so iser may still be null when
                     // it reaches ManageIJobInformation.
                     ClosePopup(false);
@@ -277,8 +277,8 @@ namespace UIController.ViewModels.Popups
                 }
                 catch (System.Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, ex.ToString());
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.errors, "Cannot set illuminator.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot set illuminator.");
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Cannot set illuminator.", "Text"));
                     illuminatorChanged = false;
                     ClosePopup(false);
@@ -331,9 +331,9 @@ namespace UIController.ViewModels.Popups
         {
             foreach (object obj in collection)
             {
-                if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Ivs && _changedNeedResetParamList.Contains((obj as XmlElement).Name))
+                if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Device && _changedNeedResetParamList.Contains((obj as XmlElement).Name))
                 {
-                    IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.Ivs);
+                    IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.Device);
                     if (obj is IParam<string>)
                     {
                         return !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value);
@@ -368,9 +368,9 @@ namespace UIController.ViewModels.Popups
         {
             foreach (object obj in collection)
             {
-                if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.IvsGUI && _changedNeedGUIResetParamList.Contains((obj as XmlElement).Name))
+                if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Gui && _changedNeedGUIResetParamList.Contains((obj as XmlElement).Name))
                 {
-                    IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.IvsGUI);
+                    IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.Gui);
                     if (obj is IParam<string>)
                     {
                         return !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value);

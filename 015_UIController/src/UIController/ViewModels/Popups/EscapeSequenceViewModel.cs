@@ -9,9 +9,8 @@ using System.Windows.Input;
 using UIController.Base;
 using UIController.Helpers;
 using UIController.ViewModels.Base;
-using UIController.Models;
 using System.Linq;
-using Extensions;
+using BaseInterfaces;
 using System.Collections.Generic;
 using Common.Interfaces.Device;
 

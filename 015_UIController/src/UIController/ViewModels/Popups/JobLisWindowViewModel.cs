@@ -478,21 +478,21 @@ namespace UIController.ViewModels.Popups
             {
                 // The job's cluster mode is read from its first task only. A job with no tasks
                 // would throw here.
-                isSaveOnClusterCheckedByDefault = job.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == EnumClusterOperatingMode.ClusterMode;
+                isSaveOnClusterCheckedByDefault = job.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == (int)EnumClusterOperatingMode.Synchronized;
             }
             else
             {
                 EnumClusterOperatingMode? clusterOperatingMode = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.ClusterOperatingMode;
                 // The HasValue test is redundant because comparing a null nullable with an enum
                 // value is already false. It is kept for clarity.
-                isSaveOnClusterCheckedByDefault = clusterOperatingMode == EnumClusterOperatingMode.ClusterMode && clusterOperatingMode.HasValue;
+                isSaveOnClusterCheckedByDefault = clusterOperatingMode == EnumClusterOperatingMode.Synchronized && clusterOperatingMode.HasValue;
             }
 
             // Cloning the master configuration is offered only when saving on device, from a
             // master, not as a slave save, and outside a remote session.
             if (slaveSave || !WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.IsMaster ||
                 type != ConfigurationPopupType.SaveOnDevice ||
-                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Remote)
+                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Monitor)
             {
                 CloneMasterConfigurationVisibility = Visibility.Collapsed;
             }
@@ -625,7 +625,7 @@ namespace UIController.ViewModels.Popups
             }
             catch (Exception exc)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exc.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exc.ToString());
                 WindowManager.Instance.ShowMessageBox(this.OwnerWindow, 
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.CannotRemoveJob", "Text"));
                 return;
@@ -718,7 +718,7 @@ namespace UIController.ViewModels.Popups
 
             // Remote sessions restore the monitor mode. Any other session restores the
             // configuration mode, if one was recorded.
-            if (currentConnectionMode == ConnectionModes.Remote && lastDeviceMonitorMode != null)
+            if (currentConnectionMode == ConnectionModes.Monitor && lastDeviceMonitorMode != null)
             {
                 if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.LastDeviceMonitorMode !=
                     lastDeviceMonitorMode)
@@ -780,7 +780,7 @@ namespace UIController.ViewModels.Popups
                 }
                 catch (Exception exc)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exc.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exc.ToString());
                     WindowManager.Instance.ShowMessageBox(this.OwnerWindow, 
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Cannot save job.", "Text"));
                     return false;
@@ -800,7 +800,7 @@ namespace UIController.ViewModels.Popups
                     {
                         string message = unreachableSlaves.Aggregate("Slave: ", (current, device) => current + device.DetectedSerialNumber + " ");
                         message += "- failed";
-                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, message);
+                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, message);
                         WindowManager.Instance.ShowMessageBox(this.OwnerWindow, message);
                         return false;
                     }
@@ -809,7 +809,7 @@ namespace UIController.ViewModels.Popups
                     { 
                             string message = unreachableSlaves.Aggregate("Slave: ", (current, device) => current + device.DetectedSerialNumber + " ");
                             message += "- failed";
-                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, message);
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, message);
                             WindowManager.Instance.ShowMessageBox(this.OwnerWindow, message);
                             return false;
                     }
@@ -828,7 +828,7 @@ namespace UIController.ViewModels.Popups
                 }
                 catch(Exception exc)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exc.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exc.ToString());
                     WindowManager.Instance.ShowMessageBox(this.OwnerWindow, WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SaveClusterJobFailure", "Text"));
                     return false;
                 }
@@ -842,7 +842,7 @@ namespace UIController.ViewModels.Popups
                     {
                         failedSlavesClusterIds += device.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " ";
                     }
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot save cluster job " + JobToSaveName + " on slaves " + failedSlavesClusterIds);
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot save cluster job " + JobToSaveName + " on slaves " + failedSlavesClusterIds);
                     WindowManager.Instance.ShowMessageBox(this.OwnerWindow, 
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SaveClusterJobFailureOnSlaves", "Text") + " " + failedSlavesClusterIds);
                     return false;
@@ -861,7 +861,7 @@ namespace UIController.ViewModels.Popups
                 }
                 catch (Exception exc)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exc.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exc.ToString());
                     WindowManager.Instance.ShowMessageBox(this.OwnerWindow, 
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Cannot save job.", "Text"));
                     return false;
@@ -929,7 +929,7 @@ namespace UIController.ViewModels.Popups
             if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.CurrentJobListItem != JobListNewSelectedItem)
             {
                 if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType ==
-                    ConnectionModes.Remote && WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType.HasValue)
+                    ConnectionModes.Monitor && WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType.HasValue)
                 {
                     if (!DeviceSelectionHelper.OpenJobFromDeviceMonitorSession(JobListNewSelectedItem, IsSetAsStartupJobChecked))
                     {
@@ -951,7 +951,7 @@ namespace UIController.ViewModels.Popups
 
         private bool StartLiquidLensRecalibration(bool isAutomaticChecked)
         {
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logDEBUG, "Enter StartLiquidLensRecalibration");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Enter StartLiquidLensRecalibration");
 
             // A temporary running job is lost when recalibrating with another job, so the user has
             // to confirm first. Automatic mode has a null selection, so it always differs and
@@ -1006,7 +1006,7 @@ namespace UIController.ViewModels.Popups
             }
 
             WindowManager.Instance.SetContentPlaceholder(typeof(ILiquidLensRecalibrationView), false, imageAcquisitionRecipeBase, synchronizationInformationExtended.CurrentJob, isAutomaticChecked);  
-            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logDEBUG, "Exit StartLiquidLensRecalibration");
+            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "Exit StartLiquidLensRecalibration");
             return true;
         }
 
@@ -1047,7 +1047,7 @@ namespace UIController.ViewModels.Popups
             // Remote and no-session cases start a new configuration session, and a remote session
             // is closed first. A local session opens the job inside the existing session. Any
             // other session type is unsupported.
-            if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Remote &&
+            if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Monitor &&
                 WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType.HasValue)
             {
                 IIVSDevice device = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
@@ -1075,7 +1075,7 @@ namespace UIController.ViewModels.Popups
                     return false;
                 }
             }
-            else if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Local && 
+            else if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration && 
                 WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType.HasValue)
             {
                 WindowManager.Instance.ResetContentPlaceholder(null, false, null, 0, null);

@@ -104,7 +104,7 @@ namespace UIController.ViewModels.Popups
                 if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.AbortNetAutoset())
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.NetAutosetError", "Text", ""));
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot abort net autoset.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot abort net autoset.");
                 }
             }).BeginInvoke(null, null);
             ClosePopup(true);

@@ -46,7 +46,7 @@ namespace UIController.ViewModels.Popups
             // hidden.
             if ((PopupManager.Current.GetLast( out popupMessage , out level )) == false)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log( logLevels.logERROR , "Cannot get last popup message." );        
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log( logLevels.Error , "Cannot get last popup message." );        
                 MessageTranslationID = "";
                 IsNotShowAgainSelected = false;
                 IsNotShowAgainVisible = false;
@@ -147,7 +147,7 @@ namespace UIController.ViewModels.Popups
             {
                 if (!PopupManager.Current.MaskLast())
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot mask last popup message.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot mask last popup message.");
                 }    
             }
 

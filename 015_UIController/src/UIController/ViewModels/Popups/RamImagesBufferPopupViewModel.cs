@@ -309,7 +309,7 @@ namespace UIController.ViewModels.Popups
             // logged.
             if (!entry.EndsWith(".bmp") && !entry.EndsWith(".jpg") && !entry.EndsWith(".raw") && !entry.EndsWith(".png") && !entry.EndsWith(".tiff"))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.LL_ERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                                                                                     "Zip entry extension not valid for entry: " + entry);
                 return null;
             }
@@ -361,7 +361,7 @@ namespace UIController.ViewModels.Popups
 
             if (imageSource == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.LL_ERROR, "Found a null image.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Found a null image.");
                 return null;
             }
 

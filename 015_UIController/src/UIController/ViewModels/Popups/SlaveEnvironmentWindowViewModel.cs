@@ -10,6 +10,7 @@ using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Device;
 using Managers.PackTrack;
+using GalaSoft.MvvmLight.Command;
 using UIController.Base;
 using UIController.ViewModels.Base;
 using BaseInterfaces;
@@ -133,7 +134,7 @@ namespace UIController.ViewModels.Popups
                                     (Device as DomainObjects.Devices.IVSDevice).SetDeviceRoleReducedFromInfo(enumDeviceRoleReduced.Slave, true);
                                     break;
                                 case ClusterRoleEnum.Auto:
-                                    (Device as DomainObjects.Devices.IVSDevice).SetDeviceRoleReducedFromInfo(enumDeviceRoleReduced.Auto, true);
+                                    (Device as DomainObjects.Devices.IVSDevice).SetDeviceRoleReducedFromInfo(enumDeviceRoleReduced.Standalone, true);
                                     break;
                                 default:
                                     // A role outside Master, Slave or Auto aborts construction.
@@ -201,12 +202,12 @@ namespace UIController.ViewModels.Popups
         {
             // The parameter is cast both to IParam and to XmlElement, so every reported parameter
             // must implement both. Otherwise this throws on null.
-            if (((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == NeedResetEnum.NeedColdReset) && !_changedNeedResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
+            if (((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == NeedResetEnum.Device) && !_changedNeedResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
             {
                 _changedNeedResetParamList.Add((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name);
             }
 
-            if (((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == NeedResetEnum.NeedResetOfGui) && !_changedNeedGUIResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
+            if (((parameterSerializationBaseParentObject[parameterName] as IParam).NeedReset == NeedResetEnum.Gui) && !_changedNeedGUIResetParamList.Contains((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name))
             {
                 _changedNeedGUIResetParamList.Add((parameterSerializationBaseParentObject[parameterName] as XmlElement).Name);
             }
@@ -358,7 +359,7 @@ namespace UIController.ViewModels.Popups
                 catch (Exception ex)
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot set environment: " + ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
                     // Unlike the ManagersException path, this closes the popup and still goes on
                     // to end the session and apply the illuminator.
                     ClosePopup(false);
@@ -390,8 +391,8 @@ namespace UIController.ViewModels.Popups
                 }
                 catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, ex.ToString());
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot set Slave illuminator.");
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set Slave illuminator.");
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Cannot set illuminator."));
                     illChanged = false;
                     ClosePopup(false);
@@ -455,12 +456,12 @@ namespace UIController.ViewModels.Popups
         {
             foreach (var item in collection)
             {
-                if (item is IParam && (item as IParam).NeedReset == NeedResetEnum.NeedColdReset
+                if (item is IParam && (item as IParam).NeedReset == NeedResetEnum.Device
                     && _changedNeedResetParamList.Contains((item as XmlElement).Name))
                 {
                     // The match in the copy is found by XML element name and reset type. A null
                     // match throws when its value is read.
-                    var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.NeedColdReset);
+                    var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.Device);
 
                     if (item is IParam<string>)
                     {
@@ -497,10 +498,10 @@ namespace UIController.ViewModels.Popups
         {
             foreach (var item in collection)
             {
-                if (item is IParam && (item as IParam).NeedReset == NeedResetEnum.NeedResetOfGui
+                if (item is IParam && (item as IParam).NeedReset == NeedResetEnum.Gui
                     && _changedNeedGUIResetParamList.Contains((item as XmlElement).Name))
                 {
-                    var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.NeedResetOfGui);
+                    var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.Gui);
 
                     if (item is IParam<string>)
                     {

@@ -33,7 +33,7 @@ namespace UIController.ViewModels.Popups
         {
             // If subscribing fails the popup still opens; only an error is logged.
             if (!UIController.UIControllerManagers.PopupManager.PopupManager.Current.Subscribe(this))
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot subscribe popup manager client.");
             //default user - last startup user
             NewUser = (int) WindowManager.Instance.UIControllerComponent.SettingsManager.GetValue(KnownProperties.LastStartupUser);
         }

@@ -23,13 +23,13 @@ namespace UIController.Commands.Menu.Device
             switch (autolearnResult)
             {
                 // Failure and chart-not-found stop here; only success goes on to copy the value.
-                case Managers.Enums.PpiAutolearnResultEnum.AquirePpiFailure:
+                case Managers.Enums.PpiAutolearnResultEnum.Failure:
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.AquirePpiFailure"));
                     return;
-                case Managers.Enums.PpiAutolearnResultEnum.AquirePpiSuccess:
+                case Managers.Enums.PpiAutolearnResultEnum.Ok:
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.AquirePpiSuccess"));
                     break;
-                case Managers.Enums.PpiAutolearnResultEnum.AquirePpiTexChartNotFound:
+                case Managers.Enums.PpiAutolearnResultEnum.TextChartNotFound:
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.AquirePpiTexChartNotFound"));
                     return;
             }

@@ -61,7 +61,7 @@ namespace UIController.Commands.Menu.Device
                 return;
         
             // Overwrites any existing file at the chosen path with the whole package.
-            File.WriteAllBytes(fileName, backupPackage.ToArray());
+            System.IO.File.WriteAllBytes(fileName, backupPackage.ToArray());
 
             WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Success"), 

@@ -48,13 +48,13 @@ namespace UIController.Commands.Menu.Device
             // A null or empty stream is reported as a failed backup and no file is written.
             if (backupFile == null || backupFile.Length == 0)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.info, "Cluster Backup failed: empty zip file");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Information, "Cluster Backup failed: empty zip file");
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.ClusterBackupFailedEmptyZipFile", "Text", ""),
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text", ""), MessageBoxButton.OK);
                 return;
             }
             // Overwrites any existing file at the chosen path; a write failure here is not caught.
-            File.WriteAllBytes(fileName, backupFile.ToArray());
+            System.IO.File.WriteAllBytes(fileName, backupFile.ToArray());
             WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Success", "Text", ""),
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text", ""), MessageBoxButton.OK);
         }

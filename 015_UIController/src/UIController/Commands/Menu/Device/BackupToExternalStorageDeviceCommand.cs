@@ -28,11 +28,11 @@ namespace UIController.Commands.Menu.Device
             {
                 switch(WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.BackupRestoreManager.BackupToExternalStorageDevice())
                 {
-                    case enumExternalStorageDeviceOperationResult.Success:
+                    case enumExternalStorageDeviceOperationResult.Ok:
                         WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Success", "Text", ""),
                             WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text", ""), MessageBoxButton.OK);
                         break;
-                    case enumExternalStorageDeviceOperationResult.StorageDeviceNotConnected:
+                    case enumExternalStorageDeviceOperationResult.NotConnected:
                         WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.StorageDeviceNotConnected", "Text", ""),
                             WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention", "Text", ""), MessageBoxButton.OK);
                         break;

@@ -54,7 +54,7 @@ namespace UIController.Commands.Menu.Device
         public override BaseInterfaces.Enums.UserClassTypesEnum RequiredUserLevel
         {
             // Operators and higher may run this.
-            get { return BaseInterfaces.Enums.UserClassTypesEnum.Operator; }
+            get { return BaseInterfaces.Enums.UserClassTypesEnum.Monitor; }
         }
 
         protected override Managers.Managers getManagers()

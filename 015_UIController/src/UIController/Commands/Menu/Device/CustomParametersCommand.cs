@@ -27,7 +27,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception exc)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logLEVEL_ERROR, exc.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, exc.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.RamImagesBufferInsufficientMemorySaving", "Text", ""));
             }
         }

@@ -35,7 +35,7 @@ namespace UIController.Commands.Menu.Device
         public override BaseInterfaces.Enums.UserClassTypesEnum RequiredUserLevel
         {
             // Needs Power_User level or higher.
-            get { return BaseInterfaces.Enums.UserClassTypesEnum.Power_User; }
+            get { return BaseInterfaces.Enums.UserClassTypesEnum.InstallerBasic; }
         }
     }
 }

@@ -14,7 +14,6 @@ using UIController.Base;
 using UIController.WindowsInterfaces;
 using Microsoft.Win32;
 using Managers.Commands;
-using Managers.UserManager;
 using Common.PopupManager;
 using Managers;
 using Managers.Exceptions;
@@ -74,7 +73,7 @@ namespace UIController.Commands.Menu.Device
         public override BaseInterfaces.Enums.UserClassTypesEnum RequiredUserLevel
         {
             // No user level is required to run this command.
-            get { return UserClassTypesEnum.None; }
+            get { return UserClassTypesEnum.Monitor; }
         }
         #endregion
         #region events
@@ -113,7 +112,7 @@ namespace UIController.Commands.Menu.Device
             sem = new EventWaitHandle(false, EventResetMode.AutoReset);
             if(!UIController.UIControllerManagers.PopupManager.PopupManager.Current.Subscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
             }
             // The selection popup hands its checked devices back through this command; ReceiveData
             // stores them in _selectableDevices.
@@ -123,7 +122,7 @@ namespace UIController.Commands.Menu.Device
         {
             if (!UIController.UIControllerManagers.PopupManager.PopupManager.Current.Unsubscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot unsubscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot unsubscribe popup manager client.");
             }
         }
         #endregion
@@ -247,7 +246,7 @@ namespace UIController.Commands.Menu.Device
             // order.
             if (multiPackageNodes.Count == 0)//simple package
             {
-                var buffer = File.ReadAllBytes(files.First());
+                var buffer = System.IO.File.ReadAllBytes(files.First());
                 var bufferStream = new MemoryStream(buffer);
                 memoryStreams.Add(bufferStream);
             }
@@ -266,7 +265,7 @@ namespace UIController.Commands.Menu.Device
             WindowManager.Instance.ShowMessageBox(
                                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.MultiDeviceUploadResetInformation"),
                                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.MultiDeviceUploadResetInformationTitle"),
-                                width: 340, height: 150);
+                                width: 340, heigth: 150);
 
             try
             {
@@ -279,7 +278,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox(
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.ProblemInUpdate"),
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentChanged.Title")
@@ -349,7 +348,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
             }
         }
 

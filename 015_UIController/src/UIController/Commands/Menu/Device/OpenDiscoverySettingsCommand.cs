@@ -20,7 +20,7 @@ namespace UIController.Commands.Menu.Device
             var selectedDevice = parameter as IEthernetDevice;
             if (selectedDevice == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Selected device does not exist.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Selected device does not exist.");
 
                 return;
             }
@@ -41,7 +41,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception exc)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, exc.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, exc.ToString());
             }
         }
 

@@ -52,7 +52,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.GetRamImageBufferZipFile failed.", "Text", ""));
                 return;
             }
@@ -67,7 +67,7 @@ namespace UIController.Commands.Menu.Device
             {
                 // Any exception from the dialog is treated as the low-space case below and only
                 // logged and reported.
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
                 // When there is insufficient space to save all the images in ram - popup the suitable warning to the user
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.RamImagesBufferInsufficientMemorySaving", "Text", ""));
             }

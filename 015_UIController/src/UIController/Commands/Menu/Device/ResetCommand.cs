@@ -79,7 +79,7 @@ namespace UIController.Commands.Menu.Device
             //Reset
             try
             {
-                UIControllerComponent.Managers.SynchronizationManager.Reset();
+                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.Reset();
             }
             catch (ManagersException managersException)
             {
@@ -90,7 +90,7 @@ namespace UIController.Commands.Menu.Device
             catch (Exception exception)
             {
                 //Log error
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exception.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exception.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.ResetFailure.Text", "Text"),
                                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentChanged.Title", "Text"));
                 return;
@@ -104,7 +104,7 @@ namespace UIController.Commands.Menu.Device
             catch (Exception ex2)
             {
                 //Log error
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, ex2.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex2.ToString());
             }
         }
 
@@ -122,7 +122,7 @@ namespace UIController.Commands.Menu.Device
             }
             if (CurrentDevice != null)
             {
-                if (UIControllerComponent.Managers.SynchronizationManager.UserDevice.IsSimulator)
+                if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.IsSimulator)
                 {
                     return false;
                 }

@@ -43,7 +43,7 @@ namespace UIController.Commands.Menu.Device
         {
             get
             {
-                return UserClassTypesEnum.Admin;
+                return UserClassTypesEnum.InstallerBasic;
             }
         }
 

@@ -31,7 +31,7 @@ namespace UIController.Commands.Menu.Device
                 ("PopupMessage.RestoreAllNotification", "Text", ""), "", MessageBoxButton.YesNo) == MessageBoxResult.No) return;
             try
             {
-                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.All);
+                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.FactoryDefaults);
             }
             catch (ManagersException mex)
             {
@@ -44,7 +44,7 @@ namespace UIController.Commands.Menu.Device
             {
                 // Any other failure is logged in full and shown as a restore failure; the reset is
                 // skipped.
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.RestoreDefaultsFailure", "Text", ""),
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentChanged.Title", "Text", ""));
                 return;

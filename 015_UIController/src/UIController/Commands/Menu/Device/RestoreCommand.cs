@@ -34,7 +34,7 @@ namespace UIController.Commands.Menu.Device
                 return;
 
             // The whole file is loaded into memory and handed to the restore manager as a stream.
-            byte[] myByteArray = File.ReadAllBytes(selectedPaths.First());
+            byte[] myByteArray = System.IO.File.ReadAllBytes(selectedPaths.First());
             MemoryStream myMemoryStream = new MemoryStream(myByteArray);
 
             var formatRestorePackage = true;
@@ -43,7 +43,7 @@ namespace UIController.Commands.Menu.Device
                 var result = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.BackupRestoreManager.Restore(myMemoryStream, formatRestorePackage);
                 switch (result)
                 {
-                    case RestoreResultEnum.Success:
+                    case RestoreResultEnum.Ok:
                         WindowManager.Instance.ShowMessageBox(
                             WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.RestoreSuccessfully"), 
                             WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.Attention"), 
@@ -68,7 +68,7 @@ namespace UIController.Commands.Menu.Device
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                         "PopupMessage.Attention"));
                         break;
-                    case RestoreResultEnum.CorruptedRestorePackage:
+                    case RestoreResultEnum.CorruptedFile:
                         WindowManager.Instance.ShowMessageBox(
                             WindowManager.Instance.UIControllerComponent.
                                 LanguagesManager.Translate(
@@ -76,7 +76,7 @@ namespace UIController.Commands.Menu.Device
                                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                     "PopupMessage.Attention"));
                         break;
-                    case RestoreResultEnum.IncompatiblePackage:
+                    case RestoreResultEnum.IncompatibleModel:
                         WindowManager.Instance.ShowMessageBox(
                             WindowManager.Instance.UIControllerComponent.
                                 LanguagesManager.Translate(

@@ -75,11 +75,11 @@ namespace UIController.Commands.Menu.Device
             // true maps to Full, false to WithoutJobs.
             if (defaultsWithJobs)
             {
-                option = RestoreDefaultsOptionsEnum.Full;
+                option = RestoreDefaultsOptionsEnum.FactoryDefaults;
             }
             else
             {
-                option = RestoreDefaultsOptionsEnum.WithoutJobs;
+                option = RestoreDefaultsOptionsEnum.Environment;
             }
 
             try
@@ -94,7 +94,7 @@ namespace UIController.Commands.Menu.Device
             }
             catch (Exception ex)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.RestoreDefaultsFailure", "Text", ""),
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentChanged.Title", "Text", ""));
                 return;

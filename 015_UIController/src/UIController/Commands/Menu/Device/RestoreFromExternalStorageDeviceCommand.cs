@@ -40,7 +40,7 @@ namespace UIController.Commands.Menu.Device
                 // Informs user about restore result. If restore failed, exception is raised.
                 switch (restoreResult)
                 {
-                    case enumExternalStorageDeviceOperationResult.succeeded:
+                    case enumExternalStorageDeviceOperationResult.Ok:
                         // Inform the user.
                         // We need to use this method to display this undismissiveble informative message because we found too many reasons to avoid use of
                         // the StandardWindow facility.
@@ -62,7 +62,7 @@ namespace UIController.Commands.Menu.Device
                         break;
                     // A missing storage device is not treated as an error: the user is told and no
                     // reset happens.
-                    case enumExternalStorageDeviceOperationResult.notConnected:
+                    case enumExternalStorageDeviceOperationResult.NotConnected:
                         // If failed to restore, display information pop up message.
                         WindowManager.Instance.ShowMessageBox(
                             WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.StorageDeviceNotConnected", "Text"),
@@ -72,7 +72,7 @@ namespace UIController.Commands.Menu.Device
                     default:
                     // valueNone and any unknown result are turned into an exception so that the
                     // shared handler reports them.
-                    case enumExternalStorageDeviceOperationResult.valueNone:                        
+                    case enumExternalStorageDeviceOperationResult.NotOk:                        
                         throw new InvalidOperationException();
                 }
             }

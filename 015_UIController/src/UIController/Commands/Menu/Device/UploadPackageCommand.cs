@@ -50,7 +50,7 @@ namespace UIController.Commands.Menu.Device
             // A failed subscription is only logged; construction still succeeds.
             if (!PopupManager.Current.Subscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Cannot subscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
             }
         }
 
@@ -58,7 +58,7 @@ namespace UIController.Commands.Menu.Device
         {
             if (!PopupManager.Current.Unsubscribe(this))
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, "Cannot unsubscribe popup manager client.");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot unsubscribe popup manager client.");
             }
         }
 
@@ -136,7 +136,7 @@ namespace UIController.Commands.Menu.Device
                 }
 
                 // The file is read again in full so the whole .package is uploaded as one stream.
-                byte[] packageByteArray = File.ReadAllBytes(fileNames.First());
+                byte[] packageByteArray = System.IO.File.ReadAllBytes(fileNames.First());
                 MemoryStream packageMemoryStream = new MemoryStream(packageByteArray);
 
                 var content = string.Empty;
@@ -238,14 +238,14 @@ namespace UIController.Commands.Menu.Device
             }
             
             {
-                var result = UploadPackageResultEnum.Success;
+                var result = UploadPackageResultEnum.Ok;
                 try
                 {
                     // All collected streams go to the device in one upload call.
                     result = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UploadPackage(listOfWxpacks);
                     switch (result)
                     {
-                        case Managers.DeviceCommunicationInterface.Base.UploadPackageResultEnum.Success:
+                        case Managers.DeviceCommunicationInterface.Base.UploadPackageResultEnum.Ok:
                             System.Action resetAction = () =>
                                 new ResetCommand(UserDeviceForFirmwareUpdate).Execute(true);
 
@@ -264,14 +264,14 @@ namespace UIController.Commands.Menu.Device
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                         "PopupMessage.Attention"));
                             break;
-                        case UploadPackageResultEnum.CorruptedRestorePackage:
+                        case UploadPackageResultEnum.CorruptedFile:
                             WindowManager.Instance.ShowMessageBox(
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                         "PopupMessage.UploadPackageCorruptedFile", "Text", "PopupMessage.UploadPackageCorruptedFile"),
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                         "PopupMessage.Attention"));
                             break;
-                        case UploadPackageResultEnum.IncompatiblePackage:
+                        case UploadPackageResultEnum.IncompatibleModel:
                             WindowManager.Instance.ShowMessageBox(
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
                                         "PopupMessage.UploadPackageIncompatibleModel", "Text", "PopupMessage.UploadPackageIncompatibleModel"),
@@ -288,7 +288,7 @@ namespace UIController.Commands.Menu.Device
                 }
                     catch (Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.error, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                     WindowManager.Instance.ShowMessageBox(
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.ProblemInUpdate"),
                         WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentChanged.Title"));

@@ -39,7 +39,7 @@ namespace UIController.Commands.Menu.File
                 }
                 catch (System.Exception ex)
                 {
-                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, ex.ToString());
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, ex.ToString());
                 }
             }).BeginInvoke(null, null);
         }
@@ -51,7 +51,7 @@ namespace UIController.Commands.Menu.File
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Standard; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
         protected override void concreteClassCustomDispose()

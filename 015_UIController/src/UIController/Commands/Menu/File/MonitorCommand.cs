@@ -79,6 +79,7 @@ namespace UIController.Commands.Menu.File
                 }
                 // The content area is cleared before the session starts; if the start fails, the
                 // area stays empty.
+                var devIndex = (int)ConfigurationViewModel.ViewMode.Master;
                 WindowManager.Instance.ResetContentPlaceholder(null, false, null, devIndex, null);
                 if (!DeviceSelectionHelper.StartMonitorSessionOnCurrentJob(out monitorInformation))
                 {
@@ -103,7 +104,7 @@ namespace UIController.Commands.Menu.File
 
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Standard; }
+            get { return UserClassTypesEnum.Monitor; }
         }
 
         protected override void concreteClassCustomDispose()

@@ -6,6 +6,7 @@ using ApplicationConfiguration;
 using Managers;
 using Managers.Commands;
 using BaseInterfaces;
+using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Interfaces.Device;
 using UIController.Base;
@@ -80,12 +81,12 @@ namespace UIController.Commands.Menu.File
                 ConnectionModes? currentDeviceSessionType = CurrentDevice.SessionType;
                 // The null test is redundant, since a null value can never equal MonitorOnly; the
                 // condition is true only for a monitor session.
-                if (currentDeviceSessionType == ConnectionModes.MonitorOnly &&
+                if (currentDeviceSessionType == ConnectionModes.Monitor &&
                     currentDeviceSessionType != null)
                 {
                     // A plain user may not move from monitoring to configuration; going the other
                     // way is still allowed.
-                    if (WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUser.Type == UserClassTypesEnum.user)
+                    if (WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUser.Type == UserClassTypesEnum.Monitor)
                     {
                         return false;
                     }
@@ -104,7 +105,7 @@ namespace UIController.Commands.Menu.File
             // placeholder.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.info, "Enter MonitorCommandExecuted");
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Enter MonitorCommandExecuted");
 
                 if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice == null)
                 {
@@ -123,7 +124,7 @@ namespace UIController.Commands.Menu.File
                 ISynchronizationInformationBase synchInformation; 
                 IImageAcquisitionRecipeBase tempRecipe = null;
 
-                if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.ConfigurationOffline)
+                if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
                 {
                     // The device is kept before disconnecting, since the disconnect may clear
                     // UserDevice and it is selected again afterwards.
@@ -150,7 +151,7 @@ namespace UIController.Commands.Menu.File
                         return;
                     }
                 }
-                else if(WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.MonitorOnly)
+                else if(WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Monitor)
                 {
                     // Gets a copy of the selected device.
                     var selectedDevice = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice;
@@ -192,7 +193,7 @@ namespace UIController.Commands.Menu.File
                 // The view is chosen from the session type after the switch, so monitoring gets
                 // the job with index 0 and configuration gets the full information with index 1.
                 if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType ==
-                    ConnectionModes.MonitorOnly)
+                    ConnectionModes.Monitor)
                 {
                     WindowManager.Instance.SetContentPlaceholder(typeof(IMonitorModeView), true, tempRecipe, 0,
                                                                   synchInformation.CurrentJob);

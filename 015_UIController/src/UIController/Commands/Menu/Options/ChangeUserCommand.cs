@@ -30,7 +30,7 @@ namespace UIController.Commands.Menu.Options
             if (!PopupManager.Current.Subscribe(this))
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(
-                    ApplicationDiagnostics.logLevels.error, "Cannot subscribe popup manager client.");
+                    ApplicationDiagnostics.logLevels.Error, "Cannot subscribe popup manager client.");
             }
         }
 
@@ -42,7 +42,7 @@ namespace UIController.Commands.Menu.Options
             if (!PopupManager.Current.Unsubscribe(this))
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(
-                    ApplicationDiagnostics.logLevels.error, "Cannot unsubscribe popup manager client.");
+                    ApplicationDiagnostics.logLevels.Error, "Cannot unsubscribe popup manager client.");
             }
         }
 
@@ -53,7 +53,7 @@ namespace UIController.Commands.Menu.Options
         {
             get
             {
-                return UserClassTypesEnum.user;
+                return UserClassTypesEnum.Monitor;
             }
         }
 

@@ -42,7 +42,7 @@ namespace UIController.Commands.Menu.Options
         {
             get
             {
-                return UserClassTypesEnum.Admin;
+                return UserClassTypesEnum.InstallerBasic;
             }
         }
 

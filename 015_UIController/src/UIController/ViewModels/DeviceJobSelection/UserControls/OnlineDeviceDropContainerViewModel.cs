@@ -92,7 +92,7 @@ namespace UIController.ViewModels.DeviceJobSelection.UserControls
             }
             else
             {
-                this.CurrentUser = BaseInterfaces.Enums.UserClassTypesEnum.viewer;
+                this.CurrentUser = BaseInterfaces.Enums.UserClassTypesEnum.Monitor;
             }
         }
 

@@ -345,7 +345,7 @@ namespace UIController.ViewModels.JobConfigurationMode.UserControls
             }
             catch (Exception)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "Cannot load max number of tools from XML. ");
                 _maxNumberOfTools = -1;
             }
@@ -360,7 +360,7 @@ namespace UIController.ViewModels.JobConfigurationMode.UserControls
             }
             catch (Exception)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "Cannot load steps subitems from XML. ");
                 return;
             }
@@ -437,7 +437,7 @@ namespace UIController.ViewModels.JobConfigurationMode.UserControls
         {
             if (stepNode == null)
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR,
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error,
                     "Cannot load step subitems. Step node == null. ");
                 throw new ApplicationException(ErrorMessages.UnableToLoadXmlFileWithJobConfigurationStepsInformation);
             }

@@ -103,6 +103,7 @@ namespace VisionControlLibrary.Controls.ROI.Shapes
 			Loaded += onLoaded;
 			IsVisibleChanged += onIsVisibleChanged;
 			MouseLeftButtonDown += onLeftButtonDown;
+			BoundingRectChanged += onBoundingRectChanged;
 			DependencyPropertyDescriptor.FromProperty (ToolTipProperty,
 			                                           typeof (PolygonalRoi))
 			                            .AddValueChanged (this, onToolTipPropertyChanged);

@@ -6,7 +6,7 @@ using Common.Helpers;
 using Common.Interfaces.Device;
 
 using Managers;
-using Managers.Events;
+using BaseInterfaces.Enums;
 using Managers.Exceptions;
 using BaseInterfaces;
 
@@ -63,7 +63,7 @@ namespace UIController.Commands.Menu.File.Configuration
                        
         public override UserClassTypesEnum RequiredUserLevel
         {
-            get { return UserClassTypesEnum.Operator; }
+            get { return UserClassTypesEnum.Monitor; }
         }
        
         protected override Managers.Managers getManagers()

@@ -100,7 +100,7 @@ namespace UIController.Commands.Menu.File.New
     
                     try
                     {
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceRole(BaseInterfaces.Enums.EnumDeviceRole.StandAlone, out setupInformation);
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceRole(BaseInterfaces.Enums.EnumDeviceRole.Standalone, out setupInformation);
                         
                     }
                     catch (ManagersException me)
@@ -123,7 +123,7 @@ namespace UIController.Commands.Menu.File.New
                     }
                     catch (System.Exception ex)
                     {
-                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.logERROR, "Cannot change role: " + ex.ToString());
+                        WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot change role: " + ex.ToString());
                         WindowManager.Instance.ShowMessageBox(
                                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.SetupMasterFailure")
                                 );
@@ -134,6 +134,7 @@ namespace UIController.Commands.Menu.File.New
                     // configuration session then overwrites it.
                     IJobInformationHelper.ManageIJobInformation(setupInformation);
                 }
+                var devIndex = (int)ConfigurationViewModel.ViewMode.Master;
                 WindowManager.Instance.ResetContentPlaceholder(null, false, null, devIndex, null);
                 if (!DeviceSelectionHelper.StartConfigurationSessionOnJob(selectedBaseConfiguration, false, out setupInformation, out imageAcquisition))
                 {
@@ -169,16 +170,16 @@ namespace UIController.Commands.Menu.File.New
                 // user level is needed.
                 if (this.CurrentDevice == null)
                 {
-                    return UserClassTypesEnum.Admin;
+                    return UserClassTypesEnum.InstallerBasic;
                 }
 
                 if (this.CurrentDevice.IsMaster)
                 {
-                    return UserClassTypesEnum.Admin;
+                    return UserClassTypesEnum.InstallerBasic;
                 }
                 else
                 {
-                    return UserClassTypesEnum.None;
+                    return UserClassTypesEnum.Monitor;
                 }
             }
         }

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Windows;
 using ApplicationConfiguration;
 using BaseInterfaces.Enums;
-using Common.Enums.AdminValueUpdateEnums;
-using Common.EventArgsObjects;
-using Common.Exceptions.LowLevelException;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.Device;
 using DomainObjectsInterfaces;
@@ -19,7 +16,6 @@ using ApplicationDiagnostics;
 using Common.Enums;
 using UIController.Helpers;
 using UIController.WindowsInterfaces;
-using DetailsLevelEnum = Managers.DetailsLevelEnum;
 
 namespace UIController.Commands.Menu.File.Open
 {
@@ -50,7 +46,7 @@ namespace UIController.Commands.Menu.File.Open
                         {
                             // The list is refreshed first so the dialog shows the jobs on the
                             // device now; if the refresh fails the dialog is not opened.
-                            UIControllerComponent.Managers.SynchronizationManager.RefreshJobList();
+                            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.RefreshJobList();
                         }
                         catch (ManagersException managersException)
                         {
@@ -89,7 +85,7 @@ namespace UIController.Commands.Menu.File.Open
         {
             get
             {
-                return UserClassTypesEnum.View;
+                return UserClassTypesEnum.Monitor;
             }
         }
 

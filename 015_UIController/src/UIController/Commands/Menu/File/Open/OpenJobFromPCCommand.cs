@@ -5,9 +5,6 @@ using System.Linq;
 using System.Windows;
 using ApplicationConfiguration;
 using BaseInterfaces.Enums;
-using Common.Enums.AdminValueUpdateEnums;
-using Common.EventArgsObjects;
-using Common.Exceptions.LowLevelException;
 using Common.Interfaces.Device;
 using DomainObjectsInterfaces;
 using Localization;
@@ -18,7 +15,6 @@ using UIController.Base;
 using ApplicationDiagnostics;
 using UIController.Helpers;
 using UIController.WindowsInterfaces;
-using DetailsLevelEnum = Managers.DetailsLevelEnum;
 
 namespace UIController.Commands.Menu.File.Open
 {
@@ -60,7 +56,7 @@ namespace UIController.Commands.Menu.File.Open
                         try
                         {
                             //Get expected job information from disk
-                            UIControllerComponent.Managers.SynchronizationManager.GetJobFromDiskInformation(
+                            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GetJobFromDiskInformation(
                                 fileNames.First(), out expectedJobInformation);
                         }
                         catch (Exception exception)
@@ -70,13 +66,13 @@ namespace UIController.Commands.Menu.File.Open
                         }
 
                         //Check Family and Model
-                        if (UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice == null)
+                        if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice == null)
                         {
                             // With no slave device the check is against the main device; with a
                             // slave it is against the slave, because that is the device the job is
                             // meant for.
-                            if (expectedJobInformation.Family != UIControllerComponent.Managers.SynchronizationManager.UserDevice.FamilyName
-                                || expectedJobInformation.Model != UIControllerComponent.Managers.SynchronizationManager.UserDevice.ModelName)
+                            if (expectedJobInformation.Family != WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.FamilyName
+                                || expectedJobInformation.Model != WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.ModelName)
                             {
                                 //'Family Model' Job Configuration file detected, and wanted to be load.
                                 //Application will continue only if confirmed that it will resize job size in order to fit
@@ -95,8 +91,8 @@ namespace UIController.Commands.Menu.File.Open
                         else
                         {
                             //.Slave job
-                            if ((expectedJobInformation.Family != UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice.FamilyName)
-                                || (expectedJobInformation.Model != UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice.ModelName))
+                            if ((expectedJobInformation.Family != WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice.FamilyName)
+                                || (expectedJobInformation.Model != WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice.ModelName))
                             {
                                 //'Family Model' Job Configuration file detected, and wanted to be load.
                                 //Application will continue only if confirmed that it will resize job size in order to fit
@@ -114,7 +110,7 @@ namespace UIController.Commands.Menu.File.Open
                         }
 
                         //Check Is configuration well saved
-                        if (UIControllerComponent.Managers.SynchronizationManager.UserDevice.CurrentJobListItem.IsTemporary)
+                        if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.CurrentJobListItem.IsTemporary)
                         {
                             // A temporary job has unsaved changes that will be lost, so this
                             // prompt differs from the one for a saved running job; either way "No"
@@ -142,7 +138,7 @@ namespace UIController.Commands.Menu.File.Open
                         }
 
                         //Backup current job
-                        MemoryStream backupJob = UIControllerComponent.Managers.SynchronizationManager.GetOutOfSessionDeviceJobFileStream();
+                        MemoryStream backupJob = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GetOutOfSessionDeviceJobFileStream();
                         // Stays false if writing the backup fails, and then the restore step and
                         // the deletes are skipped.
                         bool saveBackup = false;
@@ -173,13 +169,13 @@ namespace UIController.Commands.Menu.File.Open
                         // device.
                         try
                         {
-                            UIControllerComponent.Managers.SynchronizationManager.OpenJobFromDisk(fileNames.First(), out jobInformation);
+                            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.OpenJobFromDisk(fileNames.First(), out jobInformation);
                         }
                         catch (ManagersException managersException)
                         {
                             DeviceSelectionHelper.ManageException(managersException);
                             //Log error
-                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, managersException.ToString());
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, managersException.ToString());
                             //Go to start screen
                             try
                             {
@@ -190,7 +186,7 @@ namespace UIController.Commands.Menu.File.Open
                             catch (Exception ex2)
                             {
                                 //Log error
-                                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, ex2.ToString());
+                                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex2.ToString());
                             }
 
                             //Delete backup job
@@ -210,7 +206,7 @@ namespace UIController.Commands.Menu.File.Open
                                 {
                                     // A failed restore is swallowed so the error is still logged
                                     // and the screen still goes back to startup.
-                                    UIControllerComponent.Managers.SynchronizationManager.OpenJobFromDisk(".\\__CurrentJob.dlcfg", out jobInformation);
+                                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.OpenJobFromDisk(".\\__CurrentJob.dlcfg", out jobInformation);
                                 }
                                 catch (Exception)
                                 {
@@ -218,7 +214,7 @@ namespace UIController.Commands.Menu.File.Open
                                 }
                             }
                             //Log error
-                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, exception.ToString());
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, exception.ToString());
                             //Go to start screen
                             try
                             {
@@ -227,7 +223,7 @@ namespace UIController.Commands.Menu.File.Open
                             catch (Exception ex2)
                             {
                                 //Log error
-                                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.logERROR, ex2.ToString());
+                                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex2.ToString());
                             }
 
                             finally
@@ -270,7 +266,7 @@ namespace UIController.Commands.Menu.File.Open
         {
             get
             {
-                return UserClassTypesEnum.View;
+                return UserClassTypesEnum.Monitor;
             }
         }
 

@@ -7,6 +7,7 @@ using BaseInterfaces.Enums;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.Device;
 using UIController.Controls;
+using WpfCustomFileDialog;
 using Localization;
 using Managers;
 using Managers.Commands;

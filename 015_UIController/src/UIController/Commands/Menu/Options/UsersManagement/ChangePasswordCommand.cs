@@ -56,7 +56,7 @@ namespace UIController.Commands.Menu.Options.UsersManagement
             get
             {
                 // Any logged-in user level is enough, although the command stays disabled anyway.
-                return UserClassTypesEnum.user;
+                return UserClassTypesEnum.Monitor;
             }
         }
 

@@ -1,0 +1,100 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Common.Enums;
+
+namespace UIController.SplitButton
+{
+    /// <summary>
+    /// Toolbar button with a menu of items (its ContextMenu). Mode decides what a press does:
+    /// Select, Context, Dropdown and SimpleToggle open the menu (SimpleToggle closes it again when
+    /// open); Click runs the first item of the menu, or the button's command when the menu is
+    /// empty. The button image shows the enabled or the disabled image resource.
+    /// </summary>
+    public abstract class SplitButton : Button
+    {
+        public static readonly DependencyProperty ModeProperty =
+            DependencyProperty.Register("Mode", typeof(SplitButtonMode), typeof(SplitButton), new UIPropertyMetadata(SplitButtonMode.Click));
+
+        public static readonly DependencyProperty PlacementProperty =
+            DependencyProperty.Register("Placement", typeof(PlacementMode), typeof(SplitButton), new UIPropertyMetadata(PlacementMode.Bottom));
+
+        public static readonly DependencyProperty IsContextMenuOpenProperty =
+            DependencyProperty.Register("IsContextMenuOpen", typeof(bool), typeof(SplitButton), new UIPropertyMetadata(false));
+
+        public SplitButton()
+        {
+            SetResourceReference(StyleProperty, "ToolbarButtonStyle");
+        }
+
+        public SplitButtonMode Mode
+        {
+            get { return (SplitButtonMode)GetValue(ModeProperty); }
+            set { SetValue(ModeProperty, value); }
+        }
+
+        /// <summary>
+        /// Where the menu opens, relative to the button.
+        /// </summary>
+        public PlacementMode Placement
+        {
+            get { return (PlacementMode)GetValue(PlacementProperty); }
+            set { SetValue(PlacementProperty, value); }
+        }
+
+        public bool IsContextMenuOpen
+        {
+            get { return (bool)GetValue(IsContextMenuOpenProperty); }
+            set { SetValue(IsContextMenuOpenProperty, value); }
+        }
+
+        /// <summary>
+        /// Key of the image resource shown while the button is enabled.
+        /// </summary>
+        protected abstract string GetEnabledImageSource();
+
+        /// <summary>
+        /// Key of the image resource shown while the button is disabled.
+        /// </summary>
+        protected abstract string GetDisabledImageSource();
+
+        /// <summary>
+        /// Shows the enabled or the disabled image in the image, following IsEnabled.
+        /// </summary>
+        protected void BindImage(Image image)
+        {
+            image.SetResourceReference(Image.SourceProperty, IsEnabled ? GetEnabledImageSource() : GetDisabledImageSource());
+            IsEnabledChanged += (sender, e) =>
+                image.SetResourceReference(Image.SourceProperty, (bool)e.NewValue ? GetEnabledImageSource() : GetDisabledImageSource());
+        }
+
+        protected override void OnClick()
+        {
+            if (ContextMenu == null || ContextMenu.Items.Count == 0)
+            {
+                base.OnClick();
+                return;
+            }
+
+            if (Mode == SplitButtonMode.Click)
+            {
+                var firstItem = ContextMenu.Items[0] as MenuItem;
+                if (firstItem != null)
+                {
+                    firstItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent, firstItem));
+                }
+                return;
+            }
+
+            if (Mode == SplitButtonMode.SimpleToggle && ContextMenu.IsOpen)
+            {
+                ContextMenu.IsOpen = false;
+                return;
+            }
+
+            ContextMenu.PlacementTarget = this;
+            ContextMenu.Placement = Placement;
+            ContextMenu.IsOpen = true;
+        }
+    }
+}
