@@ -92,7 +92,7 @@ namespace DeviceStandIn
                 IsDataValid = true,
                 Name = configuration("DeviceName", Family + "_" + configuration("ModelName", "")),
                 Family = Family,
-                IsSimulator = true,
+                IsSimulator = _configurationFolder != null,
                 ModelName = configuration("ModelName", ""),
                 SerialNumber = configuration("SerialNumber", ""),
                 SoftwareVersion = configuration("SoftwareVersion", Constants.VERSION),

@@ -5,8 +5,10 @@
 // backups, statistics and diagnostics counters. It takes the simulator's arguments, so
 // SimulatorDevice can launch it:
 //   DeviceStandIn.exe [-c <configuration folder>] [-i <images folder>] [-d <data folder>]
-//                     [-port <port, default 40000>] [-plugin <folder holding MatrixMasterPlugin.dll>]
+//                     [-port <port, default 40000>] [-terminal <port, default 4321>]
+//                     [-plugin <folder holding MatrixMasterPlugin.dll>]
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -24,6 +26,11 @@ namespace DeviceStandIn
         /// </summary>
         public const int DEFAULT_PORT = 40000;
 
+        /// <summary>
+        /// The port of the device's terminal (ThriftMatrixClient.TERMINAL_PORT).
+        /// </summary>
+        public const int DEFAULT_TERMINAL_PORT = 4321;
+
         public static int Main(string[] args)
         {
             string configurationFolder = null;
@@ -31,6 +38,7 @@ namespace DeviceStandIn
             string dataFolder = null;
             string pluginFolder = null;
             int port = DEFAULT_PORT;
+            int terminalPort = DEFAULT_TERMINAL_PORT;
 
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
@@ -41,6 +49,7 @@ namespace DeviceStandIn
                     case "-d": dataFolder = args[i + 1]; break;
                     case "-plugin": pluginFolder = args[i + 1]; break;
                     case "-port": port = int.Parse(args[i + 1]); break;
+                    case "-terminal": terminalPort = int.Parse(args[i + 1]); break;
                     default:
                         Console.Error.WriteLine("Unknown argument " + args[i]);
                         return 1;
@@ -50,7 +59,7 @@ namespace DeviceStandIn
             string exeFolder = AppDomain.CurrentDomain.BaseDirectory;
             var device = new DeviceHandler(configurationFolder, imagesFolder,
                 dataFolder ?? Path.Combine(exeFolder, "Data"), pluginFolder ?? Path.Combine(exeFolder, "Plugin"));
-            var server = new StandInServer(device, port);
+            var server = new StandInServer(device, port, terminalPort);
             server.Start();
             startDiscovery(device, server.Port);
             Console.WriteLine("Device stand-in serving on 127.0.0.1:" + server.Port);
@@ -65,18 +74,31 @@ namespace DeviceStandIn
     }
 
     /// <summary>
-    /// Serves one device on 127.0.0.1, one thread per connection.
+    /// Serves one device on 127.0.0.1, one thread per connection, and its terminal: a text stream
+    /// the device keeps open to whoever connects (the stand-in decodes nothing, so it writes
+    /// nothing on it).
     /// </summary>
     public class StandInServer
     {
         private readonly TcpListener _listener;
+        private readonly TcpListener _terminal;
         private readonly TServer _server;
+        private readonly List<TcpClient> _terminalClients = new List<TcpClient>();
         private Thread _serveThread;
 
-        /// <param name="port">0 takes a free port; Port tells which.</param>
+        /// <summary>
+        /// Port 0 takes free ports for the service and the terminal; Port and TerminalPort tell
+        /// which.
+        /// </summary>
         public StandInServer(DeviceHandler device, int port)
+            : this(device, port, port == 0 ? 0 : Program.DEFAULT_TERMINAL_PORT)
+        {
+        }
+
+        public StandInServer(DeviceHandler device, int port, int terminalPort)
         {
             _listener = new TcpListener(IPAddress.Loopback, port);
+            _terminal = new TcpListener(IPAddress.Loopback, terminalPort);
             _server = new TThreadedServer(new MatrixService.Processor(device), new TServerSocket(_listener, 0));
         }
 
@@ -85,12 +107,19 @@ namespace DeviceStandIn
             get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
         }
 
+        public int TerminalPort
+        {
+            get { return ((IPEndPoint)_terminal.LocalEndpoint).Port; }
+        }
+
         public void Start()
         {
-            // Listening before the serving thread runs makes the port known and open on return.
+            // Listening before the serving threads run makes the ports known and open on return.
             _listener.Start();
+            _terminal.Start();
             _serveThread = new Thread(_server.Serve) { IsBackground = true, Name = "DeviceStandIn" };
             _serveThread.Start();
+            new Thread(acceptTerminals) { IsBackground = true, Name = "DeviceStandIn terminal" }.Start();
         }
 
         public void Wait()
@@ -101,6 +130,34 @@ namespace DeviceStandIn
         public void Stop()
         {
             _server.Stop();
+            _terminal.Stop();
+            lock (_terminalClients)
+            {
+                _terminalClients.ForEach(client => client.Close());
+                _terminalClients.Clear();
+            }
+        }
+
+        private void acceptTerminals()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = _terminal.AcceptTcpClient();
+                    lock (_terminalClients)
+                    {
+                        _terminalClients.Add(client);
+                    }
+                }
+            }
+            catch (SocketException)
+            {
+                // Stopped.
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
     }
 }

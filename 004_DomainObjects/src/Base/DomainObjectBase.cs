@@ -32,6 +32,7 @@ namespace DomainObjects.Base
 	[Serializable]
 	public abstract partial class DomainObjectBase : CopyPasteBase,
 		IDomainObject,
+		IParamId,
 		ICopyPasteBase,
 		IXPath,
 		IDomainObjectBase,

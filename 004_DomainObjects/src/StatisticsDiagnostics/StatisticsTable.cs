@@ -16,7 +16,7 @@ namespace DomainObjects.StatisticsDiagnostics
     /// Root domain object for the statistics table element; Parse fills it from an XML stream,
     /// Diagnostics lists the available statistic keys.
     /// </summary>
-    public class StatisticsTable : DomainObjectBase, IStatisticsType
+    public class StatisticsTable : DomainObjectBase, IStatisticsType, Common.Interfaces.IParsable
     {
         private const string ELEMENT_NAME = "statisticstable";
 

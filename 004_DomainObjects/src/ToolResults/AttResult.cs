@@ -19,7 +19,7 @@ namespace DomainObjects.ToolResults
     /// <summary>
     ///  Result domain object which contains all serialized tool data
     /// </summary>
-    public class AttResult : DomainObjectBase, IAttResultType
+    public class AttResult : DomainObjectBase, IAttResultType, IParsable
     {
         private const string ELEMENT_NAME = "attresult";
         private int _phaseId;

@@ -22,6 +22,7 @@ namespace AbstractTaskTreeControl
 	using MatrixMasterPlugin.Controls.AbstractTaskTreeControl;
 	using DrabeVan.Controls;
 	using DrabeVan.Controls.AbstractTaskTreeControl;
+	using UIController.Helpers;
 
 	public class AbstractTaskTreeControl : SolverelControl, IAbstractTaskTreeControl, IPropertiesViewContainer, IAbstractTaskTreeHelper
 	{

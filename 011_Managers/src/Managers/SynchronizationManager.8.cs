@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,6 +21,16 @@ namespace Managers
 
     public partial class SynchronizationManager
     {
+        /// <summary>
+        /// The languages the program offers; the plug-in brings its own texts for them.
+        /// </summary>
+        private static readonly string[] PLUGIN_LANGUAGES = { "en-US", "it-IT", "zh-CHT", "de-DE", "ja-JP" };
+
+        /// <summary>
+        /// Name and version of each plug-in whose texts are registered already.
+        /// </summary>
+        private readonly HashSet<string> _pluginsWithRegisteredTexts = new HashSet<string>();
+
         internal PluginSetResultEnum LoadPluginFromDeviceOrCache()
         {
             lock (this)
@@ -61,8 +72,31 @@ namespace Managers
                 }
 
                 _modulesManager.LoadCachePlugin(pluginName, pluginVersionString, UserDevice);
+                registerPluginTexts(pluginName + "_" + pluginVersionString);
 
                 return PluginSetResultEnum.Ok;
+            }
+        }
+
+        /// <summary>
+        /// Adds the language dictionaries of the user device's plug-in to the program's, once per
+        /// plug-in name and version.
+        /// </summary>
+        private void registerPluginTexts(string pluginKey)
+        {
+            Module module = (UserDevice as IVSDevice).DeviceModule;
+            if (module == null || module.PluginInterface == null || !_pluginsWithRegisteredTexts.Add(pluginKey))
+            {
+                return;
+            }
+
+            foreach (string language in PLUGIN_LANGUAGES)
+            {
+                CultureInfo culture = CultureInfo.GetCultureInfo(language);
+                foreach (var dictionary in module.PluginInterface.GetLanguageDictionaries(culture))
+                {
+                    _languagesManager.RegisterDictionary(culture, dictionary);
+                }
             }
         }
 

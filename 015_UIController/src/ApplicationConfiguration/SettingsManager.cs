@@ -224,6 +224,11 @@ namespace ApplicationConfiguration
 			Serial_4800,
 			Serial_2400,
 			Serial_1200,
+
+			/// <summary>
+			/// Address the device discovery is sent to (text of an IP address).
+			/// </summary>
+			DiscoveryAddress,
 		}
 
 		/// <summary>

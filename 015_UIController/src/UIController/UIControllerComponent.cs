@@ -104,7 +104,8 @@ namespace UIController
                     SerialDataBitsSelected = (SerialDataBits)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.SerialDataBits)),
                     SerialStopBitsSelected = (SerialStopBits)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.SerialStopBits)),
                     SerialParitySelected = (SerialParity)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.SerialParity)),
-                    SerialBaudRatesSelected = baudRates
+                    SerialBaudRatesSelected = baudRates,
+                    DiscoveryAddress = System.Net.IPAddress.Parse((string)(SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.DiscoveryAddress)))
                 });
 
             // The general rules factory needs the user manager, so it can only be made and

@@ -24,6 +24,7 @@ namespace IVS.Tests.DeviceLink
     /// <summary>
     /// The program's Thrift client against the device stand-in, over a socket on 127.0.0.1.
     /// </summary>
+    [Collection("DeviceStandIn")]
     public class ThriftMatrixClientTests : IDisposable
     {
         private const string JOB_A = "<job name=\"A\"><task><att><imageacquisitionsettings><imageacquisitionrecipe paramId=\"1\"><focuslevel><value>120</value></focuslevel></imageacquisitionrecipe></imageacquisitionsettings></att></task></job>";
@@ -43,6 +44,7 @@ namespace IVS.Tests.DeviceLink
             _server = new StandInServer(new DeviceHandler(null, null, Path.Combine(_folder, "data"), _folder), 0);
             _server.Start();
             ThriftMatrixClient.THRIFT_DAEMON_PORT = _server.Port;
+            ThriftMatrixClient.TERMINAL_PORT = _server.TerminalPort;
 
             _diagnostics = new Diagnostics(Path.Combine(_folder, "log"));
             _device = new IVSDevice(enumDeviceRoleReduced.Standalone, null, null, _diagnostics, null) { StandaloneAddress = IPAddress.Loopback };

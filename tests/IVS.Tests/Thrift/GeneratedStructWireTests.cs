@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using DeviceStandIn;
 using NetworkServer.Thrift;
+using Thrift;
 using Thrift.Protocol;
 using Thrift.Transport;
 using Xunit;
@@ -85,6 +89,45 @@ namespace IVS.Tests.Thrift
             Assert.False(read.ClusterDevices[0].Detected);
             Assert.Equal("3", read.ClusterDevices[1].Netaddress);
             Assert.True(read.ClusterDevices[1].Detected);
+        }
+
+        [Fact]
+        public void UnknownMethod_IsAnsweredWithAnApplicationError_AndTheConnectionStaysUsable()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "ivs-thrift-" + Guid.NewGuid().ToString("N"));
+            var server = new StandInServer(new DeviceHandler(null, null, data, data), 0);
+            server.Start();
+            try
+            {
+                using (var socket = new TSocket("127.0.0.1", server.Port, 5000))
+                {
+                    socket.Open();
+                    var protocol = new TBinaryProtocol(socket);
+                    protocol.WriteMessageBegin(new TMessage("NoSuchCall", TMessageType.Call, 7));
+                    protocol.WriteStructBegin(new TStruct("NoSuchCall_args"));
+                    protocol.WriteFieldBegin(new TField("ignored", TType.String, 1));
+                    protocol.WriteString("skipped by the server");
+                    protocol.WriteFieldEnd();
+                    protocol.WriteFieldStop();
+                    protocol.WriteStructEnd();
+                    protocol.WriteMessageEnd();
+                    socket.Flush();
+
+                    TMessage reply = protocol.ReadMessageBegin();
+                    TApplicationException error = TApplicationException.Read(protocol);
+                    protocol.ReadMessageEnd();
+
+                    Assert.Equal(TMessageType.Exception, reply.Type);
+                    Assert.Equal(7, reply.SeqID);
+                    Assert.Equal(TApplicationException.ExceptionType.UnknownMethod, error.Type);
+                    Assert.Equal(Constants.VERSION, new MatrixService.Client(protocol).GetVersionIDL());
+                }
+            }
+            finally
+            {
+                server.Stop();
+                Directory.Delete(data, true);
+            }
         }
     }
 }

@@ -87,7 +87,7 @@ namespace IVS_UI.Views.MonitorMode {
             LeftFirstColumn.Width = LEFT_FIRST_COLUMN;
             LeftSecondColumn.Width = LEFT_SECOND_COLUMN;
             (DataContext as MonitorModeViewModel).IsStatisticsChartViewChecked = true;
-            (DataContext as MonitorModeViewModel).SelectedLeftTab = UiSettingsViewModel.Current.IsConfigurationVisible.Value ? MonitorLeftTabs.Configuration : MonitorLeftTabs.Itp;
+            (DataContext as MonitorModeViewModel).SelectedLeftTab = UiSettingsViewModel.Current.IsConfigurationVisible.Value ? MonitorLeftTabs.Job : MonitorLeftTabs.Statistics;
 
             // Stays 0 until SetBottomPanelSize sets it back to NaN.
             BottomBorder.Height = 0;
@@ -659,9 +659,9 @@ namespace IVS_UI.Views.MonitorMode {
         private void SelectVisibleBottomTab()
         {
             if (UiSettingsViewModel.Current.EnabledImgAndResTransfer.Value)
-                _viewModel.SelectedBottomTab = MonitorBottomTabs.ImageAndResult;
+                _viewModel.SelectedBottomTab = MonitorBottomTabs.Image;
             else if (UiSettingsViewModel.Current.IsTerminalMonitorVisible.Value)
-                _viewModel.SelectedBottomTab = MonitorBottomTabs.TerminalLog;
+                _viewModel.SelectedBottomTab = MonitorBottomTabs.Console;
             else
                 _viewModel.SelectedBottomTab = MonitorBottomTabs.None;
         }

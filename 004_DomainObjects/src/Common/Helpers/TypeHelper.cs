@@ -15,7 +15,8 @@ namespace Common.Helpers
 
         private const string INTERFACE_SYMBOL = "I";
         private const string NAMESPACE = "Common.Interfaces.DomainObjects";
-        private const string ASSEMBLY = "DomainObjectsInterfaces";        
+        // The domain-object interfaces are built into the same assembly as these helpers.
+        private static readonly string ASSEMBLY = typeof(IParamSet).Assembly.GetName().Name;
         private const char NAMASPACE_SPLITTING_CHAR = '.';
 
         private static Dictionary<string, System.Type> _typesDictionary = new Dictionary<string, System.Type>

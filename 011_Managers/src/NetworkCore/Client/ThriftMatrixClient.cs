@@ -59,7 +59,10 @@ namespace NetworkCore.Client
         /// The device's Thrift port. Tests point it at a device stand-in on a free port.
         /// </summary>
         internal static int THRIFT_DAEMON_PORT = 40000;
-        private const int TERMINAL_PORT = 4321;
+        /// <summary>
+        /// The device's terminal port, which tests likewise point at the stand-in.
+        /// </summary>
+        internal static int TERMINAL_PORT = 4321;
 
         private const int BUFFER_SIZE = 8096;
 

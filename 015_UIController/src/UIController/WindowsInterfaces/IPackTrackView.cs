@@ -3,7 +3,7 @@ namespace UIController.WindowsInterfaces
     /// <summary>
     /// The pack track calibration view (content of the main window); argument: the job.
     /// </summary>
-    public interface IPackTrackView
+    public interface IPackTrackView : IPlaceholderContentWindow
     {
     }
 }

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.ObjectModel;
 using Common.Helpers;
+using Common.Interfaces.Job.Base;
 
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Node of the abstract task tree: parents, children and the referenced domain object.
     /// </summary>
-    public interface IAbstractTreeItem : IDomainObject
+    public interface IAbstractTreeItem : IDomainObject, IReferencable
     {
         ISerializableObservableCollection<IImageProcessingToolTreeItemType> ChildItems { get; }
         ObservableCollection<IAbstractTreeItem> ParentItems { get; }
-        int RefKey { get; set; }
         Type Type { get; }
         event EventHandler ChildItemsChanged;
         event EventHandler DeleteObject;

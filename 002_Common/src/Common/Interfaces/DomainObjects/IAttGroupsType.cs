@@ -7,13 +7,12 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Acquisition groups of the task tree and the events that select them.
     /// </summary>
-    public interface IAttGroupsType : IParamountChild
+    public interface IAttGroupsType : IParamountChild, IKeyItem
     {
         IChannelType ChannelsContext { get; set; }
         IFieldbusType FieldbusesContext { get; set; }
         ISerializableObservableCollection<IInputLevelType> InputEvents { get; }
         ISerializableObservableCollection<IInputType> InputsContext { get; set; }
-        int Key { get; set; }
         ObservableCollection<IAttTreeItemType> TreeItemsList { get; }
         void RemoveAttTreeItem(IAttTreeItemType attTreeItemType);
     }

@@ -3,8 +3,7 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Communication channel (serial, TCP, UDP, FTP, ID-NET, HID) of a task.
     /// </summary>
-    public interface IChannel : ISubordinateChild
+    public interface IChannel : ISubordinateChild, IKeyItem
     {
-        int Key { get; }
     }
 }

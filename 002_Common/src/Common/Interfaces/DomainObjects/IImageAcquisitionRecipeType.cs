@@ -9,7 +9,7 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Image acquisition recipe: photometry, cropping regions and lighting.
     /// </summary>
-    public interface IImageAcquisitionRecipeType : IImageAcquisitionRecipeBase, IDomainObject, IDisposable
+    public interface IImageAcquisitionRecipeType : IImageAcquisitionRecipeBase, IDomainObject, IDisposable, IKeyItem
     {
         ICroppingRegionBase CroppingRegion { get; }
         IParam<int> CroppingRegionOrientation { get; }
@@ -19,7 +19,6 @@ namespace Common.Interfaces.DomainObjects
         string ImageDencity { get; set; }
         bool IsAutolearnNext { get; set; }
         string ItemName { get; }
-        int Key { get; }
         bool OneCroppingRegionIsChecked { get; set; }
         int ParamId { get; }
         BitmapSource SelectedBitmapSource { get; set; }

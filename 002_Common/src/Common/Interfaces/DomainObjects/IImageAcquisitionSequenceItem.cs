@@ -1,9 +1,11 @@
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Item of an image acquisition sequence.
     /// </summary>
-    public interface IImageAcquisitionSequenceItem
+    public interface IImageAcquisitionSequenceItem : IReferencable
     {
     }
 }

@@ -5,10 +5,9 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Destination of saved images.
     /// </summary>
-    public interface IImagesDestinationType
+    public interface IImagesDestinationType : IKeyItem
     {
         IChannelType ChannelsContext { get; set; }
-        int Key { get; set; }
         ISerializableObservableCollection<IOutputChannelReferenceType> OutputChannelReferences { get; }
         bool AddChannelReference(object child);
         void RemoveChannelReference(object child, bool notify = true);

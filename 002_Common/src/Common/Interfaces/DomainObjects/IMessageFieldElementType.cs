@@ -1,11 +1,12 @@
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Kind of a message field: the element it holds.
     /// </summary>
-    public interface IMessageFieldElementType
+    public interface IMessageFieldElementType : IChoiceItem
     {
         string FieldTypeElementName { get; set; }
-        object Item { get; set; }
     }
 }

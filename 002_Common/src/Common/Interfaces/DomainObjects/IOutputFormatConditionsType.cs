@@ -1,10 +1,11 @@
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Output format conditions of a tool.
     /// </summary>
-    public interface IOutputFormatConditionsType
+    public interface IOutputFormatConditionsType : IChoiceItem
     {
-        object Item { get; set; }
     }
 }

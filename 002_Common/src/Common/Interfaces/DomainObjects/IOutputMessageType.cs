@@ -9,7 +9,7 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Output message of the data format.
     /// </summary>
-    public interface IOutputMessageType : IDomainObject
+    public interface IOutputMessageType : IDomainObject, IMessageType
     {
         IResultAnalysisType AnalysisContext { get; set; }
         IChannelType ChannelsContext { get; set; }
@@ -29,7 +29,6 @@ namespace Common.Interfaces.DomainObjects
         IOutputMessageFieldType GetMessageField();
         void InsertMessageField(Int32 position, IMessageField mf);
         void RemoveChannelReference(object child);
-        void RemoveMessageField(IMessageField mf);
         void ReplaceMessageField(Int32 position, IMessageField mf);
     }
 }

@@ -1,13 +1,13 @@
 using Common.Helpers;
+using Common.Interfaces.Job.Base;
 
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Item of the result tree.
     /// </summary>
-    public interface IResultTreeItemType
+    public interface IResultTreeItemType : IReferencable
     {
-        int RefKey { get; }
         ISerializableObservableCollection<IResultTreeItemType> ResultTreeItems { get; }
     }
 }

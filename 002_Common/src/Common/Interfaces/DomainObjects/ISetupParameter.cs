@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Common.Interfaces.DomainObjects
@@ -6,10 +5,9 @@ namespace Common.Interfaces.DomainObjects
     /// <summary>
     /// Setup parameters of a tool.
     /// </summary>
-    public interface ISetupParameter : IDomainObject
+    public interface ISetupParameter : IDomainObject, IKeyItem
     {
         string ItemName { get; }
-        Int32 Key { get; set; }
         IRoiType SearchingRoi { get; }
         Dictionary<string, uint> SupportedParentItems { get; }
     }

@@ -1,13 +1,13 @@
 using System;
+using Common.Interfaces.Job.Base;
 
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Holder of the setup parameters of a tool.
     /// </summary>
-    public interface ISetupParametersType
+    public interface ISetupParametersType : IChoiceItem
     {
-        object Item { get; set; }
         event EventHandler<EventArgs> NameChanged;
     }
 }

@@ -1,13 +1,13 @@
 using System;
+using Common.Interfaces.Job.Base;
 
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Holder of the success conditions of a tool.
     /// </summary>
-    public interface ISuccessConditionsType
+    public interface ISuccessConditionsType : IChoiceItem
     {
-        object Item { get; set; }
         void ImageProcessingToolNameChanged(object sender, EventArgs e);
     }
 }

@@ -136,7 +136,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 							// cropping region. For example, a calibration position of 300 with
 							// CroppingRegion.Y at 120 sends focus line 180. The cast to int
 							// truncates any fraction.
-							if (CurrentIar.CroppingRegionOrientation.Value == (int)CroppingRegionOrientations.Vertical)
+							if (CurrentIar.CroppingRegionOrientation.Value == (int)CroppingRegionOrientations.First)
 							{
 								focusPosition = _focusCalibrationPosition - CurrentIar.CroppingRegion.Y;
 							}

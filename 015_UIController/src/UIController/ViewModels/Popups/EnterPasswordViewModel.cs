@@ -123,7 +123,7 @@ namespace UIController.ViewModels.Popups
             }
             if(returnValue)
             {
-                ClosePopup(false);
+                ClosePopup(true);
                 // The new user's type is stored as the last startup user only after the switch has
                 // succeeded.
                 WindowManager.Instance.UIControllerComponent.SettingsManager.SetValue(ApplicationConfiguration.SettingsManager.KnownProperties.LastStartupUser, (int)NewUser.Type);

@@ -72,10 +72,10 @@ namespace UIController.Commands.Menu.Device
 
 
             Nullable<RestoreDefaultsOptionsEnum> option;
-            // true maps to Full, false to WithoutJobs.
+            // true maps to StartupJobOnly, false to Environment.
             if (defaultsWithJobs)
             {
-                option = RestoreDefaultsOptionsEnum.FactoryDefaults;
+                option = RestoreDefaultsOptionsEnum.StartupJobOnly;
             }
             else
             {

@@ -6,6 +6,7 @@ using Common.Enums;
 using Common.PopupManager;
 using Managers;
 using UIController.Base;
+using UIController.WindowsInterfaces;
 using UIController.UIControllerManagers.PopupManager;
 
 namespace UIController.Commands.Menu.Options
@@ -63,8 +64,7 @@ namespace UIController.Commands.Menu.Options
         /// <returns>The Dictionary.</returns>
         public IDictionary<string, string> GetPopupInformationIDsTranslationIDsDictionary()
         {
-            // The popup ID and the translation ID are the same string;
-            // "PopupMessage.WrongPassword" is raised below but has no entry here.
+            // The popup ID and the translation ID are the same string.
             return new Dictionary<string, string>() { { "PopupMessage.ChangeUserFailed", "PopupMessage.ChangeUserFailed" } };
         }
 
@@ -150,20 +150,10 @@ namespace UIController.Commands.Menu.Options
                     {
                         throw new InvalidOperationException();
                     }
-                    // The selected user's username is passed as the second argument of
-                    // ChangeCurrentUser, and a false result is reported as a wrong password.
-                    if (!WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(parameter as IUser, (parameter as IUser).Username))
+                    // The password is asked by the password dialog, whose view model changes the user and
+                    // reports a wrong password itself; a closed dialog leaves the current user.
+                    if (!WindowManager.Instance.ShowAsDialog(typeof(IEnterPasswordDialogWindow), parameter as IUser))
                     {
-                        if (PopupEvent != null)
-                        {
-                            PopupEvent(this,
-                                       new PopupManagerClientPopupEventArgs
-                                       {
-                                           InformationLevel = PopupInformationLevels.Warning,
-                                           InformationId = "PopupMessage.WrongPassword"
-                                       });
-                        }
-
                         return;
                     }
                 }
@@ -189,18 +179,8 @@ namespace UIController.Commands.Menu.Options
                 }
                 else
                 {
-                    if (!WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(parameter as IUser, (parameter as IUser).Username))
+                    if (!WindowManager.Instance.ShowAsDialog(typeof(IEnterPasswordDialogWindow), parameter as IUser))
                     {
-                        if (PopupEvent != null)
-                        {
-                            PopupEvent(this,
-                                       new PopupManagerClientPopupEventArgs
-                                           {
-                                               InformationLevel = PopupInformationLevels.Warning,
-                                               InformationId = "PopupMessage.WrongPassword"
-                                           });
-                        }
-
                         return;
                     }
                 }

@@ -1,0 +1,62 @@
+using System.Windows;
+using UIController.ViewModels.Base;
+using UIController.ViewModels.Popups;
+using UIController.WindowsInterfaces;
+
+namespace IVS_UI.Views.Popups
+{
+    /// <summary>
+    /// Interaction logic for ChangePasswordDialogWindow.xaml
+    /// </summary>
+    public partial class ChangePasswordDialogWindow : BasePopup, IChangePasswordDialogWindow
+    {
+        public ChangePasswordDialogWindow()
+        {
+            InitializeComponent();
+            DataContext = new ChangePasswordViewModel();
+            Loaded += OnPopupLoaded;
+            Unloaded += OnPopupUnloaded;
+        }
+
+        private void OnPopupLoaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose += Close;
+            }
+        }
+
+        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose -= Close;
+            }
+        }
+
+        /// <summary>
+        /// Only the first close request sets DialogResult.
+        /// </summary>
+        private void Close(bool dialogResult)
+        {
+            if (DialogResult == null)
+            {
+                DialogResult = dialogResult;
+            }
+
+            Close();
+        }
+
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((ChangePasswordViewModel)DataContext).PasswordChangeCommand.Execute(e);
+        }
+
+        private void OnCancelClick(object sender, RoutedEventArgs e)
+        {
+            Close(false);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System.Windows;
+using Common.Interfaces;
+using UIController.ViewModels.Base;
+using UIController.ViewModels.Popups;
+using UIController.WindowsInterfaces;
+
+namespace IVS_UI.Views.Popups
+{
+    /// <summary>
+    /// Interaction logic for DeviceEnvironmentConfigurationPopup.xaml
+    /// </summary>
+    public partial class DeviceEnvironmentConfigurationPopup : BasePopup, IDeviceEnvirnmentConfigurationPopup
+    {
+        public DeviceEnvironmentConfigurationPopup(object clusterIdentifier)
+        {
+            // Without a cluster identifier the environment of the connected device is edited,
+            // with one that of the cluster slave it names.
+            if (clusterIdentifier == null)
+            {
+                _environmentWindowViewModel = new EnvironmentWindowViewModel(null);
+                DataContext = _environmentWindowViewModel;
+            }
+            else
+            {
+                _slaveEnvironmentWindowViewModel = new SlaveEnvironmentWindowViewModel((IClusterIdentifier)clusterIdentifier);
+                DataContext = _slaveEnvironmentWindowViewModel;
+            }
+            InitializeComponent();
+            Loaded += OnPopupLoaded;
+            Unloaded += OnPopupUnloaded;
+            Loaded += (sender, e) => ViewLoadStateChanged(true);
+            Unloaded += (sender, e) => ViewLoadStateChanged(false);
+        }
+
+        private void OnPopupLoaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose += Close;
+            }
+        }
+
+        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose -= Close;
+            }
+        }
+
+        /// <summary>
+        /// Only the first close request sets DialogResult.
+        /// </summary>
+        private void Close(bool dialogResult)
+        {
+            if (DialogResult == null)
+            {
+                DialogResult = dialogResult;
+            }
+
+            Close();
+        }
+
+        private readonly EnvironmentWindowViewModel _environmentWindowViewModel;
+        private readonly SlaveEnvironmentWindowViewModel _slaveEnvironmentWindowViewModel;
+
+        private void ViewLoadStateChanged(bool loaded)
+        {
+            if (_environmentWindowViewModel != null)
+            {
+                _environmentWindowViewModel.ViewLoadStateChanged(loaded);
+            }
+            else
+            {
+                _slaveEnvironmentWindowViewModel.ViewLoadStateChanged(loaded);
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using BaseInterfaces.Enums;
+using GalaSoft.MvvmLight.Command;
+using UIController.Helpers;
+using UIController.ViewModels.Base;
+using UIController.ViewModels.Popups;
+using UIController.WindowsInterfaces;
+
+namespace IVS_UI.Views.Popups
+{
+    /// <summary>
+    /// Interaction logic for MultipleDevicesUpdatePackagePopup.xaml
+    /// </summary>
+    public partial class MultipleDevicesUpdatePackagePopup : BasePopup, IMultipleDevicesUpdatePackagePopup
+    {
+        public MultipleDevicesUpdatePackagePopup(object devices, object sendDataCommand, object packageName, object results, object currentUserLevel)
+        {
+            DataContext = new MultipleDevicesUpdatePackageViewModel((ObservableCollection<SelectableDevice>)devices,
+                (RelayCommand<ObservableCollection<SelectableDevice>>)sendDataCommand, (string)packageName,
+                (Dictionary<string, string>)results, (UserClassTypesEnum)currentUserLevel);
+            InitializeComponent();
+            Loaded += OnPopupLoaded;
+            Unloaded += OnPopupUnloaded;
+        }
+
+        private void OnPopupLoaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose += Close;
+            }
+        }
+
+        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose -= Close;
+            }
+        }
+
+        /// <summary>
+        /// Only the first close request sets DialogResult.
+        /// </summary>
+        private void Close(bool dialogResult)
+        {
+            if (DialogResult == null)
+            {
+                DialogResult = dialogResult;
+            }
+
+            Close();
+        }
+    }
+}

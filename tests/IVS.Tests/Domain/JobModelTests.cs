@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using BaseInterfaces;
+using Common.Interfaces.DomainObjects;
+using DomainObjects;
+using Managers;
+using Utilities;
+using Xunit;
+
+namespace IVS.Tests.Domain
+{
+    /// <summary>
+    /// The job model as jobs 14 to 22 use it: a job read from the device's XML into domain
+    /// objects, edited, copied and written back, valid against the job schema the program embeds.
+    /// </summary>
+    public class JobModelTests
+    {
+        private readonly IDomainObjectsManager _manager = DomainFixture.Manager("JobSchema.xsd");
+
+        private IJobBase Load(byte[] xml)
+        {
+            IJobBase job = _manager.GetJobInstance();
+            Assert.True(XmlUtilities.IsStreamValid(new MemoryStream(xml), DomainFixture.Schema("JobSchema.xsd")));
+            Assert.True(job.Parse(new MemoryStream(xml)));
+            return job;
+        }
+
+        private static byte[] Save(IJobBase job)
+        {
+            byte[] xml = job.Serialize().ToArray();
+            Assert.True(XmlUtilities.IsStreamValid(new MemoryStream(xml), DomainFixture.Schema("JobSchema.xsd")));
+            return xml;
+        }
+
+        private static IParam<int> Exposure(IJobBase job)
+        {
+            var recipe = ((Task)job.Task).Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Single();
+            return (IParam<int>)((IDomainObject)recipe.CroppingRegions.Single())["exposuretime"];
+        }
+
+        [Fact]
+        public void ParsedJob_KeepsAChangedParameterThroughSavingAndLoading()
+        {
+            IJobBase job = Load(TestJob.Xml());
+            Assert.Equal(500, Exposure(job).Value);
+
+            Exposure(job).Value = 800;
+            ((Job)job).Description = "Edited";
+            IJobBase reloaded = Load(Save(job));
+
+            Assert.Equal(800, Exposure(reloaded).Value);
+            Assert.Equal("Edited", ((Job)reloaded).Description);
+            // References between elements survive too: the iar tree item still points at its recipe.
+            var task = (Task)reloaded.Task;
+            Assert.Same(task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Single(), task.Att.AbstractTaskTree.IarTreeItems.Single().ImageAcquisitionRecipe);
+        }
+
+        [Fact]
+        public void CopiedJob_WritesTheSameXml()
+        {
+            IJobBase job = Load(TestJob.Xml());
+            var copy = (IJobBase)((ICloneable)job).Clone();
+
+            Assert.Equal(Encoding.UTF8.GetString(Save(job)), Encoding.UTF8.GetString(Save(copy)));
+        }
+
+        [Fact]
+        public void AddedChannel_IsSaved_AndARemovedChannelLeavesNoMessageReference()
+        {
+            IJobBase job = Load(TestJob.Xml());
+            var task = (Task)job.Task;
+            var message = task.OutputDataFormat.OutputMessages.Single();
+            var tcpServer = task.Channels.TcpServerChannels.Single();
+            Assert.Equal(tcpServer.ParamId, message.OutputChannelReferences.Single().RefKey);
+
+            IChannel udp = task.AddChannel("udpclientchannel");
+            Assert.NotNull(udp);
+            task.RemoveItem(tcpServer);
+
+            Assert.Empty(task.Channels.TcpServerChannels);
+            Assert.Empty(message.OutputChannelReferences);
+            var reloaded = (Task)Load(Save(job)).Task;
+            Assert.Equal(udp.ParamId, ((IParamId)reloaded.Channels.UdpClientChannels.Single()).ParamId);
+            Assert.Empty(reloaded.Channels.TcpServerChannels);
+        }
+    }
+}
