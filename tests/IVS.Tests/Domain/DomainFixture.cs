@@ -33,8 +33,13 @@ namespace IVS.Tests.Domain
 
         internal static IDomainObjectsManager Manager(string schemaName)
         {
+            return Manager(Schema(schemaName));
+        }
+
+        internal static IDomainObjectsManager Manager(XmlSchema schema)
+        {
             return new DomainObjectsManagerFactory().CreateNewDomainObjectsManager(
-                Schema(schemaName), new LanguagesManager(new CultureInfo("en-US")), Diagnostics);
+                schema, new LanguagesManager(new CultureInfo("en-US")), Diagnostics);
         }
     }
 }

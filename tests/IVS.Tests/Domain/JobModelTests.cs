@@ -15,6 +15,7 @@ namespace IVS.Tests.Domain
     /// The job model as jobs 14 to 22 use it: a job read from the device's XML into domain
     /// objects, edited, copied and written back, valid against the job schema the program embeds.
     /// </summary>
+    [Collection("Domain objects")]
     public class JobModelTests
     {
         private readonly IDomainObjectsManager _manager = DomainFixture.Manager("JobSchema.xsd");

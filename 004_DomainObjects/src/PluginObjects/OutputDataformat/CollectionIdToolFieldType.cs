@@ -68,6 +68,16 @@ namespace DomainObjects.PluginObjects.OutputDataformat
          set;
       }
 
+      public void SetReferencedItem(IDomainObject referencedItem)
+      {
+         ReferencedItem = referencedItem;
+         // Like the expression id field: a referenced tool with a parameter id gives the key.
+         if (ReferencedItem is IParamId)
+         {
+            _refKey = (ReferencedItem as IParamId).ParamId;
+         }
+      }
+
       public bool IsCompatible(IDomainObjectBase item)
       {
          // Only image processing tools can be referenced by this field.

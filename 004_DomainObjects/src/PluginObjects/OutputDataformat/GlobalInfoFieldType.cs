@@ -66,6 +66,11 @@ namespace DomainObjects.PluginObjects.OutputDataformat
          set;
       }
 
+      public void SetReferencedItem(IDomainObject referencedItem)
+      {
+         ReferencedItem = referencedItem;
+      }
+
       /// <summary>
       /// Always returns false, so no object can be referenced from here.
       /// </summary>

@@ -42,6 +42,11 @@ namespace DomainObjects.PluginObjects.OutputDataformat
 
         public IDomainObject ReferencedItem { get; set; }
 
+        public void SetReferencedItem(IDomainObject referencedItem)
+        {
+            ReferencedItem = referencedItem;
+        }
+
         public bool IsCompatible(IDomainObjectBase item)
         {
             return false;
