@@ -19,7 +19,7 @@ namespace DomainObjects.Base
     /// Base for a schema-described parameter: value range, enumeration, visibility per user class
     /// and source, and shortcut data.
     /// </summary>
-    public abstract class Param : ExtendedXmlElement, IParam, ICrossConditionRuleParamPropertiesContainter
+    public abstract class Param : ExtendedXmlElement, IParam, ICrossConditionRuleParamPropertiesContainter, ICcrVisibilityItem
     {
         private int _paramId;
         private string _defaultValue;

@@ -15,7 +15,7 @@ namespace DomainObjects.PluginObjects
     /// <summary>
     /// A cluster DO.
     /// </summary>
-    public class Cluster : DomainObjectBase, IClusterType
+    public class Cluster : DomainObjectBase, IClusterType, IClusterBase
     {
         /// <summary>
         /// the min address of the slave array

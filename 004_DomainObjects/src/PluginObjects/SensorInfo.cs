@@ -10,7 +10,7 @@ namespace DomainObjects.PluginObjects
     /// Read-only sensor size limits taken from the job document; each getter throws if its
     /// parameter is absent or not an int.
     /// </summary>
-    public class SensorInfo : DomainObjectBase, ISensorInfoType
+    public class SensorInfo : DomainObjectBase, ISensorInfoType, IAcquisitionSensorBase
     {
         #region Constructors
 

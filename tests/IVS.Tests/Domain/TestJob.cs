@@ -17,7 +17,7 @@ namespace IVS.Tests.Domain
         private const string Text = @"<?xml version='1.0' encoding='utf-8'?>
             <job xsi:noNamespaceSchemaLocation='JobSchema.xsd' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance'>
               <jobschemaversion><value>1.0.0</value></jobschemaversion>
-              <devicemodel><value>Stand-in</value></devicemodel>
+              <devicemodel><value>StandIn:M100</value></devicemodel>
               <deviceid><value>0</value></deviceid>
               <jobname><value>Test job</value></jobname>
               <task paramId='1'>

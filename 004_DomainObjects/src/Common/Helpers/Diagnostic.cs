@@ -12,7 +12,7 @@ namespace Common.Helpers
     /// <summary>
     ///this class keeps all instances of diagnotic messages
     /// </summary>
-    public class Diagnostic : NotifyPropertyChangedBase, IDiagnostic, IStatisticsDiagnosticsItem
+    public class Diagnostic : NotifyPropertyChangedBase, IDiagnostic, IStatisticsDiagnosticsItem, IDiagnosticEntryContainer
     {
         /// <summary>
         /// Construct a new diagnostic 

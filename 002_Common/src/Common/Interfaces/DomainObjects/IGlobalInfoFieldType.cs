@@ -1,9 +1,11 @@
+using Common.Interfaces.Job.Base;
+
 namespace Common.Interfaces.DomainObjects
 {
     /// <summary>
     /// Message field with global information.
     /// </summary>
-    public interface IGlobalInfoFieldType
+    public interface IGlobalInfoFieldType : IReferencable
     {
     }
 }
