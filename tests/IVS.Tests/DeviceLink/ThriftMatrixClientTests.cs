@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using ApplicationDiagnostics;
 using Common.Enums;
@@ -58,7 +59,19 @@ namespace IVS.Tests.DeviceLink
                 _client.Dispose();
             }
             _server.Stop();
-            Directory.Delete(_folder, true);
+            // The client's collectors stop asynchronously and may still write their last log lines.
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    Directory.Delete(_folder, true);
+                    return;
+                }
+                catch (IOException) when (attempt < 20)
+                {
+                    Thread.Sleep(100);
+                }
+            }
         }
 
         private ThriftMatrixClient Connect(ConnectionModes? session)

@@ -44,8 +44,7 @@ namespace NetworkCore.Client
             ConfigurationRecordingImages,
             ConfigurationLQLRecalibration,
             MonitorIdle,
-            MonitorPolling,
-            None
+            MonitorPolling
         }
 
         private enum ThreadTypes
