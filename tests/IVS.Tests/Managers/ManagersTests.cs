@@ -217,6 +217,12 @@ namespace IVS.Tests.Managers
             Assert.Equal(ConnectionModes.Monitor, synchronization.UserDevice.SessionType);
             Assert.NotNull(jobInformation.CurrentJob);
 
+            Stream terminal = null;
+            synchronization.TerminalStreamAvailable += stream => terminal = stream;
+            Assert.True(synchronization.ChangeDeviceMonitorSessionMode(MonitorModes.Polling,
+                new MonitorSettings { PercentScaleFactor = 100, StatisticsDiagnosticsPollTimeout = 1000 }));
+            Assert.NotNull(terminal);
+
             synchronization.ResetStatistics();
             synchronization.ResetDiagnosticsCounters();
 
