@@ -28,12 +28,13 @@ namespace IVS.Tests.Managers
     /// The managers as UIControllerComponent joins them, against the device stand-in on 127.0.0.1.
     /// </summary>
     [Collection("DeviceStandIn")]
-    public class ManagersTests : IDisposable
+    public partial class ManagersTests : IDisposable
     {
         private const string SERIAL = "SN-4711";
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ivs-managers-" + Guid.NewGuid().ToString("N"));
         private readonly string _dataFolder;
+        private readonly string _imagesFolder;
         private readonly DeviceHandler _device;
         private readonly Diagnostics _diagnostics;
         private StandInServer _server;
@@ -51,7 +52,10 @@ namespace IVS.Tests.Managers
             File.WriteAllText(Path.Combine(_dataFolder, "Diagnostics.xml"),
                 "<diagnosticstable><diagnosticentry><eventcounter>3</eventcounter></diagnosticentry></diagnosticstable>");
 
-            _device = new DeviceHandler(configurationFolder, null, _dataFolder, _folder);
+            _imagesFolder = Path.Combine(_folder, "Images");
+            Directory.CreateDirectory(_imagesFolder);
+
+            _device = new DeviceHandler(configurationFolder, _imagesFolder, _dataFolder, _folder);
             _server = new StandInServer(_device, 0);
             _server.Start();
             ThriftMatrixClient.THRIFT_DAEMON_PORT = _server.Port;
@@ -79,7 +83,7 @@ namespace IVS.Tests.Managers
 
         private ManagersRoot CreateManagers()
         {
-            var managers = new ManagersRoot(Path.Combine(_folder, "AppData"), Path.Combine(_folder, "Simulator"), "DeviceStandIn", false, false,
+            var managers = new ManagersRoot(Path.Combine(_folder, "AppData"), Path.Combine(_folder, "Simulator"), new VersionManager().SimulatorNameWithoutExtension, false, false,
                 _diagnostics, new DomainObjectsManagerFactory(), new LanguagesManager(new CultureInfo("en-US")),
                 new DiscoverySettings { DiscoveryAddress = IPAddress.Loopback, SerialBaudRatesSelected = new List<SerialBaudRate>() });
             managers.SetGeneralRulesManagerFactory(new GeneralRulesManagerFactory(_diagnostics, managers.UserManager));

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
+using ApplicationConfiguration;
 using BaseInterfaces;
 using Managers;
+using UIController.Base;
 using UIController.ViewModels.JobConfigurationMode;
 using UIController.WindowsInterfaces;
 
@@ -8,11 +12,15 @@ namespace IVS_UI.Views.JobConfigurationMode
 {
     /// <summary>
     /// Interaction logic for JobConfigurationModeView.xaml: the job tree of the configuration
-    /// session and the properties view of the selected item.
+    /// session, the image with its tools and results, and the properties view of the selected
+    /// item.
     /// </summary>
     public partial class JobConfigurationModeView : BaseViewControl, IConfigurationView
     {
+        private const string IMAGE_FILES_FILTER = "Image (*.bmp;*.jpg;*.png;*.tif)|*.bmp;*.jpg;*.png;*.tif";
+
         private readonly JobConfigurationModeViewModel _viewModel;
+        private readonly IJobBase _job;
 
         /// <summary>
         /// The job comes from the synchronization information of the session that was opened;
@@ -21,11 +29,15 @@ namespace IVS_UI.Views.JobConfigurationMode
         public JobConfigurationModeView(int selectedStepNumber, ISynchronizationInformationExtended synchronizationInformation, IMainWindow mainWindow, bool isAutomatic, IImageAcquisitionRecipeBase defaultRecipe)
         {
             InitializeComponent();
-            _viewModel = new JobConfigurationModeViewModel(mainWindow, synchronizationInformation.CurrentJob, defaultRecipe);
+            _job = synchronizationInformation.CurrentJob;
+            _viewModel = new JobConfigurationModeViewModel(mainWindow, _job, defaultRecipe);
             _viewModel.SelectedStepNumber = selectedStepNumber;
             AbstractTaskTreeControl.GetDomainObjectPropertyView += OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged += OnPropertiesViewChanged;
             DataContext = _viewModel;
+            // Images and results from the device reach the view model while the view is shown.
+            Loaded += (sender, e) => _viewModel.SubscribeToEvents(_job);
+            Unloaded += (sender, e) => _viewModel.UnsubscribeFromEvents();
         }
 
         public void RestoreUI()
@@ -36,6 +48,20 @@ namespace IVS_UI.Views.JobConfigurationMode
         private IPropertiesViewBase OnGetDomainObjectPropertyView(object choiceDomainObject, object dataContextDomainObject, string family, string model)
         {
             return _viewModel.GetPropertyView(choiceDomainObject, family, model);
+        }
+
+        /// <summary>
+        /// The image file the user picks goes through the vision control to the view model
+        /// (LoadImageFromDisk), which sends it to the device and adds it to the filmstrip.
+        /// </summary>
+        private void LoadImageClick(object sender, RoutedEventArgs e)
+        {
+            IList<string> fileNames;
+            if (WindowManager.Instance.ShowOpenFileDialogBox(IMAGE_FILES_FILTER, out fileNames, false, SettingsManager.KnownProperties.FilmstripImageLoadPath)
+                && fileNames != null && fileNames.Count > 0)
+            {
+                VisionControl.Commands.LoadImageFromFileCommand.Execute(fileNames[0]);
+            }
         }
 
         private void OnPropertiesViewChanged(object sender, EventArgs e)
@@ -49,6 +75,7 @@ namespace IVS_UI.Views.JobConfigurationMode
             AbstractTaskTreeControl.PropertiesViewChanged -= OnPropertiesViewChanged;
             PropertiesPresenter.Content = null;
             _viewModel.Dispose();
+            VisionControl.Dispose();
         }
     }
 }

@@ -42,6 +42,7 @@ namespace IVS_UI.Views.PackTrackCalibration
         public override void Dispose()
         {
             _viewModel.Dispose();
+            VisionControl.Dispose();
         }
     }
 }

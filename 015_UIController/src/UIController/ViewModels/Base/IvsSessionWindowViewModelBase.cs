@@ -54,6 +54,7 @@ namespace UIController.ViewModels.Base
         private bool _isOnline;
         private bool _isVisionControlBusy;
         private bool _genericMode;
+        private ICommand _visionControlRequestNewToolCommand;
 
         protected IvsSessionWindowViewModelBase(IMainWindow mainWindow) : base(mainWindow)
         {
@@ -297,9 +298,21 @@ namespace UIController.ViewModels.Base
 
         /// <summary>
         /// Creates the vision tool for the tool definition given as parameter and exposes it
-        /// through VisionToolInstance.
+        /// through VisionToolInstance. The tools of the selected recipe are built once the view
+        /// hands it over (OnRefreshVisionTools).
         /// </summary>
-        public ICommand VisionControlRequestNewToolCommand { get; set; }
+        public ICommand VisionControlRequestNewToolCommand
+        {
+            get { return _visionControlRequestNewToolCommand; }
+            set
+            {
+                _visionControlRequestNewToolCommand = value;
+                if (value != null)
+                {
+                    OnRefreshVisionTools();
+                }
+            }
+        }
 
         public IVisionTool VisionToolInstance { get; set; }
 
