@@ -13,7 +13,7 @@ namespace DomainObjects.Base
     /// created empty in the constructor, so they are never null after construction.
     /// </summary>
     [DataContract]
-    public abstract class SetupParameterBase : DomainObjectBase, ISetupParameter, IAtomicChangeNotificatorObject
+    public abstract class SetupParameterBase : DomainObjectBase, ISetupParameter, IStructureRules, IAtomicChangeNotificatorObject
     {
         protected SetupParameterBase(string name, IExtendedXmlDocument doc, XmlSchema schema) : base(name, doc, schema)
         {

@@ -35,8 +35,18 @@ namespace IVS_UI.Views.JobConfigurationMode
             AbstractTaskTreeControl.GetDomainObjectPropertyView += OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged += OnPropertiesViewChanged;
             DataContext = _viewModel;
-            // Images and results from the device reach the view model while the view is shown.
-            Loaded += (sender, e) => _viewModel.SubscribeToEvents(_job);
+            // The step the user selects shows its action buttons (the job content of the step).
+            StepsExpander.ViewModel.StepButtonSelectionChanged += (sender, e) => StepContentPresenter.Content = e.Content;
+            // Images and results from the device reach the view model while the view is shown;
+            // the first step is selected once the view model follows the steps manager.
+            Loaded += (sender, e) =>
+            {
+                _viewModel.SubscribeToEvents(_job);
+                if (StepsExpander.ViewModel.FirstStepSubItems != null)
+                {
+                    StepsExpander.ViewModel.FirstStepIsSelected = true;
+                }
+            };
             Unloaded += (sender, e) => _viewModel.UnsubscribeFromEvents();
         }
 
@@ -74,6 +84,8 @@ namespace IVS_UI.Views.JobConfigurationMode
             AbstractTaskTreeControl.GetDomainObjectPropertyView -= OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged -= OnPropertiesViewChanged;
             PropertiesPresenter.Content = null;
+            StepContentPresenter.Content = null;
+            StepsExpander.Dispose();
             _viewModel.Dispose();
             VisionControl.Dispose();
         }

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Schema;
+using BaseInterfaces;
+using DomainObjects;
+using IVS.Tests.Domain;
+using Managers;
+using UIController.ViewModels.JobConfigurationMode.UserControls;
+using Utilities;
+using Xunit;
+
+namespace IVS.Tests.UIController
+{
+    /// <summary>
+    /// The configuration steps the job schema carries on its job element, as SynchronizationManager
+    /// hands them to the steps manager and JcmExpanderViewModel reads them (job 19): every sub-step
+    /// names a job content of the core, and every tool its action buttons offer is one the task
+    /// adds and the job schema accepts (jobs 20 and 21).
+    /// </summary>
+    [Collection("Domain objects")]
+    public class JobConfigurationStepsTests
+    {
+        [Fact]
+        public void StepsOfTheJobSchema_NameCoreJobContents_AndToolsTheTaskAdds()
+        {
+            XmlSchema schema = DomainFixture.Schema("JobSchema.xsd");
+            IDomainObjectsManager manager = DomainFixture.Manager(schema);
+            var appInfo = (XmlSchemaAppInfo)((XmlSchemaElement)schema.Elements[new XmlQualifiedName("job")]).Annotation.Items[0];
+            var steps = appInfo.Markup.First(node => node.Name == "solverel:stepList").ChildNodes.Cast<XmlNode>().ToList();
+            var subSteps = steps.SelectMany(step => step.ChildNodes.Cast<XmlNode>()).ToList();
+            Assert.Equal(3, steps.Count);
+            // The sub-step names JobConfigurationModeViewModel acts on, by their stepId.
+            Assert.Equal(new[] { "Image Settings", "Filters / Code Settings", "Data Collection", "Operating Modes", "Output Setup", "Data Formatting" },
+                subSteps.OrderBy(node => int.Parse(node.Attributes["stepId"].Value)).Select(node => node.Attributes["stepHeader"].Value));
+
+            var core = typeof(JcmExpanderViewModel).Assembly;
+            foreach (XmlNode subStep in subSteps)
+            {
+                string jobContent = subStep.Attributes["jobContent"].Value;
+                Assert.True(core.GetType(jobContent)?.GetConstructor(new[] { typeof(Dictionary<string, string>) }) != null, jobContent);
+                foreach (XmlNode tool in subStep.ChildNodes)
+                {
+                    // Each tool on a job of its own: a task holds one fieldbus at a time.
+                    IJobBase job = manager.GetJobInstance();
+                    Assert.True(job.Parse(new MemoryStream(TestJob.Xml())));
+                    var task = (Task)job.Task;
+                    string name = tool.Attributes["toolName"].Value, kind = tool.Attributes["displayName"].Value;
+                    // OnAddChannel, OnAddFieldbus and OnAddTool (the tool kind first, the searching
+                    // symbology second).
+                    object added = kind == "channel" ? task.AddChannel(name)
+                        : kind == "fieldbus" ? (object)task.AddFieldbus(name)
+                        : task.Att.GetImageProcessingTool(kind, name);
+                    Assert.True(added != null, name);
+                    Assert.True(XmlUtilities.IsStreamValid(new MemoryStream(job.Serialize().ToArray()), schema), name);
+                }
+            }
+        }
+    }
+}
