@@ -1,4 +1,5 @@
 using System.Windows;
+using UIController.ViewModels.Base;
 
 namespace IVS_UI.Views.Popups
 {
@@ -12,6 +13,40 @@ namespace IVS_UI.Views.Popups
         {
             SizeToContent = SizeToContent.WidthAndHeight;
             ShowInTaskbar = false;
+        }
+
+        /// <summary>
+        /// A popup subscribes these to Loaded and Unloaded to close when its view model asks.
+        /// </summary>
+        protected void OnPopupLoaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose += Close;
+            }
+        }
+
+        protected void OnPopupUnloaded(object sender, RoutedEventArgs e)
+        {
+            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
+            if (ivsPopupViewModelBase != null)
+            {
+                ivsPopupViewModelBase.RequestClose -= Close;
+            }
+        }
+
+        /// <summary>
+        /// Only the first close request sets DialogResult.
+        /// </summary>
+        protected void Close(bool dialogResult)
+        {
+            if (DialogResult == null)
+            {
+                DialogResult = dialogResult;
+            }
+
+            Close();
         }
     }
 }

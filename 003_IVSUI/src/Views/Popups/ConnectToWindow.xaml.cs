@@ -17,36 +17,5 @@ namespace IVS_UI.Views.Popups
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
         }
-
-        private void OnPopupLoaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose += Close;
-            }
-        }
-
-        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose -= Close;
-            }
-        }
-
-        /// <summary>
-        /// Only the first close request sets DialogResult.
-        /// </summary>
-        private void Close(bool dialogResult)
-        {
-            if (DialogResult == null)
-            {
-                DialogResult = dialogResult;
-            }
-
-            Close();
-        }
     }
 }

@@ -32,37 +32,6 @@ namespace IVS_UI.Views.Popups
             Unloaded += (sender, e) => ViewLoadStateChanged(false);
         }
 
-        private void OnPopupLoaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose += Close;
-            }
-        }
-
-        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose -= Close;
-            }
-        }
-
-        /// <summary>
-        /// Only the first close request sets DialogResult.
-        /// </summary>
-        private void Close(bool dialogResult)
-        {
-            if (DialogResult == null)
-            {
-                DialogResult = dialogResult;
-            }
-
-            Close();
-        }
-
         private readonly EnvironmentWindowViewModel _environmentWindowViewModel;
         private readonly SlaveEnvironmentWindowViewModel _slaveEnvironmentWindowViewModel;
 

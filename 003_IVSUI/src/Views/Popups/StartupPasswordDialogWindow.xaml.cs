@@ -19,37 +19,6 @@ namespace IVS_UI.Views.Popups
             Unloaded += OnPopupUnloaded;
         }
 
-        private void OnPopupLoaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose += Close;
-            }
-        }
-
-        private void OnPopupUnloaded(object sender, RoutedEventArgs e)
-        {
-            var ivsPopupViewModelBase = DataContext as IvsPopupViewModelBase;
-            if (ivsPopupViewModelBase != null)
-            {
-                ivsPopupViewModelBase.RequestClose -= Close;
-            }
-        }
-
-        /// <summary>
-        /// Only the first close request sets DialogResult.
-        /// </summary>
-        private void Close(bool dialogResult)
-        {
-            if (DialogResult == null)
-            {
-                DialogResult = dialogResult;
-            }
-
-            Close();
-        }
-
         private void OnPasswordChanged(object sender, RoutedEventArgs e)
         {
             ((StartupEnterPasswordViewModel)DataContext).PasswordChangeCommand.Execute(e);

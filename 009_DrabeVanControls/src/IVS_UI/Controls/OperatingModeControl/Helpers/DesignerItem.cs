@@ -124,24 +124,7 @@ namespace IVS_UI.Controls.OperatingModeControl.Helpers
 				return;
 			}
 			canvas.SetSelectedItem(this);
-			if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != 0)
-			{
-				IsSelected = !IsSelected;
-				if (IsSelected)
-					canvas.SelectedItems.Add(this);
-				else
-					canvas.SelectedItems.Remove(this);
-			}
-			else if (!IsSelected)
-			{
-				foreach (var item in canvas.SelectedItems)
-				{
-					item.IsSelected = false;
-				}
-				canvas.SelectedItems.Clear();
-				IsSelected = true;
-				canvas.SelectedItems.Add(this);
-			}
+			canvas.SelectOnClick(this);
 		}
 
 		private void onTemplateApplied()

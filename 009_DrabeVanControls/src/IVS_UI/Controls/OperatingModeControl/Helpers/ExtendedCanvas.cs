@@ -3,6 +3,7 @@ namespace IVS_UI.Controls.OperatingModeControl.Helpers
 	using System.Collections.Generic;
 	using System.Linq;
     using System.Windows;
+	using System.Windows.Input;
 
 	using Common.Interfaces.DomainObjects;
 
@@ -84,6 +85,32 @@ namespace IVS_UI.Controls.OperatingModeControl.Helpers
 				// SelectedItem follows the first entry, or null for an empty list. Changing the
 				// list through the getter does not update SelectedItem.
 				SelectedItem = this._selectedItems.FirstOrDefault();
+			}
+		}
+
+		/// <summary>
+		/// A click with Ctrl or Shift toggles the item in the selection; a plain click on an
+		/// unselected item makes it the only selected one.
+		/// </summary>
+		public void SelectOnClick(ISelectable clicked)
+		{
+			if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != 0)
+			{
+				clicked.IsSelected = !clicked.IsSelected;
+				if (clicked.IsSelected)
+					SelectedItems.Add(clicked);
+				else
+					SelectedItems.Remove(clicked);
+			}
+			else if (!clicked.IsSelected)
+			{
+				foreach (var item in SelectedItems)
+				{
+					item.IsSelected = false;
+				}
+				SelectedItems.Clear();
+				clicked.IsSelected = true;
+				SelectedItems.Add(clicked);
 			}
 		}
 
