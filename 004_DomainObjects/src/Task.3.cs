@@ -35,7 +35,7 @@ namespace DomainObjects
             // message may be left over after an event was removed.
             if (ResultAnalysis.First().CollectionType.EventsSet.Count() <= OutputDataFormat.OutputMessages.Count)
             {
-                // Only a Good or Other message that no event in the first result analysis
+                // Only a None or Other message that no event in the first result analysis
                 // references counts as empty. Remove is called even when none is found, so the
                 // null case must be tolerated by the collection.
                 var emptyMessage = OutputDataFormat.OutputMessages.FirstOrDefault(s => (((s as OutputMessage).EventType == EnumMessageEventType.None) || ((s as OutputMessage).EventType == EnumMessageEventType.Other)) && ResultAnalysis.First().CollectionType.EventsSet.All(d => d.RefKey != s.ParamId));

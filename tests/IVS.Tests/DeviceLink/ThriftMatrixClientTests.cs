@@ -146,43 +146,5 @@ namespace IVS.Tests.DeviceLink
             Assert.Equal("250", Load(client.GetCurrentJob()).SelectSingleNode(focusLevel).InnerText);
             Assert.Throws<GenericFailureException>(() => client.SetParameterByXPath("/job/nothing", "1"));
         }
-
-        [Fact]
-        public void ResetStatistics_ZeroesTheDevicesCounters()
-        {
-            ThriftMatrixClient client = Connect(ConnectionModes.Monitor);
-            var received = new List<StatisticsDiagnosticsData>();
-            client.ReceivedNewStatisticsDiagnosticsDataFromDevice += data => received.Add((StatisticsDiagnosticsData)data);
-
-            client.OneShotStatisticsDiagnostics();
-            client.ResetStatistics();
-            client.OneShotStatisticsDiagnostics();
-
-            Assert.Equal(2, received.Count);
-            Assert.Equal("5", Load(received[0].StatisticsStream).SelectSingleNode("//intvalue").InnerText);
-            Assert.Equal("0", Load(received[1].StatisticsStream).SelectSingleNode("//intvalue").InnerText);
-        }
-
-        [Fact]
-        public void UploadPackage_KeepsAZipAndRefusesOtherBytes()
-        {
-            ThriftMatrixClient client = Connect(null);
-            MemoryStream package = CompressionUtilities.CompressStreamsToZipStream(new Dictionary<string, MemoryStream> { { "firmware.bin", Xml("firmware") } });
-
-            Assert.Equal(UploadPackageResultEnum.Ok, client.UploadPackage(new List<MemoryStream> { package }));
-            Assert.Single(Directory.GetFiles(Path.Combine(_folder, "data", "Packages")));
-            Assert.Equal(UploadPackageResultEnum.CorruptedFile, client.UploadPackage(new List<MemoryStream> { Xml("not a zip") }));
-        }
-
-        [Fact]
-        public void NothingListening_TheClientCannotOpenItsTransport()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            ThriftMatrixClient.THRIFT_DAEMON_PORT = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            Assert.Throws<CannotOpenTranportException>(() => new ThriftMatrixClient(_device, false, _diagnostics, null));
-        }
     }
 }

@@ -243,6 +243,7 @@ namespace IVS.Tests.Managers
 
             Assert.Equal(UploadPackageResultEnum.Ok, synchronization.UploadPackage(new List<MemoryStream> { package }));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(_dataFolder, "Packages")));
+            Assert.Equal(UploadPackageResultEnum.CorruptedFile, synchronization.UploadPackage(new List<MemoryStream> { new MemoryStream(new byte[] { 1 }) }));
         }
 
         [Fact]
@@ -250,6 +251,10 @@ namespace IVS.Tests.Managers
         {
             SynchronizationManager synchronization = StartConfiguration();
             synchronization.SaveCurrentJob("Kept", false);
+            // Refused inside a session, as in any internal mode; the backup command runs out of session.
+            Assert.Throws<NotImplementedException>(() => synchronization.BackupRestoreManager.Backup(false));
+            synchronization.Disconnect(false);
+            synchronization = Connect();
 
             MemoryStream backup = synchronization.BackupRestoreManager.Backup(false);
             Assert.NotNull(backup);

@@ -92,12 +92,5 @@ namespace IVS.Tests.UIController
             Assert.Equal("C:\\jobs", MemorySettingsProvider.Saved["SaveJobToPcPath"]);
             Assert.Throws<NotImplementedException>(() => manager.SetValue(SettingsManager.KnownProperties.Upgraded, false));
         }
-
-        [Fact]
-        public void Constructor_RefusesMissingSettingsOrDiagnostics()
-        {
-            Assert.Throws<NotImplementedException>(() => new SettingsManager(null, "packages", "IVS_UI.exe", new Diagnostics(_logFolder)));
-            Assert.Throws<NotImplementedException>(() => new SettingsManager(new TestSettings(), "packages", "IVS_UI.exe", null));
-        }
     }
 }

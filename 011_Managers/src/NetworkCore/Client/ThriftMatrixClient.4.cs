@@ -430,9 +430,9 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                // Backup and restore are refused while the device is in any internal mode other
-                // than offline configuration, such as autolearn or a run mode.
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                // Backup and restore are refused while the device is in any internal mode such as
+                // autolearn or offline configuration.
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
@@ -468,7 +468,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
@@ -518,7 +518,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
@@ -552,7 +552,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
@@ -574,7 +574,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();
@@ -603,7 +603,7 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.ConfigurationOffline)
+                if (DeviceInternalMode != null && DeviceInternalMode != InternalModes.None)
                 {
                     _diagnostics.Logger.log(logLevels.Error, "Internal mode: " + DeviceInternalMode);
                     throw new NotImplementedException();

@@ -44,7 +44,9 @@ namespace NetworkCore.Client
             ConfigurationRecordingImages,
             ConfigurationLQLRecalibration,
             MonitorIdle,
-            MonitorPolling
+            MonitorPolling,
+            // Outside every internal mode: the only state, besides no session, in which backup and restore run.
+            None
         }
 
         private enum ThreadTypes

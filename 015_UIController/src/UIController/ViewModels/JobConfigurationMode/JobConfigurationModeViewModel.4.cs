@@ -360,9 +360,9 @@ namespace UIController.ViewModels.JobConfigurationMode
 
             if (configurationMode != null)
             {
-                // Embedded configuration, firmware update and OTP configuration count as not
-                // playing; any other known mode counts as playing, and a null mode counts as not
-                // playing.
+                // The offline modes (offline, continuous offline, continuous live offline) count
+                // as not playing; any other known mode counts as playing, and a null mode counts
+                // as not playing.
                 if (configurationMode == ConfigurationModes.Offline
                     || configurationMode == ConfigurationModes.ContinuousOffline
                     || configurationMode ==ConfigurationModes.ContinuousLiveOffline)
@@ -385,7 +385,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // it.
             CanChangeJob = ((configurationMode == ConfigurationModes.Offline || configurationMode == ConfigurationModes.ContinuousOffline || configurationMode == ConfigurationModes.ContinuousLiveOffline) ? true : false);
 
-            // A null mode falls back to EmbeddedConfiguration for the adjustability converter, but
+            // A null mode falls back to Offline for the adjustability converter, but
             // CurrenSessionMode keeps the null.
             Common.Helpers.Converters.AdjustabilityConverter.Current.CurrentConfigurationMode = configurationMode ?? ConfigurationModes.Offline;
             CurrenSessionMode = configurationMode;

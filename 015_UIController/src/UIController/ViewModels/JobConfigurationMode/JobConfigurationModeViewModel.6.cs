@@ -459,7 +459,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
 				CanPlayPause = false;										//make sure cannot play twice
 
-				// Only a ManualInLoop session changes the device mode. In any other session the
+				// Only a configuration session changes the device mode. In any other session the
 				// setter returns with CanPlayPause still false and _isPlaying unchanged.
 				if (UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.SessionType == ConnectionModes.Configuration)
 				{
