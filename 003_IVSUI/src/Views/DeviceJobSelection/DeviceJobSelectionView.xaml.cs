@@ -392,6 +392,13 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			_viewModel.TryToSelect(selectedIIVSDevice);
 		}
 
+		/// <summary>
+		/// The serial tree's selection is the entry EnablePPPChannelCommand starts.
+		/// </summary>
+		private void SerialTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e) {
+			_viewModel.SerialDeviceSelectedItem = e.NewValue;
+		}
+
 		private void OnPPPChannelEnabled(ISerialPortConnection spc , bool result) {
 
 			//Так как это действие нам нужно совершить один раз

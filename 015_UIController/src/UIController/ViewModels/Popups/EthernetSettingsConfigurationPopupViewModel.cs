@@ -48,11 +48,14 @@ namespace UIController.ViewModels.Popups
         /// </summary>
         public IEthernetDevice Device { get; set; }
 
-        private RelayCommand _okCommand;
+        private GalaSoft.MvvmLight.CommandWpf.RelayCommand _okCommand;
 
-        public RelayCommand OkCommand
+        /// <summary>
+        /// The WPF command is asked again as the settings are edited, so OK follows the edits.
+        /// </summary>
+        public GalaSoft.MvvmLight.CommandWpf.RelayCommand OkCommand
         {
-            get { return _okCommand ?? (_okCommand = new RelayCommand(OnOkCommand, CanPressOk)); }
+            get { return _okCommand ?? (_okCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(OnOkCommand, CanPressOk)); }
         }
 
         private bool CanPressOk()
@@ -75,8 +78,13 @@ namespace UIController.ViewModels.Popups
                 Dns2Address != _device.Dns2Address;
         }
 
+        /// <summary>
+        /// Sends the change to the device, then closes the popup as validated.
+        /// </summary>
         private void OnOkCommand()
         {
+            ChangeSelectedDeviceEthernetSettings();
+            ClosePopup(true);
         }
 
         public string IpAddress
