@@ -17,5 +17,10 @@ namespace IVS_UI.Views.Popups
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
         }
+
+        private void OnTreeSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            ((EscapeSequenceViewModel)DataContext).CurrentTreeItem = e.NewValue;
+        }
     }
 }

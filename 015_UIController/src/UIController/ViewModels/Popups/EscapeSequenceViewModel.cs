@@ -81,6 +81,8 @@ namespace UIController.ViewModels.Popups
             // Gain values not allowed by the device hardware are removed from the job copy itself
             // before it is shown.
             Job = RemoveUnallovedValues(job);
+            // The popup's tree shows the job's recipes and their tools.
+            AbstractTaskTree = Job.Tasks[0].Att.AbstractTaskTree;
 
             SaveCommand = new RelayCommand(ConfirmSettings);
 

@@ -65,7 +65,8 @@ namespace UIController.ViewModels.Popups
             Devices = devices;
             ResultsMessages = resultsDictionary;
             _sendDataCommand = sendDataCommand;
-            OkCommand = new RelayCommand(OkCommandExecuted, OkCommandCanExecute);
+            // The WPF command is asked again as the devices are ticked, so OK follows the ticks.
+            OkCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(OkCommandExecuted, OkCommandCanExecute);
             CancelCommand = new RelayCommand(CancelCommandExecuted);
             CurrentUser = currentUserLevel;
         }
