@@ -15,9 +15,9 @@ namespace UIController.Commands.Menu.Device
 
         public void Execute(object parameter)
         {            
-            // The device tree passes the device; the main menu passes none and means the device in
-            // use. Anything that is not an IEthernetDevice is logged as an error and nothing is shown.
-            var selectedDevice = (parameter ?? WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice) as IEthernetDevice;
+            // Anything that is not an IEthernetDevice, null included, is logged as an error and
+            // nothing is shown.
+            var selectedDevice = parameter as IEthernetDevice;
             if (selectedDevice == null)
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Selected device does not exist.");
