@@ -126,7 +126,7 @@ namespace Managers
 			domainSetup.ApplicationBase = dir;
 			Evidence adevidence = AppDomain.CurrentDomain.Evidence;
 			AppDomain domain = AppDomain.CreateDomain("MyDomain", adevidence, domainSetup);
-			Assembly testassembly = domain.Load(AssemblyName.GetAssemblyName(pluginAssemblyPath));
+			Assembly testassembly = Assembly.LoadFrom(path);
 			Module module = new Module { PluginApplicationDomain = domain };
 
 			var aggregateCatalog = new AggregateCatalog();

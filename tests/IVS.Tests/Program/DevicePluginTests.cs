@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ApplicationDiagnostics;
 using Common.Interfaces.Device;
+using DeviceStandIn;
 using DomainObjects.Devices;
 using Managers;
 using PluginInterface;
@@ -30,9 +31,14 @@ namespace IVS.Tests.Program
             }
         }
 
-        private static byte[] BuiltPluginBytes()
+        /// <summary>
+        /// The plug-in as the device sends it: the stand-in serves the built one from its plug-in
+        /// folder (none lies beside the tests, so only the cached file can be loaded).
+        /// </summary>
+        private byte[] BuiltPluginBytes()
         {
-            return File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, PLUGIN_NAME + ".dll"));
+            string pluginFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugin");
+            return new DeviceHandler(null, null, Path.Combine(_folder, "Device"), pluginFolder).DownloadPlugin();
         }
 
         private ModulesManager NewModulesManager()
