@@ -323,25 +323,6 @@ namespace DeviceStandIn
 
         #endregion
 
-        #region Network autoset
-
-        public bool StartNetAutoset()
-        {
-            return false;
-        }
-
-        public short NetAutosetProgress()
-        {
-            return 0;
-        }
-
-        public bool AbortNetAutoset()
-        {
-            return true;
-        }
-
-        #endregion
-
         #region Autolearn, calibration and recalibration: need real optics
 
         public ReturnType StartPhotometryAutolearn(int iarId, int maxExposureTime)

@@ -52,7 +52,8 @@ namespace DeviceStandIn
             _pluginFolder = pluginFolder;
             Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
 
-            // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it).
+            // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it); each
+            // Slave= line is a slave on the device's network (DeviceHandler.Cluster.cs).
             _configuration = new Dictionary<string, string>();
             string configFile = configurationFolder == null ? null : Path.Combine(configurationFolder, "ConfigFile.cfg");
             if (configFile != null && File.Exists(configFile))
@@ -63,6 +64,10 @@ namespace DeviceStandIn
                     if (equal > 0)
                     {
                         _configuration[line.Substring(0, equal).Trim()] = line.Substring(equal + 1).Trim();
+                        if (line.Substring(0, equal).Trim() == "Slave")
+                        {
+                            _networkSlaves.Add(line.Substring(equal + 1).Split(';').Select(part => part.Trim()).ToArray());
+                        }
                     }
                 }
             }
@@ -117,21 +122,6 @@ namespace DeviceStandIn
         public EthernetInfo GetEthernetInfo()
         {
             return new EthernetInfo { IPAddress = "127.0.0.1", EthernetBuiltIn = true };
-        }
-
-        public ClusterTable GetClusterTable()
-        {
-            return new ClusterTable
-            {
-                Master = new ClusterMasterDevice
-                {
-                    FamilyName = Family,
-                    ModelName = configuration("ModelName", ""),
-                    SerialNumber = configuration("SerialNumber", ""),
-                    ClusterMode = ClusterMode.Active
-                },
-                ClusterDevices = new List<ClusterSlaveDevice>()
-            };
         }
 
         public bool ShowMe(bool active)

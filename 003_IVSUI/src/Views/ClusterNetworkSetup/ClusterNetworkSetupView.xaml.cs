@@ -233,7 +233,10 @@ namespace IVS_UI.Views.ClusterNetworkSetup
         {
             if (e.LeftButton != MouseButtonState.Pressed)
                 return;
-            _viewModel.FindAnchestor<ListBoxItem>((DependencyObject) e.OriginalSource);
+            // The drop containers read the dragged device under the ISimulatorDevice format name.
+            ListBoxItem item = _viewModel.FindAnchestor<ListBoxItem>((DependencyObject) e.OriginalSource);
+            if (item != null)
+                DragDrop.DoDragDrop(item, new DataObject(typeof(ISimulatorDevice).Name, item.DataContext), DragDropEffects.Move);
         }
 
         /// <summary>

@@ -199,6 +199,9 @@ namespace UIController.ViewModels.ClusterNetworkSetup
                             }
                        ));
                 }
+
+                // The master's slaves are shown at once; the topology refreshes bring later changes.
+                this.OnClusterTopologyRefreshed();
             }
 
             // Each command getter creates its command on first access, so this list holds the same

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BaseInterfaces;
+using BaseInterfaces.Enums;
+using Common.Interfaces.DomainObjects;
+using DeviceStandIn;
+using Managers;
+using NetworkCore.Client;
+using Xunit;
+
+namespace IVS.Tests.Managers
+{
+    /// <summary>
+    /// Job 27: cluster network setup against the stand-in, whose network holds the slaves of its
+    /// ConfigFile.cfg (Slave= lines).
+    /// </summary>
+    public partial class ManagersTests
+    {
+        /// <summary>
+        /// The stand-in restarted on its port with Slave= lines added to its configuration.
+        /// </summary>
+        private DeviceHandler StandInWithSlavesOnItsNetwork(params string[] slaves)
+        {
+            string configurationFolder = Path.Combine(_folder, "Configuration", "StandIn_M100");
+            File.AppendAllLines(Path.Combine(configurationFolder, "ConfigFile.cfg"), slaves.Select(slave => "Slave=" + slave));
+            var device = new DeviceHandler(configurationFolder, _imagesFolder, _dataFolder, _folder);
+            int port = _server.Port;
+            _server.Stop();
+            _server = new StandInServer(device, port, ThriftMatrixClient.TERMINAL_PORT);
+            _server.Start();
+            return device;
+        }
+
+        private static string[] Slaves(SynchronizationManager synchronization)
+        {
+            return synchronization.UserDevice.AsMaster.ClusterSlaves
+                .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.Theorical.ExpectedSerialNumber).OrderBy(slave => slave).ToArray();
+        }
+
+        private static string[] Reported(DeviceHandler device)
+        {
+            return device.GetClusterTable().ClusterDevices
+                .Select(slave => slave.Netaddress + " " + slave.SerialNumber + (slave.Expected ? " expected" : "") + (slave.Detected ? " detected" : "")).ToArray();
+        }
+
+        [Fact]
+        public void ClusterSetup_ExpectedSlaveKept_NetAutosetRunsToItsEnd_AndMakesTheNetworksSlavesExpected()
+        {
+            DeviceHandler device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
+            SynchronizationManager synchronization = StartConfiguration();
+            ISynchronizationInformationExtended jobChanges;
+            synchronization.ChangeDeviceRole(EnumDeviceRole.Master, out jobChanges);
+
+            IEnvironmentBase session = synchronization.BeginDeviceEnvironmentChangeSession();
+            Assert.True((session.Cluster as IClusterType).AddNewClusterConfiguration());
+            synchronization.SetDeviceEnvironmentChangeSessionChanges(out jobChanges);
+
+            Assert.Equal(new[] { "1 " }, Slaves(synchronization));
+            Assert.Equal(new[] { "1  expected", "2 SN-S2 detected", "5 SN-S5 detected" }, Reported(device));
+
+            var progress = new List<int>();
+            var ended = new ManualResetEvent(false);
+            synchronization.NetAutosetProgress += progress.Add;
+            synchronization.NetAutosetEnd += () => ended.Set();
+            Assert.True(synchronization.StartNetAutoset());
+            Assert.True(ended.WaitOne(10000));
+
+            Assert.True(progress.Count > 1);
+            Assert.Equal(100, progress.Last());
+            Assert.Equal(new[] { "1 ", "2 SN-S2", "5 SN-S5" }, Slaves(synchronization));
+            Assert.Equal(new[] { "1  expected", "2 SN-S2 expected detected", "5 SN-S5 expected detected" }, Reported(device));
+        }
+    }
+}
