@@ -678,5 +678,13 @@ namespace IVS_UI
             get { return (bool)this["Serial_1200"]; }
             set { this["Serial_1200"] = value; }
         }
+
+        [UserScopedSetting]
+        [DefaultSettingValue("255.255.255.255")]
+        public string DiscoveryAddress
+        {
+            get { return (string)this["DiscoveryAddress"]; }
+            set { this["DiscoveryAddress"] = value; }
+        }
     }
 }
