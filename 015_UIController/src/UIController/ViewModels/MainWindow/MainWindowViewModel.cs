@@ -14,7 +14,7 @@ namespace UIController.ViewModels.MainWindow
 	using Common.Interfaces.Device;
 	using Common.Interfaces.DomainObjects;
 	using Common.PopupManager;
-	using GalaSoft.MvvmLight.Command;
+	using GalaSoft.MvvmLight.CommandWpf;
 	using Managers.PackTrack;
 	using UIController.Base;
 	using UIController.Commands.Menu.File;
@@ -273,6 +273,15 @@ namespace UIController.ViewModels.MainWindow
 			if (!WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(defUser, defUser.Type.ToString()))
 			{
 				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot log.");
+				// The user's password was changed: the startup password dialog asks for a user and
+				// its password (shown before the main window, so without owner). Closed without a
+				// login, the program ends, its managers (discovery thread) first.
+				this._mainWindow.GetWindow(typeof(IStartupPasswordDialogWindow)).ShowDialog();
+				if (WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUser == null)
+				{
+					WindowManager.Instance.UIControllerComponent.Dispose();
+					Application.Current.Shutdown();
+				}
 			}
 		}
 
