@@ -62,6 +62,10 @@ namespace IVS_UI
             _mainWindowViewModel.OnJobChanged += this.CheckCustomParametersVisibility;
 
             this.DataContext = _mainWindowViewModel;
+            // The toolbar tooltips are uids, translated as the menu headers are: through the
+            // language context's dictionary.
+            Resources.Add("LanguageContext", WindowManager.Instance.UIControllerComponent.LanguagesManager.CurrentLanguageContext);
+            Resources.Add("ToolTipConverter", new Localization.LanguageConverter(WindowManager.Instance.UIControllerComponent.LanguagesManager, null));
             InitializeComponent();
 
             this.Title = WindowManager.Instance.UIControllerComponent.VersionManager.BundleProductNameWithFullVersionInfo;
