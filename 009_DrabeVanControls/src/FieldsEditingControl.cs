@@ -11,7 +11,7 @@ using Common.Interfaces.Job;
 using Common.Helpers.Converters;
 using System.Xml;
 
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace DrabeVan.Controls
 {

@@ -1,5 +1,5 @@
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -18,7 +18,7 @@ namespace AbstractTaskTreeControl
 	using Common.Interfaces.AbstractTreeControl;
 	using Common.Interfaces.DomainObjects;
 	using Common.Interfaces.Job.Base;
-	using GalaSoft.MvvmLight.Command;
+	using GalaSoft.MvvmLight.CommandWpf;
 	using MatrixMasterPlugin.Controls.AbstractTaskTreeControl;
 	using DrabeVan.Controls;
 	using DrabeVan.Controls.AbstractTaskTreeControl;

@@ -12,7 +12,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Common.Enums;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using DrabeVan.Controls.OperatingModeControl.Helpers;
 using IVS_UI.Controls.OperatingModeControl.Helpers;
 using Common.Interfaces.Job.Base;

@@ -12,7 +12,7 @@ using System.Windows.Threading;
 using Common.Helpers.Converters;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using IVS_UI.Controls.OperatingModeControl.Helpers;
 using DrabeVan.Controls.OperatingModeControl.Helpers;
 using DrabeVan.Converters;

@@ -2,7 +2,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
 {
     using BaseInterfaces;
     using Common.Interfaces.DomainObjects;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using DrabeVan.Controls.OperatingModeControl.Helpers;
     using DrabeVan.Controls.ResultCollectionControl.Helpers;
     using IVS_UI.Controls.OperatingModeControl.Helpers;

@@ -12,7 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Common;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 using Managers;
 using UIController.Base;

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using DrabeVan.Controls.UpDownControl;
 
 namespace DrabeVan.Controls.EditableListControl

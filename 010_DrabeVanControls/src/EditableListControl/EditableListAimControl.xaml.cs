@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using DrabeVan.Controls.NonterminalSymbol;
 using System.Windows;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
 using DrabeVan.Controls.NonterminalSymbol;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using BaseInterfaces.Enums;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Helpers;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.Popups;

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Common.Interfaces.DialogWindows;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Plugin;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.Helpers;
 using UIController.ViewModels.CodeAutolearn;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Reflection;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Common.Interfaces.DomainObjects;
 using UIController.Helpers;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Common.Interfaces;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Helpers;
 
 namespace VisionControlLibrary.Controls

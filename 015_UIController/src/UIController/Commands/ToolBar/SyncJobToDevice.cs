@@ -1,7 +1,7 @@
 namespace UIController.Commands.ToolBar
 {
     using System;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using Localization;
     using Managers;
     using UIController.Base;

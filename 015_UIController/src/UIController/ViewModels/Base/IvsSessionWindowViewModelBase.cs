@@ -379,8 +379,8 @@ namespace UIController.ViewModels.Base
         protected void InitBaseCommands()
         {
             AcquirePpiCommand = new UIController.Commands.Menu.Device.AcquirePPICommand(WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice);
-            OnHyperlinkClickedCommand = new GalaSoft.MvvmLight.Command.RelayCommand<string>(OnHyperlinkClicked);
-            AcquireImageCommand = new GalaSoft.MvvmLight.Command.RelayCommand(acquireImageCommandExecute, AcquireImageCommandCanExecute);
+            OnHyperlinkClickedCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand<string>(OnHyperlinkClicked);
+            AcquireImageCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(acquireImageCommandExecute, AcquireImageCommandCanExecute);
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace UIController.ViewModels.ClusterNetworkSetup
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using Localization;
     using Common.Interfaces.Device;
     using UIController.Base;

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows;
 using ApplicationDiagnostics;
 
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using Managers.DeviceCommunicationInterface.Base;
 using Common.Interfaces.DomainObjects;

@@ -20,7 +20,7 @@ using UIController.UIControllerManagers.PopupManager;
 using Managers;
 using Managers.DeviceCommunicationInterface.Base;
 using Managers.DevicesManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.Security.AccessControl;

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
 using Managers;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.Helpers;
 using UIController.UIControllerManagers.PopupManager;

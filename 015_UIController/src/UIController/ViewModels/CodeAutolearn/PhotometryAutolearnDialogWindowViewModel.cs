@@ -1,5 +1,5 @@
 #region Using directives
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using ICSharpCode.SharpZipLib.Zip;
 using Common;
 using Common.Helpers;

@@ -7,7 +7,7 @@ namespace UIController.ViewModels.JobConfigurationMode
     using System.Windows;
     using System.Windows.Input;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using Helpers;
     using UIController.Base;

@@ -2,7 +2,7 @@ using System.IO;
 using Common.Enums;
 using Common.Interfaces.Device;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using System;
 using System.Collections.Generic;

@@ -20,7 +20,7 @@ using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers.Exceptions;
 using UIController.Base;
 using UIController.Commands;

@@ -9,7 +9,7 @@ using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ using Common.Interfaces.Controls;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;               
 using Common.Interfaces.Job.Base;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers.LiquidLensRecalibration;
 using UIController.Base;
 using UIController.Commands;

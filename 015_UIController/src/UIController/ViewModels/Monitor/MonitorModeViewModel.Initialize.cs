@@ -7,7 +7,7 @@ using System.Windows.Input;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
 using Common.Enums;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using UIController.Base;
 using UIController.ViewModels.Popups.UiSettingsViewModel;

@@ -15,7 +15,7 @@ using Common.Interfaces;
 using Common.Interfaces.Controls;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Device;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Managers;
 using UIController.Base;

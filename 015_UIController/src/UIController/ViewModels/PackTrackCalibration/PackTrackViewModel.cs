@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers.PackTrack;
 using System.Linq;
 using System.Timers;

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Common.Enums;
 using Common.PopupManager;
 using DomainObjectsInterfaces;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using UIController.Base;
 using UIController.UIControllerManagers.PopupManager;

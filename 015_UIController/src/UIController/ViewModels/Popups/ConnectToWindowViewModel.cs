@@ -5,7 +5,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Common.Enums;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.Commands;
 using UIController.Helpers;

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using BaseInterfaces;
 using Common.Helpers;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using ApplicationDiagnostics;
 using UIController.Base;

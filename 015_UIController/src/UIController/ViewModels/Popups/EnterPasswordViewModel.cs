@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Common.Enums;
 using Common.PopupManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers.Exceptions;
 using BaseInterfaces;
 using UIController.Base;

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Common.Helpers;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using Managers.Exceptions;
 using ApplicationDiagnostics;

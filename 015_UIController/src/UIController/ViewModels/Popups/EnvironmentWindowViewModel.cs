@@ -9,7 +9,7 @@ using Common.Interfaces;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using Common.PopupManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Managers;
 using Managers.Exceptions;

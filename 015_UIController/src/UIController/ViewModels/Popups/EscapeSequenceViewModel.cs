@@ -1,6 +1,6 @@
 using BaseInterfaces.Enums;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Managers;
 using ApplicationDiagnostics;
 using System;

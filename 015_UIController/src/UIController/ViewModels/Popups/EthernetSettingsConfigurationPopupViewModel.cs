@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using Common.Interfaces;
 using Common.Interfaces.Device;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.ViewModels.Base;
 using Utilities;

@@ -64,7 +64,7 @@ namespace UIController.ViewModels.Popups
         {
             get
             {
-                return this._deleteJobCommand ?? (this._deleteJobCommand = new GalaSoft.MvvmLight.Command.RelayCommand<IJobListItem>(this.DeleteJobCommandExecute));
+                return this._deleteJobCommand ?? (this._deleteJobCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand<IJobListItem>(this.DeleteJobCommandExecute));
             }
         }
 
@@ -460,7 +460,7 @@ namespace UIController.ViewModels.Popups
             switch (type)
             {
                 case ConfigurationPopupType.SaveOnDevice:
-                    SaveJobCommand = new GalaSoft.MvvmLight.Command.RelayCommand(SaveOnDeviceCommandExecute, CanExecuteSaveJobOnDevice);
+                    SaveJobCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(SaveOnDeviceCommandExecute, CanExecuteSaveJobOnDevice);
                     break;
                 case ConfigurationPopupType.SingleDeviceConfiguration:
                 case ConfigurationPopupType.OpenFromDevice:
@@ -468,7 +468,7 @@ namespace UIController.ViewModels.Popups
                 case ConfigurationPopupType.StartRecalibration:
                     // This handler is shared by all non-save types; SaveJobCommandExecute
                     // dispatches on ConfigurationType.
-                    SaveJobCommand = new GalaSoft.MvvmLight.Command.RelayCommand(SaveJobCommandExecute, CanExecureSaveJob);
+                    SaveJobCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(SaveJobCommandExecute, CanExecureSaveJob);
                     break;
             }
 

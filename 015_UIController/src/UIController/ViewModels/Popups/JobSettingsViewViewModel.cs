@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using Common.Interfaces.DomainObjects;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.Helpers;
 using UIController.ViewModels.Base;

@@ -8,7 +8,7 @@ using Localization;
 
 using UIController.Converters;
 using UIController.UIControllerManagers.PopupManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight;
 using Common;
 using ApplicationDiagnostics;

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using Common.Enums;
 using Common.Helpers;
 using Common.PopupManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.ViewModels.Base;
 using Utilities;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using Common.Helpers;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using ICSharpCode.SharpZipLib.Zip;
 using UIController.Base;
 using UIController.ViewModels.Base;

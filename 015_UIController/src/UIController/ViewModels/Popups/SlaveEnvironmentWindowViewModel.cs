@@ -10,7 +10,7 @@ using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Device;
 using Managers.PackTrack;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.ViewModels.Base;
 using BaseInterfaces;

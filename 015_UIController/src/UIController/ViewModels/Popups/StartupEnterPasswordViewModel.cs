@@ -7,7 +7,7 @@ using System.Windows.Input;
 using ApplicationDiagnostics;
 using Common.Enums;
 using Common.PopupManager;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.ViewModels.Base;
 using static ApplicationConfiguration.SettingsManager;

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Xml;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
 using UIController.Base;

@@ -1,5 +1,5 @@
 using System.Windows.Media;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace UIController.ViewModels.JobConfigurationMode.UserControls
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using ApplicationConfiguration;
 using Common.Interfaces;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Base;
 using UIController.ViewModels.Base;
 
