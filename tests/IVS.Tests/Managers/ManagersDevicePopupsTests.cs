@@ -4,7 +4,7 @@ using System.Linq;
 using BaseInterfaces.Enums;
 using Common.Interfaces.Device;
 using DeviceStandIn;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Helpers;
 using UIController.ViewModels.Popups;
 using Xunit;

@@ -48,14 +48,14 @@ namespace UIController.ViewModels.Popups
         /// </summary>
         public IEthernetDevice Device { get; set; }
 
-        private GalaSoft.MvvmLight.CommandWpf.RelayCommand _okCommand;
+        private RelayCommand _okCommand;
 
         /// <summary>
         /// The WPF command is asked again as the settings are edited, so OK follows the edits.
         /// </summary>
-        public GalaSoft.MvvmLight.CommandWpf.RelayCommand OkCommand
+        public RelayCommand OkCommand
         {
-            get { return _okCommand ?? (_okCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(OnOkCommand, CanPressOk)); }
+            get { return _okCommand ?? (_okCommand = new RelayCommand(OnOkCommand, CanPressOk)); }
         }
 
         private bool CanPressOk()

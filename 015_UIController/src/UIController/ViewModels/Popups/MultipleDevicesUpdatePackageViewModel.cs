@@ -66,7 +66,7 @@ namespace UIController.ViewModels.Popups
             ResultsMessages = resultsDictionary;
             _sendDataCommand = sendDataCommand;
             // The WPF command is asked again as the devices are ticked, so OK follows the ticks.
-            OkCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(OkCommandExecuted, OkCommandCanExecute);
+            OkCommand = new RelayCommand(OkCommandExecuted, OkCommandCanExecute);
             CancelCommand = new RelayCommand(CancelCommandExecuted);
             CurrentUser = currentUserLevel;
         }

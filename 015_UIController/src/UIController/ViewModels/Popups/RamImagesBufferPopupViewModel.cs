@@ -194,7 +194,7 @@ namespace UIController.ViewModels.Popups
         {
             get
             {
-                return _deleteAllImagesCommand ?? (_deleteAllImagesCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(DeleteAllImages, IsEnabledDeleteAllImages));
+                return _deleteAllImagesCommand ?? (_deleteAllImagesCommand = new RelayCommand(DeleteAllImages, IsEnabledDeleteAllImages));
             }
         }
 
@@ -248,7 +248,7 @@ namespace UIController.ViewModels.Popups
             {
                 // The WPF command is asked again as rows are selected, so the button follows the
                 // selection.
-                return _deleteSelectedImagesCommand ?? (_deleteSelectedImagesCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(DeleteSelectedImages, isEnabledDeleteSelectedImages));
+                return _deleteSelectedImagesCommand ?? (_deleteSelectedImagesCommand = new RelayCommand(DeleteSelectedImages, isEnabledDeleteSelectedImages));
             }
         }
 
