@@ -47,6 +47,9 @@ namespace IVS.Tests.UIController
                     Assert.True(job.Parse(new MemoryStream(TestJob.Xml())));
                     var task = (Task)job.Task;
                     string name = tool.Attributes["toolName"].Value, kind = tool.Attributes["displayName"].Value;
+                    // A keyed tool (protocol index, passthrough) only shows its button:
+                    // ConfigurationStepButtonsTests.
+                    if (kind == name) continue;
                     // OnAddChannel, OnAddFieldbus and OnAddTool (the tool kind first, the searching
                     // symbology second).
                     object added = kind == "channel" ? task.AddChannel(name)

@@ -537,7 +537,8 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         private bool CanChangeToCollectionOrParcel(Type arg)
         {
-            return this.IsNotMonitorAndNotSynchronizedSlave() && !(this.Task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode);
+            // Not while pack tracking: there the parcel takes the results of a pack.
+            return this.IsNotMonitorAndNotSynchronizedSlave() && !(this.Task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.PackTrackMode);
         }
 
         private bool CanDeleteCollection()
@@ -548,6 +549,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         private bool CanChangeToPresentation(Type type)
         {
+            // A presentation analysis belongs to the triggered (continuous, one shot) reading.
             return this.IsNotMonitorAndNotSynchronizedSlave() && this.Task.OperatingMode.GeneralSettings.OpModeType == (int)EnumOpModeType.TriggerMode;
         }
 
