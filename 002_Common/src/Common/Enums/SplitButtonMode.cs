@@ -14,7 +14,8 @@ namespace Common.Enums
         /// </summary>
         Context,
         /// <summary>
-        /// Pressing the button runs its command, as a plain button.
+        /// Pressing the button runs its command, as a plain button; while it holds items, it
+        /// opens them for the one to run.
         /// </summary>
         Click,
         /// <summary>

@@ -23,15 +23,17 @@ namespace IVS_UI.Views.JobConfigurationMode
         private readonly IJobBase _job;
 
         /// <summary>
-        /// The job comes from the synchronization information of the session that was opened;
-        /// selectedStepNumber is the configuration step shown first.
+        /// The job comes from the synchronization information of the session that was opened.
+        /// The view model takes its step from the steps manager when the first step is selected
+        /// on Loaded (a step number set beforehand would make it skip that first selection, and
+        /// with it the recipe and cropping grid setup of the step), so selectedStepNumber is not
+        /// preset.
         /// </summary>
         public JobConfigurationModeView(int selectedStepNumber, ISynchronizationInformationExtended synchronizationInformation, IMainWindow mainWindow, bool isAutomatic, IImageAcquisitionRecipeBase defaultRecipe)
         {
             InitializeComponent();
             _job = synchronizationInformation.CurrentJob;
             _viewModel = new JobConfigurationModeViewModel(mainWindow, _job, defaultRecipe);
-            _viewModel.SelectedStepNumber = selectedStepNumber;
             AbstractTaskTreeControl.GetDomainObjectPropertyView += OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged += OnPropertiesViewChanged;
             DataContext = _viewModel;

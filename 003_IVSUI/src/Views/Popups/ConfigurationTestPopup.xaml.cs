@@ -1,4 +1,8 @@
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using Localization;
+using UIController.Base;
 using UIController.ViewModels.Base;
 using UIController.ViewModels.CodeAutolearn;
 using UIController.WindowsInterfaces;
@@ -14,6 +18,12 @@ namespace IVS_UI.Views.Popups
         {
             InitializeComponent();
             DataContext = DpmCodeAutolearnDialogViewModel.Current;
+            // The title uid (running, result) is translated anew when it or the language changes.
+            var languagesManager = WindowManager.Instance.UIControllerComponent.LanguagesManager;
+            var title = new MultiBinding { Converter = new LanguageConverter(languagesManager, "ConfigurationTestRunning") };
+            title.Bindings.Add(new Binding("Dictionary") { Source = languagesManager.CurrentLanguageContext });
+            title.Bindings.Add(new Binding("ConfigurationTestTitle"));
+            TitleText.SetBinding(TextBlock.TextProperty, title);
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
         }

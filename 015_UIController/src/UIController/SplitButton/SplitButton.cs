@@ -6,10 +6,10 @@ using Common.Enums;
 namespace UIController.SplitButton
 {
     /// <summary>
-    /// Toolbar button with a menu of items (its ContextMenu). Mode decides what a press does:
-    /// Select, Context, Dropdown and SimpleToggle open the menu (SimpleToggle closes it again when
-    /// open); Click runs the first item of the menu, or the button's command when the menu is
-    /// empty. The button image shows the enabled or the disabled image resource.
+    /// Toolbar button with a menu of items (its ContextMenu). A press opens the menu, for the
+    /// user to pick the item to run (SimpleToggle closes it again when open); a button whose menu
+    /// is empty runs its command, as a plain button. The button image shows the enabled or the
+    /// disabled image resource.
     /// </summary>
     public abstract class SplitButton : Button
     {
@@ -73,16 +73,6 @@ namespace UIController.SplitButton
             if (ContextMenu == null || ContextMenu.Items.Count == 0)
             {
                 base.OnClick();
-                return;
-            }
-
-            if (Mode == SplitButtonMode.Click)
-            {
-                var firstItem = ContextMenu.Items[0] as MenuItem;
-                if (firstItem != null)
-                {
-                    firstItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent, firstItem));
-                }
                 return;
             }
 
