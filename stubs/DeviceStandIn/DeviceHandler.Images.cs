@@ -24,8 +24,6 @@ namespace DeviceStandIn
         private Image _extraImage;
         private Image _nextImageToBeAcquired;
         private int _ppi;
-        private DevicePosition _packTrackPosition;
-        private bool _packTrackMirrored;
 
         #region Images and results
 
@@ -445,100 +443,9 @@ namespace DeviceStandIn
             }
         }
 
-        public bool SetPackTrackDevicePosition(DevicePosition position, bool isMirrored)
-        {
-            lock (this)
-            {
-                _packTrackPosition = position;
-                _packTrackMirrored = isMirrored;
-                return true;
-            }
-        }
-
-        public PackTrackCalibrationResult CalibratePackTrack(Image image, PackTrackPlane plane, int offsetX, int offsetY, int offsetZ)
-        {
-            return PackTrackCalibrationResult.PatternNotFound;
-        }
-
-        public bool ApplyPackTrackCalibration()
-        {
-            return false;
-        }
-
-        public PackTrackCalibrationInfo GetLastPackTrackCalibrationInfo()
-        {
-            lock (this)
-            {
-                return new PackTrackCalibrationInfo { Calibrated = false, Position = _packTrackPosition, IsMirrored = _packTrackMirrored };
-            }
-        }
-
         public PackTrackCalibrationInfo GetLastPackTrackCalibrationInfoSlave(string netAddress)
         {
             throw noSlave(netAddress);
-        }
-
-        public PixelToPlaneCoordinatesResult PixelToPlaneCoordinates(PackTrackPlane plane, int x, int y)
-        {
-            return new PixelToPlaneCoordinatesResult { Success = false };
-        }
-
-        public Roi GetLqlRecalibrationRoi()
-        {
-            throw noLql();
-        }
-
-        public MinMaxLqlCorrection GetMinMaxLqlCorrection()
-        {
-            throw noLql();
-        }
-
-        public bool StartLqlRecalibration(int iarId)
-        {
-            throw noLql();
-        }
-
-        public LqlRecalibrationResult GetLqlRecalibrationResult(short scalingFactor)
-        {
-            throw noLql();
-        }
-
-        public bool StopLqlRecalibration()
-        {
-            throw noLql();
-        }
-
-        public bool SetTemporaryLqlCorrection(int milliVolt)
-        {
-            throw noLql();
-        }
-
-        public bool IsPermanentLqlCorrectionTablePresent()
-        {
-            throw noLql();
-        }
-
-        public bool ClearPermanentLqlCorrectionTable()
-        {
-            throw noLql();
-        }
-
-        public bool SaveTemporaryLqlCorrectionTable()
-        {
-            throw noLql();
-        }
-
-        public bool CancelTemporaryLqlCorrectionTable()
-        {
-            throw noLql();
-        }
-
-        /// <summary>
-        /// The stand-in does not report LqlRecalibration, so the client never calls these.
-        /// </summary>
-        private static NotSupportedException noLql()
-        {
-            return new NotSupportedException("The stand-in has no liquid lens");
         }
 
         #endregion

@@ -78,7 +78,7 @@ namespace DeviceStandIn
 
         public bool IsFunctionalityImplemented(string functionality)
         {
-            return FUNCTIONALITIES.Contains(functionality);
+            return FUNCTIONALITIES.Contains(functionality) || functionality == "LqlRecalibration" && hasLiquidLens();
         }
 
         /// <summary>

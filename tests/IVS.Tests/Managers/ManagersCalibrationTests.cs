@@ -1,0 +1,107 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Threading;
+using System.Windows.Media.Imaging;
+using BaseInterfaces;
+using Managers;
+using Managers.LiquidLensRecalibration;
+using Managers.PackTrack;
+using Xunit;
+using ZXing;
+using ZXing.Common;
+
+namespace IVS.Tests.Managers
+{
+    /// <summary>
+    /// PackTrack calibration and liquid lens recalibration through their managers, against the
+    /// device stand-in on 127.0.0.1.
+    /// </summary>
+    public partial class ManagersTests
+    {
+        [Fact]
+        public void PackTrack_BothPlanesCalibratedOnTheCodeInTheImage_AppliedAndReadBack()
+        {
+            // A code as chart, at 96 ppi.
+            using (Bitmap chart = new BarcodeWriter { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 120, Height = 120 } }.Write("PACK"))
+            {
+                chart.SetResolution(96, 96);
+                chart.Save(Path.Combine(_imagesFolder, "chart.bmp"), ImageFormat.Bmp);
+            }
+            SynchronizationManager synchronization = StartConfiguration();
+            var acquired = new ManualResetEvent(false);
+            synchronization.NewDataFromDevice += data => acquired.Set();
+            synchronization.AcquireImageAndResults(synchronization.CurrentIar);
+            Assert.True(acquired.WaitOne(5000));
+            PackTrackCalibrationManager packTrack = synchronization.PackTrackCalibrationManager;
+            // Under Mono the WPF shells hold no pixels: the device calibrates on the image it
+            // acquired last, as it does when a serial link sends none.
+            var image = new BitmapImage();
+
+            Assert.True(packTrack.StartCalibration(PackTrackDevicePositionEnum.Top, true));
+            Assert.False(packTrack.ApplyPackTrackCalibration());
+            Assert.Equal(CalibratePlaneResultEnum.PartiallyCalibrated,
+                packTrack.CalibratePlaneResult(image, PackTrackPlaneEnum.Near, new PackTrack3DRealPoint { XMillimeters = 100, YMillimeters = -40, ZMillimeters = 850 }));
+            Assert.Equal(CalibratePlaneResultEnum.CalibrationCompleted,
+                packTrack.CalibratePlaneResult(image, PackTrackPlaneEnum.Far, new PackTrack3DRealPoint { XMillimeters = 100, YMillimeters = -40, ZMillimeters = 1500 }));
+            Assert.True(packTrack.ApplyPackTrackCalibration());
+
+            IPackTrackCalibrationInfo info = packTrack.LastPackTrackCalibrationInfo;
+            Assert.Equal(PackTrackDevicePositionEnum.Top, info.DevicePosition);
+            Assert.True(info.IsMirrored);
+            Assert.Equal(850, info.MinimumHeightMillimeters);
+            Assert.Equal(1500, info.MaximumHeightMillimeters);
+            Assert.Equal(32, info.MimimumPackDistanceMillimeters);
+            PackTrack3DRealPoint first, second;
+            Assert.Equal(PixelToPlaneCoordinatesResultEnum.Ok, packTrack.PixelToPlaneCoordinates(PackTrackPlaneEnum.Far, new PackTrack2DImagePoint { XPixel = 10, YPixel = 10 }, out first));
+            packTrack.PixelToPlaneCoordinates(PackTrackPlaneEnum.Far, new PackTrack2DImagePoint { XPixel = 970, YPixel = 490 }, out second);
+            Assert.Equal(new[] { -254, 127, 1500 }, new[] { second.XMillimeters - first.XMillimeters, second.YMillimeters - first.YMillimeters, second.ZMillimeters });
+        }
+
+        [Fact]
+        public void LiquidLensRecalibration_SweepsTheServedImages_TheSharpestCorrectionIsApplied()
+        {
+            string hardwareInfo = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "HardwareInfo.xml"));
+            File.WriteAllText(Path.Combine(_folder, "Configuration", "StandIn_M100", "HardwareInfo.xml"),
+                hardwareInfo.Replace("<lensetype><value>2</value>", "<lensetype><value>0</value>"));
+            // The sweep's steps, from the lowest correction up: flat, coarse stripes, fine stripes.
+            int[] periods = { 0, 16, 2 };
+            for (int step = 0; step < periods.Length; step++)
+            {
+                int period = periods[step];
+                using (var bitmap = new Bitmap(64, 48))
+                {
+                    for (int x = 0; x < 64; x++)
+                    {
+                        for (int y = 0; y < 48; y++)
+                        {
+                            bitmap.SetPixel(x, y, period > 0 && x % period < period / 2 ? Color.White : Color.Black);
+                        }
+                    }
+                    bitmap.Save(Path.Combine(_imagesFolder, "step" + step + ".bmp"), ImageFormat.Bmp);
+                }
+            }
+            SynchronizationManager synchronization = Connect();
+            ISynchronizationInformationExtended information;
+            IImageAcquisitionRecipeBase recipe;
+            synchronization.StartLQLRecalibrationConfigurationSessionWithJob(synchronization.UserDevice.CurrentJobListItem, out information, out recipe);
+            LiquidLensRecalibrationManager lql = synchronization.LiquidLensRecalibrationManager;
+            Assert.Equal(16, lql.RecalibrationRoi.Left);
+            LiquidLensRecalibrationResult result = null;
+            var finished = new ManualResetEvent(false);
+            lql.LiquidLensRecalibrationResult += r => { result = r; finished.Set(); };
+
+            lql.StartLqlRecalibration(recipe);
+
+            Assert.True(finished.WaitOne(10000));
+            Assert.True(result.Partial.ReadingDistanceMm < result.Partial.PerceivedReadingDistanceMm);
+            Assert.True(result.Final.ReadingDistanceAfterRecalibrationSd < result.Final.ReadingDistanceSd);
+            Assert.False(lql.IsPermanentLqlCorrectionTablePresent);
+            lql.SaveTemporaryLqlCorrectionTable();
+            Assert.True(lql.IsPermanentLqlCorrectionTablePresent);
+            lql.ClearPermanentLqlCorrectionTable();
+            Assert.False(lql.IsPermanentLqlCorrectionTablePresent);
+        }
+    }
+}
