@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using UIController.ViewModels.LiquidLensRecalibration;
 
 namespace IVS_UI.Views.LiquidLensRecalibration
 {
@@ -15,6 +16,19 @@ namespace IVS_UI.Views.LiquidLensRecalibration
         public LiquidLensRecalibrationContent()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The slider only holds its value while it moves (SliderValue); once it is let go the
+        /// value becomes the correction the device gets (CorrectionValue).
+        /// </summary>
+        private void SliderReleased(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as LiquidLensRecalibrationViewModel;
+            if (viewModel != null && viewModel.CorrectionValue != viewModel.SliderValue)
+            {
+                viewModel.CorrectionValue = viewModel.SliderValue;
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ namespace IVS_UI.Views.PackTrackCalibration
     {
         private readonly PackTrackViewModel _viewModel;
         private readonly IJobBase _job;
+        private bool _firstTimeLoaded = true;
 
         public PackTrackModeView(IJobBase job, IMainWindow mainWindow, IImageAcquisitionRecipeBase defaultRecipe)
         {
@@ -32,6 +33,12 @@ namespace IVS_UI.Views.PackTrackCalibration
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             _viewModel.SubscribeToEvents(_job);
+            // Live images run from the first load on, so a chart image is there to calibrate on.
+            if (_firstTimeLoaded)
+            {
+                _firstTimeLoaded = false;
+                _viewModel.RunFilmstrip();
+            }
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs e)

@@ -324,7 +324,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             _nearTimer.Stop();
 
             if (_calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted
-                || _calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted)
+                || _calibrateNearResult == CalibratePlaneResultEnum.PartiallyCalibrated)
             {
                 NearPlaneCalibrationProgress = 100d;
             }
@@ -337,9 +337,9 @@ namespace UIController.ViewModels.PackTrackCalibration
                 ShowCalibrationErrorPopup(_calibrateNearResult);
             }
 
-            // Only CalibrationCompleted marks the whole calibration as done; PlaneCalibrated means
-            // this plane succeeded but the other plane is still needed. Whichever plane finishes
-            // last decides the final flag.
+            // Only CalibrationCompleted marks the whole calibration as done; PartiallyCalibrated
+            // means this plane succeeded but the other plane is still needed. Whichever plane
+            // finishes last decides the final flag.
             IsCalibrationCompleted = _calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted;
         }
 
@@ -350,7 +350,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             _farTimer.Stop();
 
             if (_calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted
-                || _calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted)
+                || _calibrateFarResult == CalibratePlaneResultEnum.PartiallyCalibrated)
             {
                 FarPlaneCalibrationProgress = 100d;
             }
@@ -360,8 +360,8 @@ namespace UIController.ViewModels.PackTrackCalibration
                 ShowCalibrationErrorPopup(_calibrateFarResult);
             }
 
-            // A far result of PlaneCalibrated resets the flag to false even if an earlier near run
-            // set it to true.
+            // A far result of PartiallyCalibrated resets the flag to false even if an earlier near
+            // run set it to true.
             IsCalibrationCompleted = _calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted;
         }
 
