@@ -83,7 +83,7 @@ namespace DeviceStandIn
 
         public bool IsFunctionalityImplemented(string functionality)
         {
-            return FUNCTIONALITIES.Contains(functionality);
+            return FUNCTIONALITIES.Contains(functionality) || functionality == "LqlRecalibration" && hasLiquidLens();
         }
 
         /// <summary>
