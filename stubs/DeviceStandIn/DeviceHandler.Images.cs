@@ -1,5 +1,5 @@
 // Part of the device stand-in (see Program.cs): images from the images folder, and the calls of
-// the Matrix service that need real optics or decoding, which it answers with a failure.
+// the Matrix service that need real optics, which it answers with a failure.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -342,108 +342,7 @@ namespace DeviceStandIn
 
         #endregion
 
-        #region Autolearn, calibration and recalibration: need real optics
-
-        public ReturnType StartPhotometryAutolearn(int iarId, int maxExposureTime)
-        {
-            return ReturnType.Failure;
-        }
-
-        public IARAutolearnPartialResult GetNextPhotometryAutolearnPartialResult(short scalingFactor, short focusLine)
-        {
-            return new IARAutolearnPartialResult { ReturnType = ReturnType.Failure };
-        }
-
-        public ReturnType StopPhotometryAutolearn()
-        {
-            return ReturnType.Success;
-        }
-
-        public PhotometryAutolearnResult GetPhotometryAutolearnResult(short scalingFactor, short focusLine)
-        {
-            return new PhotometryAutolearnResult { ReturnType = ReturnType.Failure };
-        }
-
-        public ReturnType StartFocusAutolearn(int iarId)
-        {
-            return ReturnType.Failure;
-        }
-
-        public IARAutolearnPartialResult GetNextFocusAutolearnPartialResult(short scalingFactor)
-        {
-            return new IARAutolearnPartialResult { ReturnType = ReturnType.Failure };
-        }
-
-        public ReturnType StopFocusAutolearn()
-        {
-            return ReturnType.Success;
-        }
-
-        public FocusAutolearnResult GetFocusAutolearnResult(short scalingFactor)
-        {
-            return new FocusAutolearnResult { ReturnType = ReturnType.Failure };
-        }
-
-        public StartCodeAutolearnResult StartCodeAutolearn(StartCodeAutolearnParameters parameters)
-        {
-            return new StartCodeAutolearnResult { ReturnType = ReturnType.Failure };
-        }
-
-        public ReturnType StartCodeAutolearnWithImage(StartCodeAutolearnParameters parameters, Image image)
-        {
-            return ReturnType.Failure;
-        }
-
-        public NextCodeAutolearnResult NextCodeAutolearnResult()
-        {
-            return new NextCodeAutolearnResult { ReturnType = ReturnType.Failure };
-        }
-
-        public ReturnType StopCodeAutolearn()
-        {
-            return ReturnType.Success;
-        }
-
-        public EndCodeAutolearnResult EndCodeAutolearn(EndCodeAutolearnParameters parameters)
-        {
-            return new EndCodeAutolearnResult { ReturnType = ReturnType.Failure, XmlJob = new byte[0] };
-        }
-
-        public StartDPMAutolearnResult StartDPMAutolearn(StartDPMAutolearnParameters parameters)
-        {
-            return new StartDPMAutolearnResult { Result = false };
-        }
-
-        public DPMAutolearnProgress GetDPMAutolearnProgress()
-        {
-            return new DPMAutolearnProgress { Percent = 0 };
-        }
-
-        public DPMAutolearnResult GetDPMAutolearnResult()
-        {
-            return new DPMAutolearnResult { XmlJob = new byte[0] };
-        }
-
-        public bool StopDPMAutolearn()
-        {
-            return true;
-        }
-
-        public EndDPMAutolearnResult EndDPMAutolearn(EndDPMAutolearnParameters parameters)
-        {
-            return new EndDPMAutolearnResult { Result = false, XmlJob = new byte[0] };
-        }
-
-        /// <summary>
-        /// The resolution needs a test chart on the extra image, which the stand-in cannot find.
-        /// </summary>
-        public PpiAutolearnReturn RunPpiAutolearn()
-        {
-            lock (this)
-            {
-                return new PpiAutolearnReturn { Result = _extraImage == null ? PpiAutolearnResult.ExtraImageMissing : PpiAutolearnResult.TextChartNotFound };
-            }
-        }
+        #region Calibration and recalibration: need real optics
 
         public bool SetPackTrackDevicePosition(DevicePosition position, bool isMirrored)
         {

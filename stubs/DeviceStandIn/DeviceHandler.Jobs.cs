@@ -474,41 +474,7 @@ namespace DeviceStandIn
 
         #endregion
 
-        #region Defaults, packages, backup and restore
-
-        /// <summary>
-        /// DefaultStartUpJobOnly drops the startup job choice; DefaultSystemSettings drops the
-        /// environment and the device settings; AllDefaults drops both and every job.
-        /// </summary>
-        public ReturnType RestoreDefaults(RestoreDefaultsEnum action)
-        {
-            lock (this)
-            {
-                var drop = new List<string>();
-                if (action == RestoreDefaultsEnum.DefaultStartUpJobOnly || action == RestoreDefaultsEnum.AllDefaults)
-                {
-                    drop.Add(STARTUP_JOB_FILE);
-                }
-                if (action == RestoreDefaultsEnum.DefaultSystemSettings || action == RestoreDefaultsEnum.AllDefaults)
-                {
-                    drop.AddRange(new[] { ENVIRONMENT_FILE, PARAMETERS_FILE, ILLUMINATOR_FILE });
-                }
-                foreach (string file in drop)
-                {
-                    File.Delete(Path.Combine(_dataFolder, file));
-                }
-                if (action == RestoreDefaultsEnum.AllDefaults)
-                {
-                    foreach (string job in Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER)))
-                    {
-                        File.Delete(job);
-                    }
-                    loadStartupJob();
-                }
-            }
-            jobChanged();
-            return ReturnType.Success;
-        }
+        #region Packages, backup and restore
 
         /// <summary>
         /// A package must be a zip archive; it is kept, numbered in order of arrival.

@@ -12,7 +12,7 @@ namespace DeviceStandIn
 {
     /// <summary>
     /// The device: answers every call of MatrixService.Iface from what it holds in its folders.
-    /// Calls that need real optics or decoding answer with a failure; calls behind a functionality
+    /// Calls that need real optics answer with a failure; calls behind a functionality
     /// the stand-in does not report are refused.
     /// </summary>
     public partial class DeviceHandler : MatrixService.Iface
@@ -52,10 +52,11 @@ namespace DeviceStandIn
             _pluginFolder = pluginFolder;
             Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
 
-            // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it).
+            // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it): the
+            // configuration folder's, else (a network device) the data folder's.
             _configuration = new Dictionary<string, string>();
-            string configFile = configurationFolder == null ? null : Path.Combine(configurationFolder, "ConfigFile.cfg");
-            if (configFile != null && File.Exists(configFile))
+            string configFile = Path.Combine(configurationFolder ?? dataFolder, "ConfigFile.cfg");
+            if (File.Exists(configFile))
             {
                 foreach (string line in File.ReadAllLines(configFile))
                 {
@@ -83,7 +84,8 @@ namespace DeviceStandIn
 
         /// <summary>
         /// The family is the configuration folder's name up to its first '_', as ModelsManager
-        /// reads it; the rest comes from ConfigFile.cfg.
+        /// reads it (without one, ConfigFile.cfg's Family); the rest comes from ConfigFile.cfg, the
+        /// role from the environment held.
         /// </summary>
         public GenericDeviceInfo GetGenericDeviceInfo()
         {
@@ -100,7 +102,7 @@ namespace DeviceStandIn
                 RecoveryVersion = configuration("RecoveryVersion", ""),
                 LoaderVersion = configuration("LoaderVersion", ""),
                 JobSchemaVersion = jobSchemaVersion(),
-                Role = ClusterRoleEnum.Single,
+                Role = (ClusterRoleEnum)int.Parse(environment("cluster/devicedescr/networkrole", "0")),
                 VlVersion = configuration("VlVersion", ""),
                 MvlVersion = configuration("MvlVersion", ""),
                 ClusterMode = ClusterMode.Active,
@@ -114,9 +116,38 @@ namespace DeviceStandIn
             throw noSlave(netAddress);
         }
 
+        /// <summary>
+        /// The ethernet settings of the environment held, which a change-IP request sets; the
+        /// stand-in serves on 127.0.0.1 whatever they say.
+        /// </summary>
         public EthernetInfo GetEthernetInfo()
         {
-            return new EthernetInfo { IPAddress = "127.0.0.1", EthernetBuiltIn = true };
+            return new EthernetInfo
+            {
+                IPAddress = environment("ethernetSettings/ipAddress", "127.0.0.1"),
+                SubNetMask = environment("ethernetSettings/subnetMaskAddress", "255.0.0.0"),
+                GatewayAddress = environment("ethernetSettings/gatewayAddress", "0.0.0.0"),
+                EthernetBuiltIn = true
+            };
+        }
+
+        /// <summary>
+        /// A change-IP request (discovery's CONFIG_REQ: IP, SubnetMask, UseDhcp, GatewayAddress,
+        /// Dns1Address, Dns2Address) written into the ethernet settings of the environment held.
+        /// </summary>
+        internal void ChangeNetwork(IDictionary<string, string> request)
+        {
+            var names = new Dictionary<string, string> { { "IP", "ipAddress" }, { "SubnetMask", "subnetMaskAddress" }, { "UseDhcp", "dhcpFlag" },
+                { "GatewayAddress", "gatewayAddress" }, { "Dns1Address", "dns1Address" }, { "Dns2Address", "dns2Address" } };
+            lock (this)
+            {
+                XmlDocument held = load(File.ReadAllBytes(heldFile(ENVIRONMENT_FILE)));
+                foreach (var name in names.Where(n => request.ContainsKey(n.Key) && request[n.Key] != ""))
+                {
+                    held.SelectSingleNode("/Environment/ethernetSettings/" + name.Value + "/value").InnerText = request[name.Key].ToLowerInvariant();
+                }
+                File.WriteAllBytes(Path.Combine(_dataFolder, ENVIRONMENT_FILE), save(held));
+            }
         }
 
         public ClusterTable GetClusterTable()
@@ -152,7 +183,17 @@ namespace DeviceStandIn
 
         private string Family
         {
-            get { return _configurationFolder == null ? "" : new DirectoryInfo(_configurationFolder).Name.Split('_')[0]; }
+            get { return _configurationFolder == null ? configuration("Family", "") : new DirectoryInfo(_configurationFolder).Name.Split('_')[0]; }
+        }
+
+        /// <summary>
+        /// The value of the environment held (Environment.xml) at a path under its root.
+        /// </summary>
+        internal string environment(string path, string otherwise)
+        {
+            string file = heldFile(ENVIRONMENT_FILE);
+            XmlNode node = file == null ? null : load(File.ReadAllBytes(file)).SelectSingleNode("/Environment/" + path + "/value");
+            return node == null ? otherwise : node.InnerText;
         }
 
         private string configuration(string key, string otherwise)

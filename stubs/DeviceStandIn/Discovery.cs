@@ -4,8 +4,8 @@
 // with one FIND_RES datagram (protocol v2.0, fragment 1/1) to the sender's address and AnswerPort,
 // built from the identity the device reports over Thrift, and
 //   SOLVEREL_DISCOVERY;v1.0;CONFIG_REQ;DeviceSerial=...;UseDhcp=...;IP=...;SubnetMask=...;AnswerPort=...
-// with a CONFIG_RES (Result=ACK when the serial number is its own); it keeps the network settings it
-// is given and reports them in later answers, while it goes on serving on 127.0.0.1.
+// with a CONFIG_RES (Result=ACK when the serial number is its own); the network settings it is given
+// go into the device's environment, which later answers report, while it goes on serving on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +52,6 @@ namespace DeviceStandIn
         private readonly DeviceHandler _device;
         private readonly bool _simulator;
         private readonly UdpClient _udp;
-        private readonly Dictionary<string, string> _network = new Dictionary<string, string>();
         private Thread _thread;
 
         public DiscoveryResponder(DeviceHandler device, bool simulator, int port)
@@ -140,6 +139,14 @@ namespace DeviceStandIn
             if (info.Role == ClusterRoleEnum.Master || info.Role == ClusterRoleEnum.Slave)
             {
                 fields.Add("ClusterMode=" + (info.ClusterMode == ClusterMode.Active ? "Synchronized" : "Multidata"));
+                fields.Add("NetAddress=" + _device.environment("cluster/devicedescr/slavenetaddress", "0"));
+                fields.Add("LowLevelAddress=" + _device.environment("cluster/devicedescr/lowleveladdress", ""));
+            }
+            if (info.Role == ClusterRoleEnum.Master)
+            {
+                // The stand-in has no cluster slaves.
+                fields.Add("NetType=Ethernet");
+                fields.Add("SlavesNumber=0");
             }
             fields.Add("DeviceModelName=" + info.ModelName);
             fields.Add("DeviceFamily=" + info.Family);
@@ -156,17 +163,11 @@ namespace DeviceStandIn
             fields.Add("DeviceSerial=" + info.SerialNumber);
             fields.Add("MAC=" + loopbackMac());
             fields.Add("JobXsdVersion=" + info.JobSchemaVersion);
-            fields.Add("SubnetMask=" + network("SubnetMask", ethernet.SubNetMask ?? "255.0.0.0"));
-            fields.Add("UseDhcp=" + network("UseDhcp", "False"));
-            fields.Add("GatewayAddress=" + network("GatewayAddress", ethernet.GatewayAddress ?? "0.0.0.0"));
-            if (_network.ContainsKey("Dns1Address"))
-            {
-                fields.Add("Dns1Address=" + _network["Dns1Address"]);
-            }
-            if (_network.ContainsKey("Dns2Address"))
-            {
-                fields.Add("Dns2Address=" + _network["Dns2Address"]);
-            }
+            fields.Add("SubnetMask=" + ethernet.SubNetMask);
+            fields.Add("UseDhcp=" + _device.environment("ethernetSettings/dhcpFlag", "false"));
+            fields.Add("GatewayAddress=" + ethernet.GatewayAddress);
+            fields.Add("Dns1Address=" + _device.environment("ethernetSettings/dns1Address", "0.0.0.0"));
+            fields.Add("Dns2Address=" + _device.environment("ethernetSettings/dns2Address", "0.0.0.0"));
             fields.Add("ProtocolType=THRIFT");
             fields.Add("IsSimulator=" + _simulator);
 
@@ -181,24 +182,11 @@ namespace DeviceStandIn
             bool own = serial == _device.GetGenericDeviceInfo().SerialNumber;
             if (own)
             {
-                foreach (string key in new[] { "UseDhcp", "SubnetMask", "GatewayAddress", "Dns1Address", "Dns2Address" })
-                {
-                    string value;
-                    if (body.TryGetValue(key, out value) && value != "")
-                    {
-                        _network[key] = value;
-                    }
-                }
+                _device.ChangeNetwork(body);
             }
 
             return HEADER + SEPARATOR + "v1.0" + SEPARATOR + "CONFIG_RES" + SEPARATOR + "DeviceSerial=" + serial
                 + SEPARATOR + "Result=" + (own ? "ACK" : "NACK");
-        }
-
-        private string network(string key, string otherwise)
-        {
-            string value;
-            return _network.TryGetValue(key, out value) ? value : otherwise;
         }
 
         private static string loopbackMac()

@@ -72,10 +72,10 @@ namespace UIController.Commands.Menu.Device
 
 
             Nullable<RestoreDefaultsOptionsEnum> option;
-            // true maps to StartupJobOnly, false to Environment.
+            // true maps to FactoryDefaults, false to Environment.
             if (defaultsWithJobs)
             {
-                option = RestoreDefaultsOptionsEnum.StartupJobOnly;
+                option = RestoreDefaultsOptionsEnum.FactoryDefaults;
             }
             else
             {
