@@ -96,7 +96,7 @@ namespace DeviceStandIn
                         image = grey(bitmap);
                     }
                     _lqlCorrections.Add(files.Length == 1 ? 0 : range.MinCorrection + (range.MaxCorrection - range.MinCorrection) * step / (files.Length - 1));
-                    _lqlSharpness.Add(sharpness(image));
+                    _lqlSharpness.Add(regionSharpness(image));
                     return new LqlRecalibrationResult { Status = LqlRecalibrationStatus.InProgress, ImageResult = scale(image, scalingFactor) };
                 }
 
@@ -234,7 +234,7 @@ namespace DeviceStandIn
         /// <summary>
         /// The mean squared difference between neighbouring pixels in the recalibration region.
         /// </summary>
-        private static double sharpness(Image image)
+        private static double regionSharpness(Image image)
         {
             Roi roi = lqlRoi(image.Width, image.Height);
             double sum = 0;
