@@ -39,6 +39,11 @@ namespace IVS_UI.Views.Popups
             }
         }
 
+        private void OnCancelClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Close(false);
+        }
+
         /// <summary>
         /// This overload matches the RequestClose signature; the parameterless Close() below is the
         /// base Window method, not a recursive call.
