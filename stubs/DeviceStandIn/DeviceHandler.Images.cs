@@ -2,7 +2,6 @@
 // the Matrix service that need real optics or decoding, which it answers with a failure.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -55,8 +54,7 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// One reading cycle on the next image. The stand-in decodes nothing, so the results are
-        /// empty.
+        /// One reading cycle on the next image (cycle, DeviceHandler.Results.cs).
         /// </summary>
         public ResultResponse GetResult(ResultRequest resultRequest)
         {
@@ -141,29 +139,6 @@ namespace DeviceStandIn
                 string file = files[_nextBufferFile++];
                 return new RamImageBufferFile { Valid = true, FileName = Path.GetFileName(file), Image = File.ReadAllBytes(file) };
             }
-        }
-
-        private ResultResponse cycle(Image image, ResultRequest request, int attIndex)
-        {
-            var watch = Stopwatch.StartNew();
-            if (image == null)
-            {
-                return new ResultResponse { ReturnType = ReturnType.Failure };
-            }
-            Image scaled = scale(image, request.ScalingFactor);
-            return new ResultResponse
-            {
-                ReturnType = ReturnType.OK,
-                AttIndex = attIndex,
-                PhaseId = 0,
-                ImagesResult = new List<Image> { scaled },
-                Result = new byte[0],
-                ImageFocusLine = request.FocusLine < 0 ? null : line(image, request.FocusLine),
-                ScalingFactor = request.ScalingFactor,
-                ImagePpi = _ppi,
-                Fov = fov(image),
-                ProcessingTimeMs = (int)watch.ElapsedMilliseconds
-            };
         }
 
         /// <summary>

@@ -25,6 +25,12 @@ namespace DeviceStandIn
         private const string DEFAULT_JOB = "DefaultJob.xml";
 
         /// <summary>
+        /// The name the device lists its factory job (DEFAULT_JOB) under; it cannot be saved over
+        /// nor removed.
+        /// </summary>
+        private const string FACTORY_JOB = "Default";
+
+        /// <summary>
         /// The counters of the statistics and diagnostics tables (element names of their schemas).
         /// </summary>
         private static readonly string[] STATISTICS_COUNTERS = { "intvalue", "uintvalue", "decimalvalue" };
@@ -49,10 +55,14 @@ namespace DeviceStandIn
             lock (this)
             {
                 string startup = startupJobName();
-                return Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER), "*.xml")
-                    .OrderBy(f => f)
-                    .Select(f => describe(Path.GetFileNameWithoutExtension(f), startup))
+                List<string> names = Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER), "*.xml")
+                    .Select(Path.GetFileNameWithoutExtension)
                     .ToList();
+                if (templatePath(DEFAULT_JOB) != null)
+                {
+                    names.Add(FACTORY_JOB);
+                }
+                return names.OrderBy(n => n).Select(n => describe(n, startup)).ToList();
             }
         }
 
@@ -91,7 +101,7 @@ namespace DeviceStandIn
         {
             lock (this)
             {
-                string path = jobPath(jobName);
+                string path = storedJobPath(jobName);
                 return path != null && File.Exists(path) ? zip(File.ReadAllBytes(path), jobName + ".xml") : new byte[0];
             }
         }
@@ -135,7 +145,7 @@ namespace DeviceStandIn
         {
             lock (this)
             {
-                string path = jobPath(jobName);
+                string path = storedJobPath(jobName);
                 if (path == null || !File.Exists(path))
                 {
                     return ReturnType.Failure;
@@ -154,7 +164,7 @@ namespace DeviceStandIn
             lock (this)
             {
                 string path = jobPath(jobName);
-                if (path == null || jobName.Length == 0 || !isJob(_currentJob))
+                if (path == null || jobName.Length == 0 || jobName == FACTORY_JOB || !isJob(_currentJob))
                 {
                     return ReturnType.Failure;
                 }
@@ -262,7 +272,7 @@ namespace DeviceStandIn
         private void loadStartupJob()
         {
             string startup = startupJobName();
-            string path = startup == null ? null : jobPath(startup);
+            string path = startup == null ? null : storedJobPath(startup);
             _startupJobLoaded = path != null && File.Exists(path);
             if (_startupJobLoaded)
             {
@@ -286,7 +296,7 @@ namespace DeviceStandIn
         /// </summary>
         private JobDescriptor describe(string name, string startup)
         {
-            string path = jobPath(name);
+            string path = storedJobPath(name);
             return new JobDescriptor
             {
                 Name = name,
@@ -305,6 +315,15 @@ namespace DeviceStandIn
                 return null;
             }
             return Path.Combine(_dataFolder, JOBS_FOLDER, jobName + ".xml");
+        }
+
+        /// <summary>
+        /// The file a stored job is read from: the factory job is the default job the device came
+        /// with.
+        /// </summary>
+        private string storedJobPath(string jobName)
+        {
+            return jobName == FACTORY_JOB ? templatePath(DEFAULT_JOB) : jobPath(jobName);
         }
 
         private static bool isJob(byte[] job)
@@ -750,24 +769,6 @@ namespace DeviceStandIn
         {
             string path = Path.Combine(_dataFolder, file);
             return File.Exists(path) ? path : templatePath(file);
-        }
-
-        /// <summary>
-        /// Every counter of the table goes back to 0; the table is then kept in the data folder.
-        /// </summary>
-        private bool reset(string file, string[] counterNames)
-        {
-            XmlDocument table = counters(file);
-            if (table == null)
-            {
-                return true;
-            }
-            foreach (XmlElement counter in table.SelectNodes("//*").Cast<XmlElement>().Where(e => counterNames.Contains(e.LocalName)))
-            {
-                counter.InnerText = "0";
-            }
-            File.WriteAllBytes(Path.Combine(_dataFolder, file), save(table));
-            return true;
         }
 
         #endregion

@@ -119,7 +119,7 @@ namespace IVS.Tests.DeviceLink
             client.RefreshJobList();
             Assert.True(_device.CurrentJobListItem.IsTemporary);
             IJobListItem saved = _device.JobsList.Single(item => item != null && item.Name == "A");
-            Assert.True(saved.IsDefault);
+            Assert.False(saved.IsDefault);
             Assert.True(saved.IsDeviceCompliant);
 
             Assert.True(client.OpenJob("A", false));

@@ -195,12 +195,12 @@ namespace IVS.Tests.Managers
             synchronization = Connect();
             ISynchronizationInformationExtended jobChanges;
             synchronization.ChangeDeviceRole(EnumDeviceRole.Master, out jobChanges);
-            Assert.True(synchronization.UserDevice.JobsList.Single(item => item != null && item.Name == "Line1").IsDefault);
+            Assert.Equal("Line1", _device.GetStartupJob().Name);
 
             synchronization.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.StartupJobOnly);
 
             synchronization.RefreshJobList();
-            Assert.False(synchronization.UserDevice.JobsList.Single(item => item != null && item.Name == "Line1").IsDefault);
+            Assert.Equal("", _device.GetStartupJob().Name);
             Assert.True(synchronization.UserDevice.IsMaster);
 
             synchronization.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.FactoryDefaults);

@@ -207,7 +207,7 @@ namespace IVS.Tests.Managers
             Assert.True(synchronization.ChangeDeviceJob(first, true));
 
             synchronization.RefreshJobList();
-            Assert.True(synchronization.UserDevice.JobsList.Single(item => item != null && item.Name == "First").IsDefault);
+            Assert.Equal("First", _device.GetStartupJob().Name);
             Assert.Equal("First", synchronization.UserDevice.CurrentJobListItem.Name);
         }
 

@@ -249,7 +249,7 @@ namespace NetworkCore.Client
             List<IJobListItem> items = jobs.Select(job => (IJobListItem)new JobListItem
             {
                 Name = job.Name,
-                IsDefault = job.IsStartupJob,
+                IsDefault = job.Name == Common.ApplicationConstants.DEFAULT_JOB_NAME,
                 IsDeviceCompliant = job.IsCompliant
             }).ToList();
             current = items.FirstOrDefault(item => item.Name == currentJobName);
