@@ -27,9 +27,13 @@ namespace IVS_UI.Views.Popups
             vm.RefreshSimulatorsList();
             vm.IsPopupOpened = true;
 
-            // Every close, whatever its DialogResult, ends by executing CancelSetting.
+            // Every close, whatever its DialogResult, ends by executing CancelSetting, which drops
+            // the edits not yet saved by OK. The closed window no longer answers close requests.
             Closed += (sender, args) =>
-                { vm.CancelSetting.Execute(null); };
+                {
+                    vm.RequestClose -= Close;
+                    vm.CancelSetting.Execute(null);
+                };
 
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
@@ -54,13 +58,14 @@ namespace IVS_UI.Views.Popups
         }
 
         /// <summary>
-        /// Only the first close request sets DialogResult.
+        /// Only the first close request sets DialogResult; the view model's close argument tells
+        /// a cancel (true) from OK (false).
         /// </summary>
-        private void Close(bool dialogResult)
+        private void Close(bool isCancel)
         {
             if (DialogResult == null)
             {
-                DialogResult = dialogResult;
+                DialogResult = !isCancel;
             }
 
             Close();

@@ -14,8 +14,8 @@ namespace UIController.ViewModels.Popups.UiSettingsViewModel
     /// <summary>
     /// The application settings shown in the settings popup and read by the views. Each setting is
     /// a SettingsProperty: while the popup is open its edits are kept until the popup closes with
-    /// OK (saved) or Cancel (dropped); otherwise a change is saved at once. The one instance is
-    /// created by the settings popup's XAML or on first use of Current.
+    /// OK (saved) or Cancel (dropped); otherwise a change is saved at once. The one instance of the
+    /// program is Current, which the settings popup shows each time it opens.
     /// </summary>
     public class UiSettingsViewModel : IvsPopupViewModelBase
     {
@@ -29,7 +29,7 @@ namespace UIController.ViewModels.Popups.UiSettingsViewModel
         private bool _isMonitorSreen;
         private bool _isPopupOpened;
 
-        public UiSettingsViewModel()
+        private UiSettingsViewModel()
         {
             _current = this;
 
@@ -194,13 +194,14 @@ namespace UIController.ViewModels.Popups.UiSettingsViewModel
                 WindowManager.Instance.UIControllerComponent.SettingsManager.SetValue(SettingsManager.KnownProperties.SimulatorImagesFolder, value);
                 InitSimulatorFolders();
             }
-            ClosePopup(true);
+            // The settings read the close argument as "cancelled": false keeps the edits.
+            ClosePopup(false);
             IsPopupOpened = false;
         }
 
         private void OnCancelSetting()
         {
-            ClosePopup(false);
+            ClosePopup(true);
             IsPopupOpened = false;
         }
 
