@@ -10,6 +10,8 @@ namespace HelpOnLine
 
         private HelpOnLineContext()
         {
+            // The help panels' browsers follow SourceUri from now on.
+            HelpBrowser.Register(this);
         }
 
         public static HelpOnLineContext Current
