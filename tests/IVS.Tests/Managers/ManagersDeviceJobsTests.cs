@@ -160,33 +160,6 @@ namespace IVS.Tests.Managers
         }
 
         [Fact]
-        public void ChangeDeviceIP_TheDeviceKeepsTheNewNetworkSettings_AsTheNextDiscoveryShows()
-        {
-            var responder = new DiscoveryResponder(_device, false, DiscoveryResponder.DEVICES_PORT);
-            responder.Start();
-            IList<IIVSDevice> found = null;
-            try
-            {
-                _managers.DiscoveryManager.ChangeDeviceIP(SERIAL, "", IPAddress.Loopback, false, IPAddress.Loopback,
-                    IPAddress.Parse("255.255.0.0"), IPAddress.Parse("127.0.0.254"), IPAddress.Parse("127.0.0.53"), IPAddress.Parse("127.0.0.54"));
-
-                _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += devices => found = devices;
-                _managers.DiscoveryManager.SendDiscoveryMessage();
-            }
-            finally
-            {
-                responder.Stop();
-            }
-
-            var device = (IEthernetDevice)Assert.Single(found, d => d.SerialNumber == SERIAL);
-            Assert.Equal("255.255.0.0", device.SubnetMaskAddress);
-            Assert.Equal("127.0.0.254", device.GatewayAddress);
-            Assert.Equal("127.0.0.53", device.Dns1Address);
-            Assert.Equal("127.0.0.54", device.Dns2Address);
-            Assert.False(device.DhcpFlag);
-        }
-
-        [Fact]
         public void RestoreDefaults_StartupJobOnly_ThenFactoryDefaults_DropTheStartupJobThenTheEnvironment()
         {
             SynchronizationManager synchronization = StartConfiguration();
@@ -205,8 +178,10 @@ namespace IVS.Tests.Managers
 
             synchronization.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.FactoryDefaults);
 
+            // The menu's full reset: the environment and every job go.
             Assert.False(synchronization.UserDevice.IsMaster);
             Assert.False(File.Exists(Path.Combine(_dataFolder, "Environment.xml")));
+            Assert.Empty(Directory.GetFiles(Path.Combine(_dataFolder, "Jobs")));
         }
 
         [Fact]

@@ -104,22 +104,6 @@ namespace IVS.Tests.Managers
         }
 
         [Fact]
-        public void RestoreFactoryDefaults_ReachesTheDeviceAsAFullReset()
-        {
-            SynchronizationManager synchronization = StartConfiguration();
-            synchronization.SaveCurrentJob("Line1", true);
-            synchronization.Disconnect(false);
-            synchronization = Connect();
-
-            synchronization.BackupRestoreManager.RestoreDefaults(RestoreDefaultsOptionsEnum.FactoryDefaults);
-
-            Assert.DoesNotContain(synchronization.UserDevice.JobsList, item => item != null && item.Name == "Line1");
-            Assert.Empty(Directory.GetFiles(Path.Combine(_dataFolder, "Jobs")));
-            Assert.False(File.Exists(Path.Combine(_dataFolder, "Environment.xml")));
-            Assert.False(File.Exists(Path.Combine(_dataFolder, "StartupJob.txt")));
-        }
-
-        [Fact]
         public void AcquirePPI_IsTheResolutionOfTheTestChartInTheServedImage()
         {
             // A QR code of 8 pixel modules that says its modules are 0.5 mm: 8 / (0.5 / 25.4) ppi.

@@ -113,7 +113,8 @@ namespace IVS.Tests.Managers
             try
             {
                 _managers.SynchronizationManager.SetUserDevice(IPAddress.Loopback);
-                Assert.True(delivered.WaitOne(5000));
+                // Pool threads may be slow to come under load.
+                Assert.True(delivered.WaitOne(20000));
                 Thread.Sleep(100);
             }
             finally

@@ -24,7 +24,9 @@ namespace IVS.Tests.UIController
         private readonly MemorySettings _settings = new MemorySettings();
 
         /// <summary>
-        /// The program's settings as the popup reads them, kept in memory: every flag false.
+        /// The program's settings as the popup reads them, kept in memory: every flag false. (Under
+        /// Mono, IVS_UI.Settings saved by the popup's OK cannot be loaded again: its provider then
+        /// adds each value twice and throws.)
         /// </summary>
         private sealed class MemorySettings : ApplicationSettingsBase
         {
