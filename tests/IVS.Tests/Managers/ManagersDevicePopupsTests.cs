@@ -19,18 +19,7 @@ namespace IVS.Tests.Managers
         [Fact]
         public void UploadToSeveralDevices_TickingADiscoveredDevice_EnablesOk_WhichHandsTheDevicesToTheUpload()
         {
-            var responder = new DiscoveryResponder(_device, false, DiscoveryResponder.DEVICES_PORT);
-            responder.Start();
-            IList<IIVSDevice> found = null;
-            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += devices => found = devices;
-            try
-            {
-                _managers.DiscoveryManager.SendDiscoveryMessage();
-            }
-            finally
-            {
-                responder.Stop();
-            }
+            IList<IIVSDevice> found = Discover(_device);
 
             // As MultipleDevicesUploadPackageCommand builds the popup from the devices found.
             var selectable = new ObservableCollection<SelectableDevice>(found.Select(device => new SelectableDevice(device)));

@@ -48,25 +48,6 @@ namespace IVS.Tests.Managers
             }
         }
 
-        private IList<IIVSDevice> Discover(DeviceHandler device)
-        {
-            var responder = new DiscoveryResponder(device, false, DiscoveryResponder.DEVICES_PORT);
-            responder.Start();
-            IList<IIVSDevice> found = null;
-            Action<IList<IIVSDevice>> onFound = devices => found = devices;
-            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += onFound;
-            try
-            {
-                _managers.DiscoveryManager.SendDiscoveryMessage();
-            }
-            finally
-            {
-                _managers.DiscoveryManager.OnlineDeviceModelsListUpdated -= onFound;
-                responder.Stop();
-            }
-            return found;
-        }
-
         [Fact]
         public void Discovery_FindsTheStandInStartedWithoutConfigurationFolder_WithTheIdentityOfItsDataFolder()
         {

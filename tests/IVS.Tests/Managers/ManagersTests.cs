@@ -140,23 +140,29 @@ namespace IVS.Tests.Managers
             return document;
         }
 
-        [Fact]
-        public void Discovery_FindsTheStandInAtTheAddressOfTheSettings()
+        private IList<IIVSDevice> Discover(DeviceHandler device)
         {
-            var responder = new DiscoveryResponder(_device, false, DiscoveryResponder.DEVICES_PORT);
+            var responder = new DiscoveryResponder(device, false, DiscoveryResponder.DEVICES_PORT);
             responder.Start();
             IList<IIVSDevice> found = null;
-            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += devices => found = devices;
+            Action<IList<IIVSDevice>> onFound = devices => found = devices;
+            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += onFound;
             try
             {
                 _managers.DiscoveryManager.SendDiscoveryMessage();
             }
             finally
             {
+                _managers.DiscoveryManager.OnlineDeviceModelsListUpdated -= onFound;
                 responder.Stop();
             }
+            return found;
+        }
 
-            IIVSDevice device = Assert.Single(found, d => d.SerialNumber == SERIAL);
+        [Fact]
+        public void Discovery_FindsTheStandInAtTheAddressOfTheSettings()
+        {
+            IIVSDevice device = Assert.Single(Discover(_device), d => d.SerialNumber == SERIAL);
             Assert.Equal(IPAddress.Loopback, ((IEthernetDevice)device).StandaloneAddress);
             Assert.Equal("M100", device.ModelName);
             Assert.Equal("StandIn", device.FamilyName);
