@@ -24,6 +24,7 @@ namespace IVS_UI.Views.Popups
             BindingTitle(vm.InformationLevel.ToString());
             this.DataContext = vm;
             this.InitializeComponent();
+            MessageText.Text = WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(vm.MessageTranslationID, "Text");
             // Owning the popup to the main window keeps it above that window.
             this.Owner = Application.Current.MainWindow;
 
