@@ -256,7 +256,10 @@ namespace DomainObjects.PluginObjects
             var cr = (((IIarTreeItemType)root as IIarTreeItemType).ImageAcquisitionRecipe).CroppingRegions.First().CroppingRegionRoi;
             this.CorrectParsedIptRoi(imageProcessingToolTreeItem, cr);
 
-            this.CurrentIarTools.Add(imageProcessingToolTreeItem.ImageProcessingTool);
+            // The tool goes in the tool list of the recipe it is placed under, which that recipe's
+            // tree item writes (MoveImageProcessingTool keeps it so). CurrentIarTools follows the
+            // recipe selected in the view and, with none, is a copy nothing writes.
+            ((IIarTreeItemType)root).ImageProcessingTools.Add(imageProcessingToolTreeItem.ImageProcessingTool);
             this.RaiseIptCollections();
 
 
@@ -267,6 +270,8 @@ namespace DomainObjects.PluginObjects
             // Children are lifted to the removed item's first parent rather than deleted. Removing
             // a filter therefore keeps the tools beneath it.
             var newParent = imageProcessingToolTreeItem.ParentItems.FirstOrDefault();
+            // Taken before the item leaves the tree: its tool is removed from that recipe's list.
+            var parentIar = imageProcessingToolTreeItem.ParentIar;
 
             foreach (var item in imageProcessingToolTreeItem.ChildItems.ToList())
             {
@@ -279,7 +284,7 @@ namespace DomainObjects.PluginObjects
                 item.RemoveChild(imageProcessingToolTreeItem, true);
             }
 
-            this.CurrentIarTools.Remove(imageProcessingToolTreeItem.ImageProcessingTool);
+            parentIar.ImageProcessingTools.Remove(imageProcessingToolTreeItem.ImageProcessingTool);
             this.RaiseIptCollections();
         }
 
