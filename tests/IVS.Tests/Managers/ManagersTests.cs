@@ -115,7 +115,8 @@ namespace IVS.Tests.Managers
                 _managers.SynchronizationManager.SetUserDevice(IPAddress.Loopback);
                 // Pool threads may be slow to come under load.
                 Assert.True(delivered.WaitOne(20000));
-                Thread.Sleep(100);
+                // The other listeners (the calibration managers among them) get it on their own threads.
+                Thread.Sleep(500);
             }
             finally
             {
