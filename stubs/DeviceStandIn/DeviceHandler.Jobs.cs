@@ -458,32 +458,9 @@ namespace DeviceStandIn
 
         #region Environment
 
-        public byte[] GetEnvironment()
-        {
-            lock (this)
-            {
-                string path = heldFile(ENVIRONMENT_FILE);
-                return path != null ? zip(File.ReadAllBytes(path), ENVIRONMENT_FILE) : new byte[0];
-            }
-        }
-
         public byte[] GetEnvironmentSlave(string netAddress)
         {
             throw noSlave(netAddress);
-        }
-
-        public ReturnType SetEnvironment(byte[] environmentXml)
-        {
-            byte[] environment = unzip(environmentXml);
-            if (load(environment) == null)
-            {
-                return ReturnType.Failure;
-            }
-            lock (this)
-            {
-                File.WriteAllBytes(Path.Combine(_dataFolder, ENVIRONMENT_FILE), environment);
-            }
-            return ReturnType.Success;
         }
 
         public ReturnType SetEnvironmentSlave(byte[] environmentXml, string netAddress)
