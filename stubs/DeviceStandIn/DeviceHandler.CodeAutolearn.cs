@@ -2,15 +2,16 @@
 // are decoded (DeviceHandler.Codes.cs) in the region of interest the program sends on the extra
 // image, or in the images it sends; each code of a symbology the job schema knows becomes a decoder
 // tool of the recipe, its working region around the code. Until the end the program is shown the
-// running job with the recipe's tools replaced by the learned ones; the end adds them, replaces the
-// recipe's tools with them or discards them, and the result runs.
+// running job with the recipe's tools replaced by the learned ones and what they read
+// (DeviceHandler.AutolearnResults.cs); the end adds them, replaces the recipe's tools with them or
+// discards them, and the result runs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using NetworkServer.Thrift;
 using ZXing;
 using Image = NetworkServer.Thrift.Image;
@@ -61,6 +62,11 @@ namespace DeviceStandIn
             public string Symbology;
             public Rectangle Region;
             public Size Frame;
+
+            /// <summary>
+            /// What the decoder reads of the code (toolResult, DeviceHandler.Results.cs).
+            /// </summary>
+            public XElement Result;
         }
 
         private List<LearnedCode> _learned;
@@ -74,53 +80,6 @@ namespace DeviceStandIn
         public StartCodeAutolearnResult StartCodeAutolearn(StartCodeAutolearnParameters parameters)
         {
             return new StartCodeAutolearnResult { ReturnType = StartCodeAutolearnWithImage(parameters, null) };
-        }
-
-        /// <summary>
-        /// The codes in the region of interest of the image given, else of the extra image.
-        /// </summary>
-        public ReturnType StartCodeAutolearnWithImage(StartCodeAutolearnParameters parameters, Image image)
-        {
-            lock (this)
-            {
-                image = image ?? _extraImage;
-                if (image == null || load(_currentJob) == null)
-                {
-                    return ReturnType.Failure;
-                }
-                _learned = decode(image, roi(parameters.XmlRoi, image)).Select(code => learned(code, image))
-                    .Where(code => code != null && (code.Kind == "1d" ? parameters.Include1D : parameters.Include2D)).ToList();
-                _learnedIar = parameters.IarId;
-                _learnedShown = 0;
-                return ReturnType.Success;
-            }
-        }
-
-        /// <summary>
-        /// One more learned code each step (OK, how many of them in percent); Finished when all
-        /// are shown, with no job when none was found.
-        /// </summary>
-        public NextCodeAutolearnResult NextCodeAutolearnResult()
-        {
-            lock (this)
-            {
-                if (_learned == null)
-                {
-                    return new NextCodeAutolearnResult { ReturnType = ReturnType.Cancelled };
-                }
-                bool more = _learnedShown < _learned.Count;
-                if (more)
-                {
-                    _learnedShown++;
-                }
-                return new NextCodeAutolearnResult
-                {
-                    ReturnType = more ? ReturnType.OK : ReturnType.Finished,
-                    Percent = _learned.Count == 0 ? 100 : 100 * _learnedShown / _learned.Count,
-                    AttXml = _learnedShown == 0 ? new byte[0] : zip(learnedJob(_learned.Take(_learnedShown), true), "job.xml"),
-                    ResultsXml = Encoding.UTF8.GetBytes("<attresult />")
-                };
-            }
         }
 
         public ReturnType StopCodeAutolearn()

@@ -1,6 +1,7 @@
 // Part of the device stand-in (see Program.cs): a reading cycle on a served image. The decoder
 // tools of the running job read the codes in their working regions (decode, DeviceHandler.Codes.cs);
-// what they read is the results document (ResultsSchema.xsd) and counts in the statistics.
+// what they read is the results document (ResultsSchema.xsd, read in DeviceHandler.AutolearnResults.cs)
+// and counts in the statistics.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
@@ -86,52 +87,6 @@ namespace DeviceStandIn
                 Fov = fov(image),
                 ProcessingTimeMs = (int)watch.ElapsedMilliseconds
             };
-        }
-
-        /// <summary>
-        /// The image, then a tool result for each code that a decoder tool of the recipe reads in
-        /// its working region in the symbology it searches; no tool result when nothing is read.
-        /// </summary>
-        private XElement read(Image image, int attIndex)
-        {
-            var results = new XElement("attresult",
-                new XElement("imageresult",
-                    new XElement("size", param("width", image.Width), param("height", image.Height)),
-                    param("topleftx", 0), param("toplefty", 0), param("angle", 0)));
-            XmlDocument job = load(_currentJob);
-            if (job == null)
-            {
-                return results;
-            }
-            foreach (XmlElement tool in job.SelectNodes("//iartreeitem[@paramRefKey='" + attIndex + "']/imageprocessingtool"))
-            {
-                XmlElement setup = tool.SelectSingleNode("setupparameters/*") as XmlElement;
-                Decoder decoder;
-                if (setup == null || !DECODERS.TryGetValue(setup.LocalName, out decoder))
-                {
-                    continue;
-                }
-                int symbology = number(setup, "searchingsymbology/value");
-                var watch = Stopwatch.StartNew();
-                List<Result> codes = decode(image, new Roi
-                {
-                    Left = number(setup, "workingroi/location/x/value"),
-                    Top = number(setup, "workingroi/location/y/value"),
-                    Width = number(setup, "workingroi/size/width/value"),
-                    Height = number(setup, "workingroi/size/height/value")
-                });
-                foreach (Result code in codes.Where(c => System.Array.IndexOf(decoder.Symbologies, c.BarcodeFormat.ToString()) == symbology))
-                {
-                    results.Add(new XElement("toolresult",
-                        new XAttribute("paramRefKey", 0),
-                        new XAttribute("paramRefKey2", tool.GetAttribute("paramId")),
-                        new XAttribute("phaseid", 0),
-                        new XAttribute("imageid", 0),
-                        param("logicalresult", true),
-                        toolResult(decoder, code, symbology, watch.ElapsedMilliseconds)));
-                }
-            }
-            return results;
         }
 
         /// <summary>

@@ -12,8 +12,8 @@ namespace DeviceStandIn
 {
     /// <summary>
     /// The device: answers every call of MatrixService.Iface from what it holds in its folders.
-    /// Calls that need real optics answer with a failure; calls behind a functionality
-    /// the stand-in does not report are refused.
+    /// What it sees are the images it serves, their codes decoded with ZXing.Net; calls behind a
+    /// functionality the stand-in does not report are refused.
     /// </summary>
     public partial class DeviceHandler : MatrixService.Iface
     {

@@ -75,8 +75,7 @@ namespace DeviceStandIn
 
     /// <summary>
     /// Serves one device on 127.0.0.1, one thread per connection, and its terminal: a text stream
-    /// the device keeps open to whoever connects (the stand-in decodes nothing, so it writes
-    /// nothing on it).
+    /// the device keeps open to whoever connects (the stand-in writes nothing on it).
     /// </summary>
     public class StandInServer
     {
