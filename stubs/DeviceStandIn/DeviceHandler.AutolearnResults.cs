@@ -42,13 +42,7 @@ namespace DeviceStandIn
                 }
                 int symbology = number(setup, "searchingsymbology/value");
                 var watch = Stopwatch.StartNew();
-                List<Result> codes = decode(image, new Roi
-                {
-                    Left = number(setup, "workingroi/location/x/value"),
-                    Top = number(setup, "workingroi/location/y/value"),
-                    Width = number(setup, "workingroi/size/width/value"),
-                    Height = number(setup, "workingroi/size/height/value")
-                });
+                List<Result> codes = decode(image, roi(setup.SelectSingleNode("workingroi"), image));
                 foreach (Result code in codes)
                 {
                     if (System.Array.IndexOf(decoder.Symbologies, code.BarcodeFormat.ToString()) == symbology)
@@ -99,7 +93,7 @@ namespace DeviceStandIn
                     return ReturnType.Failure;
                 }
                 var watch = Stopwatch.StartNew();
-                List<Result> codes = decode(image, roi(parameters.XmlRoi, image));
+                List<Result> codes = decode(image, roi(parameters.XmlRoi == null ? null : load(parameters.XmlRoi), image));
                 _learned = new List<LearnedCode>();
                 foreach (Result code in codes)
                 {

@@ -275,14 +275,14 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// The region of interest the program sends (a workingroi element) in the image's pixels;
-        /// null (the whole image) without one.
+        /// A region of interest (a workingroi, as the program writes it in the job and sends it:
+        /// centre and size in 1/100000 of the image) in the image's pixels; null (the whole image)
+        /// without one.
         /// </summary>
-        private static Roi roi(byte[] xml, Image image)
+        private static Roi roi(XmlNode region, Image image)
         {
-            XmlDocument document = xml == null ? null : load(xml);
-            Func<string, double> value = name => double.Parse(document.SelectSingleNode("//" + name + "/value").InnerText, CultureInfo.InvariantCulture);
-            if (document == null || document.SelectNodes("//location/x/value|//location/y/value|//size/width/value|//size/height/value").Count < 4)
+            Func<string, double> value = name => double.Parse(region.SelectSingleNode(".//" + name + "/value").InnerText, CultureInfo.InvariantCulture);
+            if (region == null || region.SelectNodes(".//location/x/value|.//location/y/value|.//size/width/value|.//size/height/value").Count < 4)
             {
                 return null;
             }

@@ -38,8 +38,8 @@ namespace IVS.Tests.Managers
             "<toolbehaviour><value>1</value></toolbehaviour>" +
             "<setupparameters paramId='86'><setupparameter2ddecoder paramId='87'>" +
             "<workingroi paramId='88'><currentshape><value>0</value></currentshape>" +
-            "<location paramId='89'><x><value>0</value></x><y><value>0</value></y></location>" +
-            "<size paramId='90'><width><value>1280</value></width><height><value>960</value></height></size></workingroi>" +
+            "<location paramId='89'><x><value>50000</value></x><y><value>50000</value></y></location>" +
+            "<size paramId='90'><width><value>100000</value></width><height><value>100000</value></height></size></workingroi>" +
             "<searchingsymbology><value>1</value></searchingsymbology>" +
             "</setupparameter2ddecoder></setupparameters>" +
             "<successconditions paramId='91'><successconditions2ddecoder paramId='92'>" +
