@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Media.Imaging;
 using BaseInterfaces;
@@ -30,11 +31,14 @@ namespace IVS.Tests.Managers
                 chart.Save(Path.Combine(_imagesFolder, "chart.bmp"), ImageFormat.Bmp);
             }
             SynchronizationManager synchronization = StartConfiguration();
+            PackTrackCalibrationManager packTrack = synchronization.PackTrackCalibrationManager;
+            // The manager takes the device on its own thread, once it has read the device's calibration.
+            PropertyInfo device = typeof(PackTrackCalibrationManager).GetProperty("UserDevice", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(SpinWait.SpinUntil(() => device.GetValue(packTrack) != null, 20000));
             var acquired = new ManualResetEvent(false);
             synchronization.NewDataFromDevice += data => acquired.Set();
             synchronization.AcquireImageAndResults(synchronization.CurrentIar);
             Assert.True(acquired.WaitOne(5000));
-            PackTrackCalibrationManager packTrack = synchronization.PackTrackCalibrationManager;
             // Under Mono the WPF shells hold no pixels: the device calibrates on the image it
             // acquired last, as it does when a serial link sends none.
             var image = new BitmapImage();
