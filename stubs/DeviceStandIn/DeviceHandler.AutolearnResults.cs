@@ -98,9 +98,9 @@ namespace DeviceStandIn
                 foreach (Result code in codes)
                 {
                     LearnedCode learnedCode = learned(code, image);
-                    if (learnedCode != null && (learnedCode.Kind == "1d" ? parameters.Include1D : parameters.Include2D))
+                    if (learnedCode != null && (learnedCode.Decoder.Kind == "1d" ? parameters.Include1D : parameters.Include2D))
                     {
-                        learnedCode.Result = toolResult(DECODERS["setupparameter" + learnedCode.Kind + "decoder"], code, int.Parse(learnedCode.Symbology), watch.ElapsedMilliseconds);
+                        learnedCode.Result = toolResult(learnedCode.Decoder, code, int.Parse(learnedCode.Symbology), watch.ElapsedMilliseconds);
                         _learned.Add(learnedCode);
                     }
                 }

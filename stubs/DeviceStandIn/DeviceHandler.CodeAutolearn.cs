@@ -26,17 +26,6 @@ namespace DeviceStandIn
         /// </summary>
         private const double ROI_SCALE = 100000;
 
-        /// <summary>
-        /// Decoder kind (setupparameter1ddecoder, ...) and searchingsymbology of each symbology
-        /// the job schema knows, by ZXing's BarcodeFormat name (ZXing.Net loads only when codes
-        /// are decoded).
-        /// </summary>
-        private static readonly Dictionary<string, string[]> SYMBOLOGIES = new Dictionary<string, string[]>
-        {
-            { "CODE_128", new[] { "1d", "0" } }, { "CODE_39", new[] { "1d", "1" } }, { "EAN_13", new[] { "1d", "2" } }, { "ITF", new[] { "1d", "3" } },
-            { "DATA_MATRIX", new[] { "2d", "0" } }, { "QR_CODE", new[] { "2d", "1" } }, { "AZTEC", new[] { "2d", "2" } }
-        };
-
         private const string TOOL =
             "<imageprocessingtool paramId='{0}'><toolbehaviour><value>1</value></toolbehaviour>"
             + "<setupparameters paramId='{1}'><setupparameter{4}decoder paramId='{5}'><workingroi paramId='{6}'>"
@@ -53,12 +42,12 @@ namespace DeviceStandIn
             + "<checkdigitstatus><value>false</value></checkdigitstatus><checkdigittransmission><value>false</value></checkdigittransmission>";
 
         /// <summary>
-        /// A learned decoder: kind, symbology and the working region in the pixels of the image
-        /// (Frame) the code was found in.
+        /// A learned decoder: its decoder (DECODERS, DeviceHandler.Results.cs), symbology and the
+        /// working region in the pixels of the image (Frame) the code was found in.
         /// </summary>
         private class LearnedCode
         {
-            public string Kind;
+            public Decoder Decoder;
             public string Symbology;
             public Rectangle Region;
             public Size Frame;
@@ -133,7 +122,7 @@ namespace DeviceStandIn
                     Image image = _dpmImages.Dequeue();
                     foreach (LearnedCode code in decode(image, null).Select(c => learned(c, image)).Where(c => c != null))
                     {
-                        LearnedCode same = _learned.FirstOrDefault(l => l.Kind == code.Kind && l.Symbology == code.Symbology);
+                        LearnedCode same = _learned.FirstOrDefault(l => l.Decoder == code.Decoder && l.Symbology == code.Symbology);
                         if (same == null)
                         {
                             _learned.Add(code);
@@ -227,9 +216,9 @@ namespace DeviceStandIn
             {
                 Rectangle r = code.Region;
                 Func<double, int, long> relative = (pixels, size) => (long)Math.Round(pixels * ROI_SCALE / size);
-                string tool = string.Format(TOOL, id, id + 1, id + 2, id + 3, code.Kind, id + 4, id + 5, id + 6, id + 7, id + 8,
+                string tool = string.Format(TOOL, id, id + 1, id + 2, id + 3, code.Decoder.Kind, id + 4, id + 5, id + 6, id + 7, id + 8,
                     relative(r.X + r.Width / 2.0, code.Frame.Width), relative(r.Y + r.Height / 2.0, code.Frame.Height),
-                    relative(r.Width, code.Frame.Width), relative(r.Height, code.Frame.Height), code.Symbology, id + 9, code.Kind == "1d" ? OUTPUT_1D : "");
+                    relative(r.Width, code.Frame.Width), relative(r.Height, code.Frame.Height), code.Symbology, id + 9, code.Decoder.Kind == "1d" ? OUTPUT_1D : "");
                 var fragment = job.CreateDocumentFragment();
                 fragment.InnerXml = tool;
                 item.AppendChild(fragment);
@@ -255,23 +244,24 @@ namespace DeviceStandIn
         /// </summary>
         private static LearnedCode learned(Result code, Image image)
         {
-            string[] symbology;
-            if (!SYMBOLOGIES.TryGetValue(code.BarcodeFormat.ToString(), out symbology) || code.ResultPoints == null || code.ResultPoints.Length == 0)
+            RectangleF? points = bounds(code);
+            if (points == null)
             {
                 return null;
             }
-            float left = float.MaxValue, right = float.MinValue, top = float.MaxValue, bottom = float.MinValue;
-            foreach (ResultPoint point in code.ResultPoints)
+            foreach (Decoder decoder in DECODERS.Values)
             {
-                left = Math.Min(left, point.X);
-                right = Math.Max(right, point.X);
-                top = Math.Min(top, point.Y);
-                bottom = Math.Max(bottom, point.Y);
+                int symbology = Array.IndexOf(decoder.Symbologies, code.BarcodeFormat.ToString());
+                if (symbology >= 0)
+                {
+                    RectangleF box = points.Value;
+                    int margin = (int)(Math.Max(box.Width, box.Height) / 4) + 8;
+                    Rectangle region = Rectangle.Intersect(Rectangle.FromLTRB((int)box.Left - margin, (int)box.Top - margin, (int)box.Right + margin, (int)box.Bottom + margin),
+                        new Rectangle(0, 0, image.Width, image.Height));
+                    return new LearnedCode { Decoder = decoder, Symbology = symbology.ToString(), Region = region, Frame = new Size(image.Width, image.Height) };
+                }
             }
-            int margin = (int)(Math.Max(right - left, bottom - top) / 4) + 8;
-            Rectangle region = Rectangle.Intersect(Rectangle.FromLTRB((int)left - margin, (int)top - margin, (int)right + margin, (int)bottom + margin),
-                new Rectangle(0, 0, image.Width, image.Height));
-            return new LearnedCode { Kind = symbology[0], Symbology = symbology[1], Region = region, Frame = new Size(image.Width, image.Height) };
+            return null;
         }
 
         /// <summary>

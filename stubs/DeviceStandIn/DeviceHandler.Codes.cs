@@ -1,6 +1,7 @@
 // Part of the device stand-in (see Program.cs): the codes in a served image, decoded with the
 // served ZXing.Net; what the results and the code autolearn answer from.
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using NetworkServer.Thrift;
 using ZXing;
@@ -53,6 +54,26 @@ namespace DeviceStandIn
                 }
             }
             return results.ToList();
+        }
+
+        /// <summary>
+        /// The box of the points the decoder found of a code; null when it found none.
+        /// </summary>
+        private static RectangleF? bounds(Result code)
+        {
+            if (code.ResultPoints == null || code.ResultPoints.Length == 0)
+            {
+                return null;
+            }
+            float left = float.MaxValue, right = float.MinValue, top = float.MaxValue, bottom = float.MinValue;
+            foreach (ResultPoint point in code.ResultPoints)
+            {
+                left = System.Math.Min(left, point.X);
+                right = System.Math.Max(right, point.X);
+                top = System.Math.Min(top, point.Y);
+                bottom = System.Math.Max(bottom, point.Y);
+            }
+            return RectangleF.FromLTRB(left, top, right, bottom);
         }
     }
 }

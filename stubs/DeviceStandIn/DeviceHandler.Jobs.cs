@@ -441,17 +441,25 @@ namespace DeviceStandIn
 
         private Dictionary<string, string> readParameters()
         {
-            string path = Path.Combine(_dataFolder, PARAMETERS_FILE);
-            var parameters = new Dictionary<string, string>();
-            if (File.Exists(path))
+            return keyValues(Path.Combine(_dataFolder, PARAMETERS_FILE));
+        }
+
+        /// <summary>
+        /// The Key=Value lines of a file the stand-in keeps (lines without '=' skipped); empty
+        /// without the file.
+        /// </summary>
+        private static Dictionary<string, string> keyValues(string path)
+        {
+            var values = new Dictionary<string, string>();
+            foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
             {
-                foreach (string line in File.ReadAllLines(path))
+                int equal = line.IndexOf('=');
+                if (equal >= 0)
                 {
-                    int equal = line.IndexOf('=');
-                    parameters[line.Substring(0, equal)] = line.Substring(equal + 1);
+                    values[line.Substring(0, equal)] = line.Substring(equal + 1);
                 }
             }
-            return parameters;
+            return values;
         }
 
         #endregion

@@ -262,10 +262,9 @@ namespace DeviceStandIn
             string permanent = Path.Combine(_dataFolder, LQL_PERMANENT_FILE);
             string current = File.Exists(temporary) ? temporary : permanent;
             var table = new SortedDictionary<int, int>();
-            foreach (string line in File.Exists(current) ? File.ReadAllLines(current) : new string[0])
+            foreach (KeyValuePair<string, string> entry in keyValues(current))
             {
-                string[] entry = line.Split('=');
-                table[int.Parse(entry[0])] = int.Parse(entry[1]);
+                table[int.Parse(entry.Key)] = int.Parse(entry.Value);
             }
             table[focusLevel] = milliVolt;
             File.WriteAllLines(temporary, table.Select(entry => entry.Key + "=" + entry.Value));

@@ -6,6 +6,7 @@
 // from what is kept.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using NetworkServer.Thrift;
@@ -56,25 +57,21 @@ namespace DeviceStandIn
                 Image chart = image != null && image.RawData != null && image.RawData.Length > 0 ? image : _extraImage;
                 // Loops, not lambdas: a lambda over a ZXing type would make every lambda of this
                 // class load ZXing.
-                float left = float.MaxValue, top = float.MaxValue;
+                RectangleF? corner = null;
                 foreach (Result code in decode(chart, null))
                 {
-                    foreach (ResultPoint point in code.ResultPoints ?? new ResultPoint[0])
-                    {
-                        left = Math.Min(left, point.X);
-                        top = Math.Min(top, point.Y);
-                    }
-                    if (left < float.MaxValue)
+                    corner = bounds(code);
+                    if (corner != null)
                     {
                         break;
                     }
                 }
-                if (left == float.MaxValue)
+                if (corner == null)
                 {
                     return PackTrackCalibrationResult.PatternNotFound;
                 }
                 // Corner pixel x;y, corner X;Y;Z mm, ppi, image width in pixels.
-                _packTrackPlanes[plane] = string.Join(";", (int)left, (int)top, offsetX, offsetY, offsetZ, _ppi > 0 ? _ppi : DEFAULT_PPI, chart.Width);
+                _packTrackPlanes[plane] = string.Join(";", (int)corner.Value.Left, (int)corner.Value.Top, offsetX, offsetY, offsetZ, _ppi > 0 ? _ppi : DEFAULT_PPI, chart.Width);
                 return _packTrackPlanes.Count == 2 ? PackTrackCalibrationResult.CalibrationCompleted : PackTrackCalibrationResult.PartiallyCalibrated;
             }
         }
@@ -153,12 +150,7 @@ namespace DeviceStandIn
         private Dictionary<string, string> keptPackTrack()
         {
             string path = Path.Combine(_dataFolder, PACKTRACK_FILE);
-            if (!File.Exists(path))
-            {
-                return null;
-            }
-            return File.ReadAllLines(path).Where(line => line.Contains('='))
-                .ToDictionary(line => line.Substring(0, line.IndexOf('=')), line => line.Substring(line.IndexOf('=') + 1));
+            return File.Exists(path) ? keyValues(path) : null;
         }
 
         private static int[] keptPlane(Dictionary<string, string> kept, PackTrackPlane plane)

@@ -4,6 +4,7 @@
 // and counts in the statistics.
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -26,13 +27,14 @@ namespace DeviceStandIn
         private const int STATISTIC_PHASES = 5;
 
         /// <summary>
-        /// A decoder tool, by the element of its setup parameters: the result element it answers
-        /// with, the symbologies (ZXing's format names: the stand-in loads ZXing only to decode,
+        /// A decoder tool, by the element of its setup parameters: its kind (setupparameter<kind>decoder),
+        /// the result element it answers with, the symbologies (ZXing's format names: the stand-in loads ZXing only to decode,
         /// so no lambda nor static field of DeviceHandler names a ZXing type) in the order of its searchingsymbology / foundsymbology values, and the grades
         /// of its result (which the stand-in leaves empty: it does not grade).
         /// </summary>
         private class Decoder
         {
+            public string Kind;
             public string Result;
             public string[] Symbologies;
             public string[] Grades;
@@ -43,6 +45,7 @@ namespace DeviceStandIn
             {
                 "setupparameter1ddecoder", new Decoder
                 {
+                    Kind = "1d",
                     Result = "toolresult1ddecoder",
                     Symbologies = new[] { "CODE_128", "CODE_39", "EAN_13", "ITF" },
                     Grades = new[] { "foundoverallgrade", "founddecode", "foundsymbolcontrast", "foundmodulation", "foundminimumreflectance",
@@ -52,6 +55,7 @@ namespace DeviceStandIn
             {
                 "setupparameter2ddecoder", new Decoder
                 {
+                    Kind = "2d",
                     Result = "toolresult2ddecoder",
                     Symbologies = new[] { "DATA_MATRIX", "QR_CODE", "AZTEC" },
                     Grades = new[] { "foundoverallgrade", "founddecode", "foundsymbolcontrast", "foundaxialnonuniformity", "foundunusederrorcorrection",
@@ -96,16 +100,8 @@ namespace DeviceStandIn
         /// </summary>
         private static XElement toolResult(Decoder decoder, Result code, int symbology, long decodingTimeMs)
         {
-            float left = float.MaxValue, right = 0, top = float.MaxValue, bottom = 0;
-            foreach (ResultPoint point in code.ResultPoints ?? new ResultPoint[0])
-            {
-                left = System.Math.Min(left, point.X);
-                right = System.Math.Max(right, point.X);
-                top = System.Math.Min(top, point.Y);
-                bottom = System.Math.Max(bottom, point.Y);
-            }
-            left = System.Math.Min(left, right);
-            top = System.Math.Min(top, bottom);
+            RectangleF box = bounds(code) ?? RectangleF.Empty;
+            float left = box.Left, right = box.Right, top = box.Top, bottom = box.Bottom;
             object orientation;
             var item = new XElement(decoder.Result,
                 new XElement("foundposition",
