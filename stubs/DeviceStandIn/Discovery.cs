@@ -144,9 +144,22 @@ namespace DeviceStandIn
             }
             if (info.Role == ClusterRoleEnum.Master)
             {
-                // The stand-in has no cluster slaves.
+                // Its slaves are those of its cluster table (DeviceHandler.Cluster.cs); an expected
+                // slave's low level address is its serial number.
+                List<ClusterSlaveDevice> slaves = _device.GetClusterTable().ClusterDevices;
                 fields.Add("NetType=Ethernet");
-                fields.Add("SlavesNumber=0");
+                fields.Add("SlavesNumber=" + slaves.Count);
+                for (int i = 0; i < slaves.Count; i++)
+                {
+                    fields.Add("SlaveExpected[" + i + "]=" + slaves[i].Expected);
+                    fields.Add("SlaveDetected[" + i + "]=" + slaves[i].Detected);
+                    fields.Add("SlaveLowLevelAddress[" + i + "]=" + slaves[i].SerialNumber);
+                    fields.Add("SlaveNetAddress[" + i + "]=" + slaves[i].Netaddress);
+                    fields.Add("SlaveSerial[" + i + "]=" + (slaves[i].Detected ? slaves[i].SerialNumber : ""));
+                    fields.Add("SlaveType[" + i + "]=" + slaves[i].SlaveType);
+                    fields.Add("SlaveFamilyName[" + i + "]=" + slaves[i].FamilyName);
+                    fields.Add("SlaveModelName[" + i + "]=" + slaves[i].ModelName);
+                }
             }
             fields.Add("DeviceModelName=" + info.ModelName);
             fields.Add("DeviceFamily=" + info.Family);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
+using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using DeviceStandIn;
 using Managers;
@@ -71,6 +72,11 @@ namespace IVS.Tests.Managers
             Assert.Equal(100, progress.Last());
             Assert.Equal(new[] { "1 ", "2 SN-S2", "5 SN-S5" }, Slaves(synchronization));
             Assert.Equal(new[] { "1  expected", "2 SN-S2 expected detected", "5 SN-S5 expected detected" }, Reported(device));
+
+            // Discovery lists the master with the slaves of its cluster table, detected or not.
+            IIVSDevice master = Assert.Single(Discover(device), found => found.SerialNumber == SERIAL);
+            Assert.Equal(new[] { "1 False", "2 True", "5 True" }, master.AsMaster.ClusterSlaves
+                .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.IsDetected).OrderBy(slave => slave).ToArray());
         }
     }
 }
