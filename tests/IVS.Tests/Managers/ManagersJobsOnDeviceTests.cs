@@ -94,14 +94,7 @@ namespace IVS.Tests.Managers
             {
                 code.Save(Path.Combine(_imagesFolder, "1.png"), ImageFormat.Png);
             }
-            using (var blank = new Bitmap(200, 200))
-            {
-                using (Graphics graphics = Graphics.FromImage(blank))
-                {
-                    graphics.Clear(Color.White);
-                }
-                blank.Save(Path.Combine(_imagesFolder, "2.png"), ImageFormat.Png);
-            }
+            SaveImage("2.bmp", 200, 200, Color.White);
             var job = new XmlDocument();
             job.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml"));
             XmlElement recipeTree = (XmlElement)job.SelectSingleNode("//iartreeitem[@paramRefKey='20']");

@@ -50,9 +50,6 @@ namespace UIController.ViewModels.Popups
 
         private RelayCommand _okCommand;
 
-        /// <summary>
-        /// The WPF command is asked again as the settings are edited, so OK follows the edits.
-        /// </summary>
         public RelayCommand OkCommand
         {
             get { return _okCommand ?? (_okCommand = new RelayCommand(OnOkCommand, CanPressOk)); }

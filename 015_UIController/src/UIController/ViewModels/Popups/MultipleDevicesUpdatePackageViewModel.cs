@@ -65,7 +65,6 @@ namespace UIController.ViewModels.Popups
             Devices = devices;
             ResultsMessages = resultsDictionary;
             _sendDataCommand = sendDataCommand;
-            // The WPF command is asked again as the devices are ticked, so OK follows the ticks.
             OkCommand = new RelayCommand(OkCommandExecuted, OkCommandCanExecute);
             CancelCommand = new RelayCommand(CancelCommandExecuted);
             CurrentUser = currentUserLevel;

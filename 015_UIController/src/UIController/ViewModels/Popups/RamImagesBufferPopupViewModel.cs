@@ -246,8 +246,6 @@ namespace UIController.ViewModels.Popups
         {
             get
             {
-                // The WPF command is asked again as rows are selected, so the button follows the
-                // selection.
                 return _deleteSelectedImagesCommand ?? (_deleteSelectedImagesCommand = new RelayCommand(DeleteSelectedImages, isEnabledDeleteSelectedImages));
             }
         }
