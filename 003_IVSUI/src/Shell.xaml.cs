@@ -55,6 +55,7 @@ namespace IVS_UI
             _mainWindowViewModel = new MainWindowViewModel(this);
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
+            Closing += OnClosing;
 
             // These handlers are attached before the DataContext is set and before
             // InitializeComponent runs.
@@ -100,6 +101,19 @@ namespace IVS_UI
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
             _mainWindowViewModel.UnsubscribeFromEvents();
+        }
+
+        /// <summary>
+        /// Closed by the user (its title bar's X), the window closes as File > Exit does: the save
+        /// prompt, the managers disposed, then the close with ExitCommand.Exiting set.
+        /// </summary>
+        private void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (!UIController.Commands.Menu.File.ExitCommand.Exiting)
+            {
+                e.Cancel = true;
+                _mainWindowViewModel.CloseMainWindowCommand.Execute(null);
+            }
         }
         #endregion
 

@@ -894,8 +894,8 @@ namespace UIController.Base
                         } 
                         
                         // Exiting is true only while the main window closes, which lets the
-                        // command tell this programmatic close apart from a user close.
-                        c.Exiting = true;
+                        // window tell this programmatic close apart from a user close.
+                        ExitCommand.Exiting = true;
                         
                         // The window is hidden before the components are disposed, so the user
                         // does not see a half-torn-down UI.
@@ -903,7 +903,7 @@ namespace UIController.Base
                         this.Dispose();
 
                         _application.MainWindow.Close();
-                        c.Exiting = false;
+                        ExitCommand.Exiting = false;
 
                         // Runs after Dispose and Close, and stops every simulator model and every
                         // started serial connection still listed by the managers.

@@ -6,16 +6,12 @@ using System.Windows;
 namespace UIController.Commands.Menu.File
 {
     /// <summary>
-    /// Closes the main window; Exiting starts false and is left for other code to set.
+    /// Closes the main window. Exiting is true while any ExitCommand (the menu's or the main
+    /// window's) closes it, so the window tells that close apart from the user's.
     /// </summary>
     public class ExitCommand : BaseCommand
     {
-        public bool Exiting { get; set; }
-
-        public ExitCommand()
-        {
-            Exiting = false;
-        }
+        public static bool Exiting { get; set; }
 
         protected override bool customCanExecute(object parameter)
         {
