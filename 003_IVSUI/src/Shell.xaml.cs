@@ -27,6 +27,7 @@ using BaseInterfaces;
 using UIController.UIControllerManagers;
 using Common.Interfaces.DialogWindows;
 using System.Collections;
+using Common.PopupManager;
 
 namespace IVS_UI
 {
@@ -187,6 +188,8 @@ namespace IVS_UI
             else if (windowInterface == typeof(INetworkAutosetWindow))
             {
                 window = new NetworkAutosetWindow(true);
+                // Its messages (autoset aborted) reach the popup manager, which shows them.
+                _mainWindowViewModel.SubscribePopupManagerClient((IPopupManagerClient)window.DataContext);
             }
             else if (windowInterface == typeof(ICodeAutolearnDpmDialogWindow))
             {
@@ -549,10 +552,15 @@ namespace IVS_UI
                     // info, and an optional bool at index 4, which defaults to false when fewer
                     // than five args are given.
                     newContent = new JobConfigurationModeView((int)args[0], args[1] as Managers.ISynchronizationInformationExtended, this, args.Count() > 4 ? (bool)args[4] : false, defaultRecipe);
+                    // Its messages (e.g. a tool or recipe too many) reach the popup manager, which
+                    // shows them.
+                    _mainWindowViewModel.SubscribePopupManagerClient((IPopupManagerClient)newContent.DataContext);
                 }
                 else if (windowInterface == typeof(IPackTrackView))
                 {
                     newContent = new IVS_UI.Views.PackTrackCalibration.PackTrackModeView(args.First() as IJobBase, this, defaultRecipe);
+                    // Its messages (calibration failed, pattern not found) reach the popup manager.
+                    _mainWindowViewModel.SubscribePopupManagerClient((IPopupManagerClient)newContent.DataContext);
                 }
                 else if (windowInterface == typeof(ILiquidLensRecalibrationView))
                 {
