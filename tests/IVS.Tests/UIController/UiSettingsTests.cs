@@ -18,6 +18,8 @@ namespace IVS.Tests.UIController
     /// by Cancel through the view model's close (WPF does not run here, so the program's
     /// WindowManager is given only the settings manager the popup saves through).
     /// </summary>
+    /// <remarks>In the stand-in's collection: its view-model tests set WindowManager.Instance too.</remarks>
+    [Collection("DeviceStandIn")]
     public class UiSettingsTests : IDisposable
     {
         private readonly string _logFolder = Path.Combine(Path.GetTempPath(), "ivs-uisettings-" + Guid.NewGuid().ToString("N"));

@@ -30,6 +30,15 @@ namespace IVS_UI.Views.Popups
             Unloaded += OnPopupUnloaded;
             Loaded += (sender, e) => ViewLoadStateChanged(true);
             Unloaded += (sender, e) => ViewLoadStateChanged(false);
+            // However the popup closes (OK, Cancel or its X), the view model ends the environment
+            // session, once.
+            Closed += (sender, e) => (_environmentWindowViewModel != null ? _environmentWindowViewModel.CloseButtonCommand : _slaveEnvironmentWindowViewModel.CloseButtonCommand).Execute(null);
+            // The PPI is acquired on the device's own environment, not on a slave's.
+            if (_environmentWindowViewModel != null)
+            {
+                AcquirePpiButton.Command = _environmentWindowViewModel.AquirePpiCommand;
+                AcquirePpiButton.Visibility = Visibility.Visible;
+            }
         }
 
         private readonly EnvironmentWindowViewModel _environmentWindowViewModel;

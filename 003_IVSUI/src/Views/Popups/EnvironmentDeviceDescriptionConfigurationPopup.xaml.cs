@@ -12,10 +12,14 @@ namespace IVS_UI.Views.Popups
     {
         public EnvironmentDeviceDescriptionConfigurationPopup(object info)
         {
-            DataContext = new EnvironmentDeviceDescriptionConfigurationPopupViewModel(info);
+            var viewModel = new EnvironmentDeviceDescriptionConfigurationPopupViewModel(info);
+            DataContext = viewModel;
             InitializeComponent();
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
+            // However the popup closes (OK, Cancel or its X), the view model ends the environment
+            // session, once.
+            Closed += (sender, e) => viewModel.CloseButtonCommand.Execute(null);
         }
     }
 }
