@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -25,8 +26,10 @@ namespace IVS_UI.Views.Popups
             this.DataContext = vm;
             this.InitializeComponent();
             MessageText.Text = WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(vm.MessageTranslationID, "Text");
-            // Owning the popup to the main window keeps it above that window.
-            this.Owner = Application.Current.MainWindow;
+            // Owning the popup to the main window keeps it above that window. Before the main
+            // window is shown (WPF refuses it as owner then), it is owned by the window the user
+            // is in, e.g. the startup password dialog.
+            this.Owner = Application.Current.MainWindow.IsLoaded ? Application.Current.MainWindow : Application.Current.Windows.OfType<Window>().FirstOrDefault(window => window.IsActive);
 
             this.Loaded += OnPopupLoaded;
             this.Unloaded += OnPopupUnloaded;
