@@ -16,6 +16,13 @@ namespace IVS_UI.Views.Popups
             InitializeComponent();
             DataContext = DpmCodeAutolearnDialogViewModel.Current;
             _image = image;
+            // The image the dialog was opened on goes into the images database; opened without
+            // one, there is none to add.
+            AddImageButton.CommandParameter = image;
+            if (image == null)
+            {
+                AddImageButton.Visibility = Visibility.Collapsed;
+            }
             Loaded += OnPopupLoaded;
             Unloaded += OnPopupUnloaded;
         }

@@ -25,5 +25,16 @@ namespace IVS_UI.Views.Popups
         {
             Close(false);
         }
+
+        /// <summary>
+        /// An empty box applies no limit (the command would take it as 0 MB and delete every image).
+        /// </summary>
+        private void OnApplyMaxMbLimitClick(object sender, RoutedEventArgs e)
+        {
+            if (MaxMbLimit.Value.HasValue)
+            {
+                RamImagesBufferPopupViewModel.Current.MaxMbLimitChangedCommand.Execute(MaxMbLimit.Value.Value);
+            }
+        }
     }
 }
