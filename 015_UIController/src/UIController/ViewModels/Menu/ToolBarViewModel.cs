@@ -13,6 +13,7 @@ using UIController.Base;
 using UIController.Converters;
 using UIController.UIControllerManagers;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.CommandWpf;
 using UIController.Commands.Menu.Options;
 using System.Xml;
 using System.Reflection;
@@ -174,6 +175,8 @@ namespace UIController.ViewModels.Menu
                                 // contents.
                                 item.ContextMenuItemsChanged();
                             }
+                            // A left click opens the users' menu too, while one of its users can be chosen.
+                            item.Command = new RelayCommand(() => item.ContextMenu.IsOpen = true, () => item.IsContextMenuItemsEnabled);
                         }
                         toolbarItems.Add(item);
                     }
