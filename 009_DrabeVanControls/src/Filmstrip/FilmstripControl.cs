@@ -72,7 +72,7 @@ namespace DrabeVan.Controls.Filmstrip
         {
             if (!Dispatcher.CheckAccess())
             {
-                Dispatcher.Invoke(new Action(() => AddNewImage(imageAndToolResult)));
+                Dispatcher.BeginInvoke(new Action(() => AddNewImage(imageAndToolResult)));
                 return;
             }
             if (imageAndToolResult == null)
@@ -92,7 +92,7 @@ namespace DrabeVan.Controls.Filmstrip
         {
             if (!Dispatcher.CheckAccess())
             {
-                Dispatcher.Invoke(new Action(() => ClearBitmapSources(iarId)));
+                Dispatcher.BeginInvoke(new Action(() => ClearBitmapSources(iarId)));
                 return;
             }
             foreach (var item in Items.OfType<IImageAndToolResult>().Where(s => iarId == -1 || s.IarId == iarId).ToList())

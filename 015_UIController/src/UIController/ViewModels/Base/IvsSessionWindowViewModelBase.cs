@@ -419,7 +419,8 @@ namespace UIController.ViewModels.Base
         }
 
         /// <summary>
-        /// A new job of the user device is loaded on the UI thread.
+        /// A new job of the user device is loaded on the UI thread: at once when it is raised there,
+        /// else handed over (the managers raise it holding their lock, which the UI thread may wait for).
         /// </summary>
         protected void OnCurrentUserJobModelChanged(IJobBase job)
         {
@@ -428,12 +429,20 @@ namespace UIController.ViewModels.Base
             {
                 return;
             }
-            application.Dispatcher.Invoke(new Action(() =>
+            Action load = () =>
             {
                 UnsubscribeJobEvents();
                 CurrentUserJobModelChangedExecute(job);
                 SubscribeJobEvents();
-            }));
+            };
+            if (application.Dispatcher.CheckAccess())
+            {
+                load();
+            }
+            else
+            {
+                application.Dispatcher.BeginInvoke(load);
+            }
         }
 
         /// <summary>
@@ -597,18 +606,28 @@ namespace UIController.ViewModels.Base
             }
         }
 
+        /// <summary>
+        /// Raised on the reconnecting thread; handed to the UI thread in the order of the device data.
+        /// </summary>
         private void OnDeviceReconnectedEvent()
         {
-            OnDeviceReconnected();
+            var application = Application.Current;
+            if (application != null)
+            {
+                application.Dispatcher.BeginInvoke(new Action(OnDeviceReconnected));
+            }
         }
 
         /// <summary>
         /// Turns what the device sent (image, result images and tool results) into a filmstrip
-        /// item.
+        /// item. It arrives on the receiving thread while the managers hold their lock: the frozen
+        /// images are decoded there, the item and its views are made on the UI thread, handed over
+        /// without waiting.
         /// </summary>
         private void OnNewDataFromDevice(IDeviceData deviceData)
         {
-            if (deviceData == null)
+            var application = Application.Current;
+            if (deviceData == null || application == null)
             {
                 return;
             }
@@ -617,8 +636,9 @@ namespace UIController.ViewModels.Base
                 ? deviceData.ImagesResult.Select(s => (ImageSource)ImagesUtilities.GetImageAsBitmapSource(s)).ToList()
                 : null;
             ImageSource imageFocusLine = deviceData.ImageFocusLine != null ? ImagesUtilities.GetImageAsBitmapSource(deviceData.ImageFocusLine) : null;
-            ManageImageAndToolResults(CreateImageAndToolResults(deviceData.IarId, deviceData.ToolsResults as IAttResultType, imagesResult, image, true,
-                deviceData.ImageInfo, deviceData.PhaseInfo, imageFocusLine));
+            application.Dispatcher.BeginInvoke(new Action(() =>
+                ManageImageAndToolResults(CreateImageAndToolResults(deviceData.IarId, deviceData.ToolsResults as IAttResultType, imagesResult, image, true,
+                    deviceData.ImageInfo, deviceData.PhaseInfo, imageFocusLine))));
         }
 
         #endregion
