@@ -42,12 +42,15 @@ namespace DeviceStandIn
                 }
                 int symbology = number(setup, "searchingsymbology/value");
                 var watch = Stopwatch.StartNew();
-                List<Result> codes = decode(image, roi(setup.SelectSingleNode("workingroi"), image));
+                Roi region = roi(setup.SelectSingleNode("workingroi"), image);
+                List<Result> codes = decode(image, region);
+                // The region as decode clips it to the image.
+                var origin = region == null ? new System.Drawing.Point() : new System.Drawing.Point(System.Math.Max(0, region.Left), System.Math.Max(0, region.Top));
                 foreach (Result code in codes)
                 {
                     if (System.Array.IndexOf(decoder.Symbologies, code.BarcodeFormat.ToString()) == symbology)
                     {
-                        results.Add(toolResultOf(tool.GetAttribute("paramId"), toolResult(decoder, code, symbology, watch.ElapsedMilliseconds)));
+                        results.Add(toolResultOf(tool.GetAttribute("paramId"), toolResult(decoder, code, symbology, watch.ElapsedMilliseconds, origin)));
                     }
                 }
             }
@@ -100,7 +103,7 @@ namespace DeviceStandIn
                     LearnedCode learnedCode = learned(code, image);
                     if (learnedCode != null && (learnedCode.Decoder.Kind == "1d" ? parameters.Include1D : parameters.Include2D))
                     {
-                        learnedCode.Result = toolResult(learnedCode.Decoder, code, int.Parse(learnedCode.Symbology), watch.ElapsedMilliseconds);
+                        learnedCode.Result = toolResult(learnedCode.Decoder, code, int.Parse(learnedCode.Symbology), watch.ElapsedMilliseconds, learnedCode.Region.Location);
                         _learned.Add(learnedCode);
                     }
                 }

@@ -94,13 +94,15 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// Where the code lies (the box of the points the decoder found), its orientation, its
-        /// content (less the characters XML cannot carry, such as a GS1 group separator) and
-        /// symbology, and how long the tool took.
+        /// Where the code lies (the box of the points the decoder found, in the pixels of the tool's
+        /// region, whose top-left corner in the image is origin), its orientation, its content
+        /// (less the characters XML cannot carry, such as a GS1 group separator) and symbology, and
+        /// how long the tool took.
         /// </summary>
-        private static XElement toolResult(Decoder decoder, Result code, int symbology, long decodingTimeMs)
+        private static XElement toolResult(Decoder decoder, Result code, int symbology, long decodingTimeMs, Point origin)
         {
             RectangleF box = bounds(code) ?? RectangleF.Empty;
+            box.Offset(-origin.X, -origin.Y);
             float left = box.Left, right = box.Right, top = box.Top, bottom = box.Bottom;
             object orientation;
             var item = new XElement(decoder.Result,
