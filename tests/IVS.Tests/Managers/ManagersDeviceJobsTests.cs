@@ -227,14 +227,17 @@ namespace IVS.Tests.Managers
             {
                 firstTwo = received.GetRange(0, 2);
             }
-            foreach (IDeviceData data in firstTwo)
+            // The results come without an image, so the view adds one filmstrip entry and updates
+            // it with them; their result image is the one acquired.
+            Assert.Null(firstTwo[1].IarImage);
+            foreach (MemoryStream image in new[] { firstTwo[0].IarImage, firstTwo[1].ImagesResult.Single() })
             {
-                Assert.Equal(synchronization.CurrentIar.ParamId, data.IarId);
-                byte[] bmp = data.IarImage.ToArray();
+                byte[] bmp = image.ToArray();
                 Assert.Equal(8, BitConverter.ToInt32(bmp, 18));
                 Assert.Equal(-6, BitConverter.ToInt32(bmp, 22));
                 Assert.Equal(90, bmp[BitConverter.ToInt32(bmp, 10)]);
             }
+            Assert.All(firstTwo, data => Assert.Equal(synchronization.CurrentIar.ParamId, data.IarId));
         }
 
         [Fact]

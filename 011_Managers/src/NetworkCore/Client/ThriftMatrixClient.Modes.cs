@@ -300,8 +300,9 @@ namespace NetworkCore.Client
 
         /// <summary>
         /// Decodes the image the device holds as extra image (the one last acquired or set) and,
-        /// with sendResult, hands the results to the ReceivedNewDataFromDevice listeners together
-        /// with the given image, or with the device's own when sendImage is set.
+        /// with sendResult, hands the results to the ReceivedNewDataFromDevice listeners on the
+        /// given image (their result image); with sendImage they bring the device's own image as
+        /// a new one, else none: they are the results of an image already shown.
         /// </summary>
         public void GetResultOnExtraImage(IImageAcquisitionRecipeBase recipe, MemoryStream lastExtraImageBitmapMemoryStream, bool sendResult = true, bool serialScaled = true, bool sendImage = false)
         {
@@ -343,7 +344,7 @@ namespace NetworkCore.Client
                         FovInfo = new Managers.FovInfoData() { HeightMm = response.Fov.HeightMm, WidthMm = response.Fov.WidthMm },
                         ProcessingTimeMs = response.ProcessingTimeMs
                     },
-                    IarImage = image,
+                    IarImage = sendImage ? image : null,
                     IarImageScaled = request.ScalingFactor != 100,
                     ImageFocusLine = null,
                     ToolsResultsStream = response.Result == null || response.Result.Length == 0 ? null : new MemoryStream(response.Result),
