@@ -1,11 +1,13 @@
 namespace DrabeVan.Controls.AbstractTaskTreeControl
 {
 	using System;
+	using System.Collections.Generic;
 	using System.Linq;
 	using System.Reflection;
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Data;
+	using System.Xml;
 
 	using BaseInterfaces;
 
@@ -15,9 +17,12 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 	using UIController.Helpers;
 
 	/// <summary>
-	/// Properties view for any domain object: one row per public property of the DataContext that
-	/// holds a parameter (IParam, edited through its Value) or a plain value (text, number, enum,
-	/// flag). Read-only properties are shown read-only.
+	/// Properties view for any object: one row per parameter it holds. A domain object (it holds its
+	/// parameters under their keys) shows each IParam of its indexer under its key, then the IParam
+	/// values of its own typed properties not held there; its XML and bookkeeping members are no rows.
+	/// Any other object shows its public parameters (IParam) and plain values (text, number, enum,
+	/// flag). A parameter is edited through its Value, from its schema's names where it has some;
+	/// read-only properties are shown read-only. Members of System.Xml are never rows.
 	/// </summary>
 	public class GenericPropertiesViewControl : UserControl, IGeneralAttSettingsPropertiesView
 	{
@@ -45,50 +50,91 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 		{
 			_grid.Children.Clear();
 			_grid.RowDefinitions.Clear();
-			if (DataContext == null)
+			foreach (var row in GetRows(DataContext))
 			{
-				return;
-			}
-			var properties = DataContext.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-				.Where(p => p.CanRead && p.GetIndexParameters().Length == 0);
-			foreach (var property in properties)
-			{
-				var editor = createEditor(property);
-				if (editor == null)
-				{
-					continue;
-				}
-				var row = _grid.RowDefinitions.Count;
+				var editor = createEditor(row.Value);
+				var index = _grid.RowDefinitions.Count;
 				_grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-				var label = new TextBlock { Text = property.Name, Margin = new Thickness(2, 2, 8, 2), VerticalAlignment = VerticalAlignment.Center };
-				Grid.SetRow(label, row);
-				Grid.SetRow(editor, row);
+				var label = new TextBlock { Text = row.Key, Margin = new Thickness(2, 2, 8, 2), VerticalAlignment = VerticalAlignment.Center };
+				Grid.SetRow(label, index);
+				Grid.SetRow(editor, index);
 				Grid.SetColumn(editor, 1);
 				_grid.Children.Add(label);
 				_grid.Children.Add(editor);
 			}
 		}
 
-		private FrameworkElement createEditor(PropertyInfo property)
+		/// <summary>
+		/// The rows shown for an object, in order: each row's name and what its editor edits, a
+		/// parameter (IParam, through its Value) or a plain property of the object (PropertyInfo).
+		/// </summary>
+		public static IList<KeyValuePair<string, object>> GetRows(object item)
 		{
-			var valueType = property.PropertyType;
-			var path = property.Name;
-			var writable = property.CanWrite && property.GetSetMethod() != null;
-
-			var paramType = valueType.GetInterfaces().Concat(new[] { valueType })
-				.FirstOrDefault(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IParam<>));
-			if (paramType != null)
+			var rows = new List<KeyValuePair<string, object>>();
+			if (item == null)
 			{
-				valueType = paramType.GetGenericArguments()[0];
-				path += ".Value";
-				writable = true;
+				return rows;
 			}
-			else if (!isPlain(valueType))
+			var parameters = item as IParamTool<string, object>;
+			if (parameters != null)
 			{
-				return null;
+				foreach (var key in parameters.Keys)
+				{
+					if (isPlain(paramValueType(parameters[key])))
+					{
+						rows.Add(new KeyValuePair<string, object>(key, parameters[key]));
+					}
+				}
 			}
+			var properties = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly != typeof(XmlNode).Assembly);
+			foreach (var property in properties)
+			{
+				if (typeof(IParam).IsAssignableFrom(property.PropertyType))
+				{
+					object param;
+					try
+					{
+						param = property.GetValue(item, null);
+					}
+					catch (TargetInvocationException)
+					{
+						// A typed property over a key the object's schema lacks has nothing to show.
+						continue;
+					}
+					if (isPlain(paramValueType(param)) && !rows.Any(row => row.Value == param))
+					{
+						rows.Add(new KeyValuePair<string, object>(property.Name, param));
+					}
+				}
+				else if (parameters == null && isPlain(property.PropertyType))
+				{
+					rows.Add(new KeyValuePair<string, object>(property.Name, property));
+				}
+			}
+			return rows;
+		}
 
-			var binding = new Binding(path) { Mode = writable ? BindingMode.TwoWay : BindingMode.OneWay };
+		private static FrameworkElement createEditor(object edited)
+		{
+			var param = edited as IParam;
+			Type valueType;
+			Binding binding;
+			var writable = true;
+			if (param != null)
+			{
+				valueType = paramValueType(param);
+				binding = new Binding("Value") { Source = param };
+			}
+			else
+			{
+				var property = (PropertyInfo)edited;
+				valueType = property.PropertyType;
+				writable = property.CanWrite && property.GetSetMethod() != null;
+				binding = new Binding(property.Name);
+			}
+			binding.Mode = writable ? BindingMode.TwoWay : BindingMode.OneWay;
+
 			FrameworkElement editor;
 			if (valueType == typeof(bool))
 			{
@@ -100,6 +146,13 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 				editor = new ComboBox { ItemsSource = Enum.GetValues(valueType), IsEnabled = writable };
 				editor.SetBinding(ComboBox.SelectedItemProperty, binding);
 			}
+			else if (param != null && param.EnumName != null)
+			{
+				// The names the schema gives the values, as far as the rules leave them (ItemsSource).
+				editor = new ComboBox { SelectedValuePath = "Key", DisplayMemberPath = "Value" };
+				editor.SetBinding(ComboBox.ItemsSourceProperty, new Binding("ItemsSource") { Source = param });
+				editor.SetBinding(ComboBox.SelectedValueProperty, binding);
+			}
 			else
 			{
 				editor = new TextBox { IsReadOnly = !writable };
@@ -109,8 +162,22 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 			return editor;
 		}
 
+		/// <summary>
+		/// The type of a parameter's Value (T of IParam&lt;T&gt;); null for anything else.
+		/// </summary>
+		private static Type paramValueType(object param)
+		{
+			var paramType = param == null ? null : param.GetType().GetInterfaces()
+				.FirstOrDefault(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IParam<>));
+			return paramType == null ? null : paramType.GetGenericArguments()[0];
+		}
+
 		private static bool isPlain(Type type)
 		{
+			if (type == null)
+			{
+				return false;
+			}
 			type = Nullable.GetUnderlyingType(type) ?? type;
 			return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime);
 		}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using BaseInterfaces;
+using Common.Interfaces.DomainObjects;
+using DomainObjects;
+using DomainObjects.Base;
+using DrabeVan.Controls.AbstractTaskTreeControl;
+using IVS.Tests.Domain;
+using Xunit;
+
+namespace IVS.Tests.Controls
+{
+    /// <summary>
+    /// The generic property view (job 20): the rows it shows for an object of the default job.
+    /// </summary>
+    [Collection("Domain objects")]
+    public class GenericPropertiesViewTests
+    {
+        [Fact]
+        public void ChannelOfTheDefaultJob_ItsRowsAreItsParameters_AndEditingARowEditsTheJob()
+        {
+            IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
+            Assert.True(job.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")))));
+            var task = (Task)job.Task;
+            var server = (DomainObjectBase)task.Channels.TcpServerChannels.Single();
+
+            var rows = GenericPropertiesViewControl.GetRows(server);
+
+            // The parameters it holds, and none of its XML (InnerXml, Value, Prefix...).
+            Assert.Equal(new[] { "channelname", "localport" }, rows.Select(row => row.Key));
+            Assert.Same(server["localport"], rows[1].Value);
+            ((IParam<int>)rows[1].Value).Value = 51010;
+            var saved = new XmlDocument();
+            saved.Load(new MemoryStream(job.Serialize().ToArray()));
+            Assert.Equal("51010", saved.SelectSingleNode("//tcpserverchannel/localport/value").InnerText);
+
+            // A typed parameter (ServerAddress) is the one held under its key: one row.
+            var client = task.AddChannel("tcpclientchannel");
+            Assert.Equal(new[] { "channelname", "serveraddress", "localport" }, GenericPropertiesViewControl.GetRows(client).Select(row => row.Key));
+        }
+    }
+}
