@@ -48,6 +48,9 @@ namespace UIController.ViewModels.Popups
             try
             {
                 WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.SetCurrentSynchronizationManagerJobCopy(_jobInfo);
+                // Applied: the popup closes, as the other settings popups do on OK; a failure
+                // leaves it open.
+                ClosePopup(true);
             }
             catch (System.Exception exception)
             {
