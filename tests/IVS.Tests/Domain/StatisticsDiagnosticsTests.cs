@@ -14,7 +14,7 @@ namespace IVS.Tests.Domain
     /// an empty table from the schema's manager, then IParsable.Parse(stream).
     /// </summary>
     [Collection("Domain objects")]
-    public class StatisticsDiagnosticsTests
+    public partial class StatisticsDiagnosticsTests
     {
         private const string StatisticsXml =
             "<statisticstable>" +
