@@ -179,6 +179,11 @@ namespace IVS.Tests.Domain
                   <presencesensor paramId='82' />
                 </sensors>
                 <imagesdispatcher paramId='83' />
+                <custom paramId='84'>
+                  <customparameter1><value>0</value></customparameter1>
+                  <customparameter2><value>0</value></customparameter2>
+                  <customparameter3><value>0</value></customparameter3>
+                </custom>
               </task>
             </job>";
     }
