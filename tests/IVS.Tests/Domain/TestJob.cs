@@ -96,6 +96,7 @@ namespace IVS.Tests.Domain
                   <collectionmode><value>0</value></collectionmode>
                   <terminateonfirstgoodresult><value>true</value></terminateonfirstgoodresult>
                   <useoperandpriority><value>false</value></useoperandpriority>
+                  <analysismode><value>0</value></analysismode>
                   <analysistype paramId='31'>
                     <antype><value>2</value></antype>
                     <resultpresentation paramId='32'>
