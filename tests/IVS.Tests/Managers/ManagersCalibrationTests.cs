@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Media.Imaging;
+using System.Xml;
 using BaseInterfaces;
 using Managers;
 using Managers.LiquidLensRecalibration;
@@ -64,7 +65,7 @@ namespace IVS.Tests.Managers
         }
 
         [Fact]
-        public void LiquidLensRecalibration_SweepsTheServedImages_TheSharpestCorrectionIsApplied()
+        public void LiquidLensRecalibration_Automatic_SweepsTheServedImagesWithOneCode128Decoder_TheSharpestCorrectionIsApplied()
         {
             string hardwareInfo = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "HardwareInfo.xml"));
             File.WriteAllText(Path.Combine(_folder, "Configuration", "StandIn_M100", "HardwareInfo.xml"),
@@ -89,7 +90,11 @@ namespace IVS.Tests.Managers
             SynchronizationManager synchronization = Connect();
             ISynchronizationInformationExtended information;
             IImageAcquisitionRecipeBase recipe;
-            synchronization.StartLQLRecalibrationConfigurationSessionWithJob(synchronization.UserDevice.CurrentJobListItem, out information, out recipe);
+            // The dialog's automatic choice (no job): the default job with one CODE 128 decoder in place of its tools.
+            synchronization.StartLQLRecalibrationConfigurationSessionWithJob(null, out information, out recipe);
+            XmlDocument running = RunningJob();
+            Assert.Equal("0", running.SelectSingleNode("//imageprocessingtool/setupparameters/setupparameter1ddecoder/searchingsymbology/value").InnerText);
+            Assert.Equal(1, running.SelectNodes("//imageprocessingtool").Count);
             LiquidLensRecalibrationManager lql = synchronization.LiquidLensRecalibrationManager;
             Assert.Equal(16, lql.RecalibrationRoi.Left);
             LiquidLensRecalibrationResult result = null;

@@ -32,8 +32,8 @@ namespace IVS.Tests.Managers
             };
 
             // The tools' place in the job does not hang on the recipe the view shows (none yet).
-            IImageProcessingToolTreeItemType oneD = add("setupParameter1DDecoderType", "Symbology.Code39", null);
-            IImageProcessingToolTreeItemType twoD = add("setupParameter2DDecoderType", "Symbology.QrCode", null);
+            IImageProcessingToolTreeItemType oneD = add("setupParameter1DDecoderType", "CODE 39", null);
+            IImageProcessingToolTreeItemType twoD = add("setupParameter2DDecoderType", "QR CODE", null);
             // A filter added beside the 1D tool takes it in; the view has the recipe shown then.
             task.Att.CurrentIarTreeItem = recipe;
             IImageProcessingToolTreeItemType filter = add("setupParameterFilterType", string.Empty, oneD);
