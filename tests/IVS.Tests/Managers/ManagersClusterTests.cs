@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -72,6 +73,11 @@ namespace IVS.Tests.Managers
             Assert.Equal(100, progress.Last());
             Assert.Equal(new[] { "1 ", "2 SN-S2", "5 SN-S5" }, Slaves(synchronization));
             Assert.Equal(new[] { "1  expected", "2 SN-S2 expected detected", "5 SN-S5 expected detected" }, Reported(device));
+            // The session's slaves take the table's detection (polled once a second).
+            Func<string[]> detected = () => synchronization.UserDevice.AsMaster.ClusterSlaves
+                .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.IsDetected + " " + (slave.DetectedSerialNumber ?? "none")).OrderBy(slave => slave).ToArray();
+            SpinWait.SpinUntil(() => detected().Last() == "5 True SN-S5", 5000);
+            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, detected());
 
             // Discovery lists the master with the slaves of its cluster table, detected or not.
             IIVSDevice master = Assert.Single(Discover(device), found => found.SerialNumber == SERIAL);

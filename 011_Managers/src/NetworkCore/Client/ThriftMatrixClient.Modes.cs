@@ -231,7 +231,9 @@ namespace NetworkCore.Client
         #region Cluster table, statistics and diagnostics
 
         /// <summary>
-        /// Tells the ClusterTopologyRefreshed listeners when the device's cluster table changes.
+        /// A master's slaves take the Detected flags and serial numbers of the device's cluster
+        /// table (by net address); the ClusterTopologyRefreshed listeners are told when the table
+        /// or a slave's detection changes.
         /// </summary>
         private void pollClusterTable()
         {
@@ -239,9 +241,23 @@ namespace NetworkCore.Client
             {
                 ClusterTable table;
                 callOnBaseConfigurationServiceNew(typeof(MatrixService.Client).GetMethod("GetClusterTable"), _timeoutDefaultMs, out table);
+                List<ClusterSlaveDevice> devices = table.ClusterDevices ?? new List<ClusterSlaveDevice>();
                 string topology = (table.Master == null ? "" : table.Master.ToString())
-                    + string.Concat((table.ClusterDevices ?? new List<ClusterSlaveDevice>()).Select(slave => slave.ToString()));
-                if (_lastClusterTopology != null && topology != _lastClusterTopology)
+                    + string.Concat(devices.Select(slave => slave.ToString()));
+                bool detectionChanged = false;
+                var master = (Device as IVSDevice).AsMaster as Managers.Devices.IVSMaster;
+                foreach (Managers.Devices.IVSSlave slave in master == null ? new Managers.Devices.IVSSlave[0] : master.ClusterSlaves.OfType<Managers.Devices.IVSSlave>())
+                {
+                    ClusterSlaveDevice detected = devices.FirstOrDefault(device => device.Detected && device.Netaddress == slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
+                    string serialNumber = detected == null ? null : detected.SerialNumber;
+                    if (slave.IsDetected != (detected != null) || slave.DetectedSerialNumber != serialNumber)
+                    {
+                        slave.IsDetected = detected != null;
+                        slave.DetectedSerialNumber = serialNumber;
+                        detectionChanged = true;
+                    }
+                }
+                if (detectionChanged || (_lastClusterTopology != null && topology != _lastClusterTopology))
                 {
                     DelegatesUtilities.InvokeSyncOnInvocationList(ClusterTopologyRefreshed);
                 }
