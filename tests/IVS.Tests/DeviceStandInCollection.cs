@@ -1,0 +1,26 @@
+using System;
+using System.Threading;
+using Xunit;
+
+namespace IVS.Tests
+{
+    /// <summary>
+    /// The tests that talk to the device stand-in, one at a time. Under Mono a socket connect
+    /// completes on a pool thread, and the managers' events keep pool threads waiting on their
+    /// locks; the pool starts with enough threads that a connect to 127.0.0.1 is not timed out
+    /// while the pool slowly grows.
+    /// </summary>
+    [CollectionDefinition("DeviceStandIn")]
+    public class DeviceStandInCollection : ICollectionFixture<DeviceStandInCollection.PoolThreads>
+    {
+        public class PoolThreads
+        {
+            public PoolThreads()
+            {
+                int workers, completions;
+                ThreadPool.GetMinThreads(out workers, out completions);
+                ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(completions, 64));
+            }
+        }
+    }
+}
