@@ -44,8 +44,8 @@ namespace DeviceStandIn
                 var watch = Stopwatch.StartNew();
                 Roi region = roi(setup.SelectSingleNode("workingroi"), image);
                 List<Result> codes = decode(image, region);
-                // The region as decode clips it to the image.
-                var origin = region == null ? new System.Drawing.Point() : new System.Drawing.Point(System.Math.Max(0, region.Left), System.Math.Max(0, region.Top));
+                // Positions are in the region's pixels, from its top-left corner as the program places it.
+                var origin = region == null ? new System.Drawing.Point() : new System.Drawing.Point(region.Left, region.Top);
                 foreach (Result code in codes)
                 {
                     if (System.Array.IndexOf(decoder.Symbologies, code.BarcodeFormat.ToString()) == symbology)
