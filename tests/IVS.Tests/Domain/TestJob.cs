@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text;
 
 namespace IVS.Tests.Domain
@@ -12,6 +14,14 @@ namespace IVS.Tests.Domain
         internal static byte[] Xml()
         {
             return Encoding.UTF8.GetBytes(Text);
+        }
+
+        /// <summary>
+        /// The factory job the program ships (Templates/DefaultJob.xml beside the tests).
+        /// </summary>
+        internal static byte[] DefaultXml()
+        {
+            return File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml"));
         }
 
         private const string Text = @"<?xml version='1.0' encoding='utf-8'?>

@@ -22,7 +22,8 @@ namespace IVS.Tests.UIController
     /// <summary>
     /// The action buttons of the configuration steps as the job schema's step list and operating
     /// mode enumeration give them: the keyed tools that show the protocol index and passthrough
-    /// buttons, and the enumeration ids the operating mode buttons are shown by.
+    /// buttons, the enumeration ids the operating mode buttons are shown by, the processing mode
+    /// the autolearn buttons label, and the one analysis the data collection buttons switch.
     /// </summary>
     [Collection("Domain objects")]
     public class ConfigurationStepButtonsTests
@@ -32,10 +33,10 @@ namespace IVS.Tests.UIController
             return (string)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
         }
 
-        private static IJobBase ParsedJob(IDomainObjectsManager manager)
+        private static IJobBase ParsedJob(IDomainObjectsManager manager, byte[] xml = null)
         {
             IJobBase job = manager.GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(TestJob.Xml())));
+            Assert.True(job.Parse(new MemoryStream(xml ?? TestJob.Xml())));
             return job;
         }
 
@@ -90,6 +91,36 @@ namespace IVS.Tests.UIController
                 string id = Constant(button.Item1, button.Item2);
                 Assert.Equal(Visibility.Visible, converter.Convert(enumSource, typeof(Visibility), id, null));
                 Assert.Equal(id, enumSource[int.Parse(Constant(button.Item1, "PARAMETER"))]);
+            }
+        }
+
+        [Fact]
+        public void CodeAndDpmAutolearn_LabelTheRecipesProcessingMode_ByItsValue()
+        {
+            IJobBase job = ParsedJob(DomainFixture.Manager("JobSchema.xsd"), TestJob.DefaultXml());
+            foreach (var recipe in ((Task)job.Task).Att.AbstractTaskTree.IarTreeItems)
+            {
+                // As OnCodeAutolearn, OnDpmAutolearn and OnStartDpmTrainFromImageDb read it.
+                var mode = recipe.GeneralAttSettings["processingmode"] as IParam<int>;
+                Assert.Equal("ProcessingMode.Standard", mode.ItemsSource[mode.Value]);
+            }
+        }
+
+        [Fact]
+        public void DataCollectionButtons_SwitchTheTasksOneAnalysisToTheirKind()
+        {
+            XmlSchema schema = DomainFixture.Schema("JobSchema.xsd");
+            IJobBase job = ParsedJob(DomainFixture.Manager(schema), TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            // The CommandParameter of AddCollection, AddParcel, AddMatchCode and AddPresentation.
+            foreach (Type kind in new[] { typeof(IResultCollectionDataType), typeof(IResultExpressionDataType), typeof(IResultMatchCodeDataType), typeof(IResultPresentationDataType) })
+            {
+                // OnAddResultAnalisis swaps the kind in place when the analysis is held once.
+                Assert.Equal(1, task.ResultAnalysis.First().MaxOccurs);
+                task.ChangeResultExpressionType(kind);
+                Assert.Single(task.ResultAnalysis);
+                Assert.True(kind.IsInstanceOfType(task.ResultAnalysis.First().CollectionType.Item), kind.Name);
+                Assert.True(XmlUtilities.IsStreamValid(new MemoryStream(job.Serialize().ToArray()), schema), kind.Name);
             }
         }
     }

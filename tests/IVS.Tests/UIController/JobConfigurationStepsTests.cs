@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using BaseInterfaces;
+using Common.Interfaces.DomainObjects;
 using DomainObjects;
 using IVS.Tests.Domain;
 using Managers;
@@ -17,7 +18,8 @@ namespace IVS.Tests.UIController
     /// The configuration steps the job schema carries on its job element, as SynchronizationManager
     /// hands them to the steps manager and JcmExpanderViewModel reads them (job 19): every sub-step
     /// names a job content of the core, and every tool its action buttons offer is one the task
-    /// adds and the job schema accepts (jobs 20 and 21).
+    /// adds and the job schema accepts (jobs 20 and 21); what each step selects carries that
+    /// step's id, so the task tree selects it without reading its Tag.
     /// </summary>
     [Collection("Domain objects")]
     public class JobConfigurationStepsTests
@@ -57,6 +59,38 @@ namespace IVS.Tests.UIController
                         : task.Att.GetImageProcessingTool(kind, name);
                     Assert.True(added != null, name);
                     Assert.True(XmlUtilities.IsStreamValid(new MemoryStream(job.Serialize().ToArray()), schema), name);
+                }
+            }
+        }
+
+        [Fact]
+        public void WhatEachStepSelects_CarriesThatStep_SoTheTaskTreeSelectsItAsItIs()
+        {
+            IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
+            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
+            var task = (Task)job.Task;
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.First();
+            var tool = recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter2DDecoderType", "DATA MATRIX"));
+            IFieldbus fieldbus = task.AddFieldbus("modbusclientchannel");
+            Assert.True(task.AddProtocolIndex() && task.AddImageDestination() && task.AddPassthroughChannel());
+            var channels = new object[] { task.Channels.TcpServerChannels.Single(), task.AddChannel("udpclientchannel"), fieldbus };
+
+            // What the step change, add and delete commands hand AbstractTaskTreeControl.SetSelectedItem
+            // (OnJcsmSelectedStepSubitemChanged, OnAdd*, OnDelete*), and what the step canvases select.
+            var selected = new Dictionary<int, IEnumerable<object>>
+            {
+                { 1, new object[] { recipe } },
+                { 2, new object[] { recipe, tool } },
+                { 3, new object[] { task.ResultAnalysis.First() } },
+                { 4, channels.Concat(new object[] { task.OperatingMode.AcquisitionTrigger, task.OperatingMode.GeneralSettings, task.OperatingMode.GeneralSettings.AttGroups.First(), task.Inputs.First(), task.ProtocolIndexChannels.Last() }) },
+                { 5, channels.Concat(task.OutputsCollection) },
+                { 6, channels.Concat(new object[] { task.OutputDataFormat.OutputMessages.First(), task.ImagesDispatcher.ImagesDestination.Last(), task.ChannelsPassthrough.Last() }) },
+            };
+            foreach (var step in selected)
+            {
+                foreach (object item in step.Value)
+                {
+                    Assert.True(((IDomainObjectBase)item).StepButtonNumber?.Contains(step.Key) == true, step.Key + " " + item.GetType().Name);
                 }
             }
         }
