@@ -14,7 +14,7 @@ namespace DomainObjects.PluginObjects
     /// The cropping region domain object.
     /// </summary>
     [Serializable]
-    public class CroppingRegion : DomainObjectBase, ICroppingRegionType
+    public class CroppingRegion : DomainObjectBase, ICroppingRegionType, IDisposable
     {
         /// <summary>
         /// Static and shared by all regions, not thread-safe; it numbers regions across all

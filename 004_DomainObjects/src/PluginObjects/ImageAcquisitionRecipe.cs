@@ -332,7 +332,6 @@ namespace DomainObjects.PluginObjects
 
         public void Dispose()
         {
-            // Every cropping region must implement IDisposable, or the cast throws.
             foreach (var croppingRegion in CroppingRegions)
                 ((IDisposable)croppingRegion).Dispose();
         }

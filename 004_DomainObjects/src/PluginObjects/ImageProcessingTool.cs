@@ -24,7 +24,7 @@ namespace DomainObjects.PluginObjects
     /// <summary>
     /// Class for image processing tool element
     /// </summary>
-    public class ImageProcessingTool : DomainObjectBase, IImageProcessingToolType
+    public class ImageProcessingTool : DomainObjectBase, IImageProcessingToolType, IDisposable
     {
         private ObservableCollection<object> _currentResults = new ObservableCollection<object>(); 
 

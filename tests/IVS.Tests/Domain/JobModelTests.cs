@@ -86,5 +86,23 @@ namespace IVS.Tests.Domain
             Assert.Equal(udp.ParamId, ((IParamId)reloaded.Channels.UdpClientChannels.Single()).ParamId);
             Assert.Empty(reloaded.Channels.TcpServerChannels);
         }
+
+        [Fact]
+        public void AddedRecipe_IsDeletedAgain_AndTheTaskDisposesWhenTheViewCloses()
+        {
+            string templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            var task = (Task)Load(File.ReadAllBytes(Path.Combine(templates, "DefaultJob.xml"))).Task;
+            IHardwareInfoBase hardware = DomainFixture.Manager("HardwareInfoSchema.xsd").GetHardwareInfoInstance();
+            Assert.True(hardware.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(templates, "HardwareInfo.xml")))));
+            task.AddImageAcquisitionRecipe(hardware.AcquisitionSensor, hardware);
+            var added = task.Att.AbstractTaskTree.IarTreeItems.Last();
+            Assert.Equal(2, task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Count);
+
+            task.RemoveImageAcquisitionRecipe(added.ImageAcquisitionRecipe, added);
+
+            Assert.NotSame(added.ImageAcquisitionRecipe, task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Single());
+            Assert.NotSame(added, task.Att.AbstractTaskTree.IarTreeItems.Single());
+            task.Dispose();
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
     /// <summary>
     /// Result analysis DomainObject class
     /// </summary>
-    public class ResultAnalysis : DomainObjectBase, IResultAnalysisType
+    public class ResultAnalysis : DomainObjectBase, IResultAnalysisType, IDisposable
     {
         #region fields
 
