@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
 using DomainObjects;
+using DomainObjects.PluginObjects;
+using DomainObjects.PluginObjects.PassthroughChannels;
 using Managers;
 using Utilities;
 using Xunit;
@@ -85,6 +88,38 @@ namespace IVS.Tests.Domain
             var reloaded = (Task)Load(Save(job)).Task;
             Assert.Equal(udp.ParamId, ((IParamId)reloaded.Channels.UdpClientChannels.Single()).ParamId);
             Assert.Empty(reloaded.Channels.TcpServerChannels);
+        }
+
+        [Fact]
+        public void PassthroughAndProtocolIndex_OfferTheJobsChannelsAsSource_AndThePickedOneIsSaved()
+        {
+            IJobBase job = Load(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")));
+            var task = (Task)job.Task;
+            Assert.NotNull(task.AddChannel("udpclientchannel"));
+            Assert.True(task.AddPassthroughChannel());
+            Assert.True(task.AddProtocolIndex());
+            var passthrough = (ChannelsPassThroughType)task.ChannelsPassthrough.Single();
+            var protocolIndex = (ProtocolIndexType)task.ProtocolIndexChannels.Single();
+            // What the property views are given (GetPropertyViewHelper), and the list they bind.
+            passthrough.ChannelsContext = protocolIndex.ChannelsContext = task.Channels;
+            passthrough.FieldbusContext = protocolIndex.FieldbusContext = task.Fieldbuses;
+            var offers = new[]
+            {
+                Tuple.Create(passthrough.InputChannelReferenceItems, passthrough.SourceChannelReference, task.Channels.InputChannelsPassthroughSet, (Action<object>)(item => passthrough.SelectedChannel = item)),
+                Tuple.Create(protocolIndex.InputChannelReferenceItems, protocolIndex.SourceChannelReference, task.Channels.InputChannelsProtocolIndexSet, (Action<object>)(item => protocolIndex.SelectedChannel = item)),
+            };
+            var picked = new List<int>();
+            foreach (var offer in offers)
+            {
+                var ids = offer.Item1.Cast<IOutputChannelReferenceItem>().Select(item => ((IParamId)item.Item).ParamId).ToList();
+                Assert.Equal(offer.Item3.Select(channel => channel.ParamId).OrderBy(id => id), ids.OrderBy(id => id));
+                // Another channel than the source it was added with.
+                picked.Add(ids.First(id => id != offer.Item2.RefKey));
+                offer.Item4(offer.Item1[ids.IndexOf(picked.Last())]);
+            }
+
+            var reloaded = (Task)Load(Save(job)).Task;
+            Assert.Equal(picked, new[] { reloaded.ChannelsPassthrough.Single().SourceChannelReference.RefKey, reloaded.ProtocolIndexChannels.Single().SourceChannelReference.RefKey });
         }
     }
 }
