@@ -22,7 +22,7 @@ namespace IVS.Tests.Controls
         public void ChannelOfTheDefaultJob_ItsRowsAreItsParameters_AndEditingARowEditsTheJob()
         {
             IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")))));
+            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
             var task = (Task)job.Task;
             var server = (DomainObjectBase)task.Channels.TcpServerChannels.Single();
 

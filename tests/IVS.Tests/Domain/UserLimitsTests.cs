@@ -22,7 +22,7 @@ namespace IVS.Tests.Domain
         public void DefaultJob_HasToolAndRecipeLimitsForEveryUserClass()
         {
             IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")))));
+            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
             var att = ((Task)job.Task).Att;
             att.CurrentIarTreeItem = att.AbstractTaskTree.IarTreeItems.Single();
             var tools = (IUserVisibilityItem)att.CurrentIarTools;
