@@ -11,8 +11,12 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 
 	using BaseInterfaces;
 
+	using Common.Enums;
+	using Common.Helpers.Converters;
 	using Common.Interfaces.DomainObjects;
 	using Common.Interfaces.Plugin;
+
+	using DrabeVan.Converters;
 
 	using UIController.Helpers;
 
@@ -22,7 +26,9 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 	/// values of its own typed properties not held there; its XML and bookkeeping members are no rows.
 	/// Any other object shows its public parameters (IParam) and plain values (text, number, enum,
 	/// flag). A parameter is edited through its Value, from its schema's names where it has some;
-	/// read-only properties are shown read-only. Members of System.Xml are never rows.
+	/// read-only properties are shown read-only. Members of System.Xml are never rows. A parameter's
+	/// row follows its visibility state as the rules set it (hidden while Not_visible), and its editor
+	/// is disabled while the parameter may not be changed (IsEditable).
 	/// </summary>
 	public class GenericPropertiesViewControl : UserControl, IGeneralAttSettingsPropertiesView
 	{
@@ -34,6 +40,9 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 			_grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 			Content = new ScrollViewer { VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Content = _grid };
 			DataContextChanged += (s, e) => buildRows();
+			// The configuration mode tells no change: it is read again at the user's action.
+			PreviewMouseDown += (s, e) => e.Handled |= !refreshEditable(e);
+			PreviewKeyDown += (s, e) => e.Handled |= !refreshEditable(e);
 		}
 
 		/// <summary>
@@ -61,6 +70,57 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 				Grid.SetColumn(editor, 1);
 				_grid.Children.Add(label);
 				_grid.Children.Add(editor);
+				var param = row.Value as IParam;
+				if (param != null)
+				{
+					var shown = new Binding("VisibilityState") { Source = param, Converter = new VisibilityTypeConverter() };
+					label.SetBinding(VisibilityProperty, shown);
+					editor.SetBinding(VisibilityProperty, shown);
+					var editable = new MultiBinding { Converter = new EditableConverter(), ConverterParameter = param };
+					editable.Bindings.Add(new Binding("VisibilityState") { Source = param });
+					editable.Bindings.Add(new Binding("Adjustability") { Source = param });
+					editor.SetBinding(IsEnabledProperty, editable);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Whether a parameter may be changed now: not while the rules disable it, and while the
+		/// device runs (AdjustabilityConverter.Current.Mode false) only if it is adjustable.
+		/// </summary>
+		public static bool IsEditable(IParam param)
+		{
+			return param.VisibilityState != VisibilityState.Disabled
+				&& (AdjustabilityConverter.Current.Mode || param.Adjustability == AdjustabilityTypes.Adjustable);
+		}
+
+		/// <summary>
+		/// Decides the parameters' editors again; false when the input's element is disabled now.
+		/// </summary>
+		private bool refreshEditable(RoutedEventArgs e)
+		{
+			foreach (UIElement child in _grid.Children)
+			{
+				var editable = BindingOperations.GetMultiBindingExpression(child, IsEnabledProperty);
+				if (editable != null)
+				{
+					editable.UpdateTarget();
+				}
+			}
+			var source = e.OriginalSource as UIElement;
+			return source == null || source.IsEnabled;
+		}
+
+		private class EditableConverter : IMultiValueConverter
+		{
+			public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+			{
+				return IsEditable((IParam)parameter);
+			}
+
+			public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+			{
+				return null;
 			}
 		}
 

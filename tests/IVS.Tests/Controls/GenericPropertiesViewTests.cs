@@ -3,17 +3,24 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using BaseInterfaces;
+using BaseInterfaces.CrossConditionRules;
+using BaseInterfaces.Enums;
+using Common.Enums;
+using Common.Helpers.Converters;
 using Common.Interfaces.DomainObjects;
 using DomainObjects;
 using DomainObjects.Base;
 using DrabeVan.Controls.AbstractTaskTreeControl;
+using DrabeVan.Converters;
 using IVS.Tests.Domain;
+using Managers;
 using Xunit;
 
 namespace IVS.Tests.Controls
 {
     /// <summary>
-    /// The generic property view (job 20): the rows it shows for an object of the default job.
+    /// The generic property view (job 20): the rows it shows for an object of the default job, and
+    /// how they follow the rules and the device's mode.
     /// </summary>
     [Collection("Domain objects")]
     public class GenericPropertiesViewTests
@@ -39,6 +46,45 @@ namespace IVS.Tests.Controls
             // A typed parameter (ServerAddress) is the one held under its key: one row.
             var client = task.AddChannel("tcpclientchannel");
             Assert.Equal(new[] { "channelname", "serveraddress", "localport" }, GenericPropertiesViewControl.GetRows(client).Select(row => row.Key));
+        }
+
+        [Fact]
+        public void RowsOfTheDefaultJob_FollowTheRulesVisibility_AndAreReadOnlyWhereTheParameterMayNotChange()
+        {
+            IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
+            Assert.True(job.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")))));
+            var users = new UserManager(Path.Combine(Path.GetTempPath(), "ivs-domain-tests"), DomainFixture.Diagnostics);
+            IRulesExecutionInfo info;
+            Assert.True(new global::UIController.GeneralRulesManagerFactory(DomainFixture.Diagnostics, users)
+                .CreateNewGeneralRulesManager(null, null).SubscribeRootDomainObject((Job)job, out info));
+            var task = (Task)job.Task;
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.First();
+            var tool = recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter1DDecoderType", "CODE 39"), -1);
+            Assert.True(task.AddImageProcessingTool(tool, recipe));
+            var format = ((DomainObjects.PluginObjects.ImageProcessingTool)tool.ImageProcessingTool).OutputFormatConditions.Item;
+            Func<string, IParam> row = key => (IParam)GenericPropertiesViewControl.GetRows(format).Single(r => r.Key == key).Value;
+            Func<IParam, object> shown = param => new VisibilityTypeConverter().Convert(param.VisibilityState, null, null, null);
+
+            // Check digit transmission: hidden while the check digit is off, shown again when it is on.
+            var transmission = row("checkdigittransmission");
+            Assert.Equal(System.Windows.Visibility.Collapsed, shown(transmission));
+            ((IParam<bool>)row("checkdigitstatus")).Value = true;
+            Assert.Equal(System.Windows.Visibility.Visible, shown(transmission));
+
+            // Disabled by the rules (multiple read mode without its flag): read-only; others editable
+            // until the device runs, when a parameter that is not adjustable is read-only too.
+            var resultAnalysis = GenericPropertiesViewControl.GetRows(task.ResultAnalysis.First()).ToDictionary(r => r.Key, r => (IParam)r.Value);
+            Assert.False(GenericPropertiesViewControl.IsEditable(resultAnalysis["multiplereadmode"]));
+            Assert.True(GenericPropertiesViewControl.IsEditable(resultAnalysis["noreadmode"]));
+            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Run;
+            try
+            {
+                Assert.False(GenericPropertiesViewControl.IsEditable(resultAnalysis["noreadmode"]));
+            }
+            finally
+            {
+                AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Offline;
+            }
         }
     }
 }
