@@ -52,7 +52,7 @@ namespace IVS.Tests.Controls
         public void RowsOfTheDefaultJob_FollowTheRulesVisibility_AndAreReadOnlyWhereTheParameterMayNotChange()
         {
             IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml")))));
+            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
             var users = new UserManager(Path.Combine(Path.GetTempPath(), "ivs-domain-tests"), DomainFixture.Diagnostics);
             IRulesExecutionInfo info;
             Assert.True(new global::UIController.GeneralRulesManagerFactory(DomainFixture.Diagnostics, users)
