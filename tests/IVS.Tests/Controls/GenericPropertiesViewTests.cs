@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using BaseInterfaces;
-using BaseInterfaces.CrossConditionRules;
 using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Helpers.Converters;
@@ -13,7 +12,6 @@ using DomainObjects.Base;
 using DrabeVan.Controls.AbstractTaskTreeControl;
 using DrabeVan.Converters;
 using IVS.Tests.Domain;
-using Managers;
 using Xunit;
 
 namespace IVS.Tests.Controls
@@ -51,12 +49,7 @@ namespace IVS.Tests.Controls
         [Fact]
         public void RowsOfTheDefaultJob_FollowTheRulesVisibility_AndAreReadOnlyWhereTheParameterMayNotChange()
         {
-            IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
-            var users = new UserManager(Path.Combine(Path.GetTempPath(), "ivs-domain-tests"), DomainFixture.Diagnostics);
-            IRulesExecutionInfo info;
-            Assert.True(new global::UIController.GeneralRulesManagerFactory(DomainFixture.Diagnostics, users)
-                .CreateNewGeneralRulesManager(null, null).SubscribeRootDomainObject((Job)job, out info));
+            IJobBase job = DomainFixture.JobWithRules(TestJob.DefaultXml());
             var task = (Task)job.Task;
             var recipe = task.Att.AbstractTaskTree.IarTreeItems.First();
             var tool = recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter1DDecoderType", "CODE 39"), -1);

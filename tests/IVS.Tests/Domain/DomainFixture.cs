@@ -3,10 +3,13 @@ using System.Globalization;
 using System.IO;
 using System.Xml.Schema;
 using ApplicationDiagnostics;
+using BaseInterfaces;
+using BaseInterfaces.CrossConditionRules;
 using DomainObjects;
 using Localization;
 using Managers;
 using Utilities;
+using Xunit;
 
 namespace IVS.Tests.Domain
 {
@@ -40,6 +43,21 @@ namespace IVS.Tests.Domain
         {
             return new DomainObjectsManagerFactory().CreateNewDomainObjectsManager(
                 schema, new LanguagesManager(new CultureInfo("en-US")), Diagnostics);
+        }
+
+        /// <summary>
+        /// A job parsed with the shipped job schema, its cross-condition rules subscribed as
+        /// SynchronizationManager subscribes a job.
+        /// </summary>
+        internal static IJobBase JobWithRules(byte[] xml)
+        {
+            IJobBase job = Manager("JobSchema.xsd").GetJobInstance();
+            Assert.True(job.Parse(new MemoryStream(xml)));
+            var users = new UserManager(LogFolder, Diagnostics);
+            IRulesExecutionInfo info;
+            Assert.True(new global::UIController.GeneralRulesManagerFactory(Diagnostics, users)
+                .CreateNewGeneralRulesManager(null, null).SubscribeRootDomainObject((Job)job, out info));
+            return job;
         }
     }
 }

@@ -1,11 +1,8 @@
-using System.IO;
 using System.Linq;
 using BaseInterfaces;
-using BaseInterfaces.CrossConditionRules;
 using Common.Enums;
 using Common.Interfaces.DomainObjects;
 using DomainObjects;
-using Managers;
 using Xunit;
 
 namespace IVS.Tests.Domain
@@ -21,12 +18,7 @@ namespace IVS.Tests.Domain
         [Fact]
         public void MultipleReadFlag_SwitchedOff_DisablesAndResetsTheMultipleReadMode()
         {
-            IJobBase job = DomainFixture.Manager("JobSchema.xsd").GetJobInstance();
-            Assert.True(job.Parse(new MemoryStream(TestJob.Xml())));
-            var users = new UserManager(Path.Combine(Path.GetTempPath(), "ivs-domain-tests"), DomainFixture.Diagnostics);
-            IRulesExecutionInfo info;
-            Assert.True(new global::UIController.GeneralRulesManagerFactory(DomainFixture.Diagnostics, users)
-                .CreateNewGeneralRulesManager(null, null).SubscribeRootDomainObject((Job)job, out info));
+            IJobBase job = DomainFixture.JobWithRules(TestJob.Xml());
             var resultAnalysis = ((Task)job.Task).ResultAnalysis.First();
             var flag = (IParam<bool>)resultAnalysis["cangeneratemultipleread"];
             var mode = (IParam<int>)resultAnalysis["multiplereadmode"];
