@@ -102,7 +102,7 @@ namespace DeviceStandIn
             lock (this)
             {
                 string path = storedJobPath(jobName);
-                return path != null && File.Exists(path) ? zip(File.ReadAllBytes(path), jobName + ".xml") : new byte[0];
+                return path != null && File.Exists(path) ? zip(served(path), jobName + ".xml") : new byte[0];
             }
         }
 
@@ -150,7 +150,7 @@ namespace DeviceStandIn
                 {
                     return ReturnType.Failure;
                 }
-                run(File.ReadAllBytes(path), jobName);
+                run(served(path), jobName);
                 if (setAsStartupJob)
                 {
                     File.WriteAllText(Path.Combine(_dataFolder, STARTUP_JOB_FILE), jobName);
@@ -276,12 +276,12 @@ namespace DeviceStandIn
             _startupJobLoaded = path != null && File.Exists(path);
             if (_startupJobLoaded)
             {
-                _currentJob = File.ReadAllBytes(path);
+                _currentJob = served(path);
                 _currentJobName = startup;
                 return;
             }
             string defaultJob = templatePath(DEFAULT_JOB);
-            _currentJob = defaultJob == null ? new byte[0] : File.ReadAllBytes(defaultJob);
+            _currentJob = defaultJob == null ? new byte[0] : served(defaultJob);
             _currentJobName = "";
         }
 
@@ -324,6 +324,22 @@ namespace DeviceStandIn
         private string storedJobPath(string jobName)
         {
             return jobName == FACTORY_JOB ? templatePath(DEFAULT_JOB) : jobPath(jobName);
+        }
+
+        /// <summary>
+        /// A stored job or template as the device serves it: its factory job (DEFAULT_JOB) names
+        /// the device's own family:model, as the program serializes a job only for its device's.
+        /// </summary>
+        private byte[] served(string path)
+        {
+            XmlDocument job = path == templatePath(DEFAULT_JOB) ? load(File.ReadAllBytes(path)) : null;
+            XmlNode model = job == null ? null : job.SelectSingleNode("/job/devicemodel/value");
+            if (model == null)
+            {
+                return File.ReadAllBytes(path);
+            }
+            model.InnerText = Family + ":" + configuration("ModelName", "");
+            return save(job);
         }
 
         private static bool isJob(byte[] job)

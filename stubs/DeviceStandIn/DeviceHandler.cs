@@ -327,7 +327,7 @@ namespace DeviceStandIn
         public byte[] GetCompiledTemplate(string templateName)
         {
             string path = templatePath(templateName);
-            return path == null ? new byte[0] : zip(File.ReadAllBytes(path), templateName);
+            return path == null ? new byte[0] : zip(served(path), templateName);
         }
 
         public byte[] GetCompiledTemplateSlave(string templateName, string netAddress)

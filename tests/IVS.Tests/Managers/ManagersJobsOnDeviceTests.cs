@@ -12,8 +12,10 @@ using Common;
 using Common.Enums;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
+using DeviceStandIn;
 using DomainObjects.StatisticsDiagnostics;
 using Managers;
+using NetworkCore.Client;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -80,6 +82,27 @@ namespace IVS.Tests.Managers
             Assert.Equal(ConnectionModes.Configuration, synchronization.UserDevice.SessionType);
             Assert.Equal(ApplicationConstants.DEFAULT_JOB_NAME, synchronization.UserDevice.CurrentJobListItem.Name);
             Assert.NotNull(startRecipe);
+        }
+
+        [Fact]
+        public void NewJob_OnAStandInOfAnotherModel_IsSavedOnTheDevice()
+        {
+            string configurationFolder = Path.Combine(_folder, "Configuration", "StandIn_M200");
+            Directory.CreateDirectory(configurationFolder);
+            File.WriteAllLines(Path.Combine(configurationFolder, "ConfigFile.cfg"), new[] { "ModelName=M200", "SerialNumber=" + SERIAL });
+            int port = _server.Port;
+            _server.Stop();
+            _server = new StandInServer(new DeviceHandler(configurationFolder, _imagesFolder, _dataFolder, _folder), port, ThriftMatrixClient.TERMINAL_PORT);
+            _server.Start();
+            SynchronizationManager synchronization = Connect();
+            ISynchronizationInformationExtended jobInformation;
+            IImageAcquisitionRecipeBase startRecipe;
+            synchronization.StartConfigurationSessionOnJob(synchronization.UserDevice.JobsList.First(item => item.IsDefault), false, out jobInformation, out startRecipe);
+
+            synchronization.SaveCurrentJob("Line1", false);
+
+            Assert.Contains(synchronization.UserDevice.JobsList, item => item.Name == "Line1");
+            Assert.Equal("StandIn:M200", DeviceFile(Path.Combine("Jobs", "Line1.xml")).SelectSingleNode("/job/devicemodel/value").InnerText);
         }
 
         [Fact]
