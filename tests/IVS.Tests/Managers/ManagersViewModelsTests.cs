@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
+using Common.Enums;
 using Managers;
 using UIController;
 using UIController.Base;
@@ -20,6 +25,7 @@ namespace IVS.Tests.Managers
             var component = (UIControllerComponent)FormatterServices.GetUninitializedObject(typeof(UIControllerComponent));
             typeof(UIControllerComponent).GetProperty("Managers").SetValue(component, _managers);
             typeof(UIControllerComponent).GetProperty("Diagnostics").SetValue(component, _diagnostics);
+            typeof(UIControllerComponent).GetProperty("LanguagesManager").SetValue(component, new LanguagesManager(new CultureInfo("en-US")));
             var windowManager = (WindowManager)FormatterServices.GetUninitializedObject(typeof(WindowManager));
             typeof(WindowManager).GetProperty("UIControllerComponent").SetValue(windowManager, component);
             typeof(WindowManager).GetProperty("Instance").SetValue(null, windowManager);
@@ -51,6 +57,60 @@ namespace IVS.Tests.Managers
                 popup.CancelCommand.Execute(null);
                 popup.CloseButtonCommand.Execute(null);
                 Assert.False(synchronization.IsDeviceEnvironmentChangeSessionActive);
+            });
+        }
+
+        [Fact]
+        public void SaveOnDevicePopup_ExistingJobWithNothingSelected_CannotBeSaved()
+        {
+            SynchronizationManager synchronization = StartConfiguration();
+            synchronization.SaveCurrentJob("Line2", false);
+            WithWindowManager(() =>
+            {
+                var popup = new JobLisWindowViewModel(false, false, ConfigurationPopupType.SaveOnDevice, null);
+                popup.IsEnableExistingFile = true;
+                Assert.True(popup.SaveJobCommand.CanExecute(null));
+
+                // Ctrl+click, or a slave's list replacing the selected job's, leaves no selection.
+                popup.JobListNewSelectedItem = null;
+                Assert.False(popup.SaveJobCommand.CanExecute(null));
+                Assert.False(popup.CanExecuteSaveJob);
+            });
+        }
+
+        [Fact]
+        public void RamImagesBuffer_ALimit_NoLongerListsTheImagesItDeletes()
+        {
+            Connect();
+            WithWindowManager(() =>
+            {
+                var popup = new RamImagesBufferPopupViewModel();
+                // The device's folder under the program's SavedImages; the limit trims that whole
+                // tree, so it is set to keep whatever else is there and delete only the oldest image.
+                popup.AddImages(new List<string>());
+                string saved = Path.GetDirectoryName(popup.FolderPath);
+                string oldest = Path.Combine(popup.FolderPath, "oldest.bmp");
+                string newest = Path.Combine(popup.FolderPath, "newest.bmp");
+                File.WriteAllBytes(newest, new byte[10]);
+                int limit = (int)Math.Ceiling(Directory.GetFiles(saved, "*", SearchOption.AllDirectories).Sum(file => new FileInfo(file).Length) / 1048576.0);
+                File.WriteAllBytes(oldest, new byte[2 * 1048576]);
+                File.SetLastWriteTime(oldest, new DateTime(2000, 1, 1));
+                popup.ImageBuffer.Add(new RamBufferSource(null, "oldest.bmp"));
+                popup.ImageBuffer.Add(new RamBufferSource(null, "newest.bmp"));
+                try
+                {
+                    popup.MaxMbLimitChangedCommand.Execute(limit);
+
+                    Assert.False(File.Exists(oldest));
+                    Assert.Equal(new[] { "newest.bmp" }, popup.ImageBuffer.Select(source => source.Name));
+                    Assert.EndsWith(" 1", (string)popup.Title);
+                    Assert.True(popup.ImagesVisibility);
+                }
+                finally
+                {
+                    File.Delete(oldest);
+                    File.Delete(newest);
+                }
             });
         }
     }

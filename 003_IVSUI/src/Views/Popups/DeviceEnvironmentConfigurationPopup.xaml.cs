@@ -33,12 +33,6 @@ namespace IVS_UI.Views.Popups
             // However the popup closes (OK, Cancel or its X), the view model ends the environment
             // session, once.
             Closed += (sender, e) => (_environmentWindowViewModel != null ? _environmentWindowViewModel.CloseButtonCommand : _slaveEnvironmentWindowViewModel.CloseButtonCommand).Execute(null);
-            // The PPI is acquired on the device's own environment, not on a slave's.
-            if (_environmentWindowViewModel != null)
-            {
-                AcquirePpiButton.Command = _environmentWindowViewModel.AquirePpiCommand;
-                AcquirePpiButton.Visibility = Visibility.Visible;
-            }
         }
 
         private readonly EnvironmentWindowViewModel _environmentWindowViewModel;

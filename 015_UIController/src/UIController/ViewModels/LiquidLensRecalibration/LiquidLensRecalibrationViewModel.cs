@@ -830,14 +830,14 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         }
 
         /// <summary>
-        /// The manager may raise this off the UI thread, so the work is marshalled with Invoke.
-        /// Application.Current is null during shutdown and the event is then dropped. A null info
-        /// is ignored.
+        /// The manager may raise this off the UI thread, so the work is handed over with
+        /// BeginInvoke, without waiting. Application.Current is null during shutdown and the event
+        /// is then dropped. A null info is ignored.
         /// </summary>
         private void OnLiquidLensCrrectionInfoChanged(LiquidLensCorrectionInfo lqlCorrectionInfo)
         {
             var app = Application.Current;
-            app?.Dispatcher.Invoke(() =>
+            app?.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (lqlCorrectionInfo == null)
                 {
@@ -851,18 +851,19 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                 SliderValue = (CorrectionValue = lqlCorrectionInfo.CurrentCorrection);
 
                 CommandManager.InvalidateRequerySuggested();
-            });
+            }));
         }
 
         /// <summary>
         /// Partial and Final are each optional and update only their own fields. Any non-null
         /// result ends the run: progress goes to 100, Stop and Start are disabled, and Apply or
-        /// Cancel must be used next.
+        /// Cancel must be used next. It arrives on the poll thread, which holds the device client's
+        /// lock that Stop waits for on the UI thread, so it is handed over without waiting.
         /// </summary>
         private void OnLiquidLensRecalibrationResult(LiquidLensRecalibrationResult result)
         {
             var app = Application.Current;
-            app?.Dispatcher.Invoke(() =>
+            app?.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (result == null)
                 {
@@ -892,7 +893,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                 Progress = 100;
 
                 CommandManager.InvalidateRequerySuggested();
-            });
+            }));
         }
 
         /// <summary>
@@ -902,12 +903,12 @@ namespace UIController.ViewModels.LiquidLensRecalibration
         private void GetCorrectionalTablePresence(bool obj)
         {
             var app = Application.Current;
-            app?.Dispatcher.Invoke(() =>
+            app?.Dispatcher.BeginInvoke(new Action(() =>
             {
                 IsCorrectionTablePresent = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.LiquidLensRecalibrationManager.IsPermanentLqlCorrectionTablePresent;
 
                 CommandManager.InvalidateRequerySuggested();
-            });
+            }));
         }
 
         private void OnUserDeviceConfigurationSessionModeChanged(ConfigurationModes? obj)

@@ -91,9 +91,13 @@ namespace UIController.ViewModels.Popups
 
             char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
 
-            // The name is only checked when saving as a new job. Existing-file mode passes on the
-            // left side alone, but JobToSaveName is still read on the right; when nothing is
-            // selected it returns null, and Contains on a null string throws.
+            // The name is only checked when saving as a new job. Existing-file mode with nothing
+            // selected has no name at all (JobToSaveName is null), and then nothing can be saved.
+            if (JobToSaveName == null)
+            {
+                return false;
+            }
+
             return (IsEnableExistingFile || JobToSaveName.Length != 0) 
                 && invalidFileNameChars.All(t => !JobToSaveName.Contains(t));
         }
@@ -113,6 +117,11 @@ namespace UIController.ViewModels.Popups
                 }
 
                 char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
+
+                if (JobToSaveName == null)
+                {
+                    return false;
+                }
 
                 return (IsEnableExistingFile || JobToSaveName.Length != 0) 
                     && invalidFileNameChars.All(t => !JobToSaveName.Contains(t));

@@ -213,6 +213,14 @@ namespace UIController.ViewModels.Popups
             // folders alongside this one are removed too; this needs AddImages to have set
             // FolderPath first.
             DeleteEmptyFolders(FolderPath.Substring(0, FolderPath.LastIndexOf('\\')));
+            OnImageBufferChanged();
+        }
+
+        /// <summary>
+        /// The title (with the count) and the list's visibility follow the images listed.
+        /// </summary>
+        private void OnImageBufferChanged()
+        {
             Title = string.Format("{0} {1}", WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("RamImages.Title", "Text", ""), ImageBuffer.Count);
             ImagesVisibility = ImageBuffer.Any();
             RaisePropertyChanged("ImageBuffer");
@@ -262,9 +270,7 @@ namespace UIController.ViewModels.Popups
                 ImageBuffer.Remove(selectItems.First());
             }
             DeleteEmptyFolders(FolderPath.Substring(0, FolderPath.LastIndexOf('\\')));
-            Title = string.Format("{0} {1}", WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("RamImages.Title", "Text", ""), ImageBuffer.Count);
-            ImagesVisibility = ImageBuffer.Any();
-            RaisePropertyChanged("ImageBuffer");
+            OnImageBufferChanged();
         }
 
         private bool isEnabledDeleteSelectedImages()
@@ -403,6 +409,13 @@ namespace UIController.ViewModels.Popups
             }
             // Device folders left empty by trimming are removed, but SavedImages itself is kept.
             DeleteEmptyFolders(RootFolder);
+
+            // The images deleted are no longer listed.
+            foreach (RamBufferSource deleted in ImageBuffer.Where(source => !File.Exists(Path.Combine(FolderPath, source.Name))).ToList())
+            {
+                ImageBuffer.Remove(deleted);
+            }
+            OnImageBufferChanged();
         }
 
         private void invertBuffer(byte[] input, out byte[] output)
