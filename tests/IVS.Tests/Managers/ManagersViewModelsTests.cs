@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Runtime.Serialization;
 using Managers;
 using UIController;
@@ -51,6 +52,27 @@ namespace IVS.Tests.Managers
                 popup.CancelCommand.Execute(null);
                 popup.CloseButtonCommand.Execute(null);
                 Assert.False(synchronization.IsDeviceEnvironmentChangeSessionActive);
+            });
+        }
+
+        /// <summary>
+        /// Device > Connect to... shows the dialog from a queued command; Connect closes it once the
+        /// device is connected, which frees the command slot (a serial connect, queued behind it, needs
+        /// a serial port and is left to the program).
+        /// </summary>
+        [Fact]
+        public void ConnectToPopup_Connect_ClosesTheDialogOnceTheDeviceIsConnected()
+        {
+            WithWindowManager(() =>
+            {
+                var popup = new ConnectToWindowViewModel();
+                bool? closedWith = null;
+                popup.RequestClose += result => closedWith = result;
+
+                popup.ConnectCommand.Execute(IPAddress.Loopback.ToString());
+
+                Assert.Equal(true, closedWith);
+                Assert.NotNull(_managers.SynchronizationManager.UserDevice);
             });
         }
     }

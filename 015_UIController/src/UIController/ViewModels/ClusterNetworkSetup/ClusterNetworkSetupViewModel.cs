@@ -816,6 +816,9 @@ namespace UIController.ViewModels.ClusterNetworkSetup
                         }
                     }
                 }
+
+                // The session is sent to the device as add and remove send it.
+                this.updateEnvironmentOnDeviceAndRefreshView();
             }
         }
 
@@ -826,11 +829,20 @@ namespace UIController.ViewModels.ClusterNetworkSetup
         private bool Autoset()
         {
             // When net autoset cannot start, the problem is both logged and shown to the user, and
-            // false is returned so the constructor can leave the screen.
-            if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartNetAutoset())
+            // false is returned so the constructor can leave the screen. A user not allowed to run
+            // it is told so the same way.
+            try
             {
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot start net autoset.");
-                WindowManager.Instance.ShowMessageBox("Cannot start net autoset.");
+                if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartNetAutoset())
+                {
+                    WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot start net autoset.");
+                    WindowManager.Instance.ShowMessageBox("Cannot start net autoset.");
+                    return false;
+                }
+            }
+            catch (UserNotAllowedException exception)
+            {
+                DeviceSelectionHelper.ManageException(exception);
                 return false;
             }
 

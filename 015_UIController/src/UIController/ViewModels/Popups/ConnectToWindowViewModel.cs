@@ -197,7 +197,11 @@ namespace UIController.ViewModels.Popups
                     }
                 }
 
-                DeviceSelectionHelper.SetUserDevice(ip);
+                // The dialog closes once the device is connected; on a failure it stays open.
+                if (DeviceSelectionHelper.SetUserDevice(ip))
+                {
+                    ClosePopup(true);
+                }
             }
             else
             {
@@ -209,8 +213,10 @@ namespace UIController.ViewModels.Popups
                 SerialStopBits stopBits = (SerialStopBits)SelectedSerialStopBits;
                 SerialParity parity = (SerialParity)SelectedSerialParity;
                 // Runs through the command, so the result arrives later in OnConnectToSerialDevice
-                // rather than as a return value.
+                // rather than as a return value. The command is queued behind the one showing this
+                // dialog, so it runs once the dialog is closed.
                 ConnectToSerialDeviceCommand.Execute(new ConnectToData(portName,baudrate,dataBits,stopBits,parity));
+                ClosePopup(true);
             }
 
         }
