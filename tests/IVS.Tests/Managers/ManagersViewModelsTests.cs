@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Runtime.Serialization;
 using Common.Enums;
 using Managers;
@@ -111,6 +112,27 @@ namespace IVS.Tests.Managers
                     File.Delete(oldest);
                     File.Delete(newest);
                 }
+            });
+        }
+
+        /// <summary>
+        /// Device > Connect to... shows the dialog from a queued command; Connect closes it once the
+        /// device is connected, which frees the command slot (a serial connect, queued behind it, needs
+        /// a serial port and is left to the program).
+        /// </summary>
+        [Fact]
+        public void ConnectToPopup_Connect_ClosesTheDialogOnceTheDeviceIsConnected()
+        {
+            WithWindowManager(() =>
+            {
+                var popup = new ConnectToWindowViewModel();
+                bool? closedWith = null;
+                popup.RequestClose += result => closedWith = result;
+
+                popup.ConnectCommand.Execute(IPAddress.Loopback.ToString());
+
+                Assert.Equal(true, closedWith);
+                Assert.NotNull(_managers.SynchronizationManager.UserDevice);
             });
         }
     }
