@@ -214,7 +214,7 @@ namespace DomainObjects
         /// </summary>
         private int _decimalFormat;
         /// <summary>
-        /// Starts at Init until a caller changes it.
+        /// Starts at No until a caller changes it.
         /// </summary>
         private NeedResetEnum _needReset = NeedResetEnum.No;
         private string _xPath = string.Empty;
@@ -310,8 +310,8 @@ namespace DomainObjects
         /// </summary>
         public VisibilityState CombinedVisibilityState
         {
-            // Hidden takes priority over Collapsed, and Collapsed over Visible, across both
-            // sources. For example, Visible combined with Collapsed gives Collapsed.
+            // Not_visible takes priority over Disabled, and Disabled over Enabled, across both
+            // sources. For example, Enabled combined with Disabled gives Disabled.
             get
             {
                 if (VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
@@ -319,9 +319,9 @@ namespace DomainObjects
                     return VisibilityState.Not_visible;
                 }
                 
-                if (VisibilityState == VisibilityState.Not_visible || HardcodedVisibilityState == VisibilityState.Not_visible)
+                if (VisibilityState == VisibilityState.Disabled || HardcodedVisibilityState == VisibilityState.Disabled)
                 {
-                    return VisibilityState.Not_visible;
+                    return VisibilityState.Disabled;
                 }
                 return VisibilityState.Enabled;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -13,6 +14,26 @@ namespace IVS.Tests
     [CollectionDefinition("DeviceStandIn")]
     public class DeviceStandInCollection : ICollectionFixture<DeviceStandInCollection.PoolThreads>
     {
+        /// <summary>
+        /// Deletes a test's temporary folder: the Thrift client's collectors stop asynchronously
+        /// and may still write their last log lines in it.
+        /// </summary>
+        public static void DeleteFolder(string folder)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                    return;
+                }
+                catch (IOException) when (attempt < 20)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
         public class PoolThreads
         {
             public PoolThreads()

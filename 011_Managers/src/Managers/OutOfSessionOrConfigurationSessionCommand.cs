@@ -7,7 +7,7 @@ using DomainObjects.Devices;
 namespace Managers
 {
     /// <summary>
-    /// Requires Administrator, and also disables the command when a session type other than
+    /// Requires InstallerBasic, and also disables the command when a session type other than
     /// Configuration is known. A null session type does not block.
     /// </summary>
     public abstract class OutOfSessionOrConfigurationSessionCommand : Commands.UserOnDeviceCommand

@@ -81,7 +81,7 @@ namespace Managers
                     // Read before the fields are cleared so the failure can be reported as a
                     // serial device reset rather than the raw exception.
                     bool isSerialConnection = device != null && device.AsSerialPortConnection != null;
-                    // Simulators are marked closed on both paths so they can be reconnected later.
+                    // Simulators are marked Running on both paths so they can be reconnected later.
                     if (device.IsSimulator)
                     {
                         (device as DomainObjects.Devices.IVSDevice).StatusEnum = Common.Interfaces.Device.enumDeviceStatus.Running;

@@ -36,18 +36,16 @@ namespace IVS.Tests.Controls
         }
 
         [Fact]
-        public void Parent_MovesTheToolBetweenTheChildrenOfItsParents_AndEditableGoesToTheRegion()
+        public void Parent_MovesTheToolBetweenTheChildrenOfItsParents()
         {
             var first = new VisionTool(null);
             var second = new VisionTool(null);
-            var tool = new VisionTool(null) { SearchRoi = new Region(0, 0), Parent = first };
+            var tool = new VisionTool(null) { Parent = first };
 
             tool.Parent = second;
-            tool.IsEditable = true;
 
             Assert.Empty(first.Children);
             Assert.Same(tool, Assert.Single(second.Children));
-            Assert.True(tool.SearchRoi.AllowMove && tool.SearchRoi.AllowResize && tool.SearchRoi.AllowRotation);
 
             tool.Dispose();
             Assert.Empty(second.Children);

@@ -59,19 +59,7 @@ namespace IVS.Tests.DeviceLink
                 _client.Dispose();
             }
             _server.Stop();
-            // The client's collectors stop asynchronously and may still write their last log lines.
-            for (int attempt = 0; ; attempt++)
-            {
-                try
-                {
-                    Directory.Delete(_folder, true);
-                    return;
-                }
-                catch (IOException) when (attempt < 20)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            DeviceStandInCollection.DeleteFolder(_folder);
         }
 
         private ThriftMatrixClient Connect(ConnectionModes? session)

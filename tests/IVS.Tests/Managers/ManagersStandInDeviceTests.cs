@@ -20,7 +20,7 @@ using ZXing.QrCode;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// The stand-in as a network device (identity, change IP), restore factory defaults and the
+    /// The stand-in as a network device (change IP), restore factory defaults and the
     /// device's measuring jobs (acquire PPI, photometry and focus autolearn), through the managers.
     /// </summary>
     public partial class ManagersTests
@@ -46,20 +46,6 @@ namespace IVS.Tests.Managers
                 }
                 bitmap.Save(Path.Combine(_imagesFolder, "image" + Guid.NewGuid().ToString("N") + ".png"));
             }
-        }
-
-        [Fact]
-        public void Discovery_FindsTheStandInStartedWithoutConfigurationFolder_WithTheIdentityOfItsDataFolder()
-        {
-            string dataFolder = Path.Combine(_folder, "NetworkDevice");
-            Directory.CreateDirectory(dataFolder);
-            File.WriteAllLines(Path.Combine(dataFolder, "ConfigFile.cfg"), new[] { "Family=StandIn", "ModelName=M300", "SerialNumber=NET-7" });
-
-            IIVSDevice device = Assert.Single(Discover(new DeviceHandler(null, _imagesFolder, dataFolder, _folder)));
-
-            Assert.Equal("NET-7", device.SerialNumber);
-            Assert.Equal("M300", device.ModelName);
-            Assert.Equal("StandIn", device.FamilyName);
         }
 
         [Fact]

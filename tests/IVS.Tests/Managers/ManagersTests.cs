@@ -70,15 +70,7 @@ namespace IVS.Tests.Managers
         {
             _managers.Dispose();
             _server.Stop();
-            try
-            {
-                Directory.Delete(_folder, true);
-            }
-            catch (IOException)
-            {
-                // The log writer may still be closing a file in the folder; the temporary folder
-                // is left behind then.
-            }
+            DeviceStandInCollection.DeleteFolder(_folder);
         }
 
         private ManagersRoot CreateManagers()

@@ -8,6 +8,7 @@ using ApplicationConfiguration;
 using ApplicationDiagnostics;
 using UIController;
 using UIController.Base;
+using UIController.ViewModels.Base;
 using UIController.ViewModels.Popups.UiSettingsViewModel;
 using Xunit;
 
@@ -15,8 +16,8 @@ namespace IVS.Tests.UIController
 {
     /// <summary>
     /// Options > Settings: the edits made while the settings popup is open, kept by OK and dropped
-    /// by Cancel through the view model's close (WPF does not run here, so the program's
-    /// WindowManager is given only the settings manager the popup saves through).
+    /// by Cancel, and the dialog result the window closes with (WPF does not run here, so the
+    /// program's WindowManager is given only the settings manager the popup saves through).
     /// </summary>
     /// <remarks>In the stand-in's collection: its view-model tests set WindowManager.Instance too.</remarks>
     [Collection("DeviceStandIn")]
@@ -74,6 +75,8 @@ namespace IVS.Tests.UIController
         {
             UiSettingsViewModel popup = UiSettingsViewModel.Current;
             var statistic = new StatisticSettings();
+            var dialogResults = new List<bool>();
+            ((IvsPopupViewModelBase)popup).RequestClose += dialogResults.Add;
 
             // The popup opens: the edits wait for its close. Its Closed ends every close with Cancel.
             popup.IsPopupOpened = true;
@@ -95,6 +98,8 @@ namespace IVS.Tests.UIController
             Assert.Equal(true, _settings["IsSerialDiscoveryEnabled"]);
             Assert.True(popup.IsSerialDiscoveryEnabled.Value);
             Assert.Equal(2, statistic.ChartOption);
+            // The window closes with the dialog result: OK true, Cancel false.
+            Assert.Equal(new[] { true, false, false }, dialogResults);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace IVS_UI.Views.Popups
             // the edits not yet saved by OK. The closed window no longer answers close requests.
             Closed += (sender, args) =>
                 {
-                    vm.RequestClose -= Close;
+                    ((IvsPopupViewModelBase)vm).RequestClose -= Close;
                     vm.CancelSetting.Execute(null);
                 };
 
@@ -58,14 +58,13 @@ namespace IVS_UI.Views.Popups
         }
 
         /// <summary>
-        /// Only the first close request sets DialogResult; the view model's close argument tells
-        /// a cancel (true) from OK (false).
+        /// Only the first close request sets DialogResult.
         /// </summary>
-        private void Close(bool isCancel)
+        private void Close(bool dialogResult)
         {
             if (DialogResult == null)
             {
-                DialogResult = !isCancel;
+                DialogResult = dialogResult;
             }
 
             Close();

@@ -20,7 +20,7 @@ namespace Managers.Commands
 			if (this.LastDeviceOrSlaveConfigurationMode.HasValue)
 			{
 				// Inside the HasValue guard, the second condition is always false; only a value
-				// other than None disables the command.
+				// other than Offline disables the command.
 				if (this.LastDeviceOrSlaveConfigurationMode != ConfigurationModes.Offline || !this.LastDeviceOrSlaveConfigurationMode.HasValue)
 				{
 					return false;
@@ -29,7 +29,7 @@ namespace Managers.Commands
 
 			if (this.LastDeviceMonitorMode.HasValue)
 			{
-				// Check for none monitoring mode
+				// Check for idle monitoring mode
 				if (this.LastDeviceMonitorMode != MonitorModes.Idle || !this.LastDeviceMonitorMode.HasValue)
 				{
 					return false;

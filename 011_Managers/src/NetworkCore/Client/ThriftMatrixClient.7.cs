@@ -86,7 +86,7 @@ namespace NetworkCore.Client
                             DelegatesUtilities.InvokeSyncOnInvocationList(DeviceMonitorSessionModeChanged, null);
                             break;
                         // Net autoset, liquid-lens recalibration and every autolearn mode are
-                        // reported to listeners as RecordingImages, so listeners cannot tell these
+                        // reported to listeners as Busy, so listeners cannot tell these
                         // modes apart.
                         case InternalModes.ConfigurationNetAutoset:
                             DelegatesUtilities.InvokeSyncOnInvocationList(ConfigurationSessionModeChanged, ConfigurationModes.Busy);

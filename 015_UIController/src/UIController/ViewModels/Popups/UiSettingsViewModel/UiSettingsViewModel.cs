@@ -143,6 +143,13 @@ namespace UIController.ViewModels.Popups.UiSettingsViewModel
         }
 
         /// <summary>
+        /// Raised as the popup closes, for the settings that keep (false) or drop (true) their
+        /// edits; the popup window closes on IvsPopupViewModelBase.RequestClose, with the dialog
+        /// result.
+        /// </summary>
+        public new event Action<bool> RequestClose;
+
+        /// <summary>
         /// Saves the edits and closes the popup.
         /// </summary>
         public ICommand OkSetting { get; private set; }
@@ -194,15 +201,25 @@ namespace UIController.ViewModels.Popups.UiSettingsViewModel
                 WindowManager.Instance.UIControllerComponent.SettingsManager.SetValue(SettingsManager.KnownProperties.SimulatorImagesFolder, value);
                 InitSimulatorFolders();
             }
-            // The settings read the close argument as "cancelled": false keeps the edits.
-            ClosePopup(false);
+            RaiseRequestClose(false);
+            ClosePopup(true);
             IsPopupOpened = false;
         }
 
         private void OnCancelSetting()
         {
-            ClosePopup(true);
+            RaiseRequestClose(true);
+            ClosePopup(false);
             IsPopupOpened = false;
+        }
+
+        private void RaiseRequestClose(bool isCancel)
+        {
+            var handler = RequestClose;
+            if (handler != null)
+            {
+                handler(isCancel);
+            }
         }
 
         private static string simulatorName(ISimulatorDevice simulator)
