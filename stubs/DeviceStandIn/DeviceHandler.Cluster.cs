@@ -1,7 +1,10 @@
 // Part of the device stand-in (see Program.cs): the cluster. The expected slaves are the ones the
 // program sets in the environment it sends (cluster/clusterarray/slavedevice: net address and
 // expected serial number), kept in the data folder; the slaves present on the device's network are
-// the Slave=<net address>;<serial number>;<model name> lines of ConfigFile.cfg.
+// the Slave=<net address>;<serial number>;<model name> lines of ConfigFile.cfg, each a device of
+// its own (its data in the Slaves\<net address> folder of the master's data folder) that the
+// master's slave calls (...Slave(..., netAddress)) act on as the same calls without Slave act on
+// the master; at a net address where no slave is they answer the call's failure value.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,11 +18,17 @@ namespace DeviceStandIn
         private const int LAST_NET_ADDRESS = 31;
         private const int NET_ADDRESSES_PER_PROGRESS = 8;
         private const string SLAVE_ROLE = "2";
+        private const string SLAVES_FOLDER = "Slaves";
 
         /// <summary>
-        /// The Slave= lines of ConfigFile.cfg, split: net address, serial number, model name.
+        /// The slaves of the Slave= lines of ConfigFile.cfg.
         /// </summary>
-        private readonly List<string[]> _networkSlaves = new List<string[]>();
+        private readonly List<DeviceHandler> _networkSlaves = new List<DeviceHandler>();
+
+        /// <summary>
+        /// A network slave's net address; null for the device itself.
+        /// </summary>
+        private readonly string _netAddress;
 
         /// <summary>
         /// The last net address the running autoset has scanned; null when none runs.
@@ -44,12 +53,12 @@ namespace DeviceStandIn
                     foreach (XmlElement slave in slaveDevices(array))
                     {
                         string address = parameter(slave, "slavenetaddress");
-                        string[] found = networkSlave(address);
+                        DeviceHandler found = networkSlave(address);
                         expected.Add(address);
                         devices.Add(found != null ? clusterSlave(found, true)
                             : new ClusterSlaveDevice { Netaddress = address, SerialNumber = parameter(slave, "lowleveladdress"), Expected = true, Detected = false });
                     }
-                    devices.AddRange(_networkSlaves.Where(found => !expected.Contains(found[0])).Select(found => clusterSlave(found, false)));
+                    devices.AddRange(_networkSlaves.Where(found => !expected.Contains(found._netAddress)).Select(found => clusterSlave(found, false)));
                 }
                 return new ClusterTable
                 {
@@ -65,22 +74,22 @@ namespace DeviceStandIn
             }
         }
 
-        private ClusterSlaveDevice clusterSlave(string[] found, bool expected)
+        private static ClusterSlaveDevice clusterSlave(DeviceHandler found, bool expected)
         {
             return new ClusterSlaveDevice
             {
-                Netaddress = found[0],
-                SerialNumber = found.Length > 1 ? found[1] : "",
-                FamilyName = Family,
-                ModelName = found.Length > 2 ? found[2] : configuration("ModelName", ""),
+                Netaddress = found._netAddress,
+                SerialNumber = found.configuration("SerialNumber", ""),
+                FamilyName = found.Family,
+                ModelName = found.configuration("ModelName", ""),
                 Expected = expected,
                 Detected = true
             };
         }
 
-        private string[] networkSlave(string address)
+        private DeviceHandler networkSlave(string address)
         {
-            return _networkSlaves.FirstOrDefault(found => found[0] == address);
+            return _networkSlaves.FirstOrDefault(found => found._netAddress == address);
         }
 
         #endregion
@@ -127,12 +136,12 @@ namespace DeviceStandIn
                 XmlDocument kept = environment();
                 XmlElement array = clusterArray(kept);
                 List<string> expected = slaveDevices(array).Select(slave => parameter(slave, "slavenetaddress")).ToList();
-                foreach (string[] found in _networkSlaves.Where(found => !expected.Contains(found[0])))
+                foreach (DeviceHandler found in _networkSlaves.Where(found => !expected.Contains(found._netAddress)))
                 {
                     XmlElement slave = kept.CreateElement("slavedevice", array.NamespaceURI);
                     slave.AppendChild(parameterElement(kept, array.NamespaceURI, "networkrole", SLAVE_ROLE));
-                    slave.AppendChild(parameterElement(kept, array.NamespaceURI, "slavenetaddress", found[0]));
-                    slave.AppendChild(parameterElement(kept, array.NamespaceURI, "lowleveladdress", found.Length > 1 ? found[1] : ""));
+                    slave.AppendChild(parameterElement(kept, array.NamespaceURI, "slavenetaddress", found._netAddress));
+                    slave.AppendChild(parameterElement(kept, array.NamespaceURI, "lowleveladdress", found.configuration("SerialNumber", "")));
                     array.AppendChild(slave);
                 }
                 File.WriteAllBytes(Path.Combine(_dataFolder, ENVIRONMENT_FILE), save(kept));

@@ -70,9 +70,12 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>
+        /// The results document of a reading cycle of the slave's running job.
+        /// </summary>
         public byte[] GetResultSlave(string jobName, string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetResult(new ResultRequest { FocusLine = -1 }).Result ?? new byte[0];
         }
 
         public bool SetExtraImage(Image image)
@@ -266,9 +269,12 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>
+        /// No answer (null, which the program takes for a failure) where no slave is.
+        /// </summary>
         public IlluminatorInfo GetIlluminatorInfoSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetIlluminatorInfo();
         }
 
         public bool SetUserIlluminator(string illuminatorPartNumberString)
@@ -286,7 +292,7 @@ namespace DeviceStandIn
 
         public bool SetUserIlluminatorSlave(string illuminatorPartNumberString, string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.SetUserIlluminator(illuminatorPartNumberString) ?? false;
         }
 
         private string[] illuminators()
@@ -300,7 +306,7 @@ namespace DeviceStandIn
 
         public PackTrackCalibrationInfo GetLastPackTrackCalibrationInfoSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetLastPackTrackCalibrationInfo() ?? new PackTrackCalibrationInfo { Calibrated = false };
         }
 
         #endregion

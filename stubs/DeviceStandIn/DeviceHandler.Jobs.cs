@@ -68,7 +68,7 @@ namespace DeviceStandIn
 
         public List<JobDescriptor> GetJobListSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetJobList() ?? new List<JobDescriptor>();
         }
 
         public string GetCurrentJobName()
@@ -81,7 +81,7 @@ namespace DeviceStandIn
 
         public string GetCurrentJobNameSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetCurrentJobName() ?? "";
         }
 
         public byte[] GetCurrentJob()
@@ -94,7 +94,7 @@ namespace DeviceStandIn
 
         public byte[] GetCurrentJobSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetCurrentJob() ?? new byte[0];
         }
 
         public byte[] DownloadJob(string jobName)
@@ -125,7 +125,7 @@ namespace DeviceStandIn
 
         public ReturnType SetCurrentJobSlave(byte[] jobInstance, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.SetCurrentJob(jobInstance) ?? ReturnType.Failure;
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace DeviceStandIn
 
         public byte[] ConvertAndSetCurrentJobSlave(byte[] jobInstance, string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.ConvertAndSetCurrentJob(jobInstance) ?? new byte[0];
         }
 
         public ReturnType OpenJob(string jobName, bool setAsStartupJob)
@@ -180,7 +180,7 @@ namespace DeviceStandIn
 
         public ReturnType SaveCurrentJobSlave(string jobName, bool setAsStartupJob, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.SaveCurrentJob(jobName, setAsStartupJob) ?? ReturnType.Failure;
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace DeviceStandIn
 
         public JobDescriptor GetStartupJobSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetStartupJob();
         }
 
         /// <summary>
@@ -249,12 +249,15 @@ namespace DeviceStandIn
 
         public ReturnType ResetSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.Reset() ?? ReturnType.Failure;
         }
 
+        /// <summary>
+        /// The slave runs the master's running job.
+        /// </summary>
         public ReturnType CloneCurrentConfigurationOnSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.SetCurrentJob(GetCurrentJob()) ?? ReturnType.Failure;
         }
 
         private void run(byte[] job, string name)
@@ -388,7 +391,7 @@ namespace DeviceStandIn
 
         public ReturnType SetParameterByXPathSlave(string xPath, string parameterValue, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.SetParameterByXPath(xPath, parameterValue) ?? ReturnType.Failure;
         }
 
         /// <summary>
@@ -420,7 +423,7 @@ namespace DeviceStandIn
 
         public ReturnType SetParameterSlave(string parameterShortcut, string parameterValue, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.SetParameter(parameterShortcut, parameterValue) ?? ReturnType.Failure;
         }
 
         private static XmlNode selectInJob(XmlDocument job, string xPath)
@@ -468,12 +471,12 @@ namespace DeviceStandIn
 
         public byte[] GetEnvironmentSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetEnvironment() ?? new byte[0];
         }
 
         public ReturnType SetEnvironmentSlave(byte[] environmentXml, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.SetEnvironment(environmentXml) ?? ReturnType.Failure;
         }
 
         #endregion

@@ -45,17 +45,12 @@ namespace DeviceStandIn
         }
 
         public DeviceHandler(string configurationFolder, string imagesFolder, string dataFolder, string pluginFolder)
+            : this(configurationFolder, imagesFolder, dataFolder, pluginFolder, new Dictionary<string, string>(), null)
         {
-            _configurationFolder = configurationFolder;
-            _imagesFolder = imagesFolder;
-            _dataFolder = dataFolder;
-            _pluginFolder = pluginFolder;
-            Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
-
             // ConfigFile.cfg holds Key=Value lines (ModelName=... as ModelsManager reads it): the
             // configuration folder's, else (a network device) the data folder's; each Slave= line
             // is a slave on the device's network (DeviceHandler.Cluster.cs).
-            _configuration = new Dictionary<string, string>();
+            var slaves = new List<string[]>();
             string configFile = Path.Combine(configurationFolder ?? dataFolder, "ConfigFile.cfg");
             if (File.Exists(configFile))
             {
@@ -67,11 +62,38 @@ namespace DeviceStandIn
                         _configuration[line.Substring(0, equal).Trim()] = line.Substring(equal + 1).Trim();
                         if (line.Substring(0, equal).Trim() == "Slave")
                         {
-                            _networkSlaves.Add(line.Substring(equal + 1).Split(';').Select(part => part.Trim()).ToArray());
+                            slaves.Add(line.Substring(equal + 1).Split(';').Select(part => part.Trim()).ToArray());
                         }
                     }
                 }
             }
+            _networkSlaves.AddRange(slaves.Select(slave => new DeviceHandler(this, slave)));
+        }
+
+        /// <summary>
+        /// A slave on the master's network (its Slave= line: net address, serial number, model
+        /// name, the master's without one): the master's family, templates and images, its own
+        /// data in the master's data folder.
+        /// </summary>
+        private DeviceHandler(DeviceHandler master, string[] slave)
+            : this(master._configurationFolder, master._imagesFolder, Path.Combine(master._dataFolder, SLAVES_FOLDER, slave[0]), master._pluginFolder,
+                new Dictionary<string, string>(master._configuration)
+                {
+                    ["SerialNumber"] = slave.Length > 1 ? slave[1] : "",
+                    ["ModelName"] = slave.Length > 2 ? slave[2] : master.configuration("ModelName", "")
+                }, slave[0])
+        {
+        }
+
+        private DeviceHandler(string configurationFolder, string imagesFolder, string dataFolder, string pluginFolder, Dictionary<string, string> configuration, string netAddress)
+        {
+            _configurationFolder = configurationFolder;
+            _imagesFolder = imagesFolder;
+            _dataFolder = dataFolder;
+            _pluginFolder = pluginFolder;
+            _configuration = configuration;
+            _netAddress = netAddress;
+            Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
             loadStartupJob();
         }
 
@@ -118,7 +140,7 @@ namespace DeviceStandIn
 
         public GenericDeviceInfo GetGenericDeviceInfoSlave(string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetGenericDeviceInfo() ?? new GenericDeviceInfo { IsDataValid = false };
         }
 
         /// <summary>
@@ -163,7 +185,7 @@ namespace DeviceStandIn
 
         public bool ShowMeSlave(bool active, string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.ShowMe(active) ?? false;
         }
 
         public ErrorCode GetLastError()
@@ -205,11 +227,6 @@ namespace DeviceStandIn
             var schema = new XmlDocument();
             schema.Load(path);
             return schema.DocumentElement.GetAttribute("version");
-        }
-
-        private static NotSupportedException noSlave(string netAddress)
-        {
-            return new NotSupportedException("The stand-in has no cluster slave " + netAddress);
         }
 
         #endregion
@@ -280,12 +297,12 @@ namespace DeviceStandIn
 
         public ReturnType StartSessionSlave(string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.StartSession() ?? ReturnType.Failure;
         }
 
         public ReturnType EndSessionSlave(string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.EndSession() ?? ReturnType.Failure;
         }
 
         public ReturnType ChangeStatus(ConfigurationStatus status)
@@ -299,7 +316,7 @@ namespace DeviceStandIn
 
         public ReturnType ChangeStatusSlave(ConfigurationStatus status, string netAddress)
         {
-            return ReturnType.Failure;
+            return networkSlave(netAddress)?.ChangeStatus(status) ?? ReturnType.Failure;
         }
 
         /// <summary>
@@ -332,7 +349,7 @@ namespace DeviceStandIn
 
         public byte[] GetCompiledTemplateSlave(string templateName, string netAddress)
         {
-            throw noSlave(netAddress);
+            return networkSlave(netAddress)?.GetCompiledTemplate(templateName) ?? new byte[0];
         }
 
         public byte[] DownloadPlugin()

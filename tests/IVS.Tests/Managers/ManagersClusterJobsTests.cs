@@ -7,6 +7,7 @@ using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
+using DeviceStandIn;
 using Managers;
 using Utilities;
 using Xunit;
@@ -15,63 +16,107 @@ namespace IVS.Tests.Managers
 {
     /// <summary>
     /// Job 27: the cluster's default jobs (the phase mode, PackTrack and multi-data commands, the
-    /// multi-data popup's defaults), against the stand-in.
+    /// multi-data popup's defaults), and job 16 on the cluster, against the stand-in and its
+    /// network's slaves.
     /// </summary>
     public partial class ManagersTests
     {
-        private XmlDocument RunningJob()
+        private static XmlDocument Job(byte[] zipped)
         {
             var job = new XmlDocument();
-            job.Load(CompressionUtilities.Unzip(new MemoryStream(_device.GetCurrentJob())).Values.Single());
+            job.Load(CompressionUtilities.Unzip(new MemoryStream(zipped)).Values.Single());
             return job;
         }
 
-        private SynchronizationManager ConnectToMaster()
+        private XmlDocument RunningJob()
         {
-            SynchronizationManager synchronization = Connect();
-            ISynchronizationInformationExtended jobChanges;
-            synchronization.ChangeDeviceRole(EnumDeviceRole.Master, out jobChanges);
+            return Job(_device.GetCurrentJob());
+        }
+
+        /// <summary>
+        /// The stand-in with slaves 2 and 5 on its network, master of a cluster that expects slave
+        /// 1 (not on its network) and, after a network autoset, 2 and 5; selected again, as the
+        /// cluster commands do, in a master configuration session on the default job in the mode,
+        /// once the session sees 2 and 5 detected.
+        /// </summary>
+        private SynchronizationManager MasterSessionOfTwoNetworkSlaves(EnumOpModeType opMode, EnumClusterOperatingMode clusterMode, out DeviceHandler device)
+        {
+            device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
+            SynchronizationManager synchronization = MasterExpectingSlave1();
+            NetAutoset(synchronization, new List<int>());
+            synchronization.Disconnect(false);
+            synchronization = Connect();
+            ISynchronizationInformationExtended information;
+            IList<IIVSSlave> failed;
+            IImageAcquisitionRecipeBase recipe;
+            synchronization.StartMasterConfigurationSessionWithDefaultJob("Default", false, out information, opMode, clusterMode, out failed, out recipe);
+            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
             return synchronization;
+        }
+
+        private static IIVSSlave Slave(SynchronizationManager synchronization, string netAddress)
+        {
+            return synchronization.UserDevice.AsMaster.ClusterSlaves.Single(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress == netAddress);
         }
 
         [Fact]
         public void ClusterPhaseModeAndPackTrack_TheMasterRunsTheDefaultJobInItsMode_AndTheSlavesDefaultsAreSent()
         {
-            SynchronizationManager synchronization = ConnectToMaster();
-            ISynchronizationInformationExtended information;
+            DeviceHandler device;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out device);
             IList<IIVSSlave> failed;
-            IImageAcquisitionRecipeBase recipe;
 
             // The slaves' jobs analyse on the master (analysismode 1).
-            synchronization.StartMasterConfigurationSessionWithDefaultJob("Default", false, out information, EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out failed, out recipe);
-
-            Assert.Empty(failed);
-            Assert.Equal("1", RunningJob().SelectSingleNode("//generalopmodesettings/opmodetype/value").InnerText);
-            Assert.Equal("1", RunningJob().SelectSingleNode("//generalopmodesettings/clusteroperatingmode/value").InnerText);
+            Assert.Equal("1", Job(device.GetCurrentJob()).SelectSingleNode("//generalopmodesettings/opmodetype/value").InnerText);
+            Assert.Equal("1", Job(device.GetCurrentJob()).SelectSingleNode("//generalopmodesettings/clusteroperatingmode/value").InnerText);
             // The multi-data popup's default phase mode and default PackTrack.
             synchronization.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, synchronization.UserDevice.AsMaster.ClusterSlaves, out failed);
             Assert.Empty(failed);
             synchronization.SetDefaultJobOnCluster(EnumOpModeType.PackTrackMode, EnumClusterOperatingMode.Synchronized, synchronization.UserDevice.AsMaster.ClusterSlaves, out failed);
             Assert.Empty(failed);
+            Assert.Equal("2", Job(device.GetCurrentJobSlave("5")).SelectSingleNode("//generalopmodesettings/opmodetype/value").InnerText);
         }
 
         [Fact]
         public void ClusterMultiData_TheMastersPassthroughTakesTheIdNetChannel_AndTheSlavesDefaultIsSent()
         {
-            SynchronizationManager synchronization = ConnectToMaster();
-            ISynchronizationInformationExtended information;
+            DeviceHandler device;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out device);
             IList<IIVSSlave> failed;
-            IImageAcquisitionRecipeBase recipe;
 
-            synchronization.StartMasterConfigurationSessionWithDefaultJob("Default", false, out information, EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out failed, out recipe);
-
-            XmlDocument running = RunningJob();
+            XmlDocument running = Job(device.GetCurrentJob());
             string idNet = running.SelectSingleNode("//channels/idnetchannel/@paramId").Value;
             Assert.Equal(idNet, running.SelectSingleNode("//channelspassthrough/sourcechannelreference/@paramRefKey").Value);
             Assert.Equal("0", running.SelectSingleNode("//generalopmodesettings/clusteroperatingmode/value").InnerText);
             // The multi-data popup's default multi-data: the slaves' messages go out on the IdNet channel.
             synchronization.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, synchronization.UserDevice.AsMaster.ClusterSlaves, out failed);
             Assert.Empty(failed);
+            foreach (string slave in new[] { "2", "5" })
+            {
+                XmlDocument slaveJob = Job(device.GetCurrentJobSlave(slave));
+                Assert.Equal("0", slaveJob.SelectSingleNode("//generalopmodesettings/clusteroperatingmode/value").InnerText);
+                Assert.Equal(new[] { idNet }, slaveJob.SelectNodes("//outputmessage/outputchannelreference/@paramRefKey").Cast<XmlNode>().Select(key => key.Value).Distinct());
+            }
+        }
+
+        /// <summary>
+        /// Job 16 on a master: the job saved on the cluster is saved on its detected slaves; the
+        /// undetected slave has no job list, and the link to the master stays up.
+        /// </summary>
+        [Fact]
+        public void SaveOnCluster_TheDetectedSlavesListTheJob_AndTheUndetectedSlaveListsNone()
+        {
+            DeviceHandler device;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out device);
+            IList<IIVSSlave> failed;
+
+            synchronization.SaveClusterJob("Line3", false, synchronization.UserDevice.AsMaster.ClusterSlaves, out failed);
+
+            Assert.Empty(failed);
+            Assert.Contains(synchronization.UserDevice.JobsList, item => item.Name == "Line3");
+            Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "2").Theorical.ClusterIdentifier), item => item.Name == "Line3");
+            Assert.Empty(synchronization.GetJobListSlave(Slave(synchronization, "1").Theorical.ClusterIdentifier));
+            Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "5").Theorical.ClusterIdentifier), item => item.Name == "Line3");
         }
     }
 }

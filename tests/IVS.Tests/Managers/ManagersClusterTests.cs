@@ -47,10 +47,11 @@ namespace IVS.Tests.Managers
                 .Select(slave => slave.Netaddress + " " + slave.SerialNumber + (slave.Expected ? " expected" : "") + (slave.Detected ? " detected" : "")).ToArray();
         }
 
-        [Fact]
-        public void ClusterSetup_ExpectedSlaveKept_NetAutosetRunsToItsEnd_AndMakesTheNetworksSlavesExpected()
+        /// <summary>
+        /// The device made master of a cluster that expects a slave at net address 1.
+        /// </summary>
+        private SynchronizationManager MasterExpectingSlave1()
         {
-            DeviceHandler device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
             SynchronizationManager synchronization = StartConfiguration();
             ISynchronizationInformationExtended jobChanges;
             synchronization.ChangeDeviceRole(EnumDeviceRole.Master, out jobChanges);
@@ -58,26 +59,50 @@ namespace IVS.Tests.Managers
             IEnvironmentBase session = synchronization.BeginDeviceEnvironmentChangeSession();
             Assert.True((session.Cluster as IClusterType).AddNewClusterConfiguration());
             synchronization.SetDeviceEnvironmentChangeSessionChanges(out jobChanges);
+            return synchronization;
+        }
 
-            Assert.Equal(new[] { "1 " }, Slaves(synchronization));
-            Assert.Equal(new[] { "1  expected", "2 SN-S2 detected", "5 SN-S5 detected" }, Reported(device));
-
-            var progress = new List<int>();
+        /// <summary>
+        /// A network autoset run to its end; its progress reports go to progress.
+        /// </summary>
+        private static void NetAutoset(SynchronizationManager synchronization, List<int> progress)
+        {
             var ended = new ManualResetEvent(false);
             synchronization.NetAutosetProgress += progress.Add;
             synchronization.NetAutosetEnd += () => ended.Set();
             Assert.True(synchronization.StartNetAutoset());
             Assert.True(ended.WaitOne(10000));
+        }
+
+        /// <summary>
+        /// The session's slaves, once they take the detection of the cluster table (polled once a
+        /// second) of slaves 2 and 5: net address, detected, detected serial number.
+        /// </summary>
+        private static string[] Detected(SynchronizationManager synchronization)
+        {
+            Func<string[]> detected = () => synchronization.UserDevice.AsMaster.ClusterSlaves
+                .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.IsDetected + " " + (slave.DetectedSerialNumber ?? "none")).OrderBy(slave => slave).ToArray();
+            SpinWait.SpinUntil(() => detected().Last() == "5 True SN-S5", 5000);
+            return detected();
+        }
+
+        [Fact]
+        public void ClusterSetup_ExpectedSlaveKept_NetAutosetRunsToItsEnd_AndMakesTheNetworksSlavesExpected()
+        {
+            DeviceHandler device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
+            SynchronizationManager synchronization = MasterExpectingSlave1();
+
+            Assert.Equal(new[] { "1 " }, Slaves(synchronization));
+            Assert.Equal(new[] { "1  expected", "2 SN-S2 detected", "5 SN-S5 detected" }, Reported(device));
+
+            var progress = new List<int>();
+            NetAutoset(synchronization, progress);
 
             Assert.True(progress.Count > 1);
             Assert.Equal(100, progress.Last());
             Assert.Equal(new[] { "1 ", "2 SN-S2", "5 SN-S5" }, Slaves(synchronization));
             Assert.Equal(new[] { "1  expected", "2 SN-S2 expected detected", "5 SN-S5 expected detected" }, Reported(device));
-            // The session's slaves take the table's detection (polled once a second).
-            Func<string[]> detected = () => synchronization.UserDevice.AsMaster.ClusterSlaves
-                .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.IsDetected + " " + (slave.DetectedSerialNumber ?? "none")).OrderBy(slave => slave).ToArray();
-            SpinWait.SpinUntil(() => detected().Last() == "5 True SN-S5", 5000);
-            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, detected());
+            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
 
             // Discovery lists the master with the slaves of its cluster table, detected or not.
             IIVSDevice master = Assert.Single(Discover(device), found => found.SerialNumber == SERIAL);
