@@ -23,7 +23,7 @@ namespace DeviceStandIn
         /// <summary>
         /// The functionalities of Constants.IMPLEMENTED_FUNCTIONALITIES that this stand-in serves.
         /// </summary>
-        private static readonly string[] FUNCTIONALITIES = { "RestoreFactoryDefaults", "FileCompression", "ScaledAcquireImage", "EnhancedRestore" };
+        private static readonly string[] FUNCTIONALITIES = { "RestoreFactoryDefaults", "FileCompression", "ScaledAcquireImage", "EnhancedRestore", "CloningFunction", "ResetSlave", "IlluminatorSlaveInfo", "PackTrackSlaveInfo", "GenericDeviceInfoSlave" };
 
         /// <summary>
         /// One Thrift connection is served by one thread, so the session of a call is the one its

@@ -91,7 +91,7 @@ namespace IVS.Tests.DeviceLink
 
             Assert.Equal(SchemaVersion.Parse(NetworkServer.Thrift.Constants.VERSION), client.GetVersion());
             Assert.True(client.HasFunctionalityImplemented("FileCompression"));
-            Assert.False(client.HasFunctionalityImplemented("ResetSlave"));
+            Assert.False(client.HasFunctionalityImplemented("GetExtraImage"));
             Assert.True(client.HasRestoreFactoryDefaultsAPI);
             Assert.False(client.HasLiquidLensRecalibrationAPI);
         }

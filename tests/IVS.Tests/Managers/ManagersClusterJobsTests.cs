@@ -5,10 +5,12 @@ using System.Xml;
 using BaseInterfaces;
 using BaseInterfaces.Enums;
 using Common.Enums;
+using Common.Interfaces;
 using Common.Interfaces.Device;
 using Common.Interfaces.DomainObjects;
 using DeviceStandIn;
 using Managers;
+using Managers.Devices;
 using Utilities;
 using Xunit;
 
@@ -117,6 +119,34 @@ namespace IVS.Tests.Managers
             Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "2").Theorical.ClusterIdentifier), item => item.Name == "Line3");
             Assert.Empty(synchronization.GetJobListSlave(Slave(synchronization, "1").Theorical.ClusterIdentifier));
             Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "5").Theorical.ClusterIdentifier), item => item.Name == "Line3");
+        }
+
+        /// <summary>
+        /// Issue 28: the master reports the slave functionalities, so its detected slave is cloned
+        /// (it runs the master's job), reset (it runs its own default job again) and its
+        /// illuminator set and read.
+        /// </summary>
+        [Fact]
+        public void SlaveFunctionalities_TheDetectedSlaveIsClonedResetAndItsIlluminatorRead()
+        {
+            File.AppendAllLines(Path.Combine(_folder, "Configuration", "StandIn_M100", "ConfigFile.cfg"), new[] { "Illuminators=IL-1;IL-2" });
+            DeviceHandler device;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out device);
+            IClusterIdentifier slave = Slave(synchronization, "2").Theorical.ClusterIdentifier;
+            IList<IIVSSlave> failed;
+
+            synchronization.CloneCurrentConfigurationOnCluster(new[] { Slave(synchronization, "2") }, out failed);
+            Assert.Empty(failed);
+            Assert.Equal(Job(device.GetCurrentJob()).OuterXml, Job(device.GetCurrentJobSlave("2")).OuterXml);
+            synchronization.ResetSlave(slave);
+            Assert.Equal("StandIn:M200", Job(device.GetCurrentJobSlave("2")).SelectSingleNode("/job/devicemodel/value").InnerText);
+
+            synchronization.SetCurrentUserIlluminatorSlave(slave, new IVSIlluminator { Name = "IL-2" });
+            IList<IIVSIlluminator> available;
+            IIVSIlluminator current;
+            synchronization.GetUserIlluminatorInfoSlave(slave, out available, out current);
+            Assert.Equal(new[] { "IL-1", "IL-2" }, available.Select(illuminator => illuminator.Name));
+            Assert.Equal("IL-2", current.Name);
         }
     }
 }
