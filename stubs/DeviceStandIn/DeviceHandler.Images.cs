@@ -270,11 +270,11 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// No answer (null, which the program takes for a failure) where no slave is.
+        /// Where no slave is, no illuminator and none to choose.
         /// </summary>
         public IlluminatorInfo GetIlluminatorInfoSlave(string netAddress)
         {
-            return networkSlave(netAddress)?.GetIlluminatorInfo();
+            return networkSlave(netAddress)?.GetIlluminatorInfo() ?? new IlluminatorInfo { CurrentIlluminator = "", AvailableUserIlluminatorsPN = new List<IlluminatorPNDescriptor>() };
         }
 
         public bool SetUserIlluminator(string illuminatorPartNumberString)

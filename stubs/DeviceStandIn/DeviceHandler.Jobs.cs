@@ -215,7 +215,7 @@ namespace DeviceStandIn
 
         public JobDescriptor GetStartupJobSlave(string netAddress)
         {
-            return networkSlave(netAddress)?.GetStartupJob();
+            return networkSlave(netAddress)?.GetStartupJob() ?? new JobDescriptor { Name = "", IsStartupJob = false };
         }
 
         /// <summary>
