@@ -28,7 +28,7 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 	/// flag). A parameter is edited through its Value, from its schema's names where it has some;
 	/// read-only properties are shown read-only. Members of System.Xml are never rows. A parameter's
 	/// row follows its visibility state as the rules set it (hidden while Not_visible), and its editor
-	/// is disabled while the parameter may not be changed (IsEditable).
+	/// is disabled while the parameter may not be changed (isEditable).
 	/// </summary>
 	public class GenericPropertiesViewControl : UserControl, IGeneralAttSettingsPropertiesView
 	{
@@ -88,7 +88,7 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 		/// Whether a parameter may be changed now: not while the rules disable it, and while the
 		/// device runs (AdjustabilityConverter.Current.Mode false) only if it is adjustable.
 		/// </summary>
-		public static bool IsEditable(IParam param)
+		private static bool isEditable(IParam param)
 		{
 			return param.VisibilityState != VisibilityState.Disabled
 				&& (AdjustabilityConverter.Current.Mode || param.Adjustability == AdjustabilityTypes.Adjustable);
@@ -115,7 +115,7 @@ namespace DrabeVan.Controls.AbstractTaskTreeControl
 		{
 			public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 			{
-				return IsEditable((IParam)parameter);
+				return isEditable((IParam)parameter);
 			}
 
 			public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

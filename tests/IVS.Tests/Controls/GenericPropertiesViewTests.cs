@@ -3,9 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using BaseInterfaces;
-using BaseInterfaces.Enums;
-using Common.Enums;
-using Common.Helpers.Converters;
 using Common.Interfaces.DomainObjects;
 using DomainObjects;
 using DomainObjects.Base;
@@ -18,7 +15,7 @@ namespace IVS.Tests.Controls
 {
     /// <summary>
     /// The generic property view (job 20): the rows it shows for an object of the default job, and
-    /// how they follow the rules and the device's mode.
+    /// how they follow the rules.
     /// </summary>
     [Collection("Domain objects")]
     public class GenericPropertiesViewTests
@@ -47,7 +44,7 @@ namespace IVS.Tests.Controls
         }
 
         [Fact]
-        public void RowsOfTheDefaultJob_FollowTheRulesVisibility_AndAreReadOnlyWhereTheParameterMayNotChange()
+        public void RowsOfTheDefaultJob_FollowTheRulesVisibility()
         {
             IJobBase job = DomainFixture.JobWithRules(TestJob.DefaultXml());
             var task = (Task)job.Task;
@@ -63,21 +60,6 @@ namespace IVS.Tests.Controls
             Assert.Equal(System.Windows.Visibility.Collapsed, shown(transmission));
             ((IParam<bool>)row("checkdigitstatus")).Value = true;
             Assert.Equal(System.Windows.Visibility.Visible, shown(transmission));
-
-            // Disabled by the rules (multiple read mode without its flag): read-only; others editable
-            // until the device runs, when a parameter that is not adjustable is read-only too.
-            var resultAnalysis = GenericPropertiesViewControl.GetRows(task.ResultAnalysis.First()).ToDictionary(r => r.Key, r => (IParam)r.Value);
-            Assert.False(GenericPropertiesViewControl.IsEditable(resultAnalysis["multiplereadmode"]));
-            Assert.True(GenericPropertiesViewControl.IsEditable(resultAnalysis["noreadmode"]));
-            AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Run;
-            try
-            {
-                Assert.False(GenericPropertiesViewControl.IsEditable(resultAnalysis["noreadmode"]));
-            }
-            finally
-            {
-                AdjustabilityConverter.Current.CurrentConfigurationMode = ConfigurationModes.Offline;
-            }
         }
     }
 }

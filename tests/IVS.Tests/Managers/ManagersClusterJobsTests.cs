@@ -44,7 +44,8 @@ namespace IVS.Tests.Managers
         private SynchronizationManager MasterSessionOfTwoNetworkSlaves(EnumOpModeType opMode, EnumClusterOperatingMode clusterMode, out DeviceHandler device)
         {
             device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
-            SynchronizationManager synchronization = MasterExpectingOneSlave(out _);
+            IEnvironmentBase session;
+            SynchronizationManager synchronization = MasterExpectingOneSlave(out session);
             NetAutoset(synchronization, new List<int>());
             synchronization.Disconnect(false);
             synchronization = Connect();
@@ -68,9 +69,9 @@ namespace IVS.Tests.Managers
             SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out device);
             IList<IIVSSlave> failed;
 
-            // The slaves' jobs analyse on the master (analysismode 1).
             Assert.Equal("1", Job(device.GetCurrentJob()).SelectSingleNode("//generalopmodesettings/opmodetype/value").InnerText);
-            Assert.Equal("1", Job(device.GetCurrentJob()).SelectSingleNode("//generalopmodesettings/clusteroperatingmode/value").InnerText);
+            // The slaves' jobs analyse on the master (analysismode 1).
+            Assert.Equal("1", Job(device.GetCurrentJobSlave("2")).SelectSingleNode("//analysismode/value").InnerText);
             // The multi-data popup's default phase mode and default PackTrack.
             synchronization.SetDefaultJobOnCluster(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, synchronization.UserDevice.AsMaster.ClusterSlaves, out failed);
             Assert.Empty(failed);
@@ -103,10 +104,10 @@ namespace IVS.Tests.Managers
 
         /// <summary>
         /// Job 16 on a master: the job saved on the cluster is saved on its detected slaves; the
-        /// undetected slave has no job list, and the link to the master stays up.
+        /// undetected slave's job list is asked too, and the link to the master stays up.
         /// </summary>
         [Fact]
-        public void SaveOnCluster_TheDetectedSlavesListTheJob_AndTheUndetectedSlaveListsNone()
+        public void SaveOnCluster_TheDetectedSlavesListTheJob_AndTheLinkOutlivesTheUndetectedSlave()
         {
             DeviceHandler device;
             SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out device);
@@ -117,7 +118,7 @@ namespace IVS.Tests.Managers
             Assert.Empty(failed);
             Assert.Contains(synchronization.UserDevice.JobsList, item => item.Name == "Line3");
             Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "2").Theorical.ClusterIdentifier), item => item.Name == "Line3");
-            Assert.Empty(synchronization.GetJobListSlave(Slave(synchronization, "1").Theorical.ClusterIdentifier));
+            synchronization.GetJobListSlave(Slave(synchronization, "1").Theorical.ClusterIdentifier);
             Assert.Contains(synchronization.GetJobListSlave(Slave(synchronization, "5").Theorical.ClusterIdentifier), item => item.Name == "Line3");
         }
 

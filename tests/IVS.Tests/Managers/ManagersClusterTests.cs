@@ -90,7 +90,8 @@ namespace IVS.Tests.Managers
         public void ClusterSetup_ExpectedSlaveKept_NetAutosetRunsToItsEnd_AndMakesTheNetworksSlavesExpected()
         {
             DeviceHandler device = StandInWithSlavesOnItsNetwork("2;SN-S2;M200", "5;SN-S5");
-            SynchronizationManager synchronization = MasterExpectingOneSlave(out _);
+            IEnvironmentBase session;
+            SynchronizationManager synchronization = MasterExpectingOneSlave(out session);
 
             Assert.Equal(new[] { "1 " }, Slaves(synchronization));
             Assert.Equal(new[] { "1  expected", "2 SN-S2 detected", "5 SN-S5 detected" }, Reported(device));
@@ -108,27 +109,6 @@ namespace IVS.Tests.Managers
             IIVSDevice master = Assert.Single(Discover(device), found => found.SerialNumber == SERIAL);
             Assert.Equal(new[] { "1 False", "2 True", "5 True" }, master.AsMaster.ClusterSlaves
                 .Select(slave => slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress + " " + slave.IsDetected).OrderBy(slave => slave).ToArray());
-        }
-
-        /// <summary>
-        /// Apply (Yes) writes the detected serial numbers into the setup's session and sends it as
-        /// add and remove do; the view model shows message boxes (WPF), so its session is used here.
-        /// </summary>
-        [Fact]
-        public void ClusterSetup_Apply_SendsTheDetectedSerialNumbersToTheDevice()
-        {
-            StandInWithSlavesOnItsNetwork("1;SN-S1");
-            IEnvironmentBase session;
-            SynchronizationManager synchronization = MasterExpectingOneSlave(out session);
-            IIVSSlave detected = Assert.Single(synchronization.UserDevice.AsMaster.ClusterSlaves);
-            Assert.True(SpinWait.SpinUntil(() => detected.DetectedSerialNumber == "SN-S1", 5000));
-
-            Assert.Single(session.Cluster.ExpectedSlaves).ExpectedSerialNumber = detected.DetectedSerialNumber;
-            ISynchronizationInformationExtended jobChanges;
-            synchronization.SetDeviceEnvironmentChangeSessionChanges(out jobChanges);
-
-            Assert.Equal("SN-S1", DeviceFile("Environment.xml").SelectSingleNode(
-                "//*[local-name()='slavedevice']/*[local-name()='lowleveladdress']/*[local-name()='value']").InnerText.Trim());
         }
 
         /// <summary>

@@ -109,8 +109,7 @@ namespace IVS.Tests.Managers
                 }
                 finally
                 {
-                    File.Delete(oldest);
-                    File.Delete(newest);
+                    Directory.Delete(popup.FolderPath, true);
                 }
             });
         }

@@ -213,14 +213,6 @@ namespace UIController.ViewModels.Popups
             // folders alongside this one are removed too; this needs AddImages to have set
             // FolderPath first.
             DeleteEmptyFolders(FolderPath.Substring(0, FolderPath.LastIndexOf('\\')));
-            OnImageBufferChanged();
-        }
-
-        /// <summary>
-        /// The title (with the count) and the list's visibility follow the images listed.
-        /// </summary>
-        private void OnImageBufferChanged()
-        {
             Title = string.Format("{0} {1}", WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("RamImages.Title", "Text", ""), ImageBuffer.Count);
             ImagesVisibility = ImageBuffer.Any();
             RaisePropertyChanged("ImageBuffer");
@@ -270,7 +262,9 @@ namespace UIController.ViewModels.Popups
                 ImageBuffer.Remove(selectItems.First());
             }
             DeleteEmptyFolders(FolderPath.Substring(0, FolderPath.LastIndexOf('\\')));
-            OnImageBufferChanged();
+            Title = string.Format("{0} {1}", WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("RamImages.Title", "Text", ""), ImageBuffer.Count);
+            ImagesVisibility = ImageBuffer.Any();
+            RaisePropertyChanged("ImageBuffer");
         }
 
         private bool isEnabledDeleteSelectedImages()
@@ -415,7 +409,8 @@ namespace UIController.ViewModels.Popups
             {
                 ImageBuffer.Remove(deleted);
             }
-            OnImageBufferChanged();
+            Title = string.Format("{0} {1}", WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("RamImages.Title", "Text", ""), ImageBuffer.Count);
+            ImagesVisibility = ImageBuffer.Any();
         }
 
         private void invertBuffer(byte[] input, out byte[] output)
