@@ -21,6 +21,7 @@ namespace DeviceStandIn
         private int _nextImage;
         private int _nextBufferFile;
         private Image _extraImage;
+        private ResultResponse _extraImageResult;
         private Image _nextImageToBeAcquired;
         private int _ppi;
 
@@ -52,13 +53,17 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// One reading cycle on the next image (cycle, DeviceHandler.Results.cs).
+        /// The results of the cycle last run on the extra image, not collected yet (the PC restarts
+        /// the offline processing each cycle of continuous offline); else one reading cycle on the
+        /// next image (cycle, DeviceHandler.Results.cs).
         /// </summary>
         public ResultResponse GetResult(ResultRequest resultRequest)
         {
             lock (this)
             {
-                return cycle(nextImage(), resultRequest, firstRecipe());
+                ResultResponse processed = _extraImageResult;
+                _extraImageResult = null;
+                return processed ?? cycle(nextImage(), resultRequest, firstRecipe());
             }
         }
 
@@ -66,7 +71,12 @@ namespace DeviceStandIn
         {
             lock (this)
             {
-                return cycle(_extraImage, resultRequest, attIndex);
+                ResultResponse processed = cycle(_extraImage, resultRequest, attIndex);
+                if (processed.ReturnType == ReturnType.OK)
+                {
+                    _extraImageResult = processed;
+                }
+                return processed;
             }
         }
 

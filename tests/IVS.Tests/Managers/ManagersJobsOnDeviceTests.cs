@@ -50,6 +50,29 @@ namespace IVS.Tests.Managers
             "<outputformatconditions paramId='93'><outputformatconditions2ddecoder paramId='94' /></outputformatconditions>" +
             "</imageprocessingtool>";
 
+        /// <summary>
+        /// The device serves a QR code of the content and a blank image, and runs the default job
+        /// with the reader (READER_TOOL_XML).
+        /// </summary>
+        private SynchronizationManager ConnectToTheReaderJob(string content)
+        {
+            var writer = new BarcodeWriter { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 200, Height = 200, Margin = 4 } };
+            using (Bitmap code = writer.Write(content))
+            {
+                code.Save(Path.Combine(_imagesFolder, "1.png"), ImageFormat.Png);
+            }
+            SaveImage("2.bmp", 200, 200, Color.White);
+            var job = new XmlDocument();
+            job.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml"));
+            XmlElement recipeTree = (XmlElement)job.SelectSingleNode("//iartreeitem[@paramRefKey='20']");
+            recipeTree.InnerXml += READER_TOOL_XML;
+            job.Save(Path.Combine(_dataFolder, "Jobs", "Reader.xml"));
+
+            SynchronizationManager synchronization = Connect();
+            Assert.True(synchronization.ChangeDeviceJob(synchronization.UserDevice.JobsList.Single(item => item.Name == "Reader"), false));
+            return synchronization;
+        }
+
         [Fact]
         public void FreshDevice_ListsItsFactoryJobAsTheDefault_AndAStartupJobIsNot()
         {
@@ -112,20 +135,7 @@ namespace IVS.Tests.Managers
             // schemas); they are reset below, so that only this session counts.
             File.Delete(Path.Combine(_dataFolder, "Statistics.xml"));
             File.Delete(Path.Combine(_dataFolder, "Diagnostics.xml"));
-            var writer = new BarcodeWriter { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 200, Height = 200, Margin = 4 } };
-            using (Bitmap code = writer.Write("IVS-13"))
-            {
-                code.Save(Path.Combine(_imagesFolder, "1.png"), ImageFormat.Png);
-            }
-            SaveImage("2.bmp", 200, 200, Color.White);
-            var job = new XmlDocument();
-            job.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "DefaultJob.xml"));
-            XmlElement recipeTree = (XmlElement)job.SelectSingleNode("//iartreeitem[@paramRefKey='20']");
-            recipeTree.InnerXml += READER_TOOL_XML;
-            job.Save(Path.Combine(_dataFolder, "Jobs", "Reader.xml"));
-
-            SynchronizationManager synchronization = Connect();
-            Assert.True(synchronization.ChangeDeviceJob(synchronization.UserDevice.JobsList.Single(item => item.Name == "Reader"), false));
+            SynchronizationManager synchronization = ConnectToTheReaderJob("IVS-13");
             ISynchronizationInformationBase jobInformation;
             synchronization.StartMonitorSessionOnCurrentJob(out jobInformation);
             synchronization.ResetStatistics();
@@ -170,6 +180,36 @@ namespace IVS.Tests.Managers
             Assert.True(count(1) > 0);
             Assert.True(count(2) > 0);
             Assert.Equal(count(5), count(1) + count(2));
+        }
+
+        /// <summary>
+        /// Continuous on the Code Settings step, then Stop continuous, as IsContinuousPlaying asks the
+        /// managers; NewDataFromDevice is what the view model's data handler (OnNewDataFromDevice) gets.
+        /// </summary>
+        [Fact]
+        public void ContinuousOnTheCodeStep_EachCyclesImageAndResultsReachTheView_UntilStopped()
+        {
+            SynchronizationManager synchronization = ConnectToTheReaderJob("IVS-34");
+            ISynchronizationInformationExtended jobInformation;
+            IImageAcquisitionRecipeBase startRecipe;
+            synchronization.StartConfigurationSessionOnCurrentJob(out jobInformation, out startRecipe);
+            var read = new ManualResetEvent(false);
+            synchronization.NewDataFromDevice += data =>
+            {
+                var results = data.ToolsResults as IAttResultType;
+                if (data.IarImage != null && results?.ToolResults != null && results.ToolResults.Any(r => ((IToolResult2DDecoderType)r.Item).FoundCodeContent == "IVS-34"))
+                {
+                    read.Set();
+                }
+            };
+
+            synchronization.ChangeDeviceConfigurationSessionMode(synchronization.CurrentIar, ConfigurationModes.ContinuousOffline);
+            bool seen = read.WaitOne(20000);
+            synchronization.ChangeDeviceConfigurationSessionMode(synchronization.CurrentIar, ConfigurationModes.Offline);
+
+            Assert.True(seen);
+            // Editing is open again (the offline modes are adjustable; Stop continuous did not throw).
+            Assert.Equal(ConfigurationModes.Offline, ((global::DomainObjects.Devices.IVSDevice)synchronization.UserDevice).LastDeviceConfigurationMode);
         }
     }
 }

@@ -84,8 +84,11 @@ namespace NetworkCore.Client
                         DeviceInternalMode = InternalModes.ConfigurationLiveOffline;
                         return true;
                     case ConfigurationModes.ContinuousOffline:
+                        // Its collector has the device process each cycle without handing anything
+                        // over; the cycle's image and results are collected from the device as in Run.
                         _continuousLiveOfflineRecipies = recipies;
                         startThread(ThreadTypes.ContinuousOfflineCollector);
+                        startThread(ThreadTypes.ImagesResultsCollector);
                         DeviceInternalMode = InternalModes.ConfigurationContinuousOffline;
                         return true;
                     case ConfigurationModes.ContinuousLiveOffline:
