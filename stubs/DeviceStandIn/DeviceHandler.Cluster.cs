@@ -163,10 +163,21 @@ namespace DeviceStandIn
 
         #region Kept environment
 
+        /// <summary>
+        /// The environment held; a network slave's describes it as a slave at its net address.
+        /// </summary>
         private XmlDocument environment()
         {
             string path = heldFile(ENVIRONMENT_FILE);
-            return path == null ? null : load(File.ReadAllBytes(path));
+            XmlDocument held = path == null ? null : load(File.ReadAllBytes(path));
+            XmlNode role = held?.SelectSingleNode("/Environment/cluster/devicedescr/networkrole/value");
+            XmlNode address = held?.SelectSingleNode("/Environment/cluster/devicedescr/slavenetaddress/value");
+            if (_netAddress != null && role != null && address != null)
+            {
+                role.InnerText = SLAVE_ROLE;
+                address.InnerText = _netAddress;
+            }
+            return held;
         }
 
         private static XmlElement clusterArray(XmlDocument environment)

@@ -254,7 +254,8 @@ namespace DeviceStandIn
         #region Illuminators
 
         /// <summary>
-        /// The illuminators a user may choose are the Illuminators=a;b line of ConfigFile.cfg.
+        /// The illuminators a user may choose are "" (none) and those of the Illuminators=a;b line
+        /// of ConfigFile.cfg.
         /// </summary>
         public IlluminatorInfo GetIlluminatorInfo()
         {
@@ -264,7 +265,7 @@ namespace DeviceStandIn
                 return new IlluminatorInfo
                 {
                     CurrentIlluminator = File.Exists(path) ? File.ReadAllText(path) : "",
-                    AvailableUserIlluminatorsPN = illuminators().Select(pn => new IlluminatorPNDescriptor { IlluminatorPN = pn }).ToList()
+                    AvailableUserIlluminatorsPN = illuminators().Prepend("").Select(pn => new IlluminatorPNDescriptor { IlluminatorPN = pn }).ToList()
                 };
             }
         }

@@ -565,6 +565,10 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>
+        /// The cluster's jobs of the backup replace the device's and its network slaves', which
+        /// then run their startup jobs.
+        /// </summary>
         public bool ClusterDeviceReplacement(byte[] ClusterBackupPackage)
         {
             if (!isZip(ClusterBackupPackage))
@@ -575,9 +579,16 @@ namespace DeviceStandIn
             {
                 using (var archive = new ZipArchive(new MemoryStream(ClusterBackupPackage), ZipArchiveMode.Read))
                 {
+                    _networkSlaves.ForEach(slave => slave.deleteJobs());
                     restore(archive);
                 }
-                loadStartupJob();
+                foreach (DeviceHandler device in _networkSlaves.Prepend(this))
+                {
+                    lock (device)
+                    {
+                        device.loadStartupJob();
+                    }
+                }
             }
             jobChanged();
             return true;
@@ -617,8 +628,13 @@ namespace DeviceStandIn
             var stream = new MemoryStream();
             using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
             {
-                var files = new List<string>(Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER)));
-                files.Add(Path.Combine(_dataFolder, STARTUP_JOB_FILE));
+                var files = new List<string>();
+                // The cluster's jobs are the device's and its network slaves' (in their folders).
+                foreach (DeviceHandler device in jobsOnly ? _networkSlaves.Prepend(this) : new[] { this })
+                {
+                    files.AddRange(Directory.GetFiles(Path.Combine(device._dataFolder, JOBS_FOLDER)));
+                    files.Add(Path.Combine(device._dataFolder, STARTUP_JOB_FILE));
+                }
                 if (!jobsOnly)
                 {
                     files.AddRange(new[] { ENVIRONMENT_FILE, PARAMETERS_FILE, ILLUMINATOR_FILE }.Select(f => Path.Combine(_dataFolder, f)));
@@ -644,15 +660,20 @@ namespace DeviceStandIn
         /// </summary>
         private void restore(ZipArchive archive)
         {
-            foreach (string job in Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER)))
-            {
-                File.Delete(job);
-            }
+            deleteJobs();
             foreach (ZipArchiveEntry entry in archive.Entries.Where(e => e.FullName != MODEL_FILE && !e.FullName.Contains("..")))
             {
                 string path = Path.Combine(_dataFolder, entry.FullName.Replace('/', Path.DirectorySeparatorChar));
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 entry.ExtractToFile(path, true);
+            }
+        }
+
+        private void deleteJobs()
+        {
+            foreach (string job in Directory.GetFiles(Path.Combine(_dataFolder, JOBS_FOLDER)))
+            {
+                File.Delete(job);
             }
         }
 

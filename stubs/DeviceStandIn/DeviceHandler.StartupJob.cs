@@ -16,8 +16,7 @@ namespace DeviceStandIn
         {
             lock (this)
             {
-                string path = heldFile(ENVIRONMENT_FILE);
-                XmlDocument environment = path != null ? load(File.ReadAllBytes(path)) : null;
+                XmlDocument environment = this.environment();
                 if (environment == null)
                 {
                     return new byte[0];

@@ -68,6 +68,8 @@ namespace DeviceStandIn
                 }
             }
             _networkSlaves.AddRange(slaves.Select(slave => new DeviceHandler(this, slave)));
+            // Its running job once its identity is read: the factory job names its model.
+            loadStartupJob();
         }
 
         /// <summary>
@@ -83,6 +85,7 @@ namespace DeviceStandIn
                     ["ModelName"] = slave.Length > 2 ? slave[2] : master.configuration("ModelName", "")
                 }, slave[0])
         {
+            loadStartupJob();
         }
 
         private DeviceHandler(string configurationFolder, string imagesFolder, string dataFolder, string pluginFolder, Dictionary<string, string> configuration, string netAddress)
@@ -94,7 +97,6 @@ namespace DeviceStandIn
             _configuration = configuration;
             _netAddress = netAddress;
             Directory.CreateDirectory(Path.Combine(_dataFolder, JOBS_FOLDER));
-            loadStartupJob();
         }
 
         #region Identity
@@ -203,8 +205,7 @@ namespace DeviceStandIn
         /// </summary>
         internal string environment(string path, string otherwise)
         {
-            string file = heldFile(ENVIRONMENT_FILE);
-            XmlNode node = file == null ? null : load(File.ReadAllBytes(file)).SelectSingleNode("/Environment/" + path + "/value");
+            XmlNode node = environment()?.SelectSingleNode("/Environment/" + path + "/value");
             return node == null ? otherwise : node.InnerText;
         }
 

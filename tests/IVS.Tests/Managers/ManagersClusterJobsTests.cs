@@ -52,7 +52,7 @@ namespace IVS.Tests.Managers
             IList<IIVSSlave> failed;
             IImageAcquisitionRecipeBase recipe;
             synchronization.StartMasterConfigurationSessionWithDefaultJob("Default", false, out information, opMode, clusterMode, out failed, out recipe);
-            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
+            Assert.Equal(new[] { "1 False ", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
             return synchronization;
         }
 
@@ -145,8 +145,31 @@ namespace IVS.Tests.Managers
             IList<IIVSIlluminator> available;
             IIVSIlluminator current;
             synchronization.GetUserIlluminatorInfoSlave(slave, out available, out current);
-            Assert.Equal(new[] { "IL-1", "IL-2" }, available.Select(illuminator => illuminator.Name));
+            Assert.Equal(new[] { null, "IL-1", "IL-2" }, available.Select(illuminator => illuminator.Name));
             Assert.Equal("IL-2", current.Name);
+        }
+
+        /// <summary>
+        /// Backup Current Cluster Jobs, out of session as its command runs, holds the slaves' jobs:
+        /// Cluster Device Replacement gives a replaced slave its job back, and it runs it again.
+        /// </summary>
+        [Fact]
+        public void ClusterBackupOfTheCurrentJobs_RestoresASlavesJobToThatSlave()
+        {
+            DeviceHandler device;
+            IList<IIVSSlave> failed;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Multidata, out device);
+            synchronization.SaveClusterJob("Line3", true, new[] { Slave(synchronization, "2") }, out failed);
+            synchronization.Disconnect(false);
+            MemoryStream backup = Connect().BackupRestoreManager.BackupCurrentClusterJobs();
+
+            // Slave 2 replaced: the device there lacks the job and runs its default one.
+            File.Delete(Path.Combine(_dataFolder, "Slaves", "2", "Jobs", "Line3.xml"));
+            device.ResetSlave("2");
+            synchronization.BackupRestoreManager.ClusterDeviceReplacement(new MemoryStream(backup.ToArray()));
+
+            Assert.Contains(device.GetJobListSlave("2"), job => job.Name == "Line3");
+            Assert.Equal("Line3", device.GetCurrentJobNameSlave("2"));
         }
     }
 }

@@ -102,7 +102,7 @@ namespace IVS.Tests.Managers
             Assert.Equal(100, progress.Last());
             Assert.Equal(new[] { "1 ", "2 SN-S2", "5 SN-S5" }, Slaves(synchronization));
             Assert.Equal(new[] { "1  expected", "2 SN-S2 expected detected", "5 SN-S5 expected detected" }, Reported(device));
-            Assert.Equal(new[] { "1 False none", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
+            Assert.Equal(new[] { "1 False ", "2 True SN-S2", "5 True SN-S5" }, Detected(synchronization));
 
             // Discovery lists the master with the slaves of its cluster table, detected or not.
             IIVSDevice master = Assert.Single(Discover(device), found => found.SerialNumber == SERIAL);

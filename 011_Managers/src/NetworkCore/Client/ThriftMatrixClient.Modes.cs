@@ -232,8 +232,9 @@ namespace NetworkCore.Client
 
         /// <summary>
         /// A master's slaves take the Detected flags and serial numbers of the device's cluster
-        /// table (by net address); the ClusterTopologyRefreshed listeners are told when the table
-        /// or a slave's detection changes.
+        /// table (by net address), an undetected one its expected serial number (which the cluster
+        /// setup's Apply keeps); the ClusterTopologyRefreshed listeners are told when the table or
+        /// a slave's detection changes.
         /// </summary>
         private void pollClusterTable()
         {
@@ -249,7 +250,7 @@ namespace NetworkCore.Client
                 foreach (Managers.Devices.IVSSlave slave in master == null ? new Managers.Devices.IVSSlave[0] : master.ClusterSlaves.OfType<Managers.Devices.IVSSlave>())
                 {
                     ClusterSlaveDevice detected = devices.FirstOrDefault(device => device.Detected && device.Netaddress == slave.Theorical.ClusterIdentifier.ClusterReadingPointNetAddress);
-                    string serialNumber = detected == null ? null : detected.SerialNumber;
+                    string serialNumber = detected == null ? slave.Theorical.ExpectedSerialNumber : detected.SerialNumber;
                     if (slave.IsDetected != (detected != null) || slave.DetectedSerialNumber != serialNumber)
                     {
                         slave.IsDetected = detected != null;
