@@ -10,7 +10,10 @@ namespace AbstractTaskTreeControl
 	{
 		/// <summary>
 		/// Sets IsSelected of the container of item to isSelected, expanding its parents. A null
-		/// item clears the current selection.
+		/// item clears the current selection. An item the job tree has no row for (what the
+		/// configuration steps past the tools select: settings, channels, messages...) becomes
+		/// the tree control's CurrentItem, which shows its property view, once no row stays
+		/// selected.
 		/// </summary>
 		public static bool SelectItem(TreeView tree, object item, bool isSelected)
 		{
@@ -30,6 +33,12 @@ namespace AbstractTaskTreeControl
 			var container = findContainer(tree, item);
 			if (container == null)
 			{
+				var control = tree.TemplatedParent as AbstractTaskTreeControl;
+				if (control != null && isSelected)
+				{
+					SelectItem(tree, null, false);
+					control.CurrentItem = item;
+				}
 				return false;
 			}
 			container.IsSelected = isSelected;

@@ -139,5 +139,29 @@ namespace IVS.Tests.Domain
             var reloaded = (Task)Load(Save(job)).Task;
             Assert.Equal(picked, new[] { reloaded.ChannelsPassthrough.Single().SourceChannelReference.RefKey, reloaded.ProtocolIndexChannels.Single().SourceChannelReference.RefKey });
         }
+
+        /// <summary>
+        /// A tool dropped on a filter in the configuration view's task tree: DropTreeDrop (once its
+        /// DragDropTool has put the image's tool under the filter's, SetVisionToolChild) moves it
+        /// under the filter in the job.
+        /// </summary>
+        [Fact]
+        public void ToolDroppedOnAFilter_IsTheFiltersChildInTheSavedJob()
+        {
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.Single();
+            task.Att.CurrentIarTreeItem = recipe;
+            var tools = new[] { Tuple.Create("setupParameterFilterType", ""), Tuple.Create("setupParameter2DDecoderType", "DATA MATRIX") }
+                .Select(kind => recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool(kind.Item1, kind.Item2))).ToList();
+            Assert.All(tools, tool => Assert.True(task.AddImageProcessingTool(tool, recipe)));
+            Assert.True(tools[0].CheckIsCompatible(tools[1], false));
+
+            task.Att.MoveImageProcessingTool(tools[1], tools[0]);
+
+            var filter = ((Task)Load(Save(job)).Task).Att.AbstractTaskTree.IarTreeItems.Single().ChildItems.Single();
+            Assert.Equal(tools[0].RefKey, filter.RefKey);
+            Assert.Equal(tools[1].RefKey, filter.ChildItems.Single().RefKey);
+        }
     }
 }

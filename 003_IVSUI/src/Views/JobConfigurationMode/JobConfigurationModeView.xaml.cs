@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using AbstractTaskTreeControl;
 using ApplicationConfiguration;
 using BaseInterfaces;
 using Managers;
@@ -36,6 +37,10 @@ namespace IVS_UI.Views.JobConfigurationMode
             _viewModel = new JobConfigurationModeViewModel(mainWindow, _job, defaultRecipe);
             AbstractTaskTreeControl.GetDomainObjectPropertyView += OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged += OnPropertiesViewChanged;
+            // A tool dropped on another in the tree goes under it on the image too; a tool picked
+            // on the image is selected in the tree.
+            AbstractTaskTreeControl.DragDropTool += OnAttControlDragDropTool;
+            _viewModel.CurrentIptChanged += AbstractTaskTreeControl.SetSelectedIpt;
             DataContext = _viewModel;
             // The step the user selects shows its action buttons (the job content of the step).
             StepsExpander.ViewModel.StepButtonSelectionChanged += (sender, e) => StepContentPresenter.Content = e.Content;
@@ -76,6 +81,12 @@ namespace IVS_UI.Views.JobConfigurationMode
             }
         }
 
+        private void OnAttControlDragDropTool(object sender, EventArgs e)
+        {
+            var arg = (DropToolInAttArgs)e;
+            _viewModel.SetVisionToolChild(arg.ParentIptKay, arg.ChildIptKay);
+        }
+
         private void OnPropertiesViewChanged(object sender, EventArgs e)
         {
             PropertiesPresenter.Content = ((IPropertiesViewContainer)sender).PropertiesView;
@@ -85,6 +96,8 @@ namespace IVS_UI.Views.JobConfigurationMode
         {
             AbstractTaskTreeControl.GetDomainObjectPropertyView -= OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged -= OnPropertiesViewChanged;
+            AbstractTaskTreeControl.DragDropTool -= OnAttControlDragDropTool;
+            _viewModel.CurrentIptChanged -= AbstractTaskTreeControl.SetSelectedIpt;
             PropertiesPresenter.Content = null;
             StepContentPresenter.Content = null;
             StepsExpander.Dispose();
