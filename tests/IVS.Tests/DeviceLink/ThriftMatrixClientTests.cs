@@ -47,7 +47,9 @@ namespace IVS.Tests.DeviceLink
             ThriftMatrixClient.THRIFT_DAEMON_PORT = _server.Port;
             ThriftMatrixClient.TERMINAL_PORT = _server.TerminalPort;
 
-            _diagnostics = new Diagnostics(Path.Combine(_folder, "log"));
+            // EndService stops the collectors on pool threads, which still log after Dispose; their
+            // log outlives the deleted folder.
+            _diagnostics = Domain.DomainFixture.Diagnostics;
             _device = new IVSDevice(enumDeviceRoleReduced.Standalone, null, null, _diagnostics, null) { StandaloneAddress = IPAddress.Loopback };
         }
 

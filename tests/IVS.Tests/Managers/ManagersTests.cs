@@ -61,7 +61,9 @@ namespace IVS.Tests.Managers
             ThriftMatrixClient.THRIFT_DAEMON_PORT = _server.Port;
             ThriftMatrixClient.TERMINAL_PORT = _server.TerminalPort;
 
-            _diagnostics = new Diagnostics(Path.Combine(_folder, "Log"));
+            // EndService stops the collectors on pool threads, which still log after Dispose; their
+            // log outlives the deleted folder.
+            _diagnostics = Domain.DomainFixture.Diagnostics;
             _managers = CreateManagers();
             LogIn(UserClassTypesEnum.InstallerExpert);
         }
