@@ -16,7 +16,7 @@ namespace IVS.Tests
     {
         /// <summary>
         /// Deletes a test's temporary folder: the Thrift client's collectors stop asynchronously
-        /// and may still write their last log lines in it.
+        /// and may still write their last files in it (their log is elsewhere).
         /// </summary>
         public static void DeleteFolder(string folder)
         {
