@@ -67,9 +67,13 @@ namespace DeviceStandIn
             _thread.Start();
         }
 
+        /// <summary>
+        /// Closes the socket, not the UdpClient: under Mono a UdpClient closed while its Receive
+        /// runs throws NullReferenceException there; a closed socket ends it as disposed.
+        /// </summary>
         public void Stop()
         {
-            _udp.Close();
+            _udp.Client.Close();
         }
 
         private void receive()
