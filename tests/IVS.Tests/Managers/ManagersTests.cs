@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Xml;
 using ApplicationDiagnostics;
@@ -119,13 +121,30 @@ namespace IVS.Tests.Managers
             return _managers.SynchronizationManager;
         }
 
+        /// <summary>
+        /// A configuration session on the device's job. Its start hands over each recipe's image
+        /// and results, queued to pool threads; they are delivered before this returns, so a
+        /// test's NewDataFromDevice listener gets only what follows.
+        /// </summary>
         private SynchronizationManager StartConfiguration()
         {
             SynchronizationManager synchronization = Connect();
             ISynchronizationInformationExtended jobInformation;
             IImageAcquisitionRecipeBase startRecipe;
             synchronization.StartConfigurationSessionOnCurrentJob(out jobInformation, out startRecipe);
-            return synchronization;
+            // NewDataFromDevice is raised under the queue's lock: an empty queue has delivered all.
+            var queue = (ICollection)typeof(SynchronizationManager).GetField("_deviceDataQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(synchronization);
+            while (true)
+            {
+                lock (queue)
+                {
+                    if (queue.Count == 0)
+                    {
+                        return synchronization;
+                    }
+                }
+                Thread.Sleep(10);
+            }
         }
 
         private XmlDocument DeviceFile(string name)
