@@ -1,7 +1,8 @@
 // Stand-in for the Accordion and AccordionItem controls of the layout toolkit (assembly
 // System.Windows.Controls.Layout.Toolkit) that no registry serves. Written from the program's
-// calls: an items control of expandable items of which one at a time is selected (expanded);
-// SelectedItem follows the selected item and SelectedItemsChanged reports each change.
+// calls: an items control of expandable items of which one at a time is selected (expanded), the
+// first while none has been chosen, and one always; SelectedItem follows the selected item and
+// SelectedItemsChanged reports each change.
 using System.Collections.Specialized;
 using System.Windows.Controls.Primitives;
 
@@ -38,15 +39,15 @@ namespace System.Windows.Controls
             base.PrepareContainerForItemOverride(element, item);
             var accordionItem = (AccordionItem)element;
             accordionItem.ParentAccordion = this;
-            if (accordionItem.IsSelected)
+            if (accordionItem.IsSelected || SelectedItem == null)
             {
-                OnItemSelectionChanged(accordionItem);
+                SelectedItem = item;
             }
         }
 
         /// <summary>
         /// Called by an item whose IsSelected changed: a newly selected item becomes SelectedItem
-        /// and the others are closed.
+        /// and the others are closed; the selected item closed by itself is selected again.
         /// </summary>
         internal void OnItemSelectionChanged(AccordionItem accordionItem)
         {
@@ -65,7 +66,7 @@ namespace System.Windows.Controls
             }
             else if (Equals(SelectedItem, item))
             {
-                SelectedItem = null;
+                accordionItem.IsSelected = true;
             }
         }
 
