@@ -94,6 +94,9 @@ namespace IVS_UI.Views.JobConfigurationMode
 
         public override void Dispose()
         {
+            // As the monitor view does: Unloaded comes only after the command that leaves this
+            // view has started the next session, whose job the view model must not load.
+            _viewModel.UnsubscribeFromEvents();
             AbstractTaskTreeControl.GetDomainObjectPropertyView -= OnGetDomainObjectPropertyView;
             AbstractTaskTreeControl.PropertiesViewChanged -= OnPropertiesViewChanged;
             AbstractTaskTreeControl.DragDropTool -= OnAttControlDragDropTool;

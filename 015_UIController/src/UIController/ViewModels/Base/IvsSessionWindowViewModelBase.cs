@@ -421,12 +421,20 @@ namespace UIController.ViewModels.Base
         /// <summary>
         /// A new job of the user device is loaded on the UI thread: at once when it is raised there,
         /// else handed over (the managers raise it holding their lock, which the UI thread may wait for).
+        /// No job, with no device shutdown to reconnect from, is the session ended (Disconnect)
+        /// by a command that leaves this view: the view model stops following the user device
+        /// there, so it neither loads the next session's job nor, disposed, disposes its task.
         /// </summary>
         protected void OnCurrentUserJobModelChanged(IJobBase job)
         {
             var application = Application.Current;
             if (application == null)
             {
+                return;
+            }
+            if (job == null && WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ShutdownInformation == null)
+            {
+                UnsubscribeFromGeneralEvents();
                 return;
             }
             Action load = () =>
