@@ -110,10 +110,10 @@ namespace Common
                     foreach (string uniqueDatePart in uniqueDatePartsOfExistingFileNames)
                     {
                         // Matches by Contains, so any file carrying the date text counts, and the
-                        // sort is by the text after the date, which is an ordinal string sort
-                        // where "-10.log" comes before "-2.log".
+                        // sort is by name length, then by the text after the date, so "-2.log"
+                        // comes before "-10.log".
                         IEnumerable<FileInfo> listOfFilesOnSelectedDate =
-                            FilesInLogDirectory.Where(s => s.Name.Contains(uniqueDatePart)).OrderBy(
+                            FilesInLogDirectory.Where(s => s.Name.Contains(uniqueDatePart)).OrderBy(s => s.Name.Length).ThenBy(
                             s => s.Name.Substring(LengthOfDatePartInFileName, s.Name.Length - LengthOfDatePartInFileName));
                         ReconfigureFilesOnSelectedDate(listOfFilesOnSelectedDate, uniqueDatePart, currentDatePart == uniqueDatePart);
                     }
@@ -218,7 +218,7 @@ namespace Common
 
             var FilesList = from s in FilesInLogDirectory
                             where s.Name.Contains(currentDatePart)
-                            orderby s.Name.Substring(11, s.Name.Length - LengthOfDatePartInFileName - 1)
+                            orderby s.Name.Length, s.Name.Substring(11, s.Name.Length - LengthOfDatePartInFileName - 1)
                             select s;
             _currentLogFileName = FilesList.Any() 
                 ? FilesList.Last().FullName
@@ -450,7 +450,7 @@ namespace Common
 
                 var FilesList = from s in logDirInfo.GetFiles("*.log")
                                 where s.Name.Contains(currentDatePart)
-                                orderby s.Name.Substring(LengthOfDatePartInFileName, s.Name.Length - LengthOfDatePartInFileName)
+                                orderby s.Name.Length, s.Name.Substring(LengthOfDatePartInFileName, s.Name.Length - LengthOfDatePartInFileName)
                                 select s;
 
 

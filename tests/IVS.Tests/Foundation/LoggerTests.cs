@@ -22,10 +22,10 @@ namespace IVS.Tests.Foundation
             }
         }
 
-        private string TodaysLogFile()
+        private string TodaysLogFile(int number = 1)
         {
             DateTime now = DateTime.Now;
-            return Path.Combine(_logFolder, string.Format("{0:d4}-{1:d2}-{2:d2}-1.log", now.Year, now.Month, now.Day));
+            return Path.Combine(_logFolder, string.Format("{0:d4}-{1:d2}-{2:d2}-{3}.log", now.Year, now.Month, now.Day, number));
         }
 
         [Fact]
@@ -53,6 +53,32 @@ namespace IVS.Tests.Foundation
             Assert.Contains("[" + typeof(LoggerTests).FullName + ".", text);
             Assert.Equal(new[] { logLevels.Verbose, logLevels.Error }, announced.ToArray());
             Assert.Equal("Error", logger.LogLevel);
+        }
+
+        [Fact]
+        public void Log_RollsOverPastTheNinthFileOfTheDay_InNumberOrder_AlsoWhenTrimmedAndAfterARestart()
+        {
+            ILogger logger = new Diagnostics(_logFolder).Logger;
+            // Every entry is longer than 100 characters, so each one starts a file of its own.
+            logger.Reconfigure(100, 20);
+            for (int entry = 1; entry <= 11; entry++)
+            {
+                logger.log(logLevels.Information, "entry {0}.", entry);
+            }
+
+            Assert.Equal(11, Directory.GetFiles(_logFolder).Length);
+            Assert.Contains("entry 10.", File.ReadAllText(TodaysLogFile(10)));
+            Assert.Contains("entry 11.", File.ReadAllText(TodaysLogFile(11)));
+
+            logger.Reconfigure(100, 10);
+
+            Assert.Equal(10, Directory.GetFiles(_logFolder).Length);
+            Assert.Contains("entry 2.", File.ReadAllText(TodaysLogFile(1)));
+            Assert.Contains("entry 11.", File.ReadAllText(TodaysLogFile(10)));
+
+            new Diagnostics(_logFolder).Logger.log(logLevels.Information, "entry {0}.", 12);
+
+            Assert.Contains("entry 12.", File.ReadAllText(TodaysLogFile(10)));
         }
 
         [Fact]
