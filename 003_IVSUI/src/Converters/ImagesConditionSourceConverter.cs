@@ -18,7 +18,7 @@ namespace IVS_UI.Converters
         {
             // When the collection binding is unresolved, nothing is changed and UnsetValue is
             // returned as is.
-            if (values[0] != DependencyProperty.UnsetValue)
+            if (values[0] != DependencyProperty.UnsetValue && values[1] != DependencyProperty.UnsetValue)
             {
                 // values[0] must be an ObservableCollection of IParamSetItem, and values[1] must
                 // be a boxed int holding a source value.
