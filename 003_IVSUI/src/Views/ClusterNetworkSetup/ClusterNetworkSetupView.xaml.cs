@@ -128,7 +128,7 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             {
                 double leftColumn = ((double) 320)/((double) width);
                 double width2 = (1 - leftColumn)/
-                                ((double) 2 - Convert.ToInt16(!_viewModel.IsHelpTabItemHidden));
+                                ((double) 2 - Convert.ToInt16(_viewModel.IsHelpTabItemHidden));
                 double width3 = width2;
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = double.MaxValue;
@@ -189,7 +189,7 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             {
                 double rightColumn = (double) 320/(double) width;
                 double width3 = (1 - rightColumn)/
-                                ((double) 2 - Convert.ToInt16(!_viewModel.IsOnlineDevicesPanelHidden));
+                                ((double) 2 - Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden));
                 double width4 = width3;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;

@@ -174,10 +174,10 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			//View
 			if (fullWidth <= 828) {
 				// Star values are relative weights, so they need not add up to 1. At fullWidth 800
-				// centralSize is 0.4. With help shown the divisor is 1 and commonSize is 0.6; with
-				// help hidden it is 2, giving 0.3.
+				// centralSize is 0.4. With help shown the divisor is 2 and commonSize is 0.3; with
+				// help hidden it is 1, giving 0.6.
 				double centralSize = 320d / fullWidth;
-				double screenSizesPenalty = Convert.ToInt16(!_viewModel.IsHelpTabItemHidden);
+				double screenSizesPenalty = Convert.ToInt16(_viewModel.IsHelpTabItemHidden);
 				double commonSize = (1d - centralSize) / (2 - screenSizesPenalty);
 				double leftSize = commonSize;
 				double rightSize = commonSize;
@@ -237,7 +237,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 
 			if (fullWidth <= 828) {
 				double centralSize = 320d / fullWidth;
-				double screenSizesPenalty = Convert.ToInt16(!_viewModel.IsOnlineDevicesPanelHidden);
+				double screenSizesPenalty = Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden);
 				double commonSize = (1d - centralSize) / (2 - screenSizesPenalty);
 				double leftSize = commonSize;
 				double rightSize = commonSize;

@@ -299,10 +299,10 @@ namespace IVS_UI.Views.MonitorMode {
             double centerOld = CentralColumn.ActualWidth;
 
             // At 800 px the center factor is 0.4; with the right panel open, left and right each
-            // get 0.6, and with it hidden the left gets 0.3.
+            // get 0.3, and with it hidden the left gets 0.6.
             if (whole <= 828) {
                 double width = 320 / whole;
-                double tmpSize = (1 - width) / (2 - Convert.ToInt16(!_viewModel.IsControlTabItemHidden));
+                double tmpSize = (1 - width) / (2 - Convert.ToInt16(_viewModel.IsControlTabItemHidden));
                 double rightNew = tmpSize;
 
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
@@ -356,7 +356,7 @@ namespace IVS_UI.Views.MonitorMode {
             if (width <= 828)
             {
                 var centerNew = 320 / width;
-                var tmpSize = (1 - centerNew) / (2 - Convert.ToInt16(!_viewModel.IsJobTabItemHidden));
+                var tmpSize = (1 - centerNew) / (2 - Convert.ToInt16(_viewModel.IsJobTabItemHidden));
                 var rightNew = tmpSize;
 
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
