@@ -52,9 +52,9 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			SizeChanged += MainWindow_SizeChanged;
 			uxAccordion.SelectedItemsChanged += uxAccordion_SelectedItemsChanged;
 						
-			// Hooked on the accordion itself, so e.NewValue in the handler is the accordion's
+			// Hooked on the serial-port item, so e.NewValue in the handler is the item's
 			// visibility.
-			uxAccordion.IsVisibleChanged += SerialPortAccordionItem_OnIsVisibleChanged;
+			SerialPortAccordionItem.IsVisibleChanged += SerialPortAccordionItem_OnIsVisibleChanged;
 		}
 
 		/// <summary>
@@ -415,7 +415,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			webBrowser.DataContext = null;
 			webBrowser.Dispose();
 			browserContentControl.Content = null;
-			uxAccordion.IsVisibleChanged -= SerialPortAccordionItem_OnIsVisibleChanged;
+			SerialPortAccordionItem.IsVisibleChanged -= SerialPortAccordionItem_OnIsVisibleChanged;
 			_viewModel.Dispose();
 		}
 
@@ -438,7 +438,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 				SerialPortAccordionItem.MaxHeight = uxAccordion.ActualHeight -
 					(uxAccordion.Items.Cast<AccordionItem>().Count(item => item.Visibility == Visibility.Visible) - 2) * 26 - 8;
 			} else {
-				// While the accordion is hidden, the serial list is held at zero height.
+				// While the serial item is hidden, the serial list is held at zero height.
 				SerialPortAccordionItem.MaxHeight = 0;
 			}
 		}
