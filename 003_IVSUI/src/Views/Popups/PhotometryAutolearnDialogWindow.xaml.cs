@@ -42,6 +42,7 @@ namespace IVS_UI.Views.Popups
 
         private void OnPopupUnloaded(object sender, RoutedEventArgs e)
         {
+            PhotometryAutolearnDialogWindowViewModel.Current.RequestClose -= Close;
             var ivsPopupViewModelBase = (this.DataContext as IvsPopupViewModelBase);
             if (ivsPopupViewModelBase != null)
             {
