@@ -238,10 +238,13 @@ namespace DomainObjects.Base
             // Clears the previous selection so only values present in the element remain checked.
             if (Set.Any(setItem => setItem.State))
             {
+                var minOccurence = ParamMinOccurence;
+                ParamMinOccurence = 0;
                 foreach (IParamSetItem item in Set)
                 {
                     item.State = false;
                 }
+                ParamMinOccurence = minOccurence;
             }
 
             XmlNodeList paramSetItems = element.SelectNodes("value");
