@@ -67,10 +67,10 @@ namespace Common.Helpers.ContainerAccessor
 
         public object ResolveExternalTypeHelper(Type itemType)
         {
-            // GetMethod by name alone throws AmbiguousMatchException here because three overloads
+            // The overload is selected by its parameter types because three overloads
             // are named ResolveExternalType.
-            MethodInfo method=typeof (ContainerAccessor).GetMethod("ResolveExternalType").MakeGenericMethod(itemType);
-            return method.Invoke(this, null);
+            MethodInfo method=typeof (ContainerAccessor).GetMethod("ResolveExternalType", new[] { typeof(XmlSchema) }).MakeGenericMethod(itemType);
+            return method.Invoke(this, new object[] { null });
         }
 
         /// <summary>
