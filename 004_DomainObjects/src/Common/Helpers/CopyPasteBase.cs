@@ -112,10 +112,10 @@ namespace Common.Helpers
                 var iCloneType = info.FieldType.GetInterface("ICloneable", true);
                 if (iCloneType != null)
                 {
-                    // A public field whose type is ICloneable must hold a value here, since Clone
-                    // is called on it directly.
+                    // A public field whose type is ICloneable is cloned when it holds a value; a
+                    // null value stays null.
                     var cln = (ICloneable)info.GetValue(this);
-                    members[count].SetValue(cl, cln.Clone());
+                    members[count].SetValue(cl, cln != null ? cln.Clone() : null);
                 }
                 else
                 {
@@ -123,7 +123,7 @@ namespace Common.Helpers
                 }
 
                 var iEnumerableType = info.FieldType.GetInterface("IEnumerable", true);
-                if (iEnumerableType != null)
+                if (iEnumerableType != null && info.GetValue(this) != null)
                 {
                     var enm = (IEnumerable)info.GetValue(this);
 
@@ -133,9 +133,9 @@ namespace Common.Helpers
                     var insex = 0;
                     if (iListType != null)
                     {
-                        // The copy's list already holds the value set above. Each cloneable
-                        // element is replaced at the same index, so the list keeps its length and
-                        // order.
+                        // The copy's list holds the value set above, or its own copy of the list
+                        // when that value is shared with this element. Each cloneable element is
+                        // replaced at the same index, so the list keeps its length and order.
                         var list = (IList)members[count].GetValue(cl);
                         foreach (var item in enm)
                         {
@@ -143,6 +143,13 @@ namespace Common.Helpers
                             if (iCloneType != null)
                             {
                                 var cln = (ICloneable)item;
+                                if (ReferenceEquals(list, enm))
+                                {
+                                    list = (IList)Activator.CreateInstance(enm.GetType());
+                                    foreach (var element in enm)
+                                        list.Add(element);
+                                    members[count].SetValue(cl, list);
+                                }
                                 list[insex] = cln.Clone();
                             }
                             insex++;
