@@ -89,9 +89,10 @@ namespace DomainObjects.CrossConditionRules
             string NoAndRulesXpath = null;
             Type NoAndRulesRuleType = null;
             bool? noAndRulesVisibilityOnly = null;
-            // This runs even when AND groups exist, so empty top-level lists still reach the final
-            // else branch of the overload and throw.
-            CheckExtractRuleTypeAndXPath(HideRulesSet, EnableRulesSet, RangeRulesSet, ChooseRulesSet, out NoAndRulesRuleType, out NoAndRulesXpath, out noAndRulesVisibilityOnly);
+            // When AND groups exist and all top-level lists are empty, this is skipped so the
+            // overload's all-empty rejection does not apply.
+            if (!AndRulesSet.Any() || HideRulesSet.Any() || EnableRulesSet.Any() || RangeRulesSet.Any() || ChooseRulesSet.Any())
+                CheckExtractRuleTypeAndXPath(HideRulesSet, EnableRulesSet, RangeRulesSet, ChooseRulesSet, out NoAndRulesRuleType, out NoAndRulesXpath, out noAndRulesVisibilityOnly);
 
             // Top-level lists are compared only when at least one of them is non-empty. Otherwise
             // the AND group result stands alone.

@@ -54,6 +54,15 @@ namespace IVS.Tests.Domain
     <xs:element name='speed' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='speed'/><solverel:default value='100'/></xs:appinfo></xs:annotation></xs:element>
     <xs:element name='target' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='target'/><solverel:default value='0'/></xs:appinfo></xs:annotation></xs:element>
     <xs:element name='level' type='paramEnumLevel'><xs:annotation><xs:appinfo><solverel:translationid value='level'/><solverel:default value='0'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='channel' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='channel'/>
+      <solverel:default value='0'/>
+      <solverel:ROrRuleType>
+        <solverel:RAndRuleType><solverel:RHideRuleType_2 affected='../label' affecting='.' affectingrange='V1' rangeoperator='in value range'/></solverel:RAndRuleType>
+        <solverel:RAndRuleType><solverel:RHideRuleType_2 affected='../label' affecting='.' affectingrange='V2' rangeoperator='in value range'/></solverel:RAndRuleType>
+      </solverel:ROrRuleType>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='label' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='label'/></xs:appinfo></xs:annotation></xs:element>
   </xs:sequence></xs:complexType>
   <xs:complexType name='paramInt_s32'><xs:sequence><xs:element name='value' type='xs:int'/></xs:sequence></xs:complexType>
   <xs:complexType name='paramString'><xs:sequence><xs:element name='value' type='xs:string' minOccurs='0'/></xs:sequence></xs:complexType>
@@ -152,6 +161,16 @@ namespace IVS.Tests.Domain
             Int("mode").Value = 1;
             Int("maximum").Value = 11;
             Assert.Equal(VisibilityState.Enabled, Param("note").VisibilityState);
+        }
+
+        [Fact]
+        public void OrRuleOfAndGroupsOnly_HidesItsTargetWhileOneGroupHolds()
+        {
+            Int("channel").Value = 2;
+            Assert.Equal(VisibilityState.Not_visible, Param("label").VisibilityState);
+
+            Int("channel").Value = 0;
+            Assert.Equal(VisibilityState.Enabled, Param("label").VisibilityState);
         }
 
         [Fact]
