@@ -90,7 +90,7 @@ namespace DomainObjects.CrossConditionRules
         foreach (ICrossConditionRule rule in this.RuleSet.RulesList)
         {
           bool validAffectedParam = false;
-          foreach (IParam affParams in _affectedParams)
+          foreach (IParam affParams in this.AffectedParams)
           {
             if (rule.AffectedParams.Contains(affParams))
               validAffectedParam = true;
