@@ -190,7 +190,7 @@ namespace DomainObjects.CrossConditionRules
                 }
                 else if (currentAndRule != null)
                 {
-                    (currentAndRule.HideRulesSet.First() as BaseInterfaces.CrossConditionRules.ICrossConditionRule).Execute(out affectedParams);
+                    (AndRulesSet.Last(s => s.HideRulesSet.Any()).HideRulesSet.First() as BaseInterfaces.CrossConditionRules.ICrossConditionRule).Execute(out affectedParams);
                     return;
                 }
             }
@@ -228,7 +228,7 @@ namespace DomainObjects.CrossConditionRules
                 }
                 else if (currentAndRule != null)
                 {
-                    (currentAndRule.EnableRulesSet.First() as BaseInterfaces.CrossConditionRules.ICrossConditionRule).Execute(out affectedParams);
+                    (AndRulesSet.Last(s => s.EnableRulesSet.Any()).EnableRulesSet.First() as BaseInterfaces.CrossConditionRules.ICrossConditionRule).Execute(out affectedParams);
                     return;
                 }
             }
@@ -251,10 +251,10 @@ namespace DomainObjects.CrossConditionRules
                     // because Aggregate starts from true.
                     if (ar.ChooseRulesSet.Aggregate(true, (current, chooseRule) => current && chooseRule.CheckSetToChoose(affectingNode)))
                     {
-                        // Applies the first choose rule of this object, or of the first "and"
-                        // group, not the rule of the group that matched; the groups are expected
-                        // to share one affected target.
-                        IChooseRuleBase crb = ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First().ChooseRulesSet.First();
+                        // Applies the first choose rule of the group that matched; an empty group
+                        // falls back to the first choose rule of this object, or of the first
+                        // "and" group holding one.
+                        IChooseRuleBase crb = ar.ChooseRulesSet.FirstOrDefault() ?? (ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First(s => s.ChooseRulesSet.Any()).ChooseRulesSet.First());
                         crb.ApplySetToChooseRule(affectingNode, true);
                         affectedParams = new List<IParam>((crb as GeneralRulesManager.CrossConditionRules.ChooseRule).AffectedParamsChanged);
                         return;
@@ -263,7 +263,7 @@ namespace DomainObjects.CrossConditionRules
 
                 // No rule matched: apply with false so the target returns to its unrestricted
                 // state.
-                IChooseRuleBase chooseRule2 = ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First().ChooseRulesSet.First();
+                IChooseRuleBase chooseRule2 = ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First(s => s.ChooseRulesSet.Any()).ChooseRulesSet.First();
                 chooseRule2.ApplySetToChooseRule(affectingNode, false);
                 affectedParams = new List<IParam>((chooseRule2 as GeneralRulesManager.CrossConditionRules.ChooseRule).AffectedParamsChanged);
             }
@@ -285,9 +285,9 @@ namespace DomainObjects.CrossConditionRules
                     // An empty group counts as matching, as in the choose branch above.
                     if (ar.RangeRulesSet.Aggregate(true, (current, rangeRule) => current && rangeRule.CheckRangeRule(affectingNode)))
                     {
-                        // As with choose rules, the first range rule is applied rather than the
-                        // one from the matching group.
-                        IRangeRuleBase rrb = RangeRulesSet.Any() ? RangeRulesSet.First() : AndRulesSet.First().RangeRulesSet.First();
+                        // As with choose rules, the first range rule of the matching group is
+                        // applied.
+                        IRangeRuleBase rrb = ar.RangeRulesSet.FirstOrDefault() ?? (RangeRulesSet.Any() ? RangeRulesSet.First() : AndRulesSet.First(s => s.RangeRulesSet.Any()).RangeRulesSet.First());
                         rrb.ApplyRangeRule(affectingNode, true);
                         affectedParams = new List<IParam>((rrb as GeneralRulesManager.CrossConditionRules.RangeRule).AffectedParamsChanged);
                         return;
@@ -296,7 +296,7 @@ namespace DomainObjects.CrossConditionRules
 
                 // Fallback when nothing matched; applying with false undoes any range limit set
                 // before.
-                IRangeRuleBase rangeRule2 = RangeRulesSet.Any() ? RangeRulesSet.First() : AndRulesSet.First().RangeRulesSet.First();
+                IRangeRuleBase rangeRule2 = RangeRulesSet.Any() ? RangeRulesSet.First() : AndRulesSet.First(s => s.RangeRulesSet.Any()).RangeRulesSet.First();
                 rangeRule2.ApplyRangeRule(affectingNode, false);
                 affectedParams = new List<IParam>((rangeRule2 as GeneralRulesManager.CrossConditionRules.RangeRule).AffectedParamsChanged);
             }

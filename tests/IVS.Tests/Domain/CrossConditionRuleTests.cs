@@ -63,6 +63,15 @@ namespace IVS.Tests.Domain
       </solverel:ROrRuleType>
     </xs:appinfo></xs:annotation></xs:element>
     <xs:element name='label' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='label'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='zoom' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='zoom'/>
+      <solverel:default value='0'/>
+      <solverel:ROrRuleType>
+        <solverel:RCondRangeRuleType affected='../focus' affectingleft='.' affectingright='V1' condoperator='EQ' rangeoperator='in value range' range='V10:V20'/>
+        <solverel:RAndRuleType><solverel:RCondRangeRuleType affected='../focus' affectingleft='.' affectingright='V2' condoperator='EQ' rangeoperator='in value range' range='V30:V40'/></solverel:RAndRuleType>
+      </solverel:ROrRuleType>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='focus' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='focus'/><solverel:default value='100'/></xs:appinfo></xs:annotation></xs:element>
   </xs:sequence></xs:complexType>
   <xs:complexType name='paramInt_s32'><xs:sequence><xs:element name='value' type='xs:int'/></xs:sequence></xs:complexType>
   <xs:complexType name='paramString'><xs:sequence><xs:element name='value' type='xs:string' minOccurs='0'/></xs:sequence></xs:complexType>
@@ -171,6 +180,15 @@ namespace IVS.Tests.Domain
 
             Int("channel").Value = 0;
             Assert.Equal(VisibilityState.Enabled, Param("label").VisibilityState);
+        }
+
+        [Fact]
+        public void OrRule_AppliesTheRangeOfTheAndGroupThatHolds()
+        {
+            Int("zoom").Value = 2;
+
+            Assert.Equal(30, Param("focus").MinValue);
+            Assert.Equal(40, Param("focus").MaxValue);
         }
 
         [Fact]
