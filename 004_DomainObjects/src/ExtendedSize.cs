@@ -134,9 +134,10 @@ namespace DomainObjects
                 }
                 else
                 {
-                    // In range, the value is floored to even. Example: 77 gives 76. Negative odd
-                    // values round toward zero.
+                    // In range, the value is floored to even, and raised by one step if that falls
+                    // below MinWidth. Example: 77 gives 76. Negative odd values round toward zero.
                     int temp = value - (value % SIZE_STEP);
+                    temp = temp < parent.MinWidth ? temp + SIZE_STEP : temp;
                     _width = temp;
                 }
 
@@ -194,6 +195,7 @@ namespace DomainObjects
                 else
                 {
                     int temp = value - (value % SIZE_STEP);
+                    temp = temp < parent.MinHeight ? temp + SIZE_STEP : temp;
                     _height = temp;
                 }
 
