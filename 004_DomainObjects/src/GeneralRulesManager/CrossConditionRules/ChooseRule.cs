@@ -211,18 +211,18 @@ namespace GeneralRulesManager.CrossConditionRules
                     result = !rightValue.Contains(leftValue);
                     break;
                 case ConditionOperators.LT:
-                    // Ordering operators compare only against the first list entry and throw if
+                    // Ordering operators compare only against the first list entry and are false if
                     // the list is empty; for "V5,9" with GT, a left value of 7 is true.
-                    result = leftValue < rightValue[0];
+                    result = rightValue.Any() && leftValue < rightValue[0];
                     break;
                 case ConditionOperators.LET:
-                    result = leftValue <= rightValue[0];
+                    result = rightValue.Any() && leftValue <= rightValue[0];
                     break;
                 case ConditionOperators.GT:
-                    result = leftValue > rightValue[0];
+                    result = rightValue.Any() && leftValue > rightValue[0];
                     break;
                 case ConditionOperators.GET:
-                    result = leftValue >= rightValue[0];
+                    result = rightValue.Any() && leftValue >= rightValue[0];
                     break;
                 // NULL always yields true, so the affected items take the true values whatever the
                 // left value is.
@@ -264,7 +264,7 @@ namespace GeneralRulesManager.CrossConditionRules
                 {
                     // An integer parameter takes only the first value of the list and is reported
                     // only when its value actually changes.
-                    if (affectedItem is IParam<int> && (affectedItem as IParam<int>).Value != valueSetLeft.First())
+                    if (affectedItem is IParam<int> && valueSetLeft.Any() && (affectedItem as IParam<int>).Value != valueSetLeft.First())
                     {
                         (affectedItem as IParam<int>).Value = valueSetLeft.First();
                         AffectedParamsChanged.Add(affectedItem as IParam);
