@@ -72,6 +72,18 @@ namespace IVS.Tests.Domain
       </solverel:ROrRuleType>
     </xs:appinfo></xs:annotation></xs:element>
     <xs:element name='focus' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='focus'/><solverel:default value='100'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='codelength' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='codelength'/>
+      <solverel:default value='6'/>
+      <solverel:RCmpRuleType left='../code' right='.' operator='eq'/>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='code' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='code'/><solverel:default value='ABCDEF'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='alias' type='paramString'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='alias'/>
+      <solverel:default value='a'/>
+      <solverel:RCmpRuleType left='../nickname' right='.' operator='neq'/>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='nickname' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='nickname'/><solverel:default value='b'/></xs:appinfo></xs:annotation></xs:element>
   </xs:sequence></xs:complexType>
   <xs:complexType name='paramInt_s32'><xs:sequence><xs:element name='value' type='xs:int'/></xs:sequence></xs:complexType>
   <xs:complexType name='paramString'><xs:sequence><xs:element name='value' type='xs:string' minOccurs='0'/></xs:sequence></xs:complexType>
@@ -159,6 +171,23 @@ namespace IVS.Tests.Domain
 
             Int("maximum").Value = 40;
             Assert.Equal(3, Int("minimum").Value);
+        }
+
+        [Fact]
+        public void CompareRule_CutsAStringToTheLengthItMustEqual()
+        {
+            Int("codelength").Value = 4;
+
+            Assert.Equal("ABCD", ((IParam<string>)_job["code"]).Value);
+        }
+
+        [Fact]
+        public void CompareRule_LeavesTwoEmptyStringsThatMustDifferAsTheyAre()
+        {
+            ((IParam<string>)_job["nickname"]).Value = "";
+            ((IParam<string>)_job["alias"]).Value = "";
+
+            Assert.Equal("", ((IParam<string>)_job["nickname"]).Value);
         }
 
         [Fact]

@@ -139,10 +139,10 @@ namespace GeneralRulesManager.CrossConditionRules
                         }
                         break;
                     case ConditionOperators.NEQ:
-                        if (affectedStr.Value == rightItemStr.Value)
+                        if (affectedStr.Value == rightItemStr.Value && affectedStr.Value.Length > 0)
                         {
                             // Dropping the last character makes the values unequal. An empty value
-                            // here makes Substring throw, since the length would be -1.
+                            // cannot be shortened and is left as it is.
                             affectedStr.Value = affectedStr.Value.Substring(0, affectedStr.Value.Length - 1);
 
                             if (affected != startElement)
@@ -155,9 +155,8 @@ namespace GeneralRulesManager.CrossConditionRules
                         if (affectedStr.Value.Length >= rightItemStr.Value.Length)
                         {
                             // Cuts the value to one less than the right length, e.g. right "abcd"
-                            // (4) leaves "abc". A right value of "" makes the length -1 and
-                            // Substring throws.
-                            affectedStr.Value = affectedStr.Value.Substring(0, rightItemStr.Value.Length - 1);
+                            // (4) leaves "abc". A right value of "" leaves an empty value.
+                            affectedStr.Value = affectedStr.Value.Substring(0, Math.Max(0, rightItemStr.Value.Length - 1));
 
                             if (affected != startElement)
                             {
@@ -313,10 +312,13 @@ namespace GeneralRulesManager.CrossConditionRules
                     case ConditionOperators.NULL:
                         break;
                     case ConditionOperators.EQ:
-                        // Only pads. A string longer than the target is still flagged as modified
-                        // but is left unchanged.
+                        // Pads a shorter string and cuts a longer one to the target length.
                         if (affectedStr.Value.Length != rightItemInt.Value)
                         {
+                            if (affectedStr.Value.Length > rightItemInt.Value)
+                            {
+                                affectedStr.Value = affectedStr.Value.Substring(0, Math.Max(0, rightItemInt.Value));
+                            }
                             while (affectedStr.Value.Length < rightItemInt.Value)
                             {
                                 affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
@@ -325,7 +327,7 @@ namespace GeneralRulesManager.CrossConditionRules
                         }
                         break;
                     case ConditionOperators.NEQ:
-                        if (affectedStr.Value.Length == rightItemInt.Value)
+                        if (affectedStr.Value.Length == rightItemInt.Value && affectedStr.Value.Length > 0)
                         {
                             affectedStr.Value = affectedStr.Value.Substring(0, affectedStr.Value.Length - 1);
                             someParamHasBeenModified = true;
@@ -335,8 +337,8 @@ namespace GeneralRulesManager.CrossConditionRules
                         if (affectedStr.Value.Length >= rightItemInt.Value)
                         {
                             // Cuts to one less than the bound, e.g. 5 gives 4 characters. A bound
-                            // of 0 makes Substring throw.
-                            affectedStr.Value = affectedStr.Value.Substring(0, rightItemInt.Value - 1);
+                            // of 0 leaves an empty string.
+                            affectedStr.Value = affectedStr.Value.Substring(0, Math.Max(0, rightItemInt.Value - 1));
                             someParamHasBeenModified = true;
                         }
                         break;
