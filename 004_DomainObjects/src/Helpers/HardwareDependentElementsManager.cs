@@ -158,9 +158,8 @@ namespace DomainObjects.Helpers
                 task.HardwareDependentElementsIdentifiers.Add(new HardwareDependentElementIdentifier((child as IHardwareDependentElement).PhysicalId, child.GetType()));
             }
 
-            // Assumes every child node is an XmlElement; a text or comment node would make the
-            // cast yield null.
-            foreach (var c in (child as XmlElement).ChildNodes)
+            // Every child is an XmlNode; text or comment nodes simply have no children to walk.
+            foreach (var c in (child as XmlNode).ChildNodes)
             {
                 AddIfDependent(c, task);
             }
