@@ -76,9 +76,9 @@ namespace DomainObjects
             get { return _value; }
             set
             {
-                // Length bounds apply only to string parameters whose current value is non-null. A
-                // value outside MinValue..MaxValue is silently dropped, with no event raised.
-                if ((this is IParam<string>) && (this as IParam<string>).Value != null)
+                // Length bounds apply only to string parameters whose current and new values are
+                // non-null. A value outside MinValue..MaxValue is silently dropped, with no event raised.
+                if ((this is IParam<string>) && (this as IParam<string>).Value != null && value != null)
                 {
                     // The length is measured by CharsCount, so Base64 text counts by its decoded
                     // bytes. "QUJD" is 4 chars but counts as 3.
