@@ -582,11 +582,11 @@ namespace DomainObjects.PluginObjects
                 var inputEvent = InputEvents.FirstOrDefault(s => s.RefKey == (child as InputType).ParamId);
                 if (inputEvent == null)
                 {
-                    // For inputs, Key is set to ParamId. When an existing event is refreshed
-                    // below, Key is set to InputType.Key instead.
+                    // For inputs, Key is set to InputType.Key, the same as when an existing
+                    // event is refreshed below.
                     inputEvent = new InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                         {
-                            Key = (child as InputType).ParamId,
+                            Key = (child as InputType).Key,
                             EventName = (child as InputType).TranslationId,
                             RefKey = (child as InputType).ParamId
                         };

@@ -228,7 +228,7 @@ namespace DomainObjects.PluginObjects
                     int rcount = (InputEvents.Any() ? 1 : 0) + (ChannelEvents.Any() ? 1 : 0);
                     inputLevelTypes = new InputLevelType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };

@@ -317,7 +317,7 @@ namespace DomainObjects.PluginObjects
                     // добавляем событие ( не создаем IO связь )
                     noUsedCurrentEvent = new InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };

@@ -640,7 +640,7 @@ namespace DomainObjects.PluginObjects
                 if (type == null)
                 {
                     InputEventType inputEventType1 = new InputEventType(this.OwnerDocument as IExtendedXmlDocument, base._baseSchema);
-                    inputEventType1.Key = (child as InputType).ParamId;
+                    inputEventType1.Key = (child as InputType).Key;
                     inputEventType1.EventName = (child as InputType).TranslationId;
                     inputEventType1.RefKey = (child as InputType).ParamId;
                     type = inputEventType1;

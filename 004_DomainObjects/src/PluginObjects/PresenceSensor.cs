@@ -266,7 +266,7 @@ namespace DomainObjects.PluginObjects
 
                     found = new InputRef((this.OwnerDocument as IExtendedXmlDocument), _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };

@@ -27,12 +27,10 @@ namespace DomainObjects.PluginObjects
 
                 if (searchedEvent == null)
                 {
-                    // Key is set from ParamId here, but the update branch below sets Key from the
-                    // input's Key. An input whose Key differs from its ParamId therefore changes
-                    // key on its second add.
+                    // Key is set from the input's Key, the same as in the update branch below.
                     searchedEvent = new DomainObjects.PluginObjects.Events.InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };

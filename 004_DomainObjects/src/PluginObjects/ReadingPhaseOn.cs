@@ -333,7 +333,7 @@ namespace DomainObjects.PluginObjects
                     IInputEvtType newChild =
                         new InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                             {
-                                Key = (child as InputType).ParamId,
+                                Key = (child as InputType).Key,
                                 EventName = (child as InputType).TranslationId,
                                 RefKey = (child as InputType).ParamId
                             };

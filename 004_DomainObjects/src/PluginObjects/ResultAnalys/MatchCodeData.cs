@@ -182,7 +182,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
 
                     // Initialize new event
                     eventItem = new InputLevelType("matchcodeinputreference", OwnerDocument as IExtendedXmlDocument, _baseSchema) ;
-                    eventItem.Key = ( child as InputType ).ParamId;
+                    eventItem.Key = ( child as InputType ).Key;
                     eventItem.EventName = ( child as InputType ).TranslationId;
                     eventItem.RefKey = ( child as InputType ).ParamId;
 
