@@ -320,7 +320,7 @@ namespace DomainObjects.PluginObjects
                 // A full target rejects any tool. A filter also brings its subtree. Example: if
                 // the target holds 7 tools and the filter has 3 descendants, totalTools is 4, and
                 // 7 + 4 = 11 > 10, so the move is rejected.
-                if (((IIarTreeItemType)newParent).ImageProcessingTools.Count == 10)
+                if (((IIarTreeItemType)newParent).ImageProcessingTools == null || ((IIarTreeItemType)newParent).ImageProcessingTools.Count == 10)
                 {
                     return;
                 }
@@ -534,7 +534,11 @@ namespace DomainObjects.PluginObjects
                 return new Filter("imageprocessingtool", (IExtendedXmlDocument)this.OwnerDocument, this._baseSchema, searchingsymbology);
             }
 
-            ((ipt.SetupParameters as IChoiceItem).Item as ISetupParameter).SupportedParentItems.Add(typeof(IImageAcquisitionRecipeType).Name, (uint)int.MaxValue);
+            if (ipt != null)
+            {
+                ((ipt.SetupParameters as IChoiceItem).Item as ISetupParameter).SupportedParentItems.Add(typeof(IImageAcquisitionRecipeType).Name, (uint)int.MaxValue);
+            }
+
             return ipt;
         }
 
