@@ -566,14 +566,20 @@ namespace DomainObjects.PluginObjects
             if (child is InputType)
             {
                 IInputLevelType inputLevelTypes = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(inputLevelTypes);
+                if (inputLevelTypes != null)
+                {
+                    RemoveEvent(inputLevelTypes);
+                }
                 OnInputsContextChanged();
             }
 
-            if (child is ChannelEventType)
+            if (child is IChannel || child is IFieldbus)
             {
-                IChannelEvtType channelEvents = ChannelEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(channelEvents);
+                IChannelEvtType channelEvents = ChannelEvents.FirstOrDefault(s => s.RefKey == (child as DomainObjectBase).ParamId);
+                if (channelEvents != null)
+                {
+                    RemoveEvent(channelEvents);
+                }
                 OnChannelsContextChanged();
             }
         }

@@ -437,9 +437,11 @@ namespace DomainObjects.PluginObjects
             {
                 // проверяем , есть ли в этой задаче уже событие с таким именем
                 var noUsedCurrentEvent = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                // Calls the IEvent overload; when no event refers to the input, a null is passed
-                // and throws when its handlers are detached.
-                RemoveEvent(noUsedCurrentEvent);
+                // Calls the IEvent overload only when an event refers to the input.
+                if (noUsedCurrentEvent != null)
+                {
+                    RemoveEvent(noUsedCurrentEvent);
+                }
 
                 ManageInputDebouncingTimeForRemovedEvent(child as IInputType);
                 OnInputsContextChanged();

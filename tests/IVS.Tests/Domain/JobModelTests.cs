@@ -90,6 +90,25 @@ namespace IVS.Tests.Domain
             Assert.Empty(reloaded.Channels.TcpServerChannels);
         }
 
+        /// <summary>
+        /// A channel taken off an att group (the connection deleted on the operating mode canvas,
+        /// DesignerCanvas.RemoveConnection) is no longer the group's trigger.
+        /// </summary>
+        [Fact]
+        public void ChannelTakenOffAnAttGroup_IsNoLongerItsTrigger()
+        {
+            var task = (Task)Load(TestJob.Xml()).Task;
+            var group = (AttGroups)task.OperatingMode.GeneralSettings.AttGroups.Single();
+            var tcpServer = task.Channels.TcpServerChannels.Single();
+            Assert.Equal(tcpServer.ParamId, group.ChannelEvents.Single().RefKey);
+            // A group always has a trigger: it falls back to another channel.
+            Assert.NotNull(task.AddChannel("udpclientchannel"));
+
+            group.RemoveEvent(tcpServer);
+
+            Assert.DoesNotContain(tcpServer.ParamId, group.ChannelEvents.Select(channelEvent => channelEvent.RefKey));
+        }
+
         [Fact]
         public void AddedRecipe_IsDeletedAgain_AndTheTaskDisposesWhenTheViewCloses()
         {

@@ -226,7 +226,8 @@ namespace DomainObjects.PluginObjects.ResultAnalys
                 // Remove event associated to the input
                 var eventItem = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
 
-                RemoveEvent(eventItem);
+                if (eventItem != null)
+                    RemoveEvent(eventItem);
                 OnInputsContextChanged();
             }
         }
