@@ -374,14 +374,14 @@ namespace DomainObjects.PluginObjects.Channels
             }
 
             // This collection and the HID one below are null when the document has no such entry.
-            // A channel of either type would then hit a null reference here.
-            if (channelType is IIdNetChannelType && (channelType.MaxOccurs > this.IdNetChannels.Count && !this.IdNetChannels.Contains(channelType)))
+            // A channel of either type is then refused.
+            if (channelType is IIdNetChannelType && this.IdNetChannels != null && (channelType.MaxOccurs > this.IdNetChannels.Count && !this.IdNetChannels.Contains(channelType)))
             {
                 this.IdNetChannels.Add((IIdNetChannelType)channelType);
                 success = true;
             }
 
-            if (channelType is IHidChannelType && (channelType.MaxOccurs > this.HidChannels.Count && !this.HidChannels.Contains(channelType)))
+            if (channelType is IHidChannelType && this.HidChannels != null && (channelType.MaxOccurs > this.HidChannels.Count && !this.HidChannels.Contains(channelType)))
             {
                 this.HidChannels.Add((IHidChannelType)channelType);
                 success = true;
