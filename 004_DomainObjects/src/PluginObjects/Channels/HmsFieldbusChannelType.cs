@@ -261,6 +261,11 @@ namespace DomainObjects.PluginObjects.Channels
                 (_params["outputexchangeareasize"] as IParam<int>).Value = (int)(_params["outputexchangeareasize"] as IParam<int>).MinValue;
             }
 
+            if ((_params["outputexchangeareasize"] as Param<int>).MaxValue < (_params["outputexchangeareasize"] as Param<int>).Value)
+            {
+                (_params["outputexchangeareasize"] as Param<int>).Value = (int)(_params["outputexchangeareasize"] as Param<int>).MaxValue;
+            }
+
             // Output is cut to whatever the combined limit leaves after input. Example: type 5,
             // input 56 leaves at most 8 for output.
             if (_maxInputPlusOutputExchange[FieldbusType] - (_params["inputexchangeareasize"] as Param<int>).Value < (_params["outputexchangeareasize"] as IParam<int>).Value)
