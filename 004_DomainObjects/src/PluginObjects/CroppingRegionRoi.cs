@@ -200,6 +200,7 @@ namespace DomainObjects.PluginObjects
             // Sets the size to the full sensor; the location is not reset.
             Size.Height = acquisitionSensor.Height;
             Size.Width = acquisitionSensor.Width;
+            RecalculateRoiBounds();
         }
         #endregion
 
