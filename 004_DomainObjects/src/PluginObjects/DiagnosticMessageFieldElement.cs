@@ -111,13 +111,14 @@ namespace DomainObjects.PluginObjects
                 {
                     // The XPath must be set before appending so the new item reports the right
                     // path.
+                    _fieldTypeElementName = ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;
                     SetItemsXpath();
                     AppendChild(Item as XmlElement);
                 }
 
                 // Keeps the element name in step with the item type; the name setter then finds a
                 // matching item and does not recreate it.
-                if (FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
+                if (_fieldTypeItem != null && FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
                 {
                     FieldTypeElementName =
                         ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;

@@ -117,13 +117,14 @@ namespace DomainObjects.PluginObjects.OutputDataformat
             {
                // The XPath is set before appending so the new child already carries its final
                // path.
+               _fieldTypeElementName = ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;
                SetItemsXpath();
                AppendChild((Item as XmlElement));
             }
 
             // The item's concrete type must have an entry in ItemTypeDictionary; First throws
-            // otherwise, and also when the item is null.
-            if (FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
+            // otherwise. A null item is skipped.
+            if (_fieldTypeItem != null && FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
             {
                FieldTypeElementName = ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;
             }

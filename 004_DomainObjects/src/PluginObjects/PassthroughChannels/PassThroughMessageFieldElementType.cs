@@ -106,9 +106,9 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                     AppendChild(Item as XmlElement);
                 }
 
-                // Looks up the element name by concrete type; assigning null throws here, and a
+                // Looks up the element name by concrete type; a null item is skipped, and a
                 // type not in _itemTypeDictionary makes First throw.
-                if (FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
+                if (_fieldTypeItem != null && FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
                     FieldTypeElementName = ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;
 
                 AddSubscription(_fieldTypeItem);
