@@ -171,12 +171,13 @@ namespace DomainObjects.PluginObjects
 
                 InputsContext = new ObservableCollection<IInputType>(task.Inputs);
 
-                // Index of the first checked item, or the item count when none is checked, which
-                // is out of range for task.Inputs. The index matches task.Inputs only while no
-                // input is collapsed, because collapsed inputs get no item.
-                int index = InputEventItems.TakeWhile(outputEventItem => !outputEventItem.IsChecked).Count();
-
-                IInputType input = task.Inputs[index];
+                // The input of the first checked item; nothing is hidden when no item is checked.
+                var checkedItem = InputEventItems.FirstOrDefault(outputEventItem => outputEventItem.IsChecked);
+                IInputType input = checkedItem == null ? null : checkedItem.Item as IInputType;
+                if (input == null)
+                {
+                    return;
+                }
 
                 if (input.ContainsKey("debouncingtime"))
                 {
@@ -364,7 +365,7 @@ namespace DomainObjects.PluginObjects
                 // Debounce = integer steps * 1000000 / max speed / 2, truncated at each step.
                 // Example: 10 steps at speed 500 gives 10000000 / 500 / 2 = 10000. A max speed of
                 // 0 throws DivideByZeroException.
-                inputdebouncingtimeTemp.Value = (int)(_params["encodersteps"] as IParam<double>).Value * 1000000 / (_params["encodermaxspeed"] as IParam<int>).Value / 2;
+                inputdebouncingtimeTemp.Value = (int)((long)(_params["encodersteps"] as IParam<double>).Value * 1000000 / (_params["encodermaxspeed"] as IParam<int>).Value / 2);
                 (inputdebouncingtimeTemp as Param).HardcodedVisibilityState = VisibilityState.Not_visible;
             }
 
@@ -374,7 +375,7 @@ namespace DomainObjects.PluginObjects
 
                 // Same formula as for "debouncingtime"; the result is compared below in
                 // thousandths against the millisecond labels of the choices.
-                int value = (int)(_params["encodersteps"] as IParam<double>).Value * 1000000 / (_params["encodermaxspeed"] as IParam<int>).Value / 2;
+                int value = (int)((long)(_params["encodersteps"] as IParam<double>).Value * 1000000 / (_params["encodermaxspeed"] as IParam<int>).Value / 2);
                 if (value == 0)
                 {
                     inputdebouncingtimeTemp.Value = value;

@@ -70,6 +70,19 @@ namespace IVS.Tests.Domain
             Assert.Equal(Encoding.UTF8.GetString(Save(job)), Encoding.UTF8.GetString(Save(copy)));
         }
 
+        /// <summary>
+        /// A job whose encoder reads an input (encoder type 0) with no input chosen yet loads: the
+        /// task then has no input whose debouncing time it hides.
+        /// </summary>
+        [Fact]
+        public void JobWithAnInputEncoderButNoInputChosen_Loads()
+        {
+            string xml = Encoding.UTF8.GetString(TestJob.Xml()).Replace("<encodertype><value>1</value></encodertype>", "<encodertype><value>0</value></encodertype>");
+            var task = (Task)Load(Encoding.UTF8.GetBytes(xml)).Task;
+
+            Assert.Empty(((EncoderSensorType)task.Sensors.EncoderSensor).InputEvents);
+        }
+
         [Fact]
         public void AddedChannel_IsSaved_AndARemovedChannelLeavesNoMessageReference()
         {
