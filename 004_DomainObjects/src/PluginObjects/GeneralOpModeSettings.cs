@@ -224,8 +224,8 @@ namespace DomainObjects.PluginObjects
     protected override void PostParse()
     {
       (AttGroups as SerializableObservableCollection<IAttGroupsType>).HardcodedVisibilityState = (GroupSelectionCriteria == 0) ? VisibilityState.Not_visible : VisibilityState.Enabled;
-      // Raised without a null check, so a subscriber must be attached before parsing completes.
-      OpModeTypeChanged(this, EventArgs.Empty);
+      // Raised only when a subscriber is attached.
+      if (OpModeTypeChanged != null) OpModeTypeChanged(this, EventArgs.Empty);
     }
 
     protected override string GetXsdTypeName()
