@@ -159,9 +159,9 @@ namespace DomainObjects.PluginObjects {
         private void ImagesDestination_ValueChanged(object sender, EventArgs e) {
             ManageDestinationVisibilityState();
             ManageRemoteFolderVisibilityState();
-            // Passing false shows the remote folder and hides header and terminator, whatever the
-            // selected channel type is.
-            ManageRemoteFolderVisibility(false);
+            // An FTP client channel shows the remote folder and hides header and terminator.
+            // Any other channel, or null, does the opposite.
+            ManageRemoteFolderVisibility(!(_selectedChannel is IFtpClientChannelType));
             ManageChannelReference();
         }
 
