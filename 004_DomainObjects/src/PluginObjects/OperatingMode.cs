@@ -32,7 +32,20 @@ namespace DomainObjects.PluginObjects
       get { return (IGeneralOpModeSettingsType)_params["generalopmodesettings"]; }
       set
       {
+        var oldSettings = GeneralSettings;
+        if (oldSettings != null)
+        {
+          oldSettings.OpModeTypeChanged -= onOpModeTypeChanged;
+          oldSettings.AutoTriggeringStatusChanged -= onAutoTriggeringStatusChanged;
+        }
         _params["generalopmodesettings"] = value;
+        if (value != null)
+        {
+          value.OpModeTypeChanged -= onOpModeTypeChanged;
+          value.OpModeTypeChanged += onOpModeTypeChanged;
+          value.AutoTriggeringStatusChanged -= onAutoTriggeringStatusChanged;
+          value.AutoTriggeringStatusChanged += onAutoTriggeringStatusChanged;
+        }
         RaisePropertyChanged("generalopmodesettings");
       }
     }
