@@ -53,6 +53,15 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         /// </summary>
         protected override void PostParse()
         {
+            // Detach and empty the views first so a repeated parse neither rebuilds the list being
+            // read nor duplicates entries.
+            CustomAim1DCollection.CollectionChanged -= OnOneDCollectionChanged;
+            CustomAim2DCollection.CollectionChanged -= OnTwoDCollectionChanged;
+            CustomAimPostalCodesCollection.CollectionChanged -= OnPostalCodesCollectionChanged;
+            CustomAim1DCollection.Clear();
+            CustomAim2DCollection.Clear();
+            CustomAimPostalCodesCollection.Clear();
+
             // parse data to collection
             foreach(ICustomAim1DType parameterItem in _params["customaim_1D"] as ISerializableObservableCollection<ICustomAim1DType>)
             {
