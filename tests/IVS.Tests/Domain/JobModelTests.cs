@@ -195,5 +195,31 @@ namespace IVS.Tests.Domain
             Assert.Equal(tools[0].RefKey, filter.RefKey);
             Assert.Equal(tools[1].RefKey, filter.ChildItems.Single().RefKey);
         }
+
+        /// <summary>
+        /// A field taken out of the message of an expression analysis (as the fields editor takes
+        /// it out of MessageFields) no longer counts among the fields of its label.
+        /// </summary>
+        [Fact]
+        public void FieldTakenOutOfAnExpressionMessage_LeavesItsLabel()
+        {
+            string xml = Encoding.UTF8.GetString(TestJob.Xml())
+                .Replace("<antype><value>2</value></antype>", "<antype><value>1</value></antype>")
+                .Replace("resultpresentation", "resultexpression")
+                .Replace("<successevent ", "<goodreadevent ");
+            var task = (Task)Load(Encoding.UTF8.GetBytes(xml)).Task;
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.Single();
+            task.Att.CurrentIarTreeItem = recipe;
+            // A tool added to an expression analysis gets a label and a message field that refers to it.
+            Assert.True(task.AddImageProcessingTool(recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter2DDecoderType", "DATA MATRIX")), recipe));
+            var message = task.OutputDataFormat.OutputMessages.Single();
+            var label = task.ResultAnalysis.Single().ExpressionType.Labels.Single();
+            var field = message.MessageFields.Last();
+            Assert.Contains(field.FieldType.Item, label.ReferedFields);
+
+            message.MessageFields.Remove(field);
+
+            Assert.Empty(label.ReferedFields);
+        }
     }
 }

@@ -429,7 +429,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
               if (AnalysisContext.ExpressionType.Labels.Any(s => s.ReferedFields.Contains((item as IOutputMessageFieldType).FieldType.Item)))
               {
                 ILabel label = AnalysisContext.ExpressionType.Labels.First(s => s.ReferedFields.Contains((item as IOutputMessageFieldType).FieldType.Item));
-                label.ReferedFields.Remove(item);
+                label.ReferedFields.Remove((item as IOutputMessageFieldType).FieldType.Item);
               }
             }
           }
@@ -442,7 +442,7 @@ namespace DomainObjects.PluginObjects.OutputDataformat
               if (AnalysisContext.ExpressionType.Labels.Any(s => s.ReferedFields.Contains((item as IOutputMessageFieldType).FieldType.Item)))
               {
                 ILabel label = AnalysisContext.ExpressionType.Labels.First(s => s.ReferedFields.Contains((item as IOutputMessageFieldType).FieldType.Item));
-                label.ReferedFields.Remove(item);
+                label.ReferedFields.Remove((item as IOutputMessageFieldType).FieldType.Item);
               }
             }
           }
