@@ -98,9 +98,10 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         {
             get
             {
-                // This returns null only when no protocol index matches the reference key.
-                // ProtocolIndexChannel then returns null and this getter throws.
-                return ProtocolIndexChannel.FieldbusContext;
+                // This returns null when no protocol index matches the reference key.
+                // ProtocolIndexChannel then returns null and so does this getter.
+                var protocolIndexChannel = ProtocolIndexChannel;
+                return protocolIndexChannel != null ? protocolIndexChannel.FieldbusContext : null;
             }
         }
 
