@@ -35,8 +35,7 @@ namespace DomainObjects.PluginObjects
         #endregion
 
         /// <summary>
-        /// The event is raised without a null check, so any change to the collection throws if
-        /// nobody has subscribed.
+        /// Raised when the collection changes; a change with no subscriber raises nothing.
         /// </summary>
         public event EventHandler ParamSetChanged;
 
@@ -64,7 +63,7 @@ namespace DomainObjects.PluginObjects
 
 		private void FallingEdgeInternalEventsCollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
 		{
-			ParamSetChanged( this, EventArgs.Empty );
+			ParamSetChanged?.Invoke( this, EventArgs.Empty );
 		}
 
 		protected override bool PreParse(XmlElement element)
