@@ -35,8 +35,7 @@ namespace DomainObjects.PluginObjects
         #endregion
 
         /// <summary>
-        /// Raised without a null check, so a change to the collection throws NullReferenceException
-        /// when there are no subscribers.
+        /// Raised when the collection changes; nothing is raised when there are no subscribers.
         /// </summary>
         public event EventHandler ParamSetChanged;
 
@@ -53,7 +52,7 @@ namespace DomainObjects.PluginObjects
 
 		private void RisingEdgeInternalEventsCollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
 		{
-			ParamSetChanged( this, EventArgs.Empty );
+			ParamSetChanged?.Invoke( this, EventArgs.Empty );
 		}
 		#region Overrides
 
