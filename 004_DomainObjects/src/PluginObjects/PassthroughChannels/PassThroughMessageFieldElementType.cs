@@ -111,6 +111,8 @@ namespace DomainObjects.PluginObjects.PassthroughChannels
                 if (_fieldTypeItem != null && FieldTypeElementName != ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key)
                     FieldTypeElementName = ItemTypeDictionary.First(s => s.Value == _fieldTypeItem.GetType()).Key;
 
+                SetItemsXpath();
+
                 AddSubscription(_fieldTypeItem);
             }
         }
