@@ -307,10 +307,12 @@ namespace DomainObjects.PluginObjects
         {
             if (child is InputType)
             {
-                // If no reference matches, found is null and is passed on to RemoveEvent(IEvent)
-                // as is.
+                // If no reference matches, nothing is removed and the items are only rebuilt.
                 IInputRefType found = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(found);
+                if (found != null)
+                {
+                    RemoveEvent(found);
+                }
                 OnInputsContextChanged();
             }
         }
