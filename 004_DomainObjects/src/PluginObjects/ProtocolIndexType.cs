@@ -189,8 +189,7 @@ namespace DomainObjects.PluginObjects
         if (_protocolIndexTypes != null) {
           _protocolIndexTypes.CollectionChanged += ProtocolIndexCollectionChanged;
         }
-        // This runs even when value is null, and OnProtocolIndexCollectionChanged then
-        // dereferences it.
+        // This runs even when value is null, and the list is then rebuilt without a collection.
         OnProtocolIndexCollectionChanged();
         RaisePropertyChanged("ProtocolIndexTypes");
       }
@@ -202,7 +201,7 @@ namespace DomainObjects.PluginObjects
     /// channel.
     /// </summary>
     private void OnProtocolIndexCollectionChanged() {
-      if (!_protocolIndexTypes.Contains(this)) {
+      if (_protocolIndexTypes != null && !_protocolIndexTypes.Contains(this)) {
         Unsubscribe();
         return;
       }
@@ -282,10 +281,10 @@ namespace DomainObjects.PluginObjects
 
     private void OnChannelsContextChanged() {
       // The list is rebuilt unless the source key is non-zero and appears in neither the input
-      // channels nor the fieldbuses. A key of 0 always triggers a rebuild. Both contexts must be
+      // channels nor the fieldbuses. A key of 0 always triggers a rebuild. ChannelsContext must be
       // non-null here.
       if (SourceChannelReference.RefKey != 0 && ChannelsContext.InputChannelsProtocolIndexSet.All(channel => ((IParamId)channel).ParamId != SourceChannelReference.RefKey) &&
-        SourceChannelReference.RefKey != 0 && FieldbusContext.AllFieldbuses.All(channel => ((IParamId)channel).ParamId != SourceChannelReference.RefKey))
+        SourceChannelReference.RefKey != 0 && (FieldbusContext == null || FieldbusContext.AllFieldbuses.All(channel => ((IParamId)channel).ParamId != SourceChannelReference.RefKey)))
         return;
 
       RefillInputReferenceItems();
