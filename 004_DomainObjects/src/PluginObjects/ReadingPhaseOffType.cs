@@ -157,11 +157,14 @@ namespace DomainObjects.PluginObjects
         {
             if (child is InputType)
             {
-                // searchedEvent may be null when no event references this input. Unlike the
-                // channel branch there is no null check here, and the input list is rebuilt in
+                // searchedEvent may be null when no event references this input. Only a found
+                // event is removed, and the input list is rebuilt in
                 // every case.
                 var searchedEvent = this.InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                this.RemoveEvent(searchedEvent as IEvent);
+                if (searchedEvent != null)
+                {
+                    this.RemoveEvent(searchedEvent as IEvent);
+                }
                 OnInputsContextChanged();
             }
 
