@@ -436,7 +436,10 @@ namespace DomainObjects.PluginObjects
             if (child is InputType)
             {
                 IInputEvtType eventItem = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(eventItem);
+                if (eventItem != null)
+                {
+                    RemoveEvent(eventItem);
+                }
                 OnInputsContextChanged();
             }
 
