@@ -5,9 +5,11 @@ using System.Linq;
 using System.Text;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
+using Common.Interfaces.Job.Base;
 using DomainObjects;
 using DomainObjects.PluginObjects;
 using DomainObjects.PluginObjects.PassthroughChannels;
+using DomainObjects.PluginObjects.ResultAnalys;
 using Managers;
 using Utilities;
 using Xunit;
@@ -220,6 +222,34 @@ namespace IVS.Tests.Domain
             message.MessageFields.Remove(field);
 
             Assert.Empty(label.ReferedFields);
+        }
+
+        /// <summary>
+        /// An expression analysis over a decoder whose output field was deleted: after loading,
+        /// the expression follows the decoder's symbology, and removing the last label empties it.
+        /// </summary>
+        [Fact]
+        public void ExpressionLabel_FollowsAToolRenameAfterLoading_AndGoesWithTheLastLabel()
+        {
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            task.ChangeResultExpressionType(typeof(IResultExpressionDataType));
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.Single();
+            task.Att.CurrentIarTreeItem = recipe;
+            Assert.True(task.AddImageProcessingTool(recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter2DDecoderType", "DATA MATRIX")), recipe));
+            var message = task.OutputDataFormat.OutputMessages.Single(m => m.MessageFields.Any(f => f.FieldType.Item is IExpressionIdToolFieldType));
+            message.MessageFields.Remove(message.MessageFields.Single(f => f.FieldType.Item is IExpressionIdToolFieldType));
+
+            var reloaded = (Task)Load(Save(job)).Task;
+            var expression = (ExpressionType)reloaded.ResultAnalysis.Single().ExpressionType;
+            var decoder = (IDomainObject)((IChoiceItem)reloaded.Att.ImageProcessingTools.Single().SetupParameters).Item;
+            Assert.Equal("(DATA MATRIX)", expression.Expression);
+            ((IParam<int>)decoder["searchingsymbology"]).Value = 1;
+            Assert.Equal("(QR CODE)", expression.Expression);
+
+            expression.RemoveLabel(expression.Labels.Single());
+            Assert.Empty(expression.ResultElementTypes);
+            Assert.Equal("", expression.Expression);
         }
     }
 }

@@ -77,6 +77,16 @@ namespace DomainObjects.PluginObjects.ResultAnalys
         private void LabelsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             EnumerateLabels();
+            if (!Labels.Any())
+            {
+                // The last label took its elements, tree and expression text with it.
+                ResultElementTypes.Clear();
+                if (ResultTree.Any())
+                {
+                    ResultTree.First().ResultTreeItems.Clear();
+                }
+                CreateExpression();
+            }
             CreateTreeStructure();
 
             foreach (var s in Labels)
@@ -207,9 +217,9 @@ namespace DomainObjects.PluginObjects.ResultAnalys
         }
 
         /// <summary>
-        /// Does nothing when there are no labels, so clearing every label leaves the previous tree
-        /// and expression in place. Labels with no items are left out of both the element list and
-        /// the tree.
+        /// Does nothing when there are no labels, so the elements of an analysis without labels
+        /// stay; LabelsCollectionChanged empties the tree and expression when the last label
+        /// goes. Labels with no items are left out of both the element list and the tree.
         /// </summary>
         public void CreateTreeStructure()
         {
@@ -274,6 +284,10 @@ namespace DomainObjects.PluginObjects.ResultAnalys
                     sb.Append("(");
                     foreach (var resultItem in label.ResultItems)
                     {
+                        // The text shows the tool's name, so a rename rebuilds it; this also
+                        // reaches tools of loaded labels, once the task has resolved them.
+                        resultItem.Tool.SetupParameters.NameChanged -= ToolItemChanged;
+                        resultItem.Tool.SetupParameters.NameChanged += ToolItemChanged;
                         // Reference comparison: if the same element sits in a label twice, the
                         // later copy gets no separator.
                         if (resultItem != label.ResultItems[0])
@@ -467,8 +481,8 @@ namespace DomainObjects.PluginObjects.ResultAnalys
         }
 
         /// <summary>
-        /// After Labels is cleared, CreateTreeStructure finds no labels and returns, so the tree
-        /// stays empty and the expression text is not rebuilt.
+        /// After Labels is cleared, the tree stays empty and the expression text is rebuilt as
+        /// empty.
         /// </summary>
         public void СlearResultElements()
         {
