@@ -65,9 +65,9 @@ namespace DomainObjects.PluginObjects.ResultAnalys
             get { return (IMatchCodeDataType)_params["matchcodedata"]; }
             set { 
                 _params["matchcodedata"] = value; 
-                // Raises "MatchCodeEvt" rather than the name of this property, so bindings on
-                // MatchCodeData get no notification from this setter.
-                RaisePropertyChanged("MatchCodeEvt");
+                // Raises the name of this property, so bindings on
+                // MatchCodeData are notified by this setter.
+                RaisePropertyChanged("MatchCodeData");
             }
         }
 
