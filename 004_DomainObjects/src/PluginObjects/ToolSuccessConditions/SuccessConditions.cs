@@ -258,6 +258,11 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
         {
             // Serialization needs the item's runtime type to be a key of _itemTypeDictionary,
             // otherwise KeyNotFoundException is thrown.
+            if (Item == null)
+            {
+                return;
+            }
+
             var xmlItem = xmlDoc.CreateElement(_itemTypeDictionary[Item.GetType()]);
             Serialize(xmlDoc, xmlItem, (IToolSuccessCondition)Item);
             successConditionsElement.AppendChild(xmlItem);
