@@ -208,9 +208,9 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
         /// <param name="notifyCollectionChangedEventArgs">The <see cref="NotifyCollectionChangedEventArgs" /> instance containing the event data.</param>
         private void CodeContentOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
-            // Only additions and replacements recompute the flag; a pure removal leaves
-            // IsCodeFilter as it was, though the atomic change event is still raised.
-            if (notifyCollectionChangedEventArgs.NewItems != null)
+            // Additions, removals and replacements recompute the flag; the atomic change event is
+            // always raised.
+            if (notifyCollectionChangedEventArgs.NewItems != null || notifyCollectionChangedEventArgs.OldItems != null)
             {
                 IsCodeFilter = CkeckValues();
             }
