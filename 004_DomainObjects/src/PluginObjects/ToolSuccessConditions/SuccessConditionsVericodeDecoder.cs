@@ -147,9 +147,9 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
   
         private void CodeContentOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
-            // Only additions trigger a recheck; removals leave IsCodeFilter as it was until
-            // another change, but the atomic change event is always raised.
-            if(notifyCollectionChangedEventArgs.NewItems!=null)
+            // Additions and removals trigger a recheck, and the atomic change event is always
+            // raised.
+            if(notifyCollectionChangedEventArgs.NewItems!=null || notifyCollectionChangedEventArgs.OldItems!=null)
             {
                 IsCodeFilter = CkeckValues();
             }
