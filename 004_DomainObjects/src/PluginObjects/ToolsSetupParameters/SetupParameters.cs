@@ -162,8 +162,11 @@ namespace DomainObjects.PluginObjects.ToolsSetupParameters
                 // The cast throws InvalidCastException for a value that is not an ISetupParameter.
                 _item = (ISetupParameter)value;
 
-                (Item as ISetupParameter).PropertyChanged -= ItemOnPropertyChanged;
-                (Item as ISetupParameter).PropertyChanged += ItemOnPropertyChanged;
+                if (_item != null)
+                {
+                    (Item as ISetupParameter).PropertyChanged -= ItemOnPropertyChanged;
+                    (Item as ISetupParameter).PropertyChanged += ItemOnPropertyChanged;
+                }
 
                 // Clearing the parameter dictionary here means any parameters stored on this
                 // object are dropped whenever the item is replaced.
