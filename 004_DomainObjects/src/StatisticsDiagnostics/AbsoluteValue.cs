@@ -89,7 +89,7 @@ namespace DomainObjects.StatisticsDiagnostics
                     }
                     InvokeAtomicChangeEvent(false, false);
 				}
-				RaisePropertyChanged("CodeCuttingElementName");
+				RaisePropertyChanged("ElementName");
             }
         }
 
