@@ -53,11 +53,13 @@ namespace DomainObjects
                 OperatingMode.GeneralSettings.AttGroups.Add(newGroup);
 
                 // Takes the first group holding more than one tree item and moves its second item
-                // into the new group, so a new group never starts empty. This throws if no group
-                // has more than one item.
-                var firstTree = OperatingMode.GeneralSettings.AttGroups.First(s => s.TreeItemsList.Count > 1);
+                // into the new group. If no group has more than one item, the new group starts empty.
+                var firstTree = OperatingMode.GeneralSettings.AttGroups.FirstOrDefault(s => s.TreeItemsList.Count > 1);
 
-                ReInsertAttTreeItem(newGroup, firstTree.TreeItemsList[1], 0);
+                if (firstTree != null)
+                {
+                    ReInsertAttTreeItem(newGroup, firstTree.TreeItemsList[1], 0);
+                }
 
                 IsEnabledParamChangedNotification = true;
                 InvokeAtomicChangeEvent(false, false);
@@ -89,10 +91,10 @@ namespace DomainObjects
                                 s => s.TreeItemsList.Contains(attTreeItemType));
 
                         // Nothing is done when the item belongs to no group, or when it would be a
-                        // move to its own current index, or when the target group already holds
+                        // move to its own current index, or when another target group already holds
                         // it, so a duplicate insert never happens.
                         if (oldAttGroup == null || (oldAttGroup == attGroup && index == oldAttGroup.TreeItemsList.IndexOf(attTreeItemType))
-                            || attGroup.TreeItemsList.Contains(attTreeItemType))
+                            || (oldAttGroup != attGroup && attGroup.TreeItemsList.Contains(attTreeItemType)))
                         {
                             return;
                         }

@@ -225,6 +225,32 @@ namespace IVS.Tests.Domain
         }
 
         /// <summary>
+        /// Attention groups, one per recipe, deleted down to one: the group left holds the
+        /// recipes in acquisition order again, in the saved job too.
+        /// </summary>
+        [Fact]
+        public void AttGroupsDeletedDownToOne_HoldTheRecipesInAcquisitionOrder()
+        {
+            string templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            IHardwareInfoBase hardware = DomainFixture.Manager("HardwareInfoSchema.xsd").GetHardwareInfoInstance();
+            Assert.True(hardware.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(templates, "HardwareInfo.xml")))));
+            task.AddImageAcquisitionRecipe(hardware.AcquisitionSensor, hardware);
+            task.AddImageAcquisitionRecipe(hardware.AcquisitionSensor, hardware);
+            var settings = (GeneralOpModeSettings)task.OperatingMode.GeneralSettings;
+            settings.GroupSelectionCriteria = 1;
+            Assert.Equal(3, settings.AttGroups.Count);
+
+            task.RemoveItem(settings.AttGroups.First());
+            task.RemoveItem(settings.AttGroups.Last());
+
+            var recipes = task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Select(recipe => ((IParamId)recipe).ParamId).ToList();
+            var saved = ((Task)Load(Save(job)).Task).OperatingMode.GeneralSettings.AttGroups.Single();
+            Assert.Equal(recipes, saved.TreeItemsList.Select(item => ((IReferencable)item).RefKey));
+        }
+
+        /// <summary>
         /// An expression analysis over a decoder whose output field was deleted: after loading,
         /// the expression follows the decoder's symbology, and removing the last label empties it.
         /// </summary>
