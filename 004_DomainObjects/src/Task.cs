@@ -397,10 +397,9 @@ namespace DomainObjects
             }
 
 
-            // This also matches on NoRead, not Failure, so an existing NoRead message stops a
-            // separate failure message from being created.
+            // Matches an existing Failure message, so only one failure message is kept.
             IOutputMessageType message = OutputDataFormat.OutputMessages.FirstOrDefault(s =>
-                     (s as DomainObjects.PluginObjects.OutputDataformat.OutputMessage).EventType == EnumMessageEventType.NoRead
+                     (s as DomainObjects.PluginObjects.OutputDataformat.OutputMessage).EventType == EnumMessageEventType.Failure
 
             || s.ParamId == eventInstance.RefKey);
 
