@@ -13,7 +13,7 @@ namespace DomainObjects.ToolResults
             var mult = Math.Pow(10, count);
             // The int cast overflows for item * 10^count beyond int range, so keep the magnitude
             // and count small.
-            return (int)(item * mult) / mult;
+            return (int)((decimal)item * (decimal)mult) / mult;
         }
     }
 }
