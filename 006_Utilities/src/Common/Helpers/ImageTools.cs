@@ -88,7 +88,7 @@ namespace Common.Helpers
 
             // Convert.ToInt32 rounds to the nearest integer, and halves go to the even number, so
             // a fractional extent can gain or lose a pixel.
-            var rtb = new RenderTargetBitmap(Convert.ToInt32(maxWidth), Convert.ToInt32(maxHeight), dpiX, dpiY, PixelFormats.Default);
+            var rtb = new RenderTargetBitmap(Convert.ToInt32(maxWidth * dpiX / 96), Convert.ToInt32(maxHeight * dpiY / 96), dpiX, dpiY, PixelFormats.Default);
             rtb.Render(canvas);
 
             return rtb;
@@ -332,9 +332,9 @@ namespace Common.Helpers
 
             for (; i < newData.Length; i++)
             {
-                // This check runs on the last cell of each target row, not the first, so that cell
-                // is written only after offset has been reset.
-                if ((i + 1) % width == 0)
+                // This check runs on the first cell of each target row after the first, so that
+                // cell is written only after offset has been reset.
+                if (i != 0 && i % width == 0)
                 {
 
                     // When the source is wider than the target, this skips the rest of the source
