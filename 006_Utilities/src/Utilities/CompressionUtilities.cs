@@ -33,9 +33,14 @@ namespace Utilities
                 {
                     break;
                 }
+                if (theEntry.IsDirectory)
+                {
+                    continue;
+                }
 
-                // Directory parts are dropped from entry names. Two entries with the same file
-                // name in different folders make Add throw on the duplicate key.
+                // Directory parts are dropped from entry names. When a file name is already taken,
+                // the full entry name is used as the key instead; an entry at the root then takes
+                // the file name over.
                 string fileName = Path.GetFileName(theEntry.Name);
 
                 // get the file data we want
@@ -47,7 +52,7 @@ namespace Utilities
                 if (theEntry.Size < 0 || data.Length >= theEntry.Size)
                 {
                     data.Position = 0;
-                    streams.Add(fileName, data);
+                    streams[streams.ContainsKey(fileName) ? theEntry.Name : fileName] = data;
                 }
             }
             return streams;

@@ -42,17 +42,22 @@ namespace IVS.Tests.Foundation
         }
 
         [Fact]
-        public void Unzip_RefusesTwoEntriesOfTheSameFileNameInDifferentFolders()
+        public void Unzip_KeepsFolderEntriesOutAndTwoEntriesOfTheSameFileNameInDifferentFolders()
         {
             var streams = new Dictionary<string, MemoryStream>
             {
+                { "master/", new MemoryStream() },
+                { "slave1/", new MemoryStream() },
                 { "master/Info.txt", new MemoryStream(Encoding.UTF8.GetBytes("master")) },
                 { "slave1/Info.txt", new MemoryStream(Encoding.UTF8.GetBytes("slave")) }
             };
             MemoryStream zip = CompressionUtilities.CompressStreamsToZipStream(streams);
             zip.Position = 0;
 
-            Assert.Throws<System.ArgumentException>(() => CompressionUtilities.Unzip(zip));
+            Dictionary<string, MemoryStream> unzipped = CompressionUtilities.Unzip(zip);
+            Assert.Equal(new[] { "Info.txt", "slave1/Info.txt" }, unzipped.Keys.OrderBy(k => k));
+            Assert.Equal("master", Encoding.UTF8.GetString(unzipped["Info.txt"].ToArray()));
+            Assert.Equal("slave", Encoding.UTF8.GetString(unzipped["slave1/Info.txt"].ToArray()));
         }
     }
 }
