@@ -412,12 +412,11 @@ namespace AbstractTaskTreeControl
 			if (dataTreeItem != null && dataTreeItem is IDomainObjectBase)
 			{
 				// A domain object is selected directly if its StepButtonNumber holds the current
-				// step, or in the "Monitor" tag mode. Tag is read only when the step check fails,
-				// and must then be set.
+				// step, or in the "Monitor" tag mode. Tag is read only when the step check fails.
 				if (((dataTreeItem as IDomainObjectBase).StepButtonNumber != null &&
 				        (dataTreeItem as IDomainObjectBase).StepButtonNumber.Contains(this.SelectedStepNumber))
 				    ||
-				    this.Tag.ToString() == "Monitor")
+				    Convert.ToString(this.Tag) == "Monitor")
 				{
 					TreeViewHelper.SelectItem(this.tree, dataTreeItem, true);
 					return;
@@ -455,9 +454,12 @@ namespace AbstractTaskTreeControl
 					break;
 				case 4:
 					// Step 4 only rebuilds the property view and leaves the tree selection alone.
-					// The delegate is called without a null check.
-					IPropertiesViewBase control = this.GetDomainObjectPropertyView(this.CurrentItem, null, null, null);
-					this.PropertiesView = control;
+					// The view is rebuilt only when a delegate is attached.
+					if (this.GetDomainObjectPropertyView != null)
+					{
+						IPropertiesViewBase control = this.GetDomainObjectPropertyView(this.CurrentItem, null, null, null);
+						this.PropertiesView = control;
+					}
 					break;
 				case 5:
 					TreeViewHelper.SelectItem(this.tree, null, true);
@@ -563,13 +565,15 @@ namespace AbstractTaskTreeControl
 						return;
 					}
 
-					// Listeners hear of the move before the model changes. The event is raised
-					// without a null check, so it needs a subscriber.
-					this.DragDropTool(this, new DropToolInAttArgs
-					                           {
-						                           ChildIptKay = item.RefKey,
-						                           ParentIptKay = dropTarget.RefKey
-					                           });
+					// Listeners, if any, hear of the move before the model changes.
+					if (this.DragDropTool != null)
+					{
+						this.DragDropTool(this, new DropToolInAttArgs
+						                           {
+							                           ChildIptKay = item.RefKey,
+							                           ParentIptKay = dropTarget.RefKey
+						                           });
+					}
 
 					this.Root.Att.MoveImageProcessingTool(item as IImageProcessingToolTreeItemType, dropTarget);
 					// Re-selects the moved tool and rebuilds its property view.
