@@ -66,7 +66,7 @@ namespace DrabeVan.Controls
         {
             base.OnApplyTemplate();
             _grid = GetTemplateChild("PartDiagnosticGrid") as DataGrid;
-            _grid.MouseLeftButtonDown += gridMouseDown;
+            _grid.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(gridMouseDown), true);
             // Both buttons share one handler, so a right click opens a cell popup just as a left
             // click does.
             _grid.MouseRightButtonDown += gridMouseDown;
