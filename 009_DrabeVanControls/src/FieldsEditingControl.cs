@@ -295,7 +295,7 @@ namespace DrabeVan.Controls
                     //запрос на создание нового сообщения
                     IDiagnosticMessageFieldType field = (CurrentTreeItem as IDiagnosticMessageType).GetMessageField();
                     IMessageFieldElementType msFiledType = field.FieldType;
-                    (msFiledType).Item = Activator.CreateInstance(((msField as IOutputMessageFieldType).FieldType.Item).GetType(), (msFiledType as XmlElement).OwnerDocument); 
+                    (msFiledType).Item = Activator.CreateInstance(((msField as IDiagnosticMessageFieldType).FieldType.Item).GetType(), (msFiledType as XmlElement).OwnerDocument); 
 
                     object item = GetObjectDataFromPoint(listBox2, e.GetPosition(listBox2));
                     if (item == null)
@@ -384,15 +384,14 @@ namespace DrabeVan.Controls
         }
         
         /// <summary>
-        /// The toolbar format wins when both formats are present. Toolbar data is cast explicitly,
-        /// so anything that is not an IOutputMessageFieldType throws. When neither format is
+        /// The toolbar format wins when both formats are present. When neither format is
         /// present, GetData returns null.
         /// </summary>
         private IMessageField GetDropData(IDataObject data)
         {
             if (data.GetDataPresent(typeof(FieldsEditingToolBar)))
             {
-                return (IOutputMessageFieldType)data.GetData(typeof(FieldsEditingToolBar));
+                return (IMessageField)data.GetData(typeof(FieldsEditingToolBar));
             }
             else
                 return (IMessageField)data.GetData(typeof(FieldsEditingControl));
