@@ -271,7 +271,7 @@ namespace DrabeVan.Controls
 
                         // Stop searching if we reach the top of the
                         // listbox without finding an item under the cursor 
-                        if (element == source)
+                        if (element == null || element == source)
                         {
                             return null;
                         }
@@ -314,7 +314,7 @@ namespace DrabeVan.Controls
 
                         // Stop searching if we reach the top of the
                         // listbox without finding an item under the cursor 
-                        if (element == source)
+                        if (element == null || element == source)
                         {
                             return null;
                         }

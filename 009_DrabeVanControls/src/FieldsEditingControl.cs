@@ -180,7 +180,7 @@ namespace DrabeVan.Controls
                         if (data == DependencyProperty.UnsetValue)
                             element = VisualTreeHelper.GetParent(element) as UIElement;
 
-                        if (object.Equals(element, source))
+                        if (element == null || object.Equals(element, source))
                             return null;
                     }
                 }

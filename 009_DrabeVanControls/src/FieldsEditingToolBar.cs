@@ -55,8 +55,8 @@ namespace DrabeVan.Controls
                 // generated item container, and then returns that item.
                 while (data == DependencyProperty.UnsetValue)
                 {
-                    // If the parent is not a UIElement, element becomes null and the loop keeps
-                    // spinning without advancing.
+                    // If the parent is not a UIElement, element becomes null and the walk ends
+                    // without an item.
                     if (element != null)
                     {
                         data = source.ItemContainerGenerator.ItemFromContainer(element);
@@ -66,7 +66,7 @@ namespace DrabeVan.Controls
                         }
                         // Reaching the list box itself means the click landed outside any item,
                         // for example on padding or the scrollbar, so no drag starts.
-                        if (element == source)
+                        if (element == null || element == source)
                         {
                             return null;
                         }

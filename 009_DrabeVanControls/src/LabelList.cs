@@ -212,7 +212,7 @@ namespace DrabeVan.Controls
 							element = VisualTreeHelper.GetParent(element) as UIElement;
 						}
 
-						if (element == source)
+						if (element == null || element == source)
 						{
 							return null;
 						}

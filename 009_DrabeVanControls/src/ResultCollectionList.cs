@@ -242,7 +242,7 @@ namespace DrabeVan.Controls
                         if (data == DependencyProperty.UnsetValue)
                             element = VisualTreeHelper.GetParent(element) as UIElement;
 
-                        if (element == source)
+                        if (element == null || element == source)
                             return null;
                     }
                 }

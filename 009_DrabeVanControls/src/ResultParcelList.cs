@@ -325,7 +325,7 @@ namespace DrabeVan.Controls
                             element = VisualTreeHelper.GetParent(element) as UIElement;
                         }
 
-                        if (element == source)
+                        if (element == null || element == source)
                         {
                             return null;
                         }
@@ -362,7 +362,7 @@ namespace DrabeVan.Controls
                             element = VisualTreeHelper.GetParent(element) as UIElement;
                         }
 
-                        if (element == source)
+                        if (element == null || element == source)
                         {
                             return null;
                         }
