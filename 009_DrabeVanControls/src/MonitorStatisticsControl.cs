@@ -114,15 +114,13 @@ namespace DrabeVan.Controls
 					if (e.Key == Key.Down)
 					{
 						var old = datagrid.SelectedIndex;
-						// Stepping past the first or last row, or onto a row with no generated
-						// container, throws. The catch then restores the previous selection.
+						// Rows with no generated container are scrolled into view first. Stepping past
+						// the first or last row throws. The catch then restores the previous selection.
 						try
 						{
 							DataGridRow row;
 							while (
-                                (row =
-                                 datagrid.ItemContainerGenerator.ContainerFromIndex(
-                                     datagrid.SelectedIndex = datagrid.SelectedIndex + 1) as DataGridRow).Visibility != Visibility.Visible)
+                                (row = RealizeRow(datagrid, datagrid.SelectedIndex + 1)).Visibility != Visibility.Visible)
 							{
 								;
 							}
@@ -140,9 +138,7 @@ namespace DrabeVan.Controls
 						{
 							DataGridRow row;
 							while (
-								(row =
-                                 datagrid.ItemContainerGenerator.ContainerFromIndex(
-                                     datagrid.SelectedIndex = datagrid.SelectedIndex - 1) as DataGridRow).Visibility != Visibility.Visible)
+								(row = RealizeRow(datagrid, datagrid.SelectedIndex - 1)).Visibility != Visibility.Visible)
 							{
 								;
 							}
@@ -158,6 +154,20 @@ namespace DrabeVan.Controls
 					e.Handled = true;
 				}
 			}
+		}
+
+		private static DataGridRow RealizeRow(DataGrid datagrid, int index)
+		{
+			datagrid.SelectedIndex = index;
+			var row = datagrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
+			if (row == null)
+			{
+				datagrid.ScrollIntoView(datagrid.SelectedItem);
+				datagrid.UpdateLayout();
+				row = datagrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
+			}
+
+			return row;
 		}
 	}
 }
