@@ -391,6 +391,23 @@ namespace DrabeVan.Controls.OperatingModeControl
             child.EventRemoved -= EventRemoved;
         }
 
+        private void UnsubscribeProtocolIndexes()
+        {
+            if (ProtocolIndexItemsList == null)
+            {
+                return;
+            }
+
+            foreach (var item in ProtocolIndexItemsList)
+            {
+                var protocolIndex = item.DataContext as IProtocolIndexType;
+                if (protocolIndex != null)
+                {
+                    protocolIndex.SelectedChannelChanged -= ProtocolIndexSelectedChannelChanged;
+                }
+            }
+        }
+
         /// <summary>
         /// Runs on the dispatcher after the model removes an event from the selected item. It finds
         /// the connection between the selected item's box and the box whose ParamId equals the
@@ -934,6 +951,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                 return;
             }
 
+            protocolIndex.SelectedChannelChanged -= ProtocolIndexSelectedChannelChanged;
             protocolIndex.SelectedChannelChanged += ProtocolIndexSelectedChannelChanged;
             var item = new DesignerItem { IsIconOnTheRightHand = true };
             item.DataContext = protocolIndex;
@@ -1314,6 +1332,11 @@ namespace DrabeVan.Controls.OperatingModeControl
         private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var canvas = d as DesignerCanvas;
+            if (canvas != null && e.OldValue is IParamountChild && e.OldValue != canvas._matchCode)
+            {
+                canvas.UnsubscribeCollectionChanges(e.OldValue as IParamountChild);
+            }
+
             if (canvas != null && canvas.CurrentTask != null)
             {
                 foreach (var item in canvas.ParamountItemsList)
@@ -1737,6 +1760,7 @@ namespace DrabeVan.Controls.OperatingModeControl
             _appliedSubordinateItemsCount = 0;
             ParamountItemsList = new List<DesignerItem>();
             SubordinateItemsList = new List<DesignerItem>();
+            UnsubscribeProtocolIndexes();
             ProtocolIndexItemsList = new List<DesignerItem>();
             GroupItemsList = new List<AttGroupItem>();
             BusItemsList = new List<BusItem>();
@@ -1774,13 +1798,13 @@ namespace DrabeVan.Controls.OperatingModeControl
         }
 
         /// <summary>
-        /// Draws the link between the phase-off box and the checked trigger. First throws when no
-        /// trigger box has this translation id.
+        /// Draws the link between the phase-off box and the checked trigger. Nothing is drawn when
+        /// no trigger box has this translation id.
         /// </summary>
         private void PhaseOffTriggerSetItemChecked(string value)
         {
             var sourceItem = ParamountItemsList.FirstOrDefault(s => s.DataContext == CurrentTask.OperatingMode.ReadingPhaseOffType);
-            var sinkItem = SubordinateItemsList.First(s => s.DataContext is IInternalTriggerItemContext && (s.DataContext as IInternalTriggerItemContext).TranslationId == value);
+            var sinkItem = SubordinateItemsList.FirstOrDefault(s => s.DataContext is IInternalTriggerItemContext && (s.DataContext as IInternalTriggerItemContext).TranslationId == value);
             if (sourceItem != null && sinkItem != null)
             {
                 var sourceConnector = sourceItem.LeftConnector;
@@ -1857,6 +1881,13 @@ namespace DrabeVan.Controls.OperatingModeControl
             {
                 UnsubscribeFromTaskChanges(CurrentTask);
             }
+
+            if (SelectedItem is IParamountChild)
+            {
+                UnsubscribeCollectionChanges(SelectedItem as IParamountChild);
+            }
+
+            UnsubscribeProtocolIndexes();
 
             if (_matchCode != null)
             {
