@@ -75,6 +75,15 @@ namespace DrabeVan.Controls.OperatingModeControl.Helpers
             // The style is taken from application-level resources when the bus is constructed. A
             // style set later, in XAML for instance, replaces it.
             this.Style = (Style)System.Windows.Application.Current.Resources["BusSubordinateItemStyle"];
+
+            DependencyPropertyDescriptor isEnabledDescriptor =
+                    DependencyPropertyDescriptor.FromProperty(UIElement.IsEnabledProperty, typeof(UIElement));
+            this.Loaded += (s, e) =>
+            {
+                isEnabledDescriptor.RemoveValueChanged(this, (onIsEnabledChanged));
+                isEnabledDescriptor.AddValueChanged(this, (onIsEnabledChanged));
+            };
+            this.Unloaded += (s, e) => isEnabledDescriptor.RemoveValueChanged(this, (onIsEnabledChanged));
         }
         #endregion
 
@@ -297,6 +306,7 @@ namespace DrabeVan.Controls.OperatingModeControl.Helpers
             // change is observed through the property descriptor.
             DependencyPropertyDescriptor dpd =
                     DependencyPropertyDescriptor.FromProperty(UIElement.IsEnabledProperty, typeof(UIElement));
+            dpd.RemoveValueChanged(this, (onIsEnabledChanged));
             dpd.AddValueChanged(this, (onIsEnabledChanged));
 
             // TemplateApplied waits for the template's InputsList to load. If the template has no

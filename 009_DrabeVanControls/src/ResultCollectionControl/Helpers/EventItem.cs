@@ -41,6 +41,15 @@ namespace DrabeVan.Controls.ResultCollectionControl.Helpers
         public EventItem()
         {
             Style = (Style) Application.Current.Resources["EventItemStyle"];
+
+            var prop =
+                System.ComponentModel.DependencyPropertyDescriptor.FromProperty(IsEnabledProperty, typeof(UIElement));
+            Loaded += (s, e) =>
+            {
+                prop.RemoveValueChanged(this, onIsEnabledChanged);
+                prop.AddValueChanged(this, onIsEnabledChanged);
+            };
+            Unloaded += (s, e) => prop.RemoveValueChanged(this, onIsEnabledChanged);
         }
 
         public event EventHandler TemplateApplied;
@@ -114,10 +123,11 @@ namespace DrabeVan.Controls.ResultCollectionControl.Helpers
 
         public override void OnApplyTemplate()
         {
-            // Watches IsEnabled through a descriptor; each template application adds one more
-            // handler.
+            // Watches IsEnabled through a descriptor, with one handler at most; it is released
+            // when the item unloads and taken again when it loads.
             var prop =
                 System.ComponentModel.DependencyPropertyDescriptor.FromProperty(IsEnabledProperty, typeof(UIElement));
+            prop.RemoveValueChanged(this, onIsEnabledChanged);
             prop.AddValueChanged(this, onIsEnabledChanged);
             _connectorDecorator = GetTemplateChild("ConnectorDecoratorControl") as IVS_UI.Controls.OperatingModeControl.Helpers.ConnectorDecorator;
             // Connectors exist only once the decorator has loaded, so TemplateApplied waits for
