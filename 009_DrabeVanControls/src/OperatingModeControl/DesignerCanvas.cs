@@ -1362,7 +1362,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                 foreach (var item in canvas.BusItemsList)
                 {
                     item.IsFocused = false;
-                    if (e.NewValue != item)
+                    if (e.NewValue != item.DataContext)
                     {
                         foreach (var dItem in item.AllDesignerItems)
                         {

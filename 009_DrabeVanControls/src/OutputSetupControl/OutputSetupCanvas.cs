@@ -248,7 +248,7 @@ namespace DrabeVan.Controls.OutputSetupControl
                     outputBus.IsFocused = false;
                     // A bus that stays selected keeps the focus of its inner items, so the inner
                     // item the user picked remains marked.
-                    if (e.NewValue != outputBus)
+                    if (e.NewValue != outputBus.DataContext)
                     {
                         foreach (var item in outputBus.AllDesignerItems)
                         {
@@ -260,7 +260,7 @@ namespace DrabeVan.Controls.OutputSetupControl
                 foreach (var outputBus in canvas.OutputBusItemsList)
                 {
                     outputBus.IsFocused = false;
-                    if (e.NewValue != outputBus)
+                    if (e.NewValue != outputBus.DataContext)
                     {
                         foreach (var item in outputBus.AllDesignerItems)
                         {
@@ -427,6 +427,7 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// </summary>
         private void SubscribeCollectionChanges(IOutputType outputType)
         {
+            UnsubscribeCollectionChanges(new[] { outputType });
             outputType.EventAdded += OutputTypeEventAdded;
             outputType.EventRemoved += OutputTypeEventRemoved;
             // events channels stuff
@@ -868,32 +869,33 @@ namespace DrabeVan.Controls.OutputSetupControl
             var canvas = d as OutputSetupCanvas;
             if (canvas != null)
             {
+                if (e.OldValue != null)
+                {
+                    var task = e.OldValue as ITaskType;
+                    if (task != null)
+                    {
+                        task.TaskItemsWereTransformed -= canvas.OnResultAnalysisTransformed;
+                        task.OperatingMode.PhaseModeChanged -= canvas.OnResultAnalysisTransformed;
+
+                        canvas.UnsubscribeCollectionChanges(task.OutputsCollection);
+                        foreach (var fieldbus in task.Fieldbuses.AllFieldbuses)
+                        {
+                            canvas.UnsubscribeCollectionChanges(fieldbus.RemoteInputs.Cast<IOutputType>());
+                        }
+                        task.MainChannelChanged -= canvas.OnResultAnalysisTransformed;
+                    }
+                }
+
                 if (e.NewValue != null)
                 {
                     canvas.Children.Clear();
 
-                    if (e.OldValue != null)
+                    var task = e.NewValue as ITaskType;
+                    if (task != null)
                     {
-                        var task = e.OldValue as ITaskType;
-                        if (task != null)
-                        {
-                            task.TaskItemsWereTransformed -= canvas.OnResultAnalysisTransformed;
-                            task.OperatingMode.PhaseModeChanged -= canvas.OnResultAnalysisTransformed;
-
-                            canvas.UnsubscribeCollectionChanges(task.OutputsCollection);
-                            task.MainChannelChanged -= canvas.OnResultAnalysisTransformed;
-                        }
-                    }
-
-                    if (e.NewValue != null)
-                    {
-                        var task = e.NewValue as ITaskType;
-                        if (task != null)
-                        {
-                            task.TaskItemsWereTransformed += canvas.OnResultAnalysisTransformed;
-                            task.OperatingMode.PhaseModeChanged += canvas.OnResultAnalysisTransformed;
-                            task.MainChannelChanged += canvas.OnResultAnalysisTransformed;
-                        }
+                        task.TaskItemsWereTransformed += canvas.OnResultAnalysisTransformed;
+                        task.OperatingMode.PhaseModeChanged += canvas.OnResultAnalysisTransformed;
+                        task.MainChannelChanged += canvas.OnResultAnalysisTransformed;
                     }
 
                     canvas.ReloadControl();
@@ -909,9 +911,8 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// <summary>
         /// Order matters: left items and input-side buses are created before outputs, so that
         /// FillEvents, which runs on template apply, can find the sink connectors. Counters restart
-        /// at zero because PlaceItem derives each position from them. Existing per-output
-        /// subscriptions are not removed here, so each reload adds another set of handlers to the
-        /// same outputs.
+        /// at zero because PlaceItem derives each position from them. Outputs are subscribed again
+        /// on each reload, and SubscribeCollectionChanges drops any earlier handlers first.
         /// </summary>
         private void ReloadControl()
         {
@@ -1481,6 +1482,7 @@ namespace DrabeVan.Controls.OutputSetupControl
                         ConnectionsList.Add(createdConnection);
 
                         // это для визуальной составляющей спадающего и нарстающего фронта, чтобы линия не рисовалась
+                        if (!BindingOperations.IsDataBound(createdConnection, Connection.VisibilityProperty))
                         createdConnection.SetBinding(Connection.VisibilityProperty, new Binding()
                         {
                             Source = createdConnection.Sink.ParentDesignerItem,
