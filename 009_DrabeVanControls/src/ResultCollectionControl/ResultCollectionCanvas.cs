@@ -424,9 +424,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
         private static void onCurrentTaskChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var canvas = d as ResultCollectionCanvas;
-            // A null new task does nothing: the old task stays subscribed and the canvas keeps its
-            // content.
-            if (canvas != null && e.NewValue != null)
+            // A null new task only detaches the old task; the canvas keeps its content.
+            if (canvas != null)
             {
                 if (e.OldValue != null)
                 {
@@ -442,7 +441,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
                         canvas.SubscribeToTaskChanges(newTask);
                 }
 
-                canvas.ReloadControl();
+                if (e.NewValue != null)
+                    canvas.ReloadControl();
             }
         }
 
@@ -547,8 +547,9 @@ namespace DrabeVan.Controls.ResultCollectionControl
 
         private void AddParamountChild(IOutputMessageType paramountChild)
         {
-            // This handler is never detached, so a message reused across reloads collects one
-            // subscription per reload. Each one calls ArrangeItems.
+            // The handler is detached before it is attached, so a message reused across reloads
+            // keeps a single subscription.
+            paramountChild.ReferencedEvents.CollectionChanged -= ReferencedEvents_CollectionChanged;
             paramountChild.ReferencedEvents.CollectionChanged += ReferencedEvents_CollectionChanged;
             var item = new EventItem
             {
@@ -754,6 +755,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
 
         private void FillSubordinateChilds()
         {
+            _subordinateItemsCount = 0;
             if (CurrentTask.Channels.DataformatChannelsSet != null)
             {
                 // Channels marked NotActual are not drawn. Fieldbuses get no such filter.
@@ -770,7 +772,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
             var item = new DesignerItem
             {
                 DataContext = subordinateChild,
-                Number = _subordinateItemsCount + 1
+                Number = ++_subordinateItemsCount
             };
             item.IsIconOnTheRightHand = true;
             Children.Add(item);
@@ -1074,7 +1076,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 }
             }
 
-            if (source is IChannelsPassThroughType && sink is IChannel)
+            if (source is IChannelsPassThroughType && (sink is IChannel || sink is IFieldbus))
             {
                 Children.Remove(connection);
                 (source as IChannelsPassThroughType).RemoveChannelReference(sink);
@@ -1082,7 +1084,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 return;
             }
 
-            if (sink is IChannelsPassThroughType && source is IChannel)
+            if (sink is IChannelsPassThroughType && (source is IChannel || source is IFieldbus))
             {
                 Children.Remove(connection);
                 (sink as IChannelsPassThroughType).RemoveChannelReference(source);
