@@ -101,6 +101,7 @@ namespace DrabeVan.Controls.TerminalControl
         private Thread StartTheThread(NetworkStream stream, Terminal control)
         {
             Thread readThread = new Thread(() => RealStart(stream, control));
+            readThread.IsBackground = true;
             readThread.Start();
             return readThread;
         }
@@ -117,7 +118,12 @@ namespace DrabeVan.Controls.TerminalControl
                         int receiveNumBytes = _numberOfBytesForPacketHeader;
                         byte[] receivePacketHeaderBuffer = new byte[_numberOfBytesForPacketHeader];
                         while (receiveNumBytes > 0)
-                            receiveNumBytes -= stream.Read(receivePacketHeaderBuffer, _numberOfBytesForPacketHeader - receiveNumBytes, receiveNumBytes);
+                        {
+                            int headerRead = stream.Read(receivePacketHeaderBuffer, _numberOfBytesForPacketHeader - receiveNumBytes, receiveNumBytes);
+                            if (headerRead <= 0)
+                                return;
+                            receiveNumBytes -= headerRead;
+                        }
                         int receivePacketBodyNumBytes = ConvertFromBytesToInt(receivePacketHeaderBuffer);
                         if (receivePacketBodyNumBytes < 0)
                             break;
