@@ -225,7 +225,7 @@ namespace DrabeVan.Controls.NonterminalSymbol
                 // Line breaks become the <CR><LF> tag so they are shown as one highlighted code
                 // rather than a new paragraph.
                 var inlines =
-                    SeparateInlines(e.DataObject.GetData(typeof(string)).ToString().Replace("\r\n", "<CR><LF>"));
+                    SeparateInlines(Convert.ToString(e.DataObject.GetData(typeof(string))).Replace("\r\n", "<CR><LF>"));
                 PastTheText(inlines);
                 IsPasted = CutThePasted(e);
             }
@@ -327,8 +327,8 @@ namespace DrabeVan.Controls.NonterminalSymbol
             else if (_rtbText.CaretPosition.Parent is FlowDocument)
             {
                 (_rtbText.CaretPosition.Parent as FlowDocument).Blocks.Add(_paragraph);
-                (_rtbText.CaretPosition.Parent as Paragraph).Inlines.Add("");
-                position = _rtbText.CaretPosition.Parent as Inline;
+                _paragraph.Inlines.Add("");
+                position = _paragraph.Inlines.LastInline;
                 insert = _paragraph.Inlines.InsertBefore;
             }
             else
