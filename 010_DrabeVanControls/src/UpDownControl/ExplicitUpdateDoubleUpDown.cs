@@ -66,7 +66,10 @@ namespace DrabeVan.Controls.UpDownControl
             // Rounds through decimal to ten places to drop binary noise, e.g. 0.1 + 0.2 =
             // 0.30000000000000004 becomes 0.3. Setting Value raises this handler again; the second
             // pass meets an already rounded value and stops.
-            Value = Convert.ToDouble(Math.Round(Convert.ToDecimal(Value), 10));
+            if (Value == null || Math.Abs(Value.Value) < (double)decimal.MaxValue)
+            {
+                Value = Convert.ToDouble(Math.Round(Convert.ToDecimal(Value), 10));
+            }
 
             // Mouse-up sends the final value of a held-button change in one update instead of one
             // per step.
