@@ -287,10 +287,11 @@ namespace DomainObjects.Devices {
                 // ordering of string.Compare, so "a" and "A" sort together; a null name sorts
                 // first.
                 list.Sort((x, y) => string.Compare(x.Name, y.Name));
-                // The default slot is always inserted, so when no item is flagged default the list
-                // starts with a null entry (after the temporary one). Consumers must expect a null
-                // element here.
-                list.Insert(0, def);
+                // The default slot is inserted only when an item is flagged default, so the list
+                // never holds a null entry.
+                if (def != null) {
+                    list.Insert(0, def);
+                }
                 if (temp != null) {
                     // Inserted after the default so that it ends up at index 0, ahead of the
                     // default job.
