@@ -255,7 +255,7 @@ namespace Managers.BackupRestore
 					// When the device interface does not offer the factory defaults API, removes
 					// every job that is neither default nor temporary and then restores partial
 					// defaults.
-					if (!this.RestoreFactoryDefaultsAPI.HasRestoreFactoryDefaultsAPI)
+					if (this.RestoreFactoryDefaultsAPI == null || !this.RestoreFactoryDefaultsAPI.HasRestoreFactoryDefaultsAPI)
 					{
 						// old way, if the available API does not exist:
 						foreach (var job in this.UserDevice.JobsList)
