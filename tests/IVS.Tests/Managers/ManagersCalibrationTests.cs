@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Media.Imaging;
@@ -111,6 +112,27 @@ namespace IVS.Tests.Managers
             Assert.True(lql.IsPermanentLqlCorrectionTablePresent);
             lql.ClearPermanentLqlCorrectionTable();
             Assert.False(lql.IsPermanentLqlCorrectionTablePresent);
+        }
+
+        /// <summary>
+        /// A correction set before the correction info was read is the one the device keeps.
+        /// </summary>
+        [Fact]
+        public void LiquidLensRecalibration_TheFirstCorrectionSet_IsTheDevicesCorrection()
+        {
+            string hardwareInfo = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "HardwareInfo.xml"));
+            File.WriteAllText(Path.Combine(_folder, "Configuration", "StandIn_M100", "HardwareInfo.xml"),
+                hardwareInfo.Replace("<lensetype><value>2</value>", "<lensetype><value>0</value>"));
+            SynchronizationManager synchronization = Connect();
+            ISynchronizationInformationExtended information;
+            IImageAcquisitionRecipeBase recipe;
+            synchronization.StartLQLRecalibrationConfigurationSessionWithJob(null, out information, out recipe);
+            LiquidLensRecalibrationManager lql = synchronization.LiquidLensRecalibrationManager;
+
+            lql.SetTemporaryLqlCorrection(recipe, 300);
+
+            Assert.Equal(300, lql.GetCurrentLiquidLensCorrectionInfo(recipe).CurrentCorrection);
+            Assert.EndsWith("=300", File.ReadAllLines(Path.Combine(_dataFolder, "LqlCorrectionTemporary.txt")).Single());
         }
     }
 }

@@ -97,11 +97,12 @@ namespace Managers.LiquidLensRecalibration
         {
             lock (this)
             {
-                LiquidLensRecalibrationAPI.SetTemporaryLqlCorrection(correction);
                 // The first call creates the cached info, and creating it calls back into this
                 // method with 0; the lock is re-entrant on the same thread, so this nests without
                 // blocking.
-                GetCurrentLiquidLensCorrectionInfo(recipe).CurrentCorrection = correction;
+                LiquidLensCorrectionInfo info = GetCurrentLiquidLensCorrectionInfo(recipe);
+                LiquidLensRecalibrationAPI.SetTemporaryLqlCorrection(correction);
+                info.CurrentCorrection = correction;
                 _synchronizationManager.AcquireImageAndResults(recipe, true);
             }
         }
