@@ -197,7 +197,7 @@ namespace Managers.PackTrack
 
                 // This needs a calibration that was applied or read from the device, not just a
                 // completed one.
-                if (LastPackTrackCalibrationInfo == null)
+                if (LastPackTrackCalibrationInfo == null || UserDevice == null)
                 {
                     return PixelToPlaneCoordinatesResultEnum.NotCalibrated;
                 }
