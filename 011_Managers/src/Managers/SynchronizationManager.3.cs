@@ -526,7 +526,7 @@ namespace Managers
                 (UserDevice as IVSDevice).CommunicationInterface.RefreshJobListSlave(slaveIdentifier);
                 // The slave environment is reloaded after a startup save so that this slave's
                 // recorded startup job matches the device.
-                if (setAsStartupJob)
+                if (setAsStartupJob && UserSlaveDevice != null && UserSlaveDevice.Theorical.ClusterIdentifier.Equals(slaveIdentifier))
                 {
                     // Otherwise, if we save a Job Slave as startup and we have several Slaves, no Slave knows, the Slaves Synch Manager would see the out of sync, and try to switch them all to the new Job Slave.
                     MemoryStream envStream = getEnvironmentSlave(slaveIdentifier);
