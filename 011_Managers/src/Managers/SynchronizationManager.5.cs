@@ -61,15 +61,15 @@ namespace Managers
                             continue;
                         }
                         // The empty string is entered before the client is created, so an
-                        // exception while creating it lands in the catch, whose Add then hits the
-                        // same key and throws again.
+                        // exception while creating it lands in the catch, which then replaces
+                        // that entry.
                         _multipleDevicesUploadPackageResults.Add(standaloneAddress.ToString(), "");
                         (d as DomainObjects.Devices.IVSDevice).CommunicationInterface.MultipleDevicesUploadPackageCreateClient(standaloneAddress, packages);
                     }
                     catch (Exception e)
                     {
                         // The stored value is a message key, not display text.
-                        _multipleDevicesUploadPackageResults.Add(standaloneAddress.ToString(), "PopupMessage.MultiDeviceUpload.ConnectionFailure");
+                        _multipleDevicesUploadPackageResults[standaloneAddress.ToString()] = "PopupMessage.MultiDeviceUpload.ConnectionFailure";
                         _multipleDevicesUploadPackageCount--;
                         continue;
                     }
