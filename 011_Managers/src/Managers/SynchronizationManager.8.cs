@@ -266,6 +266,12 @@ namespace Managers
             }
 
             IJobBase jobToSetInstance = getJobToSetInstance(jobToSetMemoryStream, dev, convertAndSetNotNeeded);
+            if (jobToSetInstance == null)
+            {
+                const string MSG = "Cannot get job to set.";
+                _diagnostics.Logger.log(logLevels.Verbose, MSG);
+                throw new GenericFailureException(MSG);
+            }
             IJobEnvironmentRelatedChangesNew jobEnvironmentRelatedChanges = null;
             fitJobOnDevice(_diagnostics, dev, jobToSetInstance, hardwareInfoToUse, environmentToUse, out jobEnvironmentRelatedChanges);//maybe parameters modified
 
@@ -473,7 +479,10 @@ namespace Managers
                 if (!hardwareInfo.GroupAndChains.Keys.Contains(iar.LedGroup.Value)) //if led group of iar is not allowed
                 {
                     iar.LedGroup.Value = iar.LedGroup.DefaultValue;//set to the default led group
-                    restrictRange(iar.LedChains.ItemsSource, hardwareInfo.GroupAndChains[iar.LedGroup.Value]);//restrict led chains allowed values to those defined in hwinfo
+                    if (hardwareInfo.GroupAndChains.Keys.Contains(iar.LedGroup.Value) && hardwareInfo.GroupAndChains[iar.LedGroup.Value] != null)
+                    {
+                        restrictRange(iar.LedChains.ItemsSource, hardwareInfo.GroupAndChains[iar.LedGroup.Value]);//restrict led chains allowed values to those defined in hwinfo
+                    }
                     iar.LedChains.ParamSetValue = iar.LedChains.ParamSetDefault;//set to the default led chains
                     diagnostics.Logger.log(logLevels.Verbose, "Changed led group and led chains.");
                     changesAlgorithm.JobChangedForLedGroup = true;
