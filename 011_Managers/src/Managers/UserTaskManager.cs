@@ -164,7 +164,7 @@ namespace Managers
             IIVSDevice userDevice,
             ConnectionModes? deviceSessionType)
         {
-            if (userDevice == null)
+            if (userDevice == null || user == null)
             {
                 return false;
             }
