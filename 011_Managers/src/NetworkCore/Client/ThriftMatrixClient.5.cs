@@ -707,7 +707,9 @@ namespace NetworkCore.Client
 
                 // The copy is taken before the queue is cleared, so the caller's list is
                 // unaffected by any later collector activity.
-                recordedImages = new List<KeyValuePair<int, MemoryStream>>(_lastRecordedImages);
+                recordedImages = _lastRecordedImages != null
+                    ? new List<KeyValuePair<int, MemoryStream>>(_lastRecordedImages)
+                    : new List<KeyValuePair<int, MemoryStream>>();
                 _lastRecordedImages = null;
                 DeviceInternalMode = InternalModes.ConfigurationOffline;
 
