@@ -475,9 +475,9 @@ namespace NetworkCore.Client
                 }
 
                 // The collector is started before the mode changes, and its false return is
-                // ignored. If a stop for this collector is still pending, the mode is set anyway
-                // but no new thread is started.
-                startThread(ThreadTypes.LQLRecalibrationCollector);
+                // ignored. If a stop for this collector is still pending, the grace request keeps
+                // the running collector alive instead of starting a new thread.
+                startThread(ThreadTypes.LQLRecalibrationCollector, true);
                 DeviceInternalMode = InternalModes.ConfigurationLQLRecalibration;
             }
         }
