@@ -27,7 +27,7 @@ namespace MatrixMasterPlugin.Converters
 
 				// The parameter names the selector asking; only the one matching the field kind
 				// becomes visible.
-				if (node.LocalName == "collectionIdtoolfieldtype")
+				if (node.LocalName == "collectionIdtoolfieldtype" || node.LocalName == "collectionqindextoolfieldtype")
 				{
 					return (string)parameter == "collection" ? Visibility.Visible : Visibility.Collapsed;
 				}

@@ -36,7 +36,7 @@ namespace IVS_UI.Converters.PropertyViewConverters
 
                 // Visible only when the parameter names the selector that fits the field type;
                 // every other pairing collapses.
-                if (_value.LocalName == "collectionIdtoolfieldtype")
+                if (_value.LocalName == "collectionIdtoolfieldtype" || _value.LocalName == "collectionqindextoolfieldtype")
                 {
                     return (string)parameter == "collection" ? Visibility.Visible : Visibility.Collapsed;
                 }
