@@ -138,6 +138,7 @@ namespace MefPrismDemoModuleA
             // assembly's own resource stream.
             MemoryStream ms = new MemoryStream();
             assembly.GetManifestResourceStream(name).CopyTo(ms);
+            ms.Position = 0;
             if (name.Contains(HELP_ONLINE_FOLDER_NAME))
                resxToReturn.Add(name, ms);
          }
