@@ -41,7 +41,7 @@ namespace UIController.Commands.Menu.Device
             ISynchronizationManagerConfigurationSession sync = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager;
 
             // Unsaved configuration changes can be saved first; the restore goes on whatever the
-            // answer or the dialog result.
+            // answer, unless the save dialog is cancelled.
             if (CurrentDevice != null && sync.TemporaryChangesExistsOnDeviceAfterEnteringConfiguration)
             {
                 MessageBoxResult result =  WindowManager.Instance.ShowMessageBox(
@@ -56,7 +56,7 @@ namespace UIController.Commands.Menu.Device
                         var cancel = !WindowManager.Instance.ShowAsDialog(typeof(Common.Interfaces.DialogWindows.IJobListDialogWindow), new object[] { false, false, Common.Enums.ConfigurationPopupType.SaveOnDevice });
                         if (cancel)
                         {
-                            break;
+                            return;
                         }
                         else
                         {
