@@ -290,7 +290,7 @@ namespace UIController.Controls
             var minY = 0d;
 
             // With no found points, width, height and both offsets stay 0. The corner lookups
-            // below still index foundPosition by key, so all four corner keys must be present.
+            // below run only when points are found, and then all four corner keys must be present.
             if (foundPosition.Values.Any())
             {
                 minX = GetMinXPosition(foundPosition);
@@ -328,10 +328,13 @@ namespace UIController.Controls
             
             // Corners are added in corner_1 to corner_4 order, and the Polygon joins them in that
             // order. The order must follow the outline, otherwise the drawn edges cross.
-            rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C1_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C1_KEY]).Y - minY));
-            rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C2_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C2_KEY]).Y - minY));
-            rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C3_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C3_KEY]).Y - minY));
-            rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C4_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C4_KEY]).Y - minY));
+            if (foundPosition.Values.Any())
+            {
+                rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C1_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C1_KEY]).Y - minY));
+                rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C2_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C2_KEY]).Y - minY));
+                rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C3_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C3_KEY]).Y - minY));
+                rectangle.Points.Add(new Point(((IResultLocationType)foundPosition[POINT_C4_KEY]).X - minX, ((IResultLocationType)foundPosition[POINT_C4_KEY]).Y - minY));
+            }
 
             rectangle.StrokeThickness = DEFAULT_BORDER_THICKNESS;
             canvas.Children.Add(rectangle);
