@@ -10,7 +10,7 @@ namespace UIController.Converters
         /// <summary>
         /// Expected values: [0] selected index, [1] index, [2] number of protocols per circle, [3]
         /// the protocol collection, [4] count. Values [0], [1], [2] and [4] are cast to Int32
-        /// unchecked, and [4] is never checked for unset.
+        /// unchecked once they are known to be set.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -21,6 +21,7 @@ namespace UIController.Converters
                 || values[1] == DependencyProperty.UnsetValue || values[1] == null
                 || values[2] == DependencyProperty.UnsetValue || values[2] == null
                 || values[3] == DependencyProperty.UnsetValue || values[3] == null || !(values[3] is Common.Helpers.ISerializableObservableCollection<IProtocolIndexType>)
+                || values[4] == DependencyProperty.UnsetValue || values[4] == null
                 || (Int32)values[0] == 0  // zero the selected index
                 || (Int32)values[1] + (Int32)values[2] <= (Int32)values[4]) //se index + NbProtocolsPercircle <= count
             {
