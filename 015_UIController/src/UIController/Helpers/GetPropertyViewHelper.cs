@@ -279,7 +279,7 @@ namespace UIController.Helpers
                 (propertyViewDataContext as IOutputMessageType).IptsContext = CurrentJob.Tasks.First().Att.ImageProcessingTools as ObservableCollection<IImageProcessingToolType>;
                 (propertyViewDataContext as IOutputMessageType).ChannelsContext = CurrentJob.Tasks.First().Channels;
                 (propertyViewDataContext as IOutputMessageType).FieldbusContext = CurrentJob.Tasks.First().Fieldbuses;
-                (propertyViewDataContext as IOutputMessageType).EventsContext = CurrentJob.Tasks.First().ResultAnalysis.First().CollectionType.EventsSet;
+                (propertyViewDataContext as IOutputMessageType).EventsContext = analysis.Any() ? analysis.First().CollectionType.EventsSet : null;
 
                 return instancePropertyView(mainWindow.GetDomainObjectPropertyViewType(typeof(IOutputMessagePropertiesView)), CurrentJob, environment, hardwareInfo, kernelCommands, propertyViewDataContext);
             }
