@@ -27,9 +27,9 @@ namespace UIController.JobContent.ActionButtons
         #region Properties
 
         /// <summary>
-        /// Static, so every instance shares the dictionary given by the last constructor call.
+        /// Per instance, so each button keeps the dictionary given to its own constructor.
         /// </summary>
-        private static IDictionary<string, string> _tools;
+        private IDictionary<string, string> _tools;
 
         #endregion
 
