@@ -30,10 +30,9 @@ namespace UIController.JobContent.ActionButtons
         #region Fields
 
         /// <summary>
-        /// Static, so every instance shares one tool set and the last constructed button's
-        /// dictionary replaces it for all earlier buttons.
+        /// Per instance, so each button keeps the tool set it was constructed with.
         /// </summary>
-        private static IDictionary<string, string> _tools;
+        private IDictionary<string, string> _tools;
 
         #endregion
 
