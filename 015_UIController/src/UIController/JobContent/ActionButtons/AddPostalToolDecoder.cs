@@ -30,10 +30,9 @@ namespace UIController.JobContent.ActionButtons
         #region Fields
 
         /// <summary>
-        /// Static and shared with every postal decoder button; a newer instance's dictionary
-        /// replaces the one the older ones rebuild from.
+        /// Held per button; each instance rebuilds its menu from its own dictionary.
         /// </summary>
-        private static IDictionary<string, string> _tools;
+        private IDictionary<string, string> _tools;
 
         #endregion
 
