@@ -35,10 +35,10 @@ namespace UIController.JobContent.ActionButtons
         private const string TOOL_TIP = "Step.AddVericodeCoder";
 
         /// <summary>
-        /// Static, so every instance shares the dictionary last passed to a constructor; an earlier
-        /// button rebuilds its menu from the newer one on its next Loaded.
+        /// The dictionary passed to this instance's constructor; the menu is rebuilt from it on
+        /// each Loaded.
         /// </summary>
-        private static IDictionary<string, string> _tools;
+        private IDictionary<string, string> _tools;
 
         #endregion
 
