@@ -72,6 +72,11 @@ namespace UIController.UIControllerManagers
         {
             lock (this)
             {
+                // The command may have ended while this callback waited on the lock.
+                if (LastBusyManagerMessage == null)
+                {
+                    return;
+                }
                 // Change the busy visibility to true.
                 LastBusyManagerVisibility = Visibility.Visible;
                 // Notify to outside world that the state of the busy overlay have been changed and have to be shown.
