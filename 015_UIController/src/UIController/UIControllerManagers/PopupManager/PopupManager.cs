@@ -76,13 +76,13 @@ namespace UIController.UIControllerManagers.PopupManager
                     return false;
                 }
 
-                // A key that is already registered ends the loop with true, so later keys in the
-                // same client dictionary are left unregistered.
+                // A key that is already registered is skipped; later keys in the same client
+                // dictionary are still registered.
                 foreach (string informationID in dictionary.Keys)
                 {
                     if (_popupInformationIDsTranslationIDsDictionaries.ContainsKey(informationID))
                     {
-                        return true;
+                        continue;
                     }
                     _popupInformationIDsTranslationIDsDictionaries.Add(informationID, dictionary[informationID]);
                 }
@@ -106,14 +106,16 @@ namespace UIController.UIControllerManagers.PopupManager
                     return false;
                 }
 
+                bool allFound = true;
                 foreach (string informationID in dictionary.Keys)
                 {
-                    // An unknown id returns false part way through: earlier ids are already
-                    // removed and the event handler stays attached.
+                    // An unknown id is logged and skipped; the other ids are still removed, the
+                    // event handler is detached, and false is returned at the end.
                     if (!_popupInformationIDsTranslationIDsDictionaries.ContainsKey(informationID))
                     {
                         WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Information id " + informationID + "not exists.");
-                        return false;
+                        allFound = false;
+                        continue;
                     }
 
                     if (_popupInformationIDsMasked.Contains(informationID))
@@ -126,7 +128,7 @@ namespace UIController.UIControllerManagers.PopupManager
 
                 client.PopupEvent -= client_PopupEvent;
 
-                return true;
+                return allFound;
             }
         }
 
@@ -219,7 +221,18 @@ namespace UIController.UIControllerManagers.PopupManager
                 {
                     // Raised asynchronously on the thread pool, so handlers run after the lock is
                     // released and in no fixed order relative to later popups.
-                    Popup.BeginInvoke(this, new EventArgs(), null, null);
+                    EventHandler popup = Popup;
+                    System.Threading.ThreadPool.QueueUserWorkItem(state =>
+                    {
+                        try
+                        {
+                            popup(this, new EventArgs());
+                        }
+                        catch (Exception e)
+                        {
+                            WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Popup handler failed: " + e.Message);
+                        }
+                    });
                 }
             }
         }
