@@ -622,9 +622,10 @@ namespace UIController.ViewModels.CodeAutolearn
             // _iarParamId has to be stored first.
             Task = progressJob.Task as ITaskType;
 
-            // CurrentIarTreeItem is set to the first IAR item, so CurrentIarTools refers to that
-            // item when the limits below are read.
-            Task.Att.CurrentIarTreeItem = Task.Att.AbstractTaskTree.IarTreeItems.FirstOrDefault();
+            // CurrentIarTreeItem is set to the IAR item that matches _iarParamId (or the first IAR
+            // item when none matches), so CurrentIarTools refers to that item when the limits below are read.
+            Task.Att.CurrentIarTreeItem = Task.Att.AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe.ParamId == _iarParamId)
+                ?? Task.Att.AbstractTaskTree.IarTreeItems.FirstOrDefault();
             int maxOccurs;
             if (JcmExpanderViewModel.MaxNumberOfTools == -1)
             {   // HMI admin selected.
