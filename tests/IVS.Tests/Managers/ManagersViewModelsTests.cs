@@ -6,9 +6,12 @@ using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
 using Common.Enums;
+using Common.Interfaces.DomainObjects;
 using Managers;
 using UIController;
 using UIController.Base;
+using UIController.UIControllerManagers.PopupManager;
+using UIController.ViewModels.CodeAutolearn;
 using UIController.ViewModels.Popups;
 using Xunit;
 
@@ -111,6 +114,35 @@ namespace IVS.Tests.Managers
                 {
                     Directory.Delete(popup.FolderPath, true);
                 }
+            });
+        }
+
+        /// <summary>
+        /// The DPM autolearn dialog opened after the focus autolearn dialog (both register their
+        /// messages, the same one first): training on the current images, which the device refuses
+        /// (there are none), leaves the dialog on its train step and tells why.
+        /// </summary>
+        [Fact]
+        public void DpmAutolearn_AfterFocusAutolearn_AStartTheDeviceRefuses_StaysOnTheTrainStepAndIsTold()
+        {
+            SynchronizationManager synchronization = StartConfiguration();
+            WithWindowManager(() =>
+            {
+                Assert.NotNull(FocusAutolearnDialogWindowViewModel.Current);
+                DpmCodeAutolearnDialogViewModel dialog = DpmCodeAutolearnDialogViewModel.Current;
+                dialog.CurrentIar = (IImageAcquisitionRecipeType)synchronization.CurrentIar;
+                dialog.DpmAutolearnMenuStep = 2;
+                dialog.IsDpmTrainOnCurrentImagesChecked = true;
+                PopupManager.Current.Reset();
+
+                dialog.OkButtonCommand.Execute(null);
+
+                Assert.Equal(2, dialog.DpmAutolearnMenuStep);
+                Assert.False(dialog.IsDpmTrainRunning);
+                string message;
+                PopupInformationLevels level;
+                Assert.True(PopupManager.Current.GetLast(out message, out level));
+                Assert.Equal("DpmAutolearn.StartDPMAutolearn", message);
             });
         }
 

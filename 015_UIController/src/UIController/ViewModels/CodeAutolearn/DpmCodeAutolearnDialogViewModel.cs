@@ -909,6 +909,7 @@ namespace UIController.ViewModels.CodeAutolearn
 
                 // Each recorded stream becomes a new bitmap and is appended after the kept stored
                 // images, so the newest images sit at the end.
+                if (images != null)
                 foreach (KeyValuePair<int, MemoryStream> image in images)
                 {
                     ImagesDb.Add(ImageTools.BitmapSourceToBitmapImage(image.Value));
@@ -1083,7 +1084,12 @@ namespace UIController.ViewModels.CodeAutolearn
                         var imagesDb = new List<BitmapSource>(ImagesDb);
                         try
                         {
-                            WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartDPMAutolearn(CurrentIar, imagesDb);
+                            if (!WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.StartDPMAutolearn(CurrentIar, imagesDb))
+                            {
+                                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Start Dpm Failed");
+                                ShowPopupMessage("DpmAutolearn.StartDPMAutolearn", PopupInformationLevels.Error);
+                                return;
+                            }
                         }
                         catch (Exception ex)
                         {
