@@ -608,7 +608,7 @@ namespace UIController.ViewModels.DeviceJobSelection
         /// </summary>
         public void KeepTreeSelection()
         {
-            this._keptOnlineDeviceSelectedItem = this._onlineDeviceModels;
+            this._keptOnlineDeviceSelectedItem = this._onlineDeviceSelectedItem;
             this._keptSerialDeviceSelectedItem = this._serialDeviceSelectedItem;
             this._keptSimulatorDeviceSelectedItem = this._simulatorDeviceSelectedItem;
         }
@@ -825,11 +825,12 @@ namespace UIController.ViewModels.DeviceJobSelection
                     }
 
                     // The command is set to null and announced before Clear, then a new instance
-                    // is created.
+                    // is created and announced.
                     this._discoverySettingsCommand = null;
                     this.RaisePropertyChanged("DiscoverySettingsCommand");
                     this._onlineDeviceModels.Clear();
                     this._discoverySettingsCommand = new OpenDiscoverySettingsCommand();
+                    this.RaisePropertyChanged("DiscoverySettingsCommand");
                     foreach (IIVSDevice device in newList)
                     {
                         // Duplicate devices in the incoming list are added only once.
