@@ -438,8 +438,8 @@ namespace UIController.ViewModels.JobConfigurationMode
         private void OnAddResultAnalisis(Type type)
         {
             // Nothing happens when the first analysis item already implements the requested type.
-            // First throws when the collection is empty.
-            if (Task.ResultAnalysis.First().CollectionType.Item.GetType().GetInterfaces().All(s => s != type))
+            // An empty collection always gets the new analysis.
+            if (!Task.ResultAnalysis.Any() || Task.ResultAnalysis.First().CollectionType.Item.GetType().GetInterfaces().All(s => s != type))
             {
                 // With a single slot, the type is swapped in place instead of adding a second
                 // analysis. Selection is cleared and set again so the same item is selected anew.
