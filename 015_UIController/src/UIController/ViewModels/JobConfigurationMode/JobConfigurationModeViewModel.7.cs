@@ -301,14 +301,15 @@ namespace UIController.ViewModels.JobConfigurationMode
                 _justReconnected = false;
                 // The saved XPath is resolved against the new job document. If it matches nothing,
                 // CurrentTreeItem becomes null.
-                CurrentTreeItem = ((CurrentJob as XmlElement).OwnerDocument.SelectSingleNode(selectedXPath));
+                CurrentTreeItem = string.IsNullOrEmpty(selectedXPath) ? null : ((CurrentJob as XmlElement).OwnerDocument.SelectSingleNode(selectedXPath));
             }
             else if (defaultRecipe != null)
             {
                 // Recipes are matched by reference to defaultRecipe. The first tool under the
                 // recipe is selected, or the recipe itself when it has no tools.
                 var selectedhsub = (((CurrentJob as IJobBase).Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe));
-                CurrentTreeItem = selectedhsub.ImageProcessingToolTreeItems.Any() ? (object)selectedhsub.ImageProcessingToolTreeItems.First() : selectedhsub;
+                if (selectedhsub != null)
+                    CurrentTreeItem = selectedhsub.ImageProcessingToolTreeItems.Any() ? (object)selectedhsub.ImageProcessingToolTreeItems.First() : selectedhsub;
             }
             else if (CurrentTreeItem == null || CurrentTreeItem is IAbstractTaskTreeType && (CurrentJob.Tasks)[0].Att.AbstractTaskTree.ImageProcessingTools != null || CurrentTreeItem is IOperatingModeType)
             {
@@ -380,14 +381,17 @@ namespace UIController.ViewModels.JobConfigurationMode
         }
         protected override void OnCurrentIarTreeItemChanged()
         {
-            // Returning early through the null checks below leaves _isChangingCurrentIar set to
-            // true.
+            // Returning early through the null checks below resets _isChangingCurrentIar to
+            // false.
             _isChangingCurrentIar = true;
 
             WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Enter.", new object[] { });
 
             if (SelectedIarTreeItem == null || SelectedIarTreeItem.ImageAcquisitionRecipe.CroppingRegions == null)
+            {
+                _isChangingCurrentIar = false;
                 return;
+            }
 
             CurrentIar = SelectedIarTreeItem.ImageAcquisitionRecipe;
 
@@ -404,7 +408,10 @@ namespace UIController.ViewModels.JobConfigurationMode
                 }
             }
             if (CurrentJob.Tasks == null || CurrentJob.Tasks[0] == null || CurrentJob.Tasks[0].Att.AbstractTaskTree == null)
+            {
+                _isChangingCurrentIar = false;
                 return;
+            }
             CurrentJob.Tasks[0].Att.CurrentIarTreeItem = SelectedIarTreeItem;
             // When IsAutolearnNext is set, the tool overlays are kept exactly once and the flag is
             // consumed. This avoids rebuilding tools that autolearn is still using.

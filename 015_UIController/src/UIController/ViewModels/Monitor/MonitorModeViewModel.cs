@@ -232,13 +232,16 @@ namespace UIController.ViewModels.Monitor
             if (defaultRecipe != null)
             {
                 // Compared by reference, so the default recipe must be the same object that is in
-                // this job's tree. If it is not found, the next line throws.
+                // this job's tree. If it is not found, the current tree item is kept.
                 var defaultIarTreeItem = (((IJobBase)this.CurrentJob).Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems
                     .FirstOrDefault(s => (object)s.ImageAcquisitionRecipe == (object)defaultRecipe);
 
-                this.CurrentTreeItem = defaultIarTreeItem.ImageProcessingToolTreeItems.Any()
-                    ? (object)defaultIarTreeItem.ImageProcessingToolTreeItems.First()
-                    : defaultIarTreeItem;
+                if (defaultIarTreeItem != null)
+                {
+                    this.CurrentTreeItem = defaultIarTreeItem.ImageProcessingToolTreeItems.Any()
+                        ? (object)defaultIarTreeItem.ImageProcessingToolTreeItems.First()
+                        : defaultIarTreeItem;
+                }
                 return;
             }
 
