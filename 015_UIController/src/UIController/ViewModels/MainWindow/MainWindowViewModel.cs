@@ -268,9 +268,9 @@ namespace UIController.ViewModels.MainWindow
 				}
 			}
 
-			// If no available user matches the stored type, defUser stays null and reading its
-			// Type throws here before ChangeCurrentUser is reached.
-			if (!WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(defUser, defUser.Type.ToString()))
+			// If no available user matches the stored type, defUser stays null and the login is
+			// logged as failed without calling ChangeCurrentUser.
+			if (defUser == null || !WindowManager.Instance.UIControllerComponent.Managers.UserManager.ChangeCurrentUser(defUser, defUser.Type.ToString()))
 			{
 				WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot log.");
 				// The user's password was changed: the startup password dialog asks for a user and
