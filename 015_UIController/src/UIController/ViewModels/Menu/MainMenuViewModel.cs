@@ -155,9 +155,8 @@ namespace UIController.ViewModels.Menu
         {
           
             // Merging always starts from the standard menu, so items merged by an earlier call are
-            // not cleared; if no standard menu was loaded, MenuItems becomes null and the loop
-            // throws.
-            this.MenuItems = _standartMenuItems;
+            // not cleared; if no standard menu was loaded, merging starts from an empty menu.
+            this.MenuItems = _standartMenuItems ?? new ObservableCollection<System.Windows.Controls.MenuItem>();
             foreach (var newMenuItem in newMenuItems)
             {
                 // Top-level items match on Header equality; translated headers are bound values,

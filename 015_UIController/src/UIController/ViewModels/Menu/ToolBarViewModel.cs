@@ -122,7 +122,7 @@ namespace UIController.ViewModels.Menu
         /// </summary>
         public void MargeToolBar(ObservableCollection<ToolBarItemModel> newToolBarItems)
         {
-            ToolBarItems = _standarToolBarItems;
+            ToolBarItems = _standarToolBarItems ?? new ObservableCollection<ToolBarItemModel>();
 
             foreach (var item in newToolBarItems)
             {
