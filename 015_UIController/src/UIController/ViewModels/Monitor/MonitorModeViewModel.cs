@@ -187,9 +187,12 @@ namespace UIController.ViewModels.Monitor
 
             WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..finished.");
 
-            // Runs even when CurrentJob was null after the cast; a job that is not an IJobType
-            // reaches this line with CurrentJob null.
-            this.CurrentJob.Tasks.First().SetHardcodedCollectionsVisibility(this.CurrentUserType);
+            // Collections visibility is set only when the job is an IJobType; otherwise CurrentJob
+            // is null after the cast and this step is skipped.
+            if (this.CurrentJob != null)
+            {
+                this.CurrentJob.Tasks.First().SetHardcodedCollectionsVisibility(this.CurrentUserType);
+            }
             this.ApplyHardcodedVisibility(this.CurrentUserType);
         }
 
