@@ -323,6 +323,16 @@ namespace UIController.ViewModels.PackTrackCalibration
             // again after the final value below is set.
             _nearTimer.Stop();
 
+            try
+            {
+                ((Action)ar.AsyncState).EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
+                _calibrateNearResult = CalibratePlaneResultEnum.Failed;
+            }
+
             if (_calibrateNearResult == CalibratePlaneResultEnum.CalibrationCompleted
                 || _calibrateNearResult == CalibratePlaneResultEnum.PartiallyCalibrated)
             {
@@ -348,6 +358,16 @@ namespace UIController.ViewModels.PackTrackCalibration
             // Stop the timer before writing the final value; the reason is the same as for the
             // near plane.
             _farTimer.Stop();
+
+            try
+            {
+                ((Action)ar.AsyncState).EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, ex.ToString());
+                _calibrateFarResult = CalibratePlaneResultEnum.Failed;
+            }
 
             if (_calibrateFarResult == CalibratePlaneResultEnum.CalibrationCompleted
                 || _calibrateFarResult == CalibratePlaneResultEnum.PartiallyCalibrated)
