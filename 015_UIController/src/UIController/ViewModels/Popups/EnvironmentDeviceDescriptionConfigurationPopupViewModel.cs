@@ -227,9 +227,15 @@ namespace UIController.ViewModels.Popups
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
                     WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
-                    // Other failures close the popup as failed, then execution continues with
-                    // synchronizationInformation still null.
+                    // Other failures close the popup as failed and end the session.
                     ClosePopup(false);
+
+                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
+                    {
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndDeviceEnvironmentChangeSession();
+                        _sessionAlreadyClosed = true;
+                    }
+                    return;
                 }
 
                 IJobInformationHelper.ManageIJobInformation(synchronizationInformation);

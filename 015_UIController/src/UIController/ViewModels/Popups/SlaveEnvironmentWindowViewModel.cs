@@ -360,9 +360,16 @@ namespace UIController.ViewModels.Popups
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
                     WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
-                    // Unlike the ManagersException path, this closes the popup and still goes on
-                    // to end the session and apply the illuminator.
+                    // Unlike the ManagersException path, this closes the popup as failed and ends
+                    // the session.
                     ClosePopup(false);
+
+                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
+                    {
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndSlaveDeviceEnvironmentChangeSession(ClusterIdentifier);
+                        _sessionAlreadyClosed = true;
+                    }
+                    return;
                 }
             }
 
