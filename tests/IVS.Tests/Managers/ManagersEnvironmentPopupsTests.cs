@@ -54,5 +54,24 @@ namespace IVS.Tests.Managers
                 synchronization.SetCurrentUserIlluminator(popup.DeviceIlluminator);
             });
         }
+
+        /// <summary>
+        /// A device whose illuminator is not one of those to choose: the popup opens on it and
+        /// keeps it.
+        /// </summary>
+        [Fact]
+        public void EnvironmentPopup_OfAnIlluminatorNotToChoose_OpensAndKeepsIt()
+        {
+            File.WriteAllText(Path.Combine(_dataFolder, "Illuminator.txt"), "IL-9");
+            SynchronizationManager synchronization = Connect();
+            WithWindowManager(() =>
+            {
+                var popup = new EnvironmentWindowViewModel(null);
+                popup.CloseButtonCommand.Execute(null);
+
+                Assert.Equal("IL-9", popup.SelectedIlluminator);
+                Assert.Same(synchronization.UserDevice.CurrentUserIlluminator, popup.DeviceIlluminator);
+            });
+        }
     }
 }

@@ -175,17 +175,17 @@ namespace UIController.ViewModels.Popups
         public string SelectedIlluminator
         {
             get { return _selectedIlluminator; }
-            // Uses First, so the chosen name must match an available illuminator. If several
+            // A name with no matching available illuminator keeps the current one. If several
             // match, the first one is picked.
             set
             {
                 _selectedIlluminator = value;
                 if (value == EMPTY_ILLUMINATOR_NAME)
                 {
-                    DeviceIlluminator = Device.AvailableUserIlluminators.First(s => string.IsNullOrEmpty(s.Name));
+                    DeviceIlluminator = Device.AvailableUserIlluminators.FirstOrDefault(s => string.IsNullOrEmpty(s.Name)) ?? DeviceIlluminator;
                     return;
                 }
-                DeviceIlluminator = Device.AvailableUserIlluminators.First(s => s.Name == value);
+                DeviceIlluminator = Device.AvailableUserIlluminators.FirstOrDefault(s => s.Name == value) ?? DeviceIlluminator;
             }
         }
 

@@ -294,13 +294,12 @@ namespace UIController.ViewModels.Popups
                 {
                     if (value == EMPTY_ILLUMINATOR_NAME)
                     {
-                        // First throws if no illuminator has an empty name, or none has the chosen
-                        // name.
-                        DeviceIlluminator = AvailableUserIlluminators.First(s => string.IsNullOrEmpty(s.Name));
+                        // A name with no matching available illuminator keeps the current one.
+                        DeviceIlluminator = AvailableUserIlluminators.FirstOrDefault(s => string.IsNullOrEmpty(s.Name)) ?? DeviceIlluminator;
                     }
                     else
                     {
-                        DeviceIlluminator = AvailableUserIlluminators.First(s => s.Name == value);
+                        DeviceIlluminator = AvailableUserIlluminators.FirstOrDefault(s => s.Name == value) ?? DeviceIlluminator;
                     }
                 }
                 else
