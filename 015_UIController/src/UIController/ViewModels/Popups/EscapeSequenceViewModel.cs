@@ -94,8 +94,8 @@ namespace UIController.ViewModels.Popups
         void ApplyHardcodedVisibility()
         {
             // First() throws on a job with no tasks, so the null check below does not cover an
-            // empty task list; the task is disposed when the block ends.
-            using (var task = Job.Tasks.First())
+            // empty task list.
+            var task = Job.Tasks.First();
             {
                 if (task != null)
                 {
