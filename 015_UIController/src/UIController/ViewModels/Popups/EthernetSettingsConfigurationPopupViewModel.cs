@@ -219,6 +219,7 @@ namespace UIController.ViewModels.Popups
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                     e.ToString());
                 WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("Popup.FailedToChangeDeviceIP"));
+                IsOkEnabled = true;
                 return;
             }
             WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("Popup.DeviceIsApplyingChanges"));
