@@ -29,6 +29,7 @@ namespace UIController.ViewModels.Popups
             _folderPath = (string) WindowManager.Instance.UIControllerComponent.SettingsManager.GetValue(ApplicationConfiguration.SettingsManager.KnownProperties.SaveImagesDbPath);
             _worker = new BackgroundWorker();
             _worker.DoWork += WorkerOnDoWork;
+            _worker.RunWorkerCompleted += WorkerOnRunWorkerCompleted;
         }
 
         public string FolderPath
@@ -81,6 +82,12 @@ namespace UIController.ViewModels.Popups
             ZipImages();
         }
 
+        private void WorkerOnRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                WindowManager.Instance.ShowMessageBox(e.Error.Message);
+        }
+
         private void ZipImages()
         {
             var imageNumber = 0;
@@ -91,17 +98,18 @@ namespace UIController.ViewModels.Popups
                 // still use it.
                 foreach (var img in ViewModels.CodeAutolearn.DpmCodeAutolearnDialogViewModel.Current.ImagesDb)
                 {
-                    // Images are numbered 1, 2, 3... and written to disk as bitmaps in the target
-                    // folder first, because zip.Add takes a file path.
+                    // Images are numbered 1, 2, 3... and written to disk as bitmaps in a temporary
+                    // file first, because zip.Add takes a file path.
                     var fileName = string.Format("{0}//{1}.bmp", FolderPath, ++imageNumber);
-                    ImageTools.SaveImageAsBitmap(img, fileName);
+                    var tempFileName = Path.GetTempFileName();
+                    ImageTools.SaveImageAsBitmap(img, tempFileName);
                     // Each image is committed on its own, so the archive keeps earlier images if a
                     // later one fails. The temporary bitmap is deleted once added.
                     zip.BeginUpdate();
-                    zip.Add(fileName);
+                    zip.Add(tempFileName, fileName);
                     zip.CommitUpdate();
-                    if (File.Exists(fileName))
-                        File.Delete(fileName);
+                    if (File.Exists(tempFileName))
+                        File.Delete(tempFileName);
                 }
             }
         }
@@ -114,7 +122,7 @@ namespace UIController.ViewModels.Popups
         private void OkCommandExecuted()
         {
             // The worker runs only if the folder exists, and the popup closes without waiting.
-            // Errors in the worker are not reported to the user.
+            // Errors in the worker are reported to the user when it completes.
             if (Directory.Exists(FolderPath))
             {
                 _worker.RunWorkerAsync();
