@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Media;
 using Common.Helpers.SelectableCollection;
@@ -49,6 +50,54 @@ namespace IVS.Tests.Controls
 
             tool.Dispose();
             Assert.Empty(second.Children);
+        }
+
+        [Fact]
+        public void Selection_OnTheToolsAndThroughTheCollection_KeepsTheCollectionInStep()
+        {
+            var selectedAtStart = new VisionTool(null) { IsSelected = true };
+            var first = new VisionTool(null);
+            var second = new VisionTool(null);
+            var third = new VisionTool(null);
+            var tools = new SelectableCollection<IVisionTool> { selectedAtStart, first, second, third };
+
+            selectedAtStart.IsSelected = false;
+            tools.SelectedItem = first;
+            first.IsSelected = false;
+            tools.SelectedItem = first;
+
+            Assert.True(first.IsSelected);
+            Assert.Same(first, tools.SelectedItem);
+
+            tools.SelectedItems = new ObservableCollection<IVisionTool> { first, second };
+
+            Assert.Same(second, Assert.Single(tools.SelectedItems));
+            Assert.False(first.IsSelected);
+
+            tools.SelectedItems.Add(third);
+
+            Assert.Same(third, Assert.Single(tools.SelectedItems));
+            Assert.True(third.IsSelected);
+            Assert.False(second.IsSelected);
+        }
+
+        [Fact]
+        public void Tools_LeavingTheCollection_LeaveNoSelectionBehind()
+        {
+            var first = new VisionTool(null);
+            var second = new VisionTool(null);
+            var tools = new SelectableCollection<IVisionTool> { first, second };
+
+            second.IsSelected = true;
+            tools.Remove(first);
+            first.IsSelected = true;
+
+            Assert.True(second.IsSelected);
+            Assert.Same(second, Assert.Single(tools.SelectedItems));
+
+            tools.Clear();
+
+            Assert.Empty(tools.SelectedItems);
         }
 
         /// <summary>

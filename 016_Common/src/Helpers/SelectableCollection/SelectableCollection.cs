@@ -228,10 +228,10 @@ namespace Common.Helpers.SelectableCollection
                 _selectedItems = value;
                 if (_selectedItems != null)
                 {
+                    _selectedItems.CollectionChanged += onSelectedItemsCollectionChanged;
                     // Selecting each item with the default deselectOther clears other selections,
                     // so in a list of several only the last one stays marked.
-                    selectItems(_selectedItems);
-                    _selectedItems.CollectionChanged += onSelectedItemsCollectionChanged;
+                    selectItems(_selectedItems.ToList());
                 }
                 OnPropertyChanged(new PropertyChangedEventArgs("SelectedItems"));
             }
@@ -252,6 +252,10 @@ namespace Common.Helpers.SelectableCollection
         {
             // Clearing fires before the items are removed, so handlers can still read them.
             OnClearing(EventArgs.Empty);
+            foreach (var item in Items)
+                item.SelectionChanged -= onRoiControlSelectionChanged;
+            if (SelectedItems != null)
+                SelectedItems.Clear();
             base.ClearItems();
         }
 
@@ -279,8 +283,10 @@ namespace Common.Helpers.SelectableCollection
         protected override void RemoveItem(int index)
         {
             // Keeps SelectedItems from holding an item that is no longer in the collection.
+            var removed = this[index];
             if (SelectedItems != null)
-                SelectedItems.Remove(this[index]);
+                SelectedItems.Remove(removed);
+            removed.SelectionChanged -= onRoiControlSelectionChanged;
             base.RemoveItem(index);
         }
 
@@ -301,7 +307,9 @@ namespace Common.Helpers.SelectableCollection
             var selectedItemsenumerator = SelectedItems.GetEnumerator();
             while (selectedItemsenumerator.MoveNext())
             {
-                Remove(selectedItemsenumerator.Current);
+                var current = selectedItemsenumerator.Current;
+                if (!Remove(current))
+                    SelectedItems.Remove(current);
                 selectedItemsenumerator = SelectedItems.GetEnumerator();
             }
         }
@@ -412,11 +420,12 @@ namespace Common.Helpers.SelectableCollection
             }
             else
             {
-                if (SelectedItem == item)
+                if (_selectedItem == item)
                 {
-                    SelectedItem = default(T);
+                    _selectedItem = default(T);
+                    OnPropertyChanged(new PropertyChangedEventArgs("SelectedItem"));
                 }
-                if (SelectedItems.Contains(item))
+                if (SelectedItems != null && SelectedItems.Contains(item))
                 {
                     SelectedItems.Remove(item);
                 }
