@@ -139,7 +139,7 @@ namespace Common.Helpers
                         var list = (IList)members[count].GetValue(cl);
                         foreach (var item in enm)
                         {
-                            iCloneType = item.GetType().GetInterface("ICloneable", true);
+                            iCloneType = item == null ? null : item.GetType().GetInterface("ICloneable", true);
                             if (iCloneType != null)
                             {
                                 var cln = (ICloneable)item;
@@ -157,17 +157,25 @@ namespace Common.Helpers
                     }
                     else if (iDictionaryType != null)
                     {
-                        // Each cloneable value is replaced under its existing key, so the set of
-                        // keys stays the same.
+                        // The copy's dictionary holds the value set above, or its own copy of it
+                        // when that value is shared with this element. Each cloneable value is
+                        // replaced under its existing key, so the set of keys stays the same.
                         var dictionary = (IDictionary)members[count].GetValue(cl);
 
                         insex = 0;
                         foreach (DictionaryEntry item in enm)
                         {
-                            iCloneType = item.Value.GetType().GetInterface("ICloneable", true);
+                            iCloneType = item.Value == null ? null : item.Value.GetType().GetInterface("ICloneable", true);
                             if (iCloneType != null)
                             {
                                 var cln = (ICloneable)item.Value;
+                                if (ReferenceEquals(dictionary, enm))
+                                {
+                                    dictionary = (IDictionary)Activator.CreateInstance(enm.GetType());
+                                    foreach (DictionaryEntry entry in enm)
+                                        dictionary.Add(entry.Key, entry.Value);
+                                    members[count].SetValue(cl, dictionary);
+                                }
                                 dictionary[item.Key] = cln.Clone();
                             }
                             insex++;

@@ -124,9 +124,9 @@ namespace DomainObjects.Base
                 Type icl = fi.FieldType.GetInterface("ICloneable", true);
                 if (icl != null)
                 {
-                    // A null field of a cloneable type throws here.
+                    // A null field of a cloneable type stays null.
                     ICloneable iCopy = (ICloneable)fi.GetValue(this);
-                    fis[j].SetValue(newObj, iCopy.Clone());
+                    fis[j].SetValue(newObj, iCopy == null ? null : iCopy.Clone());
                 }
                 else
                     fis[j].SetValue(newObj, fi.GetValue(this));
@@ -134,7 +134,7 @@ namespace DomainObjects.Base
                 Type ie = fi.FieldType.GetInterface("IEnumerable", true);
                 // Strings are IEnumerable but not IList or IDictionary, so nothing more is done
                 // for them.
-                if (ie != null)
+                if (ie != null && fi.GetValue(this) != null)
                 {
                     //копируем эл-ты коллекции
                     IEnumerable e = (IEnumerable)fi.GetValue(this);
@@ -144,12 +144,18 @@ namespace DomainObjects.Base
                     int k = 0;
                     if (iList != null)
                     {
-                        // Clones replace items in place in the copied list. If that list is the
-                        // same instance as the source, the source is changed too.
+                        // Clones replace items in place in the copied list. A list shared with
+                        // the source is first replaced by a new list with the same items.
                         IList list = (IList)fis[j].GetValue(newObj);
+                        if (ReferenceEquals(list, e) && !list.IsReadOnly && !list.IsFixedSize)
+                        {
+                            list = (IList)Activator.CreateInstance(list.GetType());
+                            foreach (object o in e) list.Add(o);
+                            fis[j].SetValue(newObj, list);
+                        }
                         foreach (object item in e)
                         {
-                            icl = item.GetType().GetInterface("ICloneable", true);
+                            icl = item == null ? null : item.GetType().GetInterface("ICloneable", true);
                             if (icl != null)
                             {
                                 ICloneable iCopy = (ICloneable)item;
@@ -163,12 +169,18 @@ namespace DomainObjects.Base
                     {
                         IDictionary dic = (IDictionary)fis[j].GetValue(newObj);
                         k = 0;
-                        // Assigning dic[item.Key] while enumerating e can throw if e and dic are
-                        // the same dictionary instance.
+                        // A dictionary shared with the source is first replaced by a new one
+                        // with the same entries.
+                        if (ReferenceEquals(dic, e) && !dic.IsReadOnly && !dic.IsFixedSize)
+                        {
+                            dic = (IDictionary)Activator.CreateInstance(dic.GetType());
+                            foreach (DictionaryEntry de in e) dic.Add(de.Key, de.Value);
+                            fis[j].SetValue(newObj, dic);
+                        }
                         foreach (DictionaryEntry item in e)
                         {
                             //если значение словаря поддерживает ICloneable, то делаем его копию
-                            icl = item.Value.GetType().GetInterface("ICloneable", true);
+                            icl = item.Value == null ? null : item.Value.GetType().GetInterface("ICloneable", true);
                             if (icl != null)
                             {
                                 ICloneable iCopy = (ICloneable)item.Value;
