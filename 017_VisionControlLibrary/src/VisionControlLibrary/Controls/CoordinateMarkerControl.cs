@@ -86,30 +86,29 @@ namespace VisionControlLibrary.Controls
                 if (delta.X < 0 && AllowMoveLeft())
                 {
                     var newLeft = Canvas.GetLeft(this) + delta.X;
-                    // The left and top clamps use the canvas origin, not the region location,
-                    // while the right and bottom clamps use the region size alone. The two agree
-                    // only when the region starts at 0,0.
-                    Canvas.SetLeft(this, newLeft >= 0 ? newLeft : 0);
+                    // The left and top clamps use the region location, and the right and bottom
+                    // clamps use the region location plus its size.
+                    Canvas.SetLeft(this, newLeft >= CroppingRegionRoi.Location.X ? newLeft : CroppingRegionRoi.Location.X);
                 }
 
                 if (delta.X > 0 && AllowMoveRight())
                 {
                     var newLeft = Canvas.GetLeft(this) + delta.X;
-                    // The right edge is held at the region width, and the bottom edge below is
-                    // held at the region height in the same way.
-                    Canvas.SetLeft(this, ActualWidth + newLeft <= CroppingRegionRoi.Size.Width ? newLeft : CroppingRegionRoi.Size.Width - ActualWidth);
+                    // The right edge is held at the region's right edge, and the bottom edge below is
+                    // held at the region's bottom edge in the same way.
+                    Canvas.SetLeft(this, ActualWidth + newLeft <= CroppingRegionRoi.Location.X + CroppingRegionRoi.Size.Width ? newLeft : CroppingRegionRoi.Location.X + CroppingRegionRoi.Size.Width - ActualWidth);
                 }
 
                 if (delta.Y < 0 && AllowMoveTop())
                 {
                     var newTop = Canvas.GetTop(this) + delta.Y;
-                    Canvas.SetTop(this, newTop >= 0 ? newTop : 0);
+                    Canvas.SetTop(this, newTop >= CroppingRegionRoi.Location.Y ? newTop : CroppingRegionRoi.Location.Y);
                 }
 
                 if (delta.Y > 0 && AllowMoveBottom())
                 {
                     var newTop = Canvas.GetTop(this) + delta.Y;
-                    Canvas.SetTop(this, ActualHeight + newTop <= CroppingRegionRoi.Size.Height ? newTop : CroppingRegionRoi.Size.Height - ActualHeight);
+                    Canvas.SetTop(this, ActualHeight + newTop <= CroppingRegionRoi.Location.Y + CroppingRegionRoi.Size.Height ? newTop : CroppingRegionRoi.Location.Y + CroppingRegionRoi.Size.Height - ActualHeight);
                 }
 
                 // Leaving the parent canvas ends the drag and releases capture. Without this, a
@@ -138,7 +137,7 @@ namespace VisionControlLibrary.Controls
 
         private bool AllowMoveRight()
         {
-            // Unlike the move clamp, this test includes the region offset.
+            // Like the move clamp, this test includes the region offset.
             return Canvas.GetLeft(this) + ActualWidth < CroppingRegionRoi.Size.Width + CroppingRegionRoi.Location.X;
         }
 
