@@ -179,7 +179,7 @@ namespace VisionControlLibrary.Controls
 
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
-            if (_isMouseDown)
+            if (_isMouseDown && CroppingRegionRoi != null)
             {
                 var newPosition = e.GetPosition(_panelCanvas);
                 var delta = newPosition - _positionPanel;
