@@ -146,6 +146,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
             }
 
             _dragStartPoint = GetOuterDragPoint(shape);
+            _previousAngle = shape.Angle;
         }
 
         /// <summary>
