@@ -311,8 +311,10 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 var relevantArg = args.VerticalChange > args.HorizontalChange
                     ? new DragDeltaEventArgs(args.VerticalChange, args.VerticalChange)
                     : new DragDeltaEventArgs(args.HorizontalChange, args.HorizontalChange);
-                handleBottom(sender, relevantArg);
-                handleRight(sender, relevantArg);
+                if (HandleBottomWithCheck(sender, relevantArg))
+                {
+                    handleRight(sender, relevantArg);
+                }
             }
         }
 
@@ -328,7 +330,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 // Moving left is a negative horizontal change, so the deltas are mirrored. Bottom
                 // is applied first, and left is resized only if bottom succeeded, so the two sides
                 // never diverge.
-                var relevantArg = (args.VerticalChange < -args.HorizontalChange
+                var relevantArg = (args.VerticalChange > -args.HorizontalChange
                     ? new DragDeltaEventArgs(-args.VerticalChange, args.VerticalChange)
                     : new DragDeltaEventArgs(args.HorizontalChange, -args.HorizontalChange));
 
