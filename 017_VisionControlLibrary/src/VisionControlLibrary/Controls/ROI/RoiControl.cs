@@ -64,9 +64,9 @@ namespace VisionControlLibrary.Controls.ROI
             set { SetValue(AreBoundsMovedProperty, value); }
         }
 
-        public bool RoiImageSource
+        public ImageSource RoiImageSource
         {
-            get { return (bool)GetValue(RoiImageSourceProperty); }
+            get { return (ImageSource)GetValue(RoiImageSourceProperty); }
             set { SetValue(RoiImageSourceProperty, value); }
         }
 
@@ -103,9 +103,9 @@ namespace VisionControlLibrary.Controls.ROI
             set { SetValue(RoiSecondButtonCommandProperty, value); }
         }
 
-        public bool RoiSecondButtonImageSource
+        public ImageSource RoiSecondButtonImageSource
         {
-            get { return (bool)GetValue(RoiSecondButtonImageSourceProperty); }
+            get { return (ImageSource)GetValue(RoiSecondButtonImageSourceProperty); }
             set { SetValue(RoiSecondButtonImageSourceProperty, value); }
         }
 
