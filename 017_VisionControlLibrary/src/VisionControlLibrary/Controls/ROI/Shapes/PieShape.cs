@@ -171,11 +171,11 @@ namespace VisionControlLibrary.Controls.ROI.Shapes
 							angle = 180 + angle;
 						}
 						//180~270
-						if (Angle > 180 && Angle < 270)
+						if (Angle >= 180 && Angle <= 270)
 						{
 							// 180..270: Atan gives the first-quadrant value, and adding 180 moves
 							// it into the third quadrant.
-							angle = 180 + angle;
+							angle = 180 + Math.Abs (angle);
 						}
 						//270~360
 						if (Angle > 270)
