@@ -237,15 +237,14 @@ namespace VisionControlLibrary.Controls
             {
                 const int brw = 50;
                 // Start from the sensor step and count up to the first multiple of it that is at
-                // least 50. Example: a step of 16 gives 64, and a step of 3 gives 51. The loop
-                // relies on WidthStep being greater than zero: with a zero step the modulo throws
-                // before it can run.
+                // least 50. Example: a step of 16 gives 64, and a step of 3 gives 51. A zero
+                // step skips the modulo and simply counts up to 50.
                 int newCrWidth = newSensor.WidthStep;
-                while (newCrWidth < brw || newCrWidth % newSensor.WidthStep != 0) newCrWidth++;
+                while (newCrWidth < brw || (newSensor.WidthStep != 0 && newCrWidth % newSensor.WidthStep != 0)) newCrWidth++;
                 control.MinCrWidth = newCrWidth;
 
                 int newCrHeight = newSensor.HeightStep;
-                while (newCrHeight < brw || newCrHeight % newSensor.HeightStep != 0) newCrHeight++;
+                while (newCrHeight < brw || (newSensor.HeightStep != 0 && newCrHeight % newSensor.HeightStep != 0)) newCrHeight++;
                 control.MinCrHeight = newCrHeight;
 
                 // The steps used while dragging are never below 2. A sensor step of 0 or 1 is
@@ -319,7 +318,7 @@ namespace VisionControlLibrary.Controls
         /// <summary>
         /// Copies the stored ROI onto the visuals. Location goes to the grid's Canvas offsets and
         /// Size goes to the bordered area. Template parts that are not loaded yet are skipped. They
-        /// get synced once the property next changes.
+        /// get synced when the template is applied.
         /// </summary>
         private void UpdateCroppingRegion(ICroppingRegionType croppingRegion)
         {
@@ -372,6 +371,8 @@ namespace VisionControlLibrary.Controls
             {
                 SubscribeMove();
             }
+
+            if (CroppingRegion != null) UpdateCroppingRegion(CroppingRegion);
 
             base.OnApplyTemplate();
         }
@@ -596,7 +597,7 @@ namespace VisionControlLibrary.Controls
             //Resize left or top
             if (element.Tag.Equals("left"))
             {
-                var left = (int)Canvas.GetLeft(_crGrid) + error;
+                var left = (int)Canvas.GetLeft(_crGrid) + (error <= WidthStep / 2d ? error : error - WidthStep);
                 // If the shift pushed the region past the sensor, pull it back by one step. The
                 // result is then clamped at 0.
                 if (left + _croppedArea.Width > AcquisitionSensor.Width)
@@ -605,7 +606,7 @@ namespace VisionControlLibrary.Controls
             }
             else if (element.Tag.Equals("top"))
             {
-                var top = (int)Canvas.GetTop(_crGrid) + error;
+                var top = (int)Canvas.GetTop(_crGrid) + (error <= HeightStep / 2d ? error : error - HeightStep);
                 if (top + _croppedArea.Height > AcquisitionSensor.Height)
                     top -= HeightStep;
                 Canvas.SetTop(_crGrid, top < 0 ? 0 : top);
