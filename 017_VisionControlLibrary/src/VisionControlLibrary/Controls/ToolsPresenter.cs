@@ -252,10 +252,10 @@ namespace VisionControlLibrary.Controls
             
             // This throws if ToolsCollection is null. A selection change (a click on the control)
             // must wait until a collection is bound.
-            if (shadedContentControl.ToolsCollection.SelectedItem != null)
+            if (shadedContentControl.ToolsCollection.SelectedItem != null
+                && shadedContentControl.ToolsCollection.SelectedItem.SearchRoi != null)
             {
                 // AdornersType 0 shows the handles of the selected tool's ROI and -1 hides them.
-                // This assumes the selected tool has a non-null SearchRoi.
                 shadedContentControl.ToolsCollection.SelectedItem.SearchRoi.AdornersType = !isSelcted ? -1 : 0;
             }
         }
