@@ -244,7 +244,7 @@ namespace VisionControlLibrary.Controls.VisionTool
 
         /// <summary>
         /// Does nothing when the region is null, so a RoiObject built with null has no
-        /// subscriptions. Left, Top, Width and Height will then throw on access.
+        /// subscriptions. Reading Left, Top, Width and Height will then throw.
         /// </summary>
         private void OnRoiChanged()
         {
@@ -297,7 +297,7 @@ namespace VisionControlLibrary.Controls.VisionTool
         {
             // Negative corners are dropped silently: no change, no notification and no
             // ChangedLocation.
-            if (value < 0) return;
+            if (value < 0 || _extendedRoi == null) return;
             // The centre before the change is kept so the move can be reported as a delta.
             var oldValue = (_extendedRoi["location"] as ILocationType).DoubleX;
             
@@ -328,7 +328,7 @@ namespace VisionControlLibrary.Controls.VisionTool
 
         private void setTop(double value)
         {
-            if (value < 0) return;
+            if (value < 0 || _extendedRoi == null) return;
             var oldValue = (_extendedRoi["location"] as ILocationType).DoubleY;
             (_extendedRoi["location"] as ILocationType).DoubleY = value + (_extendedRoi["size"] as ISizeType).Height / 2d;
             RaisePropertyChanged("Top");
@@ -563,6 +563,7 @@ namespace VisionControlLibrary.Controls.VisionTool
             }
             set
             {
+                if (_extendedRoi == null) return;
                 (_extendedRoi["size"] as ISizeType).Width = (int)Math.Round(value, 0);
               
                 RaisePropertyChanged("Width");
@@ -589,6 +590,7 @@ namespace VisionControlLibrary.Controls.VisionTool
             }
             set
             {
+                if (_extendedRoi == null) return;
                 (_extendedRoi["size"] as ISizeType).Height = (int) Math.Round(value, 0);
                 RaisePropertyChanged("Height");
                 UpdateToolTip();
