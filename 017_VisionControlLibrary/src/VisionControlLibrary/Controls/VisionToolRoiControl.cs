@@ -204,6 +204,8 @@ namespace VisionControlLibrary.Controls
                 return;
 
             Shapes shape = value;
+            if (_polygonCanvas != null)
+                _polygonCanvas.Visibility = shape == Shapes.Polygon ? Visibility.Visible : Visibility.Collapsed;
             switch (shape)
             {
                 case Shapes.Rectangle:
@@ -252,6 +254,10 @@ namespace VisionControlLibrary.Controls
                     break;
                 // Polygons manage their own points, so the generic adorners are just removed.
                 case Shapes.Polygon:
+                    _rectangleShape.Visibility = Visibility.Collapsed;
+                    _ellipseShape.Visibility = Visibility.Collapsed;
+                    _pieControl.Visibility = Visibility.Collapsed;
+                    _circularRoiShape.Visibility = Visibility.Collapsed;
                     RemoveAdorners();
                     break;
             }
