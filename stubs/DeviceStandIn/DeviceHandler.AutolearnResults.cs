@@ -76,8 +76,8 @@ namespace DeviceStandIn
             return new XElement("toolresult",
                 new XAttribute("paramRefKey", 0),
                 new XAttribute("paramRefKey2", tool),
-                new XAttribute("phaseid", 0),
-                new XAttribute("imageid", 0),
+                new XAttribute("phaseId", 0),
+                new XAttribute("imageId", 0),
                 param("logicalresult", true),
                 decoderResult);
         }

@@ -212,12 +212,12 @@ namespace DomainObjects.ToolResults
         #region Serialization private methods
         private void GetAttributes(XmlElement xmlElement)
         {
-            // Attributes are read as "phaseid" and "imageid" but written as "phaseId" and
-            // "imageId"; XML names are case-sensitive.
+            // Attributes are read as "phaseId" and "imageId", the same names they are written
+            // with; XML names are case-sensitive.
             ParamRefKey = ParseIntAttribute(xmlElement, "paramRefKey");
             ParamRefKey2 = ParseIntAttribute(xmlElement, "paramRefKey2");
-            PhaseId = ParseIntAttribute(xmlElement, "phaseid");
-            ImageId = ParseIntAttribute(xmlElement, "imageid");
+            PhaseId = ParseIntAttribute(xmlElement, "phaseId");
+            ImageId = ParseIntAttribute(xmlElement, "imageId");
         }
         private void SerializeAttributes(XmlElement xmlElement)
         {
