@@ -228,7 +228,7 @@ namespace DomainObjects.PluginObjects
                     int rcount = (InputEvents.Any() ? 1 : 0) + (ChannelEvents.Any() ? 1 : 0);
                     inputLevelTypes = new InputLevelType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };
@@ -566,14 +566,20 @@ namespace DomainObjects.PluginObjects
             if (child is InputType)
             {
                 IInputLevelType inputLevelTypes = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(inputLevelTypes);
+                if (inputLevelTypes != null)
+                {
+                    RemoveEvent(inputLevelTypes);
+                }
                 OnInputsContextChanged();
             }
 
-            if (child is ChannelEventType)
+            if (child is IChannel || child is IFieldbus)
             {
-                IChannelEvtType channelEvents = ChannelEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(channelEvents);
+                IChannelEvtType channelEvents = ChannelEvents.FirstOrDefault(s => s.RefKey == (child as DomainObjectBase).ParamId);
+                if (channelEvents != null)
+                {
+                    RemoveEvent(channelEvents);
+                }
                 OnChannelsContextChanged();
             }
         }

@@ -266,7 +266,7 @@ namespace DomainObjects.PluginObjects
 
                     found = new InputRef((this.OwnerDocument as IExtendedXmlDocument), _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };
@@ -307,10 +307,12 @@ namespace DomainObjects.PluginObjects
         {
             if (child is InputType)
             {
-                // If no reference matches, found is null and is passed on to RemoveEvent(IEvent)
-                // as is.
+                // If no reference matches, nothing is removed and the items are only rebuilt.
                 IInputRefType found = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(found);
+                if (found != null)
+                {
+                    RemoveEvent(found);
+                }
                 OnInputsContextChanged();
             }
         }

@@ -27,12 +27,10 @@ namespace DomainObjects.PluginObjects
 
                 if (searchedEvent == null)
                 {
-                    // Key is set from ParamId here, but the update branch below sets Key from the
-                    // input's Key. An input whose Key differs from its ParamId therefore changes
-                    // key on its second add.
+                    // Key is set from the input's Key, the same as in the update branch below.
                     searchedEvent = new DomainObjects.PluginObjects.Events.InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                     {
-                        Key = (child as InputType).ParamId,
+                        Key = (child as InputType).Key,
                         EventName = (child as InputType).TranslationId,
                         RefKey = (child as InputType).ParamId
                     };
@@ -159,11 +157,14 @@ namespace DomainObjects.PluginObjects
         {
             if (child is InputType)
             {
-                // searchedEvent may be null when no event references this input. Unlike the
-                // channel branch there is no null check here, and the input list is rebuilt in
+                // searchedEvent may be null when no event references this input. Only a found
+                // event is removed, and the input list is rebuilt in
                 // every case.
                 var searchedEvent = this.InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                this.RemoveEvent(searchedEvent as IEvent);
+                if (searchedEvent != null)
+                {
+                    this.RemoveEvent(searchedEvent as IEvent);
+                }
                 OnInputsContextChanged();
             }
 

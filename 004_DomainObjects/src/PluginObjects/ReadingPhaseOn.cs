@@ -333,7 +333,7 @@ namespace DomainObjects.PluginObjects
                     IInputEvtType newChild =
                         new InputEventType(OwnerDocument as IExtendedXmlDocument, _baseSchema)
                             {
-                                Key = (child as InputType).ParamId,
+                                Key = (child as InputType).Key,
                                 EventName = (child as InputType).TranslationId,
                                 RefKey = (child as InputType).ParamId
                             };
@@ -436,7 +436,10 @@ namespace DomainObjects.PluginObjects
             if (child is InputType)
             {
                 IInputEvtType eventItem = InputEvents.FirstOrDefault(s => s.RefKey == (child as IParamId).ParamId);
-                RemoveEvent(eventItem);
+                if (eventItem != null)
+                {
+                    RemoveEvent(eventItem);
+                }
                 OnInputsContextChanged();
             }
 

@@ -54,6 +54,36 @@ namespace IVS.Tests.Domain
     <xs:element name='speed' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='speed'/><solverel:default value='100'/></xs:appinfo></xs:annotation></xs:element>
     <xs:element name='target' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='target'/><solverel:default value='0'/></xs:appinfo></xs:annotation></xs:element>
     <xs:element name='level' type='paramEnumLevel'><xs:annotation><xs:appinfo><solverel:translationid value='level'/><solverel:default value='0'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='channel' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='channel'/>
+      <solverel:default value='0'/>
+      <solverel:ROrRuleType>
+        <solverel:RAndRuleType><solverel:RHideRuleType_2 affected='../label' affecting='.' affectingrange='V1' rangeoperator='in value range'/></solverel:RAndRuleType>
+        <solverel:RAndRuleType><solverel:RHideRuleType_2 affected='../label' affecting='.' affectingrange='V2' rangeoperator='in value range'/></solverel:RAndRuleType>
+      </solverel:ROrRuleType>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='label' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='label'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='zoom' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='zoom'/>
+      <solverel:default value='0'/>
+      <solverel:ROrRuleType>
+        <solverel:RCondRangeRuleType affected='../focus' affectingleft='.' affectingright='V1' condoperator='EQ' rangeoperator='in value range' range='V10:V20'/>
+        <solverel:RAndRuleType><solverel:RCondRangeRuleType affected='../focus' affectingleft='.' affectingright='V2' condoperator='EQ' rangeoperator='in value range' range='V30:V40'/></solverel:RAndRuleType>
+      </solverel:ROrRuleType>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='focus' type='paramInt_s32'><xs:annotation><xs:appinfo><solverel:translationid value='focus'/><solverel:default value='100'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='codelength' type='paramInt_s32'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='codelength'/>
+      <solverel:default value='6'/>
+      <solverel:RCmpRuleType left='../code' right='.' operator='eq'/>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='code' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='code'/><solverel:default value='ABCDEF'/></xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='alias' type='paramString'><xs:annotation><xs:appinfo>
+      <solverel:translationid value='alias'/>
+      <solverel:default value='a'/>
+      <solverel:RCmpRuleType left='../nickname' right='.' operator='neq'/>
+    </xs:appinfo></xs:annotation></xs:element>
+    <xs:element name='nickname' type='paramString'><xs:annotation><xs:appinfo><solverel:translationid value='nickname'/><solverel:default value='b'/></xs:appinfo></xs:annotation></xs:element>
   </xs:sequence></xs:complexType>
   <xs:complexType name='paramInt_s32'><xs:sequence><xs:element name='value' type='xs:int'/></xs:sequence></xs:complexType>
   <xs:complexType name='paramString'><xs:sequence><xs:element name='value' type='xs:string' minOccurs='0'/></xs:sequence></xs:complexType>
@@ -144,6 +174,23 @@ namespace IVS.Tests.Domain
         }
 
         [Fact]
+        public void CompareRule_CutsAStringToTheLengthItMustEqual()
+        {
+            Int("codelength").Value = 4;
+
+            Assert.Equal("ABCD", ((IParam<string>)_job["code"]).Value);
+        }
+
+        [Fact]
+        public void CompareRule_LeavesTwoEmptyStringsThatMustDifferAsTheyAre()
+        {
+            ((IParam<string>)_job["nickname"]).Value = "";
+            ((IParam<string>)_job["alias"]).Value = "";
+
+            Assert.Equal("", ((IParam<string>)_job["nickname"]).Value);
+        }
+
+        [Fact]
         public void AndRule_HidesOnlyWhenAllItsConditionsHold()
         {
             Int("maximum").Value = 12;
@@ -152,6 +199,25 @@ namespace IVS.Tests.Domain
             Int("mode").Value = 1;
             Int("maximum").Value = 11;
             Assert.Equal(VisibilityState.Enabled, Param("note").VisibilityState);
+        }
+
+        [Fact]
+        public void OrRuleOfAndGroupsOnly_HidesItsTargetWhileOneGroupHolds()
+        {
+            Int("channel").Value = 2;
+            Assert.Equal(VisibilityState.Not_visible, Param("label").VisibilityState);
+
+            Int("channel").Value = 0;
+            Assert.Equal(VisibilityState.Enabled, Param("label").VisibilityState);
+        }
+
+        [Fact]
+        public void OrRule_AppliesTheRangeOfTheAndGroupThatHolds()
+        {
+            Int("zoom").Value = 2;
+
+            Assert.Equal(30, Param("focus").MinValue);
+            Assert.Equal(40, Param("focus").MaxValue);
         }
 
         [Fact]

@@ -5,9 +5,11 @@ using System.Linq;
 using System.Text;
 using BaseInterfaces;
 using Common.Interfaces.DomainObjects;
+using Common.Interfaces.Job.Base;
 using DomainObjects;
 using DomainObjects.PluginObjects;
 using DomainObjects.PluginObjects.PassthroughChannels;
+using DomainObjects.PluginObjects.ResultAnalys;
 using Managers;
 using Utilities;
 using Xunit;
@@ -70,6 +72,19 @@ namespace IVS.Tests.Domain
             Assert.Equal(Encoding.UTF8.GetString(Save(job)), Encoding.UTF8.GetString(Save(copy)));
         }
 
+        /// <summary>
+        /// A job whose encoder reads an input (encoder type 0) with no input chosen yet loads: the
+        /// task then has no input whose debouncing time it hides.
+        /// </summary>
+        [Fact]
+        public void JobWithAnInputEncoderButNoInputChosen_Loads()
+        {
+            string xml = Encoding.UTF8.GetString(TestJob.Xml()).Replace("<encodertype><value>1</value></encodertype>", "<encodertype><value>0</value></encodertype>");
+            var task = (Task)Load(Encoding.UTF8.GetBytes(xml)).Task;
+
+            Assert.Empty(((EncoderSensorType)task.Sensors.EncoderSensor).InputEvents);
+        }
+
         [Fact]
         public void AddedChannel_IsSaved_AndARemovedChannelLeavesNoMessageReference()
         {
@@ -88,6 +103,25 @@ namespace IVS.Tests.Domain
             var reloaded = (Task)Load(Save(job)).Task;
             Assert.Equal(udp.ParamId, ((IParamId)reloaded.Channels.UdpClientChannels.Single()).ParamId);
             Assert.Empty(reloaded.Channels.TcpServerChannels);
+        }
+
+        /// <summary>
+        /// A channel taken off an att group (the connection deleted on the operating mode canvas,
+        /// DesignerCanvas.RemoveConnection) is no longer the group's trigger.
+        /// </summary>
+        [Fact]
+        public void ChannelTakenOffAnAttGroup_IsNoLongerItsTrigger()
+        {
+            var task = (Task)Load(TestJob.Xml()).Task;
+            var group = (AttGroups)task.OperatingMode.GeneralSettings.AttGroups.Single();
+            var tcpServer = task.Channels.TcpServerChannels.Single();
+            Assert.Equal(tcpServer.ParamId, group.ChannelEvents.Single().RefKey);
+            // A group always has a trigger: it falls back to another channel.
+            Assert.NotNull(task.AddChannel("udpclientchannel"));
+
+            group.RemoveEvent(tcpServer);
+
+            Assert.DoesNotContain(tcpServer.ParamId, group.ChannelEvents.Select(channelEvent => channelEvent.RefKey));
         }
 
         [Fact]
@@ -162,6 +196,86 @@ namespace IVS.Tests.Domain
             var filter = ((Task)Load(Save(job)).Task).Att.AbstractTaskTree.IarTreeItems.Single().ChildItems.Single();
             Assert.Equal(tools[0].RefKey, filter.RefKey);
             Assert.Equal(tools[1].RefKey, filter.ChildItems.Single().RefKey);
+        }
+
+        /// <summary>
+        /// A field taken out of the message of an expression analysis (as the fields editor takes
+        /// it out of MessageFields) no longer counts among the fields of its label.
+        /// </summary>
+        [Fact]
+        public void FieldTakenOutOfAnExpressionMessage_LeavesItsLabel()
+        {
+            string xml = Encoding.UTF8.GetString(TestJob.Xml())
+                .Replace("<antype><value>2</value></antype>", "<antype><value>1</value></antype>")
+                .Replace("resultpresentation", "resultexpression")
+                .Replace("<successevent ", "<goodreadevent ");
+            var task = (Task)Load(Encoding.UTF8.GetBytes(xml)).Task;
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.Single();
+            task.Att.CurrentIarTreeItem = recipe;
+            // A tool added to an expression analysis gets a label and a message field that refers to it.
+            Assert.True(task.AddImageProcessingTool(recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter2DDecoderType", "DATA MATRIX")), recipe));
+            var message = task.OutputDataFormat.OutputMessages.Single();
+            var label = task.ResultAnalysis.Single().ExpressionType.Labels.Single();
+            var field = message.MessageFields.Last();
+            Assert.Contains(field.FieldType.Item, label.ReferedFields);
+
+            message.MessageFields.Remove(field);
+
+            Assert.Empty(label.ReferedFields);
+        }
+
+        /// <summary>
+        /// Attention groups, one per recipe, deleted down to one: the group left holds the
+        /// recipes in acquisition order again, in the saved job too.
+        /// </summary>
+        [Fact]
+        public void AttGroupsDeletedDownToOne_HoldTheRecipesInAcquisitionOrder()
+        {
+            string templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            IHardwareInfoBase hardware = DomainFixture.Manager("HardwareInfoSchema.xsd").GetHardwareInfoInstance();
+            Assert.True(hardware.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(templates, "HardwareInfo.xml")))));
+            task.AddImageAcquisitionRecipe(hardware.AcquisitionSensor, hardware);
+            task.AddImageAcquisitionRecipe(hardware.AcquisitionSensor, hardware);
+            var settings = (GeneralOpModeSettings)task.OperatingMode.GeneralSettings;
+            settings.GroupSelectionCriteria = 1;
+            Assert.Equal(3, settings.AttGroups.Count);
+
+            task.RemoveItem(settings.AttGroups.First());
+            task.RemoveItem(settings.AttGroups.Last());
+
+            var recipes = task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Select(recipe => ((IParamId)recipe).ParamId).ToList();
+            var saved = ((Task)Load(Save(job)).Task).OperatingMode.GeneralSettings.AttGroups.Single();
+            Assert.Equal(recipes, saved.TreeItemsList.Select(item => ((IReferencable)item).RefKey));
+        }
+
+        /// <summary>
+        /// An expression analysis over a decoder whose output field was deleted: after loading,
+        /// the expression follows the decoder's symbology, and removing the last label empties it.
+        /// </summary>
+        [Fact]
+        public void ExpressionLabel_FollowsAToolRenameAfterLoading_AndGoesWithTheLastLabel()
+        {
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            task.ChangeResultExpressionType(typeof(IResultExpressionDataType));
+            var recipe = task.Att.AbstractTaskTree.IarTreeItems.Single();
+            task.Att.CurrentIarTreeItem = recipe;
+            Assert.True(task.AddImageProcessingTool(recipe.CreateIptTreeItem(task.Att.GetImageProcessingTool("setupParameter2DDecoderType", "DATA MATRIX")), recipe));
+            var message = task.OutputDataFormat.OutputMessages.Single(m => m.MessageFields.Any(f => f.FieldType.Item is IExpressionIdToolFieldType));
+            message.MessageFields.Remove(message.MessageFields.Single(f => f.FieldType.Item is IExpressionIdToolFieldType));
+
+            var reloaded = (Task)Load(Save(job)).Task;
+            var expression = (ExpressionType)reloaded.ResultAnalysis.Single().ExpressionType;
+            var decoder = (IDomainObject)((IChoiceItem)reloaded.Att.ImageProcessingTools.Single().SetupParameters).Item;
+            Assert.Equal("(DATA MATRIX)", expression.Expression);
+            ((IParam<int>)decoder["searchingsymbology"]).Value = 1;
+            Assert.Equal("(QR CODE)", expression.Expression);
+
+            expression.RemoveLabel(expression.Labels.Single());
+            Assert.Empty(expression.ResultElementTypes);
+            Assert.Equal("", expression.Expression);
         }
     }
 }

@@ -52,9 +52,9 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			SizeChanged += MainWindow_SizeChanged;
 			uxAccordion.SelectedItemsChanged += uxAccordion_SelectedItemsChanged;
 						
-			// Hooked on the accordion itself, so e.NewValue in the handler is the accordion's
+			// Hooked on the serial-port item, so e.NewValue in the handler is the item's
 			// visibility.
-			uxAccordion.IsVisibleChanged += SerialPortAccordionItem_OnIsVisibleChanged;
+			SerialPortAccordionItem.IsVisibleChanged += SerialPortAccordionItem_OnIsVisibleChanged;
 		}
 
 		/// <summary>
@@ -174,10 +174,10 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			//View
 			if (fullWidth <= 828) {
 				// Star values are relative weights, so they need not add up to 1. At fullWidth 800
-				// centralSize is 0.4. With help shown the divisor is 1 and commonSize is 0.6; with
-				// help hidden it is 2, giving 0.3.
+				// centralSize is 0.4. With help shown the divisor is 2 and commonSize is 0.3; with
+				// help hidden it is 1, giving 0.6.
 				double centralSize = 320d / fullWidth;
-				double screenSizesPenalty = Convert.ToInt16(!_viewModel.IsHelpTabItemHidden);
+				double screenSizesPenalty = Convert.ToInt16(_viewModel.IsHelpTabItemHidden);
 				double commonSize = (1d - centralSize) / (2 - screenSizesPenalty);
 				double leftSize = commonSize;
 				double rightSize = commonSize;
@@ -237,7 +237,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 
 			if (fullWidth <= 828) {
 				double centralSize = 320d / fullWidth;
-				double screenSizesPenalty = Convert.ToInt16(!_viewModel.IsOnlineDevicesPanelHidden);
+				double screenSizesPenalty = Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden);
 				double commonSize = (1d - centralSize) / (2 - screenSizesPenalty);
 				double leftSize = commonSize;
 				double rightSize = commonSize;
@@ -415,7 +415,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			webBrowser.DataContext = null;
 			webBrowser.Dispose();
 			browserContentControl.Content = null;
-			uxAccordion.IsVisibleChanged -= SerialPortAccordionItem_OnIsVisibleChanged;
+			SerialPortAccordionItem.IsVisibleChanged -= SerialPortAccordionItem_OnIsVisibleChanged;
 			_viewModel.Dispose();
 		}
 
@@ -438,7 +438,7 @@ namespace IVS_UI.Views.DeviceJobSelection {
 				SerialPortAccordionItem.MaxHeight = uxAccordion.ActualHeight -
 					(uxAccordion.Items.Cast<AccordionItem>().Count(item => item.Visibility == Visibility.Visible) - 2) * 26 - 8;
 			} else {
-				// While the accordion is hidden, the serial list is held at zero height.
+				// While the serial item is hidden, the serial list is held at zero height.
 				SerialPortAccordionItem.MaxHeight = 0;
 			}
 		}

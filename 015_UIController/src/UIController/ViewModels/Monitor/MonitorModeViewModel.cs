@@ -187,9 +187,12 @@ namespace UIController.ViewModels.Monitor
 
             WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Verbose, "CurrentUserJobModelChangedExecute..finished.");
 
-            // Runs even when CurrentJob was null after the cast; a job that is not an IJobType
-            // reaches this line with CurrentJob null.
-            this.CurrentJob.Tasks.First().SetHardcodedCollectionsVisibility(this.CurrentUserType);
+            // Collections visibility is set only when the job is an IJobType; otherwise CurrentJob
+            // is null after the cast and this step is skipped.
+            if (this.CurrentJob != null)
+            {
+                this.CurrentJob.Tasks.First().SetHardcodedCollectionsVisibility(this.CurrentUserType);
+            }
             this.ApplyHardcodedVisibility(this.CurrentUserType);
         }
 
@@ -232,13 +235,16 @@ namespace UIController.ViewModels.Monitor
             if (defaultRecipe != null)
             {
                 // Compared by reference, so the default recipe must be the same object that is in
-                // this job's tree. If it is not found, the next line throws.
+                // this job's tree. If it is not found, the current tree item is kept.
                 var defaultIarTreeItem = (((IJobBase)this.CurrentJob).Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems
                     .FirstOrDefault(s => (object)s.ImageAcquisitionRecipe == (object)defaultRecipe);
 
-                this.CurrentTreeItem = defaultIarTreeItem.ImageProcessingToolTreeItems.Any()
-                    ? (object)defaultIarTreeItem.ImageProcessingToolTreeItems.First()
-                    : defaultIarTreeItem;
+                if (defaultIarTreeItem != null)
+                {
+                    this.CurrentTreeItem = defaultIarTreeItem.ImageProcessingToolTreeItems.Any()
+                        ? (object)defaultIarTreeItem.ImageProcessingToolTreeItems.First()
+                        : defaultIarTreeItem;
+                }
                 return;
             }
 

@@ -175,17 +175,17 @@ namespace UIController.ViewModels.Popups
         public string SelectedIlluminator
         {
             get { return _selectedIlluminator; }
-            // Uses First, so the chosen name must match an available illuminator. If several
+            // A name with no matching available illuminator keeps the current one. If several
             // match, the first one is picked.
             set
             {
                 _selectedIlluminator = value;
                 if (value == EMPTY_ILLUMINATOR_NAME)
                 {
-                    DeviceIlluminator = Device.AvailableUserIlluminators.First(s => string.IsNullOrEmpty(s.Name));
+                    DeviceIlluminator = Device.AvailableUserIlluminators.FirstOrDefault(s => string.IsNullOrEmpty(s.Name)) ?? DeviceIlluminator;
                     return;
                 }
-                DeviceIlluminator = Device.AvailableUserIlluminators.First(s => s.Name == value);
+                DeviceIlluminator = Device.AvailableUserIlluminators.FirstOrDefault(s => s.Name == value) ?? DeviceIlluminator;
             }
         }
 
@@ -245,9 +245,15 @@ namespace UIController.ViewModels.Popups
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
                     WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error, "Cannot set environment: " + ex.ToString());
-                    // Other failures close the popup but continue, so iser may still be null when
-                    // it reaches ManageIJobInformation.
+                    // Other failures close the popup as failed and end the session.
                     ClosePopup(false);
+
+                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
+                    {
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndDeviceEnvironmentChangeSession();
+                        _sessionAlreadyClosed = true;
+                    }
+                    return;
                 }
                 IJobInformationHelper.ManageIJobInformation(iser);
             }

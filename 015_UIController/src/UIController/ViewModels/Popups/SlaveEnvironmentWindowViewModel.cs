@@ -294,13 +294,12 @@ namespace UIController.ViewModels.Popups
                 {
                     if (value == EMPTY_ILLUMINATOR_NAME)
                     {
-                        // First throws if no illuminator has an empty name, or none has the chosen
-                        // name.
-                        DeviceIlluminator = AvailableUserIlluminators.First(s => string.IsNullOrEmpty(s.Name));
+                        // A name with no matching available illuminator keeps the current one.
+                        DeviceIlluminator = AvailableUserIlluminators.FirstOrDefault(s => string.IsNullOrEmpty(s.Name)) ?? DeviceIlluminator;
                     }
                     else
                     {
-                        DeviceIlluminator = AvailableUserIlluminators.First(s => s.Name == value);
+                        DeviceIlluminator = AvailableUserIlluminators.FirstOrDefault(s => s.Name == value) ?? DeviceIlluminator;
                     }
                 }
                 else
@@ -360,9 +359,16 @@ namespace UIController.ViewModels.Popups
                 {
                     WindowManager.Instance.ShowMessageBox(WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate("PopupMessage.EnvironmentSetFailed", "Text"));
                     WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
-                    // Unlike the ManagersException path, this closes the popup and still goes on
-                    // to end the session and apply the illuminator.
+                    // Unlike the ManagersException path, this closes the popup as failed and ends
+                    // the session.
                     ClosePopup(false);
+
+                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
+                    {
+                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndSlaveDeviceEnvironmentChangeSession(ClusterIdentifier);
+                        _sessionAlreadyClosed = true;
+                    }
+                    return;
                 }
             }
 
