@@ -132,16 +132,16 @@ namespace Common
         /// </summary>
         private void ReconfigureFilesOnSelectedDate(IEnumerable<FileInfo> filesOnSelectedDate, string uniqueDatePart,  bool isCurrentDate)
         {
-            var FilesErrorList = new List<FileInfo>();
+            var filesList = new List<FileInfo>();
 
             if (filesOnSelectedDate.Any())
             {
-                FilesErrorList = new List<FileInfo>(filesOnSelectedDate);
+                filesList = new List<FileInfo>(filesOnSelectedDate);
             }
             int fileNumber = 0;
-            if (FilesErrorList.Count() > _maxNumberOfFiles)
+            if (filesList.Count() > _maxNumberOfFiles)
             {
-                foreach (FileInfo item in FilesErrorList)
+                foreach (FileInfo item in filesList)
                 {
                     // Surplus is recomputed from the full sequence each pass, so it stays fixed
                     // while the loop advances fileNumber.
@@ -412,9 +412,9 @@ namespace Common
                         _currentLogFileName = fi.FullName;
                     }
 
-                    StreamWriter a = fi.AppendText();
-                    a.WriteLine(message);
-                    a.Close();
+                    StreamWriter writer = fi.AppendText();
+                    writer.WriteLine(message);
+                    writer.Close();
                     fi.Refresh();
                     // Each write checks the total of older files plus the current one against the
                     // space limit.
