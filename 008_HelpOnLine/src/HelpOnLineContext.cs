@@ -97,16 +97,16 @@ namespace HelpOnLine
         /// </summary>
         private Uri GetUri()
         {
-            Uri _sourceUri = null;
+            Uri uri = null;
             if (SourceUriFileName != null && Culture != null)
             {
                 
-                _sourceUri = new Uri(
+                uri = new Uri(
                     _sourceUriFileName,
                     
                     UriKind.Absolute);
             }
-            return _sourceUri;
+            return uri;
         }
     }
 }
