@@ -174,8 +174,7 @@ namespace Managers
         {
             // This is constructed directly rather than resolved, so the IDiagnosticsType
             // registration is not used on this path.
-            DiagnosticsTable result = new DiagnosticsTable(_schema);
-            return result;
+            return new DiagnosticsTable(_schema);
         }
 
         /// <summary>
@@ -202,8 +201,7 @@ namespace Managers
         {
             // This is constructed directly, bypassing the container's IStatisticsType
             // registration.
-            StatisticsTable result = new StatisticsTable(_schema);
-            return result;
+            return new StatisticsTable(_schema);
         }
 
         /// <summary>

@@ -49,7 +49,6 @@ namespace HelpOnLine
                 }
                 if (value != _cultureInfo)
                 {
-                    _ = _cultureInfo;
                     _cultureInfo = value;
                     // Recomputes the address and raises SourceUri's change notice even when the
                     // file name or result is unchanged, so a bound view reloads after every

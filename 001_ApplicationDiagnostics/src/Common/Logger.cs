@@ -458,8 +458,7 @@ namespace Common
                 // _currentLogFileName, not targetFi.
                 ReconfigureFilesOnSelectedDate(FilesList, currentDatePart, true);
 
-                FileInfo returnFileInfo = new FileInfo(_currentLogFileName);
-                return returnFileInfo;
+                return new FileInfo(_currentLogFileName);
             }
             else
             {

@@ -217,9 +217,7 @@ namespace Common.Helpers
             // The bytes are copied into a fresh stream, so the decoded bitmap does not depend on
             // the caller's stream position or its later changes.
             var bitmapBytes = bitmapStream.ToArray();
-            var bitmap = Utilities.ImagesUtilities.GetImageAsBitmapSource(new MemoryStream(bitmapBytes) { Position = 0 });
-
-            return bitmap;
+            return Utilities.ImagesUtilities.GetImageAsBitmapSource(new MemoryStream(bitmapBytes) { Position = 0 });
         }
 
         /// <summary>
@@ -361,7 +359,7 @@ namespace Common.Helpers
 
             }
 
-            var resizedBitmapSource = BitmapSource.Create(
+            return BitmapSource.Create(
 				width,
 				height,
 				96,
@@ -370,7 +368,6 @@ namespace Common.Helpers
 				BitmapPalettes.Gray256,
 				newData,
 				width);
-            return resizedBitmapSource;
         }
 
         private static byte[] GetPixelsIndexed8Format(BitmapSource img)
