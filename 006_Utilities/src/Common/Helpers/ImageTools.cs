@@ -373,10 +373,10 @@ namespace Common.Helpers
         private static byte[] GetPixelsIndexed8Format(BitmapSource img)
         {
             // The stride is the pixel width, which assumes one byte per pixel.
-            var stride = (uint)img.PixelWidth;
+            var stride = img.PixelWidth;
 
             byte[] data = new byte[img.PixelWidth * img.PixelHeight];
-            img.CopyPixels(data, (int)stride, 0);
+            img.CopyPixels(data, stride, 0);
 
             return data;
         }
