@@ -32,11 +32,11 @@ namespace IVS_UI.Views.PropertyViews.ChannelInputPropertiesView
             KernelCommands = kernelCommands;
             InitializeComponent();
             // The text saved on focus gain is what a rejected entry goes back to.
-            ServerAddressTextBox.GotFocus += ServerAddressTextBoxOnLostGot;
+            ServerAddressTextBox.GotFocus += ServerAddressTextBoxOnGotFocus;
             ServerAddressTextBox.LostFocus += ServerAddressTextBoxOnLostFocus;
         }
 
-        private void ServerAddressTextBoxOnLostGot(Object sender, RoutedEventArgs routedEventArgs)
+        private void ServerAddressTextBoxOnGotFocus(Object sender, RoutedEventArgs routedEventArgs)
         {
             _serverAddressText = ServerAddressTextBox.Text;
         }
