@@ -182,12 +182,12 @@ namespace IVS_UI.Views.JobConfigurationMode.UserControls
         /// <summary>
         /// RepeatButton raises Click repeatedly while held, so each tick scrolls one line.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void RightScrollBar_Click(object sender, RoutedEventArgs e)
         {
             StepsPanelScrollViewer.LineRight();
         }
 
-        private void Button2_Click(object sender, RoutedEventArgs e)
+        private void LeftScrollBar_Click(object sender, RoutedEventArgs e)
         {
             StepsPanelScrollViewer.LineLeft();
         }
