@@ -15,7 +15,7 @@ namespace IVS_UI.Views.Popups
         public JobListDialogWindow(bool clusterSave, bool slaveSave, ConfigurationPopupType type,IJobType job)
         { InitializeComponent();
             DataContext = new JobLisWindowViewModel(clusterSave, slaveSave, type, job);
-            (DataContext as JobLisWindowViewModel).OwnerWindow = (JobListDialogWindow)this;
+            (DataContext as JobLisWindowViewModel).OwnerWindow = this;
             // Subscribing on Loaded and unsubscribing on Unloaded keeps one RequestClose handler
             // per load, so the view model holds no reference to an unloaded window.
             Loaded += OnPopupLoaded;
