@@ -126,9 +126,9 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             // 0.6 for the left when help is hidden.
             if (width <= 828)
             {
-                double leftColumn = ((double) 320)/((double) width);
+                double leftColumn = 320/width;
                 double width2 = (1 - leftColumn)/
-                                ((double) 2 - Convert.ToInt16(_viewModel.IsHelpTabItemHidden));
+                                (2 - Convert.ToInt16(_viewModel.IsHelpTabItemHidden));
                 double width3 = width2;
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = double.MaxValue;
@@ -144,8 +144,8 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             }
             else if (centralWidth <= 530)
             {
-                double leftColumn = (double) 250/(double) width;
-                double centralColumn = (double) 320/(double) width;
+                double leftColumn = 250/width;
+                double centralColumn = 320/width;
                 double helpColumn = (1 - leftColumn - centralColumn);
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = double.MaxValue;
@@ -156,9 +156,9 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             }
             else
             {
-                double leftColumn = (double) 250/(double) width;
-                double centralColumn = (centralWidth - 212)/(double) width;
-                double helpColumn = helpWidth/(double) width;
+                double leftColumn = 250/width;
+                double centralColumn = (centralWidth - 212)/width;
+                double helpColumn = helpWidth/width;
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = double.MaxValue;
                 LeftSecondColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
@@ -187,9 +187,9 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             // 0.6 when it is hidden.
             if (width <= 828)
             {
-                double rightColumn = (double) 320/(double) width;
+                double rightColumn = 320/width;
                 double width3 = (1 - rightColumn)/
-                                ((double) 2 - Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden));
+                                (2 - Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden));
                 double width4 = width3;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
@@ -205,8 +205,8 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             }
             else if (centralWidth <= 530)
             {
-                double rightColumn = (double) 250/(double) width;
-                double centralColumn = (double) 320/(double) width;
+                double rightColumn = 250/width;
+                double centralColumn = 320/width;
                 double helpColumn = (1 - rightColumn - centralColumn);
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
@@ -217,9 +217,9 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             }
             else
             {
-                double rightColumn = (double) 250/(double) width;
-                double centralColumn = (centralWidth - 220)/(double) width;
-                double helpColumn = helpWidth/(double) width;
+                double rightColumn = 250/width;
+                double centralColumn = (centralWidth - 220)/width;
+                double helpColumn = helpWidth/width;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
                 RightSecondColumn.Width = new GridLength(rightColumn, GridUnitType.Star);
