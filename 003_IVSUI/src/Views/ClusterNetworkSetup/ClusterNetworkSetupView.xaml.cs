@@ -126,18 +126,18 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             // 0.6 for the left when help is hidden.
             if (width <= 828)
             {
-                double leftColumn = 320/width;
-                double width2 = (1 - leftColumn)/
+                double centralColumn = 320/width;
+                double leftColumn = (1 - centralColumn)/
                                 (2 - Convert.ToInt16(_viewModel.IsHelpTabItemHidden));
-                double width3 = width2;
+                double helpColumn = leftColumn;
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = double.MaxValue;
-                LeftSecondColumn.Width = new GridLength(width2, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(centralColumn, GridUnitType.Star);
 
                 if (!_viewModel.IsHelpTabItemHidden)
                 {
-                    RightSecondColumn.Width = new GridLength(width3, GridUnitType.Star);
+                    RightSecondColumn.Width = new GridLength(helpColumn, GridUnitType.Star);
                 }
 
                 LeftSecondColumn.MaxWidth = double.MaxValue;
@@ -174,31 +174,31 @@ namespace IVS_UI.Views.ClusterNetworkSetup
         }
 
         /// <summary>
-        /// Mirror of LeftPanelMove for reopening help; "helpWidth" here is the left panel's current
+        /// Mirror of LeftPanelMove for reopening help; "leftWidth" here is the left panel's current
         /// width, which keeps its share.
         /// </summary>
         private void RightPanelMove()
         {
             double width = LayoutRoot.ActualWidth;
-            double helpWidth = LeftSecondColumn.ActualWidth;
+            double leftWidth = LeftSecondColumn.ActualWidth;
             double centralWidth = CentralColumn.ActualWidth;
 
             // At 800 px the help column gets (1 - 320/800) / 2 = 0.3 when the left panel is open,
             // 0.6 when it is hidden.
             if (width <= 828)
             {
-                double rightColumn = 320/width;
-                double width3 = (1 - rightColumn)/
+                double centralColumn = 320/width;
+                double rightColumn = (1 - centralColumn)/
                                 (2 - Convert.ToInt16(_viewModel.IsOnlineDevicesPanelHidden));
-                double width4 = width3;
+                double leftColumn = rightColumn;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
-                RightSecondColumn.Width = new GridLength(width3, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(rightColumn, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(rightColumn, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(centralColumn, GridUnitType.Star);
 
                 if (!_viewModel.IsOnlineDevicesPanelHidden)
                 {
-                    LeftSecondColumn.Width = new GridLength(width4, GridUnitType.Star);
+                    LeftSecondColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
                 }
 
                 RightSecondColumn.MaxWidth = double.MaxValue;
@@ -207,24 +207,24 @@ namespace IVS_UI.Views.ClusterNetworkSetup
             {
                 double rightColumn = 250/width;
                 double centralColumn = 320/width;
-                double helpColumn = (1 - rightColumn - centralColumn);
+                double leftColumn = (1 - rightColumn - centralColumn);
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
                 RightSecondColumn.Width = new GridLength(rightColumn, GridUnitType.Star);
                 CentralColumn.Width = new GridLength(centralColumn, GridUnitType.Star);
-                LeftSecondColumn.Width = new GridLength(helpColumn, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = double.MaxValue;
             }
             else
             {
                 double rightColumn = 250/width;
                 double centralColumn = (centralWidth - 220)/width;
-                double helpColumn = helpWidth/width;
+                double leftColumn = leftWidth/width;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
                 RightSecondColumn.Width = new GridLength(rightColumn, GridUnitType.Star);
                 CentralColumn.Width = new GridLength(centralColumn, GridUnitType.Star);
-                LeftSecondColumn.Width = new GridLength(helpColumn, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftColumn, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = double.MaxValue;
             }
         }
