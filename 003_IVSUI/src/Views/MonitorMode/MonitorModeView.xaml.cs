@@ -301,15 +301,15 @@ namespace IVS_UI.Views.MonitorMode {
             // At 800 px the center factor is 0.4; with the right panel open, left and right each
             // get 0.3, and with it hidden the left gets 0.6.
             if (whole <= 828) {
-                double width = 320 / whole;
-                double tmpSize = (1 - width) / (2 - Convert.ToInt16(_viewModel.IsControlTabItemHidden));
-                double rightNew = tmpSize;
+                double centerNew = 320 / whole;
+                double leftNew = (1 - centerNew) / (2 - Convert.ToInt16(_viewModel.IsControlTabItemHidden));
+                double rightNew = leftNew;
 
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 // Removes the caps set when the panel was collapsed.
                 LeftFirstColumn.MaxWidth = Double.MaxValue;
-                LeftSecondColumn.Width = new GridLength(tmpSize, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(width, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(centerNew, GridUnitType.Star);
                 if (!_viewModel.IsControlTabItemHidden)
                     RightSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
 
@@ -325,13 +325,13 @@ namespace IVS_UI.Views.MonitorMode {
                 RightSecondColumn.Width = new GridLength(rightCalc, GridUnitType.Star);
                 LeftSecondColumn.MaxWidth = Double.MaxValue;
             } else {
-                var leftOld = 250 / whole;
+                var leftNew = 250 / whole;
                 var centerNew = (centerOld - 222) / whole;
                 var rightNew = rightOld / whole;
 
                 LeftFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 LeftFirstColumn.MaxWidth = Double.MaxValue;
-                LeftSecondColumn.Width = new GridLength(leftOld, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
                 CentralColumn.Width = new GridLength(centerNew, GridUnitType.Star);
                 RightSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
 
@@ -344,8 +344,7 @@ namespace IVS_UI.Views.MonitorMode {
         #region Right column
 
         /// <summary>
-        /// Mirrors LeftPanelMove with the sides swapped; the local names are kept from it, so
-        /// leftNew sizes the right panel.
+        /// Mirrors LeftPanelMove with the sides swapped.
         /// </summary>
         private void RightPanelMove()
         {
@@ -356,41 +355,41 @@ namespace IVS_UI.Views.MonitorMode {
             if (width <= 828)
             {
                 var centerNew = 320 / width;
-                var tmpSize = (1 - centerNew) / (2 - Convert.ToInt16(_viewModel.IsJobTabItemHidden));
-                var rightNew = tmpSize;
+                var rightNew = (1 - centerNew) / (2 - Convert.ToInt16(_viewModel.IsJobTabItemHidden));
+                var leftNew = rightNew;
 
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = Double.MaxValue;
-                RightSecondColumn.Width = new GridLength(tmpSize, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
                 CentralColumn.Width = new GridLength(centerNew, GridUnitType.Star);
                 if (!_viewModel.IsControlTabItemHidden)
-                    LeftSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
+                    LeftSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = Double.MaxValue;
             }
             else if (centerOld <= 570)
             {
-                var leftNew = 250 / width;
-                var rightOld = 320 / width;
-                var centerNew = 1 - leftNew - rightOld;
+                var rightNew = 250 / width;
+                var centerNew = 320 / width;
+                var leftNew = 1 - rightNew - centerNew;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = Double.MaxValue;
-                RightSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(rightOld, GridUnitType.Star);
-                LeftSecondColumn.Width = new GridLength(centerNew, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(centerNew, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = Double.MaxValue;
             }
             else
             {
-                var leftNew = 250 / width;
+                var rightNew = 250 / width;
                 var centerNew = (centerOld - 222) / width;
-                var rightOld = leftOld / width;
+                var leftNew = leftOld / width;
 
 
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = Double.MaxValue;
-                RightSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(rightNew, GridUnitType.Star);
                 CentralColumn.Width = new GridLength(centerNew, GridUnitType.Star);
-                LeftSecondColumn.Width = new GridLength(rightOld, GridUnitType.Star);
+                LeftSecondColumn.Width = new GridLength(leftNew, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = Double.MaxValue;
             }
         }
