@@ -252,26 +252,26 @@ namespace IVS_UI.Views.DeviceJobSelection {
 			}
 			else
 			if (centralWidth <= 530) {
-				double leftSize = 250d / fullWidth;
+				double rightSize = 250d / fullWidth;
 				double centralSize = 320d / fullWidth;
-				double rightSize = 1d - leftSize - centralSize;
+				double leftSize = 1d - rightSize - centralSize;
 
 				RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
 				RightFirstColumn.MaxWidth = double.MaxValue;
-				RightSecondColumn.Width = new GridLength(leftSize, GridUnitType.Star);
+				RightSecondColumn.Width = new GridLength(rightSize, GridUnitType.Star);
 				CentralColumn.Width = new GridLength(centralSize, GridUnitType.Star);
-				LeftSecondColumn.Width = new GridLength(rightSize, GridUnitType.Star);
+				LeftSecondColumn.Width = new GridLength(leftSize, GridUnitType.Star);
 				RightSecondColumn.MaxWidth = double.MaxValue;
 			} else {
-				double leftSize = 250d / fullWidth;
+				double rightSize = 250d / fullWidth;
 				double centralSize = (centralWidth - 220) / fullWidth;
-				double rightSize = leftWidth / fullWidth;
+				double leftSize = leftWidth / fullWidth;
 
 				RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
 				RightFirstColumn.MaxWidth = double.MaxValue;
-				RightSecondColumn.Width = new GridLength(leftSize, GridUnitType.Star);
+				RightSecondColumn.Width = new GridLength(rightSize, GridUnitType.Star);
 				CentralColumn.Width = new GridLength(centralSize, GridUnitType.Star);
-				LeftSecondColumn.Width = new GridLength(rightSize, GridUnitType.Star);
+				LeftSecondColumn.Width = new GridLength(leftSize, GridUnitType.Star);
 				RightSecondColumn.MaxWidth = double.MaxValue;
 			}
 			#endregion
