@@ -162,39 +162,39 @@ namespace IVS_UI.Views.LiquidLensRecalibration
             // 0.6*.
             if (layoutRootNewWidth <= 828)
             {
-                var oneStarWidthAtPixels       = 320/layoutRootNewWidth;
-                var oneStarProportion = 1 - oneStarWidthAtPixels;
+                var partForCentralColumn       = 320/layoutRootNewWidth;
+                var partForRightSecondColumn = 1 - partForCentralColumn;
                 RightFirstColumn.Width = new GridLength(1,GridUnitType.Auto);
                 RightFirstColumn.MaxWidth= double.MaxValue;
-                RightSecondColumn.Width = new GridLength(oneStarProportion, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(oneStarWidthAtPixels, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(partForRightSecondColumn, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(partForCentralColumn, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = double.MaxValue;
 
             }
             else if (centralColumnNewWidth <= 570)
             {
-                const double rightFirstColumnAtPixels = 250;
-                const double rightFirstColumnVisibleAtPixels = 320;
-                var partForRightFirstColumn = rightFirstColumnAtPixels / layoutRootNewWidth;
-                var partForRightFirstColumnVisible = rightFirstColumnVisibleAtPixels / layoutRootNewWidth;
+                const double rightSecondColumnAtPixels = 250;
+                const double centralColumnAtPixels = 320;
+                var partForRightSecondColumn = rightSecondColumnAtPixels / layoutRootNewWidth;
+                var partForCentralColumn = centralColumnAtPixels / layoutRootNewWidth;
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
-                RightSecondColumn.Width = new GridLength(partForRightFirstColumn, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(partForRightFirstColumnVisible, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(partForRightSecondColumn, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(partForCentralColumn, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = double.MaxValue;
 
             }
             else
             {
-                const double rightFirstColumnAtPixels = 250;
-                const double rightSecondColumnVisible = 222;
-                var partForRightFirstColumn = rightFirstColumnAtPixels / layoutRootNewWidth;
-                var partForRightSecondColumnVisible = (centralColumnNewWidth - rightSecondColumnVisible) / layoutRootNewWidth;
+                const double rightSecondColumnAtPixels = 250;
+                const double centralColumnShrinkAtPixels = 222;
+                var partForRightSecondColumn = rightSecondColumnAtPixels / layoutRootNewWidth;
+                var partForCentralColumn = (centralColumnNewWidth - centralColumnShrinkAtPixels) / layoutRootNewWidth;
 
                 RightFirstColumn.Width = new GridLength(1, GridUnitType.Auto);
                 RightFirstColumn.MaxWidth = double.MaxValue;
-                RightSecondColumn.Width = new GridLength(partForRightFirstColumn, GridUnitType.Star);
-                CentralColumn.Width = new GridLength(partForRightSecondColumnVisible, GridUnitType.Star);
+                RightSecondColumn.Width = new GridLength(partForRightSecondColumn, GridUnitType.Star);
+                CentralColumn.Width = new GridLength(partForCentralColumn, GridUnitType.Star);
                 RightSecondColumn.MaxWidth = double.MaxValue;
             }
         }
