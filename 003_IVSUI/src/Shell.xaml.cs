@@ -731,8 +731,7 @@ namespace IVS_UI
 
         private void ShowPopup()
         {
-            PopupMessage p = new PopupMessage();
-            p.ShowDialog();
+            new PopupMessage().ShowDialog();
         }
 
         private static IntPtr WindowProc(
