@@ -27,9 +27,9 @@ namespace IVS_UI.Views.PropertyViews
 		    this.Unloaded += OnPvUnloaded;
 
 		    // The data context must be an IImageProcessingToolType, as in the filter panel;
-		    // otherwise filterTool is null and the assignment throws.
-		    var filterTool = this.DataContext as IImageProcessingToolType;
-		    filterTool.CurrentUserType = WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUser.
+		    // otherwise decoderTool is null and the assignment throws.
+		    var decoderTool = this.DataContext as IImageProcessingToolType;
+		    decoderTool.CurrentUserType = WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUser.
 		                                               Type;
 		    WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUserChanged += OnCurrentUserChanged;
 		}
@@ -52,8 +52,8 @@ namespace IVS_UI.Views.PropertyViews
             // fires.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                var filterTool = DataContext as IImageProcessingToolType;
-                filterTool.CurrentUserType = obj.Type;
+                var decoderTool = DataContext as IImageProcessingToolType;
+                decoderTool.CurrentUserType = obj.Type;
             }));
         }
 
