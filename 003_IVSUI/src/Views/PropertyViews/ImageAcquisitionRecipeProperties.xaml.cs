@@ -51,7 +51,7 @@ namespace IVS_UI.Views.PropertyViews
             Managers.IRulesExecutionInfo reInfo;
             // The environment is subscribed as root domain object of the rules manager; a null
             // environment is skipped, and a failure is only logged, so the view still opens.
-            if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject((IDomainObjectBase)Environment, out reInfo))
+            if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject(Environment, out reInfo))
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                                                                   "Cannot subscribe environment to general rules manager");
@@ -100,7 +100,7 @@ namespace IVS_UI.Views.PropertyViews
         private void OnCurrentUserChanged(IUser obj)
         {
             Managers.IRulesExecutionInfo reInfo;
-            if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject((IDomainObjectBase)Environment, out reInfo))
+            if (Environment != null && !generalRulesManagerEnvironment.SubscribeRootDomainObject(Environment, out reInfo))
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(ApplicationDiagnostics.logLevels.Error,
                                                                   "Cannot subscribe environment to general rules manager");
