@@ -123,9 +123,9 @@ namespace DomainObjects
                 }
 
                 // Listeners are notified for every value, including those that changed nothing.
-                if (np != null)
+                if (_taskItemsWereTransformed != null)
                 {
-                    np(this, EventArgs.Empty);
+                    _taskItemsWereTransformed(this, EventArgs.Empty);
                 }
             }));
         }

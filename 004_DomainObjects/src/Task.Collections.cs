@@ -26,8 +26,8 @@ namespace DomainObjects
         /// </summary>
         public event EventHandler MainChannelChanged
         {
-            add { no += value; }
-            remove { no -= value; }
+            add { _mainChannelChanged += value; }
+            remove { _mainChannelChanged -= value; }
         }
 
         /// <summary>
@@ -504,15 +504,15 @@ namespace DomainObjects
 
         public event EventHandler TaskItemsWereTransformed
         {
-            add { np += value; }
-            remove { np -= value; }
+            add { _taskItemsWereTransformed += value; }
+            remove { _taskItemsWereTransformed -= value; }
         }
 
         private void InvokeTaskItemsTransformedEvent()
         {
             // The delegate is copied first, so an unsubscribe between the null check and the call
             // cannot leave a null handler.
-            var handler = np;
+            var handler = _taskItemsWereTransformed;
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);

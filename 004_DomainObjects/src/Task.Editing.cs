@@ -314,9 +314,9 @@ namespace DomainObjects
                     AddResultElement(imageProcessingTool, resultAnalysis);
                 }
 
-                if (np != null)
+                if (_taskItemsWereTransformed != null)
                 {
-                    np(this, EventArgs.Empty);
+                    _taskItemsWereTransformed(this, EventArgs.Empty);
                 }
 
                 this.PerformHardcodedActionsForNewExpressionType(resultAnalysis);
@@ -466,9 +466,9 @@ namespace DomainObjects
             // operating-mode change handler runs.
             OperatingMode.IsOneShotSelected = true;
             (OperatingMode.GeneralSettings["opmodetype"] as IParam<int>).Value = mode;
-            if (np != null)
+            if (_taskItemsWereTransformed != null)
             {
-                np(this, EventArgs.Empty);
+                _taskItemsWereTransformed(this, EventArgs.Empty);
             }
 
             OnOperatingModeChanged();

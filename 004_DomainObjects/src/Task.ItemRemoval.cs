@@ -95,16 +95,16 @@ namespace DomainObjects
             if (Fieldbuses.RemoveFieldbus(fieldbus))
             {
                 // Removing an HMS fieldbus resets the first serial channel's VisibilityState to
-                // None and raises no; this is skipped when there is no serial channel.
+                // None and raises MainChannelChanged; this is skipped when there is no serial channel.
                 if (fieldbus is IHmsFieldbusChannelType)
                 {
                     var serialChannel = Channels.SerialChannels.FirstOrDefault();
                     if (serialChannel != null)
                     {
                         (serialChannel as DomainObjectBase).VisibilityState = Common.Enums.VisibilityState.Enabled;
-                        if (no != null)
+                        if (_mainChannelChanged != null)
                         {
-                            no(this, EventArgs.Empty);
+                            _mainChannelChanged(this, EventArgs.Empty);
                         }
                     }
                 }
@@ -341,9 +341,9 @@ namespace DomainObjects
                 if (serialChannel != null)
                 {
                     (serialChannel as DomainObjectBase).VisibilityState = Common.Enums.VisibilityState.Not_visible;
-                    if (addedFieldbus != null && no != null)
+                    if (addedFieldbus != null && _mainChannelChanged != null)
                     {
-                        no(this, EventArgs.Empty);
+                        _mainChannelChanged(this, EventArgs.Empty);
                     }
                 }
             }

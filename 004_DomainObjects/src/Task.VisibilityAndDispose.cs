@@ -122,8 +122,8 @@ namespace DomainObjects
         /// </summary>
         public void Dispose()
         {
-            no = null;
-            np = null;
+            _mainChannelChanged = null;
+            _taskItemsWereTransformed = null;
             foreach (IImageAcquisitionRecipeType acquisitionRecipe in this.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes)
                 if (acquisitionRecipe.CroppingRegion is ICroppingRegionType)
                     ((IDisposable)acquisitionRecipe.CroppingRegion).Dispose();

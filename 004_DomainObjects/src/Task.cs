@@ -142,12 +142,12 @@ namespace DomainObjects
         /// <summary>
         /// Handlers of MainChannelChanged.
         /// </summary>
-        private System.EventHandler no;
+        private System.EventHandler _mainChannelChanged;
 
         /// <summary>
         /// Handlers of TaskItemsWereTransformed.
         /// </summary>
-        private System.EventHandler np;
+        private System.EventHandler _taskItemsWereTransformed;
         #endregion
         #region Properties
         #endregion
