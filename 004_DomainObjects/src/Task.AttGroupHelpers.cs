@@ -206,8 +206,8 @@ namespace DomainObjects
             {
                 // The last remaining group is never removed, because its items would have nowhere
                 // to go.
-                var groupWithMinInAttGroupsType2 = OperatingMode.GeneralSettings.AttGroups.FirstOrDefault(s => s != attGroupsType);
-                if (groupWithMinInAttGroupsType2 == null)
+                var targetGroup = OperatingMode.GeneralSettings.AttGroups.FirstOrDefault(s => s != attGroupsType);
+                if (targetGroup == null)
                 {
                     return;
                 }
@@ -217,7 +217,7 @@ namespace DomainObjects
                 {
                     var item = attGroupsType.TreeItemsList.First();
                     attGroupsType.RemoveAttTreeItem(item);
-                    groupWithMinInAttGroupsType2.TreeItemsList.Add(item);
+                    targetGroup.TreeItemsList.Add(item);
                 }
                 OperatingMode.GeneralSettings.AttGroups.Remove(attGroupsType);
 
