@@ -158,11 +158,11 @@ namespace DomainObjects
                 // The new input event takes the opposite level of the group already using this
                 // input: 0 if that group's level is nonzero, 1 if it is 0, and 0 when no group
                 // uses it yet.
-                var oldLevel = attGroupsType == null ? 0 : ((attGroupsType.InputEvents.First())["level"] as IParam<int>).Value == 0 ? 1 : 0;
+                var newLevel = attGroupsType == null ? 0 : ((attGroupsType.InputEvents.First())["level"] as IParam<int>).Value == 0 ? 1 : 0;
                 group.AddEvent(freeInput);
                 if (group.InputEvents.Any())
                 {
-                    ((group.InputEvents.First())["level"] as IParam<int>).Value = oldLevel;
+                    ((group.InputEvents.First())["level"] as IParam<int>).Value = newLevel;
                 }
             }
             else if (Channels.AllChannels.Count() != 0)
