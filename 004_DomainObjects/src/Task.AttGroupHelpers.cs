@@ -175,8 +175,7 @@ namespace DomainObjects
         private ISubordinateChild GetFreeChannelForAttGroupSequence()
         {
             // Always returns the first channel, so every group falling back to channels shares it.
-            var channel = Channels.AllChannels.FirstOrDefault();
-            return channel;
+            return Channels.AllChannels.FirstOrDefault();
         }
 
         private IInputType GetFreeInputForAttGroupSequence()
@@ -184,8 +183,7 @@ namespace DomainObjects
             // Prefers an input no group references; otherwise takes one referenced by exactly one
             // group, so an input is shared by at most two groups. Returns null when every input is
             // already used twice or there are no inputs.
-            var freeInput = Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) == 0) ?? Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) < 2);
-            return freeInput;
+            return Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) == 0) ?? Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) < 2);
         }
 
         #endregion
@@ -196,8 +194,7 @@ namespace DomainObjects
         {
             // The insert position is the count of items with a smaller key, which keeps the list
             // ordered by key; for keys 1, 3, 7 and a new key 5 the index is 2.
-            var index = attGroup.TreeItemsList.Count(currentItem => (currentItem as AttTreeItem).Key < (attTreeItemType as AttTreeItem).Key);
-            return index;
+            return attGroup.TreeItemsList.Count(currentItem => (currentItem as AttTreeItem).Key < (attTreeItemType as AttTreeItem).Key);
         }
 
         private void RemoveAttGroup(IAttGroupsType attGroupsType)

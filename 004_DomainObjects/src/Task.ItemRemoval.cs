@@ -29,11 +29,9 @@ namespace DomainObjects
                     // A reference whose ParamId no longer matches any channel falls back to the
                     // "tcpserverchannel" channel, then to the first channel; with no channels at
                     // all the result is null and nothing is added.
-                    var channel = Channels.AllChannels.FirstOrDefault(s => s.ParamId == outputChannelReference.RefKey) 
+                    firstOutputChannel = Channels.AllChannels.FirstOrDefault(s => s.ParamId == outputChannelReference.RefKey) 
                         ?? (Channels.AllChannels.Any(chnl => chnl.ItemName.Equals("tcpserverchannel")) ?
                            Channels.AllChannels.First(chnl => chnl.ItemName.Equals("tcpserverchannel")) : Channels.AllChannels.FirstOrDefault());
-
-                    firstOutputChannel = channel;
 
                     if (firstOutputChannel != null)
                     {
