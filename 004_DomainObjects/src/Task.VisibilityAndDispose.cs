@@ -128,10 +128,10 @@ namespace DomainObjects
                 if (acquisitionRecipe.CroppingRegion is ICroppingRegionType)
                     ((IDisposable)acquisitionRecipe.CroppingRegion).Dispose();
 
-            foreach (IResultAnalysisType item in this.ResultAnalysis.Cast<IResultAnalysisType>())
+            foreach (IResultAnalysisType item in this.ResultAnalysis)
                 ((IDisposable)item).Dispose();
 
-            foreach (IImageProcessingToolType procTool in this.Att.ImageProcessingTools.Cast<IImageProcessingToolType>())
+            foreach (IImageProcessingToolType procTool in this.Att.ImageProcessingTools)
                 ((IDisposable)procTool).Dispose();
         }
 
