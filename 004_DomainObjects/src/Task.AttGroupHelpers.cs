@@ -183,7 +183,7 @@ namespace DomainObjects
             // Prefers an input no group references; otherwise takes one referenced by exactly one
             // group, so an input is shared by at most two groups. Returns null when every input is
             // already used twice or there are no inputs.
-            return Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) == 0) ?? Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) < 2);
+            return Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) == 0) ?? Inputs.FirstOrDefault(input => OperatingMode.GeneralSettings.AttGroups.Count(s => s.InputEvents.Any(d => d.RefKey == input.ParamId)) < MAX_ATT_GROUP_CONNECTED_COUNT_PER_INPUT);
         }
 
         #endregion

@@ -544,9 +544,9 @@ namespace DomainObjects
                 // When the recipe count falls to the schema minimum, a group selection criteria of
                 // 1 is reset to 0.
                 if (Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Count == (Att.ImageAcquisitionSettings.ImageAcquisitionRecipes as SerializableObservableCollection<IImageAcquisitionRecipeType>).MinOccurs &&
-                    (OperatingMode.GeneralSettings["groupselectioncriteria"] as IParam<int>).Value == 1)
+                    (OperatingMode.GeneralSettings["groupselectioncriteria"] as IParam<int>).Value == (int)GroupSelectionCriterion.ExternalEvent)
                 {
-                    (OperatingMode.GeneralSettings["groupselectioncriteria"] as IParam<int>).Value = 0;
+                    (OperatingMode.GeneralSettings["groupselectioncriteria"] as IParam<int>).Value = (int)GroupSelectionCriterion.NoGroup;
                 }
                 this.ManageAttGroupsVisibility();
             });

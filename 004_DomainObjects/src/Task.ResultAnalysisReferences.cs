@@ -8,6 +8,7 @@ using DomainObjects.Base;
 using DomainObjects.Helpers;
 using DomainObjects.PluginObjects.OutputDataformat;
 using DomainObjects.PluginObjects.ResultAnalys;
+using Common.Enums;
 using Common.Helpers;
 using Common.Interfaces;
 using Common.Interfaces.DomainObjects;
@@ -221,7 +222,7 @@ namespace DomainObjects
         {
             // Presentation is the only type that sets NoReadMode to 0; expression, match code and
             // collection set it to 1.
-            resultAnalysis.NoReadMode = 0;
+            resultAnalysis.NoReadMode = (int)enumResultAnalysisNoReadModeType.NoRead;
             AddOutputHardcodedReferencesToSuccessAndFailureEvents(resultAnalysis);
         }
         /// <summary>
@@ -231,7 +232,7 @@ namespace DomainObjects
         private void PerformHardcodedActionsForResultCollection(IResultAnalysisType resultAnalysis)
         {
             (resultAnalysis.CollectionType.Item as ResultCollectionDataType).ExpectedMinElementsChanged += OnExpectedMinElementsChanged;
-            resultAnalysis.NoReadMode = 1;
+            resultAnalysis.NoReadMode = (int)enumResultAnalysisNoReadModeType.Fail;
             AddOutputHardcodedReferencesToSuccessAndFailureEvents(resultAnalysis);
         }
         /// <summary>
@@ -240,7 +241,7 @@ namespace DomainObjects
         /// <param name="resultAnalysis">The result analysis.</param>
         private void PerformHardcodedActionsForResultMatchCode(IResultAnalysisType resultAnalysis)
         {
-            resultAnalysis.NoReadMode = 1;
+            resultAnalysis.NoReadMode = (int)enumResultAnalysisNoReadModeType.Fail;
             AddOutputHardcodedReferencesToSuccessAndFailureEvents(resultAnalysis);
         }
         /// <summary>
@@ -249,7 +250,7 @@ namespace DomainObjects
         /// <param name="resultAnalysis">The result analysis.</param>
         private void PerformHardcodedActionsForResultExpression(IResultAnalysisType resultAnalysis)
         {
-            resultAnalysis.NoReadMode = 1;
+            resultAnalysis.NoReadMode = (int)enumResultAnalysisNoReadModeType.Fail;
             AddOutputHardcodedReferencesToSuccessAndFailureEvents(resultAnalysis);
         }
 
