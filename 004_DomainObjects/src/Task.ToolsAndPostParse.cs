@@ -434,7 +434,7 @@ namespace DomainObjects
                     }
                 }
 
-                //[ASMD-823] Protocol index may not have an output message is IP was removed in any circumstance.
+                //Protocol index may not have an output message is IP was removed in any circumstance.
                 //Set the output message reference in IP fields if any.
                 foreach (var outputMessageType in OutputDataFormat.OutputMessages)
                 {
