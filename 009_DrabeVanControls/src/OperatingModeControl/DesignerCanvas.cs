@@ -154,24 +154,22 @@ namespace DrabeVan.Controls.OperatingModeControl
         /// </summary>
         public override void AddConnection(Connection connection, bool isExisting = false)
         {
-            // The variable names are crossed on purpose. "source" reads from Sink and "sink" reads
-            // from Source, and the blocks below depend on that naming.
-            var sourceDataContext = connection.Sink.ParentDesignerItem.DataContext;
-            var sinkDataContext = connection.Source.ParentDesignerItem.DataContext;
+            var sinkDataContext = connection.Sink.ParentDesignerItem.DataContext;
+            var sourceDataContext = connection.Source.ParentDesignerItem.DataContext;
             if (!ConnectionsList.Any(s => (s.Sink == connection.Sink && s.Source == connection.Source) || (s.Sink == connection.Source && s.Source == connection.Sink)))
             {
                 // When the Source end is a subordinate or a fieldbus, the connection is rebuilt
                 // with its ends swapped. This always puts the subordinate side at Sink, so one
                 // orientation can be checked below.
-                var conn = (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus) ? new Connection(connection.Sink, connection.Source) : connection;
-                sourceDataContext = conn.Sink.ParentDesignerItem.DataContext;
-                sinkDataContext = conn.Source.ParentDesignerItem.DataContext;
+                var conn = (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus) ? new Connection(connection.Sink, connection.Source) : connection;
+                sinkDataContext = conn.Sink.ParentDesignerItem.DataContext;
+                sourceDataContext = conn.Source.ParentDesignerItem.DataContext;
                 // Paramount to subordinate or fieldbus. AddEvent returns false when the model
                 // refuses the event, and a new link is then dropped. While restoring existing
                 // links (isExisting), the connection is drawn anyway.
-                if (sinkDataContext is IParamountChild && (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus))
+                if (sourceDataContext is IParamountChild && (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus))
                 {
-                    if (!(sinkDataContext as IParamountChild).AddEvent(sourceDataContext) && !isExisting)
+                    if (!(sourceDataContext as IParamountChild).AddEvent(sinkDataContext) && !isExisting)
                     {
                         return;
                     }
@@ -192,9 +190,9 @@ namespace DrabeVan.Controls.OperatingModeControl
                     return;
                 }
 
-                if ((sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus) && sourceDataContext is IParamountChild)
+                if ((sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus) && sinkDataContext is IParamountChild)
                 {
-                    if (!(sourceDataContext as IParamountChild).AddEvent(sinkDataContext) && !isExisting)
+                    if (!(sinkDataContext as IParamountChild).AddEvent(sourceDataContext) && !isExisting)
                     {
                         return;
                     }
@@ -212,7 +210,7 @@ namespace DrabeVan.Controls.OperatingModeControl
 
                 // Protocol index to channel or fieldbus. No event is stored. Instead, the index
                 // records which channel it reads from.
-                if (sinkDataContext is IProtocolIndexType && (sourceDataContext is IChannel || sourceDataContext is IFieldbus))
+                if (sourceDataContext is IProtocolIndexType && (sinkDataContext is IChannel || sinkDataContext is IFieldbus))
                 {
                     BindVisibilityOfConnection(conn, conn.Source.ParentDesignerItem as DesignerItem);
                     if (CurrentSelection != null)
@@ -220,13 +218,13 @@ namespace DrabeVan.Controls.OperatingModeControl
                         conn.IsActivate = true;
                     }
 
-                    (sinkDataContext as IProtocolIndexType).SetSourceChannelReference(sourceDataContext);
+                    (sourceDataContext as IProtocolIndexType).SetSourceChannelReference(sinkDataContext);
                     Children.Insert(0, conn);
                     ConnectionsList.Add(conn);
                     return;
                 }
 
-                if ((sinkDataContext is IChannel || sinkDataContext is IFieldbus) && sourceDataContext is IProtocolIndexType)
+                if ((sourceDataContext is IChannel || sourceDataContext is IFieldbus) && sinkDataContext is IProtocolIndexType)
                 {
                     BindVisibilityOfConnection(conn, conn.Sink.ParentDesignerItem as DesignerItem);
                     if (CurrentSelection != null)
@@ -234,7 +232,7 @@ namespace DrabeVan.Controls.OperatingModeControl
                         conn.IsActivate = true;
                     }
 
-                    (sourceDataContext as IProtocolIndexType).SetSourceChannelReference(sinkDataContext);
+                    (sinkDataContext as IProtocolIndexType).SetSourceChannelReference(sourceDataContext);
                     Children.Insert(0, conn);
                     ConnectionsList.Add(conn);
                 }
@@ -248,33 +246,33 @@ namespace DrabeVan.Controls.OperatingModeControl
         /// </summary>
         public override void RemoveConnection(Connection connection)
         {
-            var sourceDataContext = connection.Sink.ParentDesignerItem.DataContext;
-            var sinkDataContext = connection.Source.ParentDesignerItem.DataContext;
-            if (sinkDataContext is IParamountChild
-                && (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus))
-            {
-                Children.Remove(connection);
-                (sinkDataContext as IParamountChild).RemoveEvent(sourceDataContext);
-                ConnectionsList.Remove(connection);
-            }
-
-            if (sourceDataContext is IParamountChild && (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus))
+            var sinkDataContext = connection.Sink.ParentDesignerItem.DataContext;
+            var sourceDataContext = connection.Source.ParentDesignerItem.DataContext;
+            if (sourceDataContext is IParamountChild
+                && (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus))
             {
                 Children.Remove(connection);
                 (sourceDataContext as IParamountChild).RemoveEvent(sinkDataContext);
                 ConnectionsList.Remove(connection);
             }
 
+            if (sinkDataContext is IParamountChild && (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus))
+            {
+                Children.Remove(connection);
+                (sinkDataContext as IParamountChild).RemoveEvent(sourceDataContext);
+                ConnectionsList.Remove(connection);
+            }
+
             // Protocol-index links own no event, so they are only taken off the canvas.
-            if (sinkDataContext is IProtocolIndexType
-                && (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus))
+            if (sourceDataContext is IProtocolIndexType
+                && (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus))
             {
                 Children.Remove(connection);
                 ConnectionsList.Remove(connection);
             }
 
-            if (sourceDataContext is IProtocolIndexType
-                && (sinkDataContext is ISubordinateChild || sinkDataContext is IFieldbus))
+            if (sinkDataContext is IProtocolIndexType
+                && (sourceDataContext is ISubordinateChild || sourceDataContext is IFieldbus))
             {
                 Children.Remove(connection);
                 ConnectionsList.Remove(connection);
