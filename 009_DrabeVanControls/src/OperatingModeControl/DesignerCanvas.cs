@@ -1455,13 +1455,13 @@ namespace DrabeVan.Controls.OperatingModeControl
                             UIElement selectedBusItem = null;
                             // Bus links are found through the bus's remote outputs, which are the
                             // nested items the connections attach to.
-                            foreach (var remoteInput in (SelectedItem as IFieldbus).RemoteOutputs)
+                            foreach (var remoteOutput in (SelectedItem as IFieldbus).RemoteOutputs)
                             {
-                                if (conn.Source.ParentDesignerItem.DataContext == remoteInput)
+                                if (conn.Source.ParentDesignerItem.DataContext == remoteOutput)
                                 {
                                     selectedBusItem = conn.Sink.ParentDesignerItem as DesignerItem;
                                 }
-                                if (conn.Sink.ParentDesignerItem.DataContext == remoteInput)
+                                if (conn.Sink.ParentDesignerItem.DataContext == remoteOutput)
                                 {
                                     selectedBusItem = conn.Source.ParentDesignerItem as DesignerItem;
                                 }
