@@ -1746,7 +1746,7 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// </summary>
         private double GetVerticalMarginBetweenParamountItems()
         {
-            return _paramountItemsCount > 0 ? (ITEM_HEIGHT + 8)*_paramountItemsCount + 20 : 20 ;
+            return _paramountItemsCount > 0 ? (ITEM_HEIGHT + MIN_VERTICAL_MARGIN_BETWEEN_P_ITEMS)*_paramountItemsCount + 20 : 20 ;
         }
 
         /// <summary>
@@ -1754,7 +1754,7 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// </summary>
         private double GetVerticalMarginBetweenSubordinateItems()
         {
-            return _subordinateItemsCount > 0 ? (ITEM_HEIGHT + 10) * _subordinateItemsCount + 20 : 20;
+            return _subordinateItemsCount > 0 ? (ITEM_HEIGHT + MIN_VERTICAL_MARGIN_BETWEEN_S_ITEMS) * _subordinateItemsCount + 20 : 20;
         }
 
         /// <summary>
