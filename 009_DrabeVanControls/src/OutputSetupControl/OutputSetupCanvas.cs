@@ -1763,8 +1763,7 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// </summary>
         private double GetParamountItemLeftMargin()
         {
-            var itemwidth = BoundingWidth;
-            return itemwidth < MIN_HORIZONTAL_MARGIN_LEFT_P_ITEMS + 200 ? MIN_HORIZONTAL_MARGIN_LEFT_P_ITEMS : BoundingWidth - 200;
+            return BoundingWidth < MIN_HORIZONTAL_MARGIN_LEFT_P_ITEMS + 200 ? MIN_HORIZONTAL_MARGIN_LEFT_P_ITEMS : BoundingWidth - 200;
         }
 
         /// <summary>
