@@ -661,12 +661,12 @@ namespace DrabeVan.Controls.ResultCollectionControl
             // loaded gets no connections.
             if (eventItem != null && eventItem.IsLoaded && eventItem.DataContext is IOutputMessageType)
             {
-                var outputChannelReferences = (eventItem.DataContext as IOutputMessageType);
-                if (outputChannelReferences != null && outputChannelReferences.OutputChannelReferences.Count > 0)
+                var outputMessage = (eventItem.DataContext as IOutputMessageType);
+                if (outputMessage != null && outputMessage.OutputChannelReferences.Count > 0)
                 {
                     // The references are copied before the loop because AddConnection calls
                     // AddChannelReference, which can change the collection.
-                    foreach (var item in new ObservableCollection<IOutputChannelReferenceType>(outputChannelReferences.OutputChannelReferences))
+                    foreach (var item in new ObservableCollection<IOutputChannelReferenceType>(outputMessage.OutputChannelReferences))
 
                     {
                         // A reference whose RefKey matches no channel or fieldbus item on the
@@ -681,7 +681,7 @@ namespace DrabeVan.Controls.ResultCollectionControl
                         }
                     }
                 }
-                if (outputChannelReferences == SelectedItem)
+                if (outputMessage == SelectedItem)
                     eventItem.IsFocused = true;
             }
             if (eventItem != null && eventItem.IsLoaded
@@ -1121,13 +1121,13 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 CurrentTask.RemoveItem(channel.DataContext);
             }
 
-            var value = ImagesSavingItemsList.FirstOrDefault(s => s.DataContext == SelectedItem);
-            if (value != null)
+            var imagesSavingItem = ImagesSavingItemsList.FirstOrDefault(s => s.DataContext == SelectedItem);
+            if (imagesSavingItem != null)
             {
-                RemoveConnections(ConnectionsList.Where(s => s.Sink.ParentDesignerItem == value || s.Source.ParentDesignerItem == value));
-                Children.Remove(value);
-                ImagesSavingItemsList.Remove(value);
-                CurrentTask.RemoveItem(value.DataContext);
+                RemoveConnections(ConnectionsList.Where(s => s.Sink.ParentDesignerItem == imagesSavingItem || s.Source.ParentDesignerItem == imagesSavingItem));
+                Children.Remove(imagesSavingItem);
+                ImagesSavingItemsList.Remove(imagesSavingItem);
+                CurrentTask.RemoveItem(imagesSavingItem.DataContext);
             }
 
             var eventItem = ChannelsPassthroughList.FirstOrDefault(s => s.DataContext == SelectedItem);
@@ -1138,13 +1138,13 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 ChannelsPassthroughList.Remove(eventItem);
                 CurrentTask.RemoveItem(eventItem.DataContext);
             }
-            var eventItem2 = DiagnosticMessageItemsList.FirstOrDefault(s => s.DataContext == SelectedItem);
-            if (eventItem2 != null)
+            var diagnosticMessageItem = DiagnosticMessageItemsList.FirstOrDefault(s => s.DataContext == SelectedItem);
+            if (diagnosticMessageItem != null)
             {
-                RemoveConnections(ConnectionsList.Where(s => s.Sink.ParentDesignerItem == eventItem2 || s.Source.ParentDesignerItem == eventItem2));
-                Children.Remove(eventItem2);
-                DiagnosticMessageItemsList.Remove(eventItem2);
-                CurrentTask.RemoveItem(eventItem2.DataContext);
+                RemoveConnections(ConnectionsList.Where(s => s.Sink.ParentDesignerItem == diagnosticMessageItem || s.Source.ParentDesignerItem == diagnosticMessageItem));
+                Children.Remove(diagnosticMessageItem);
+                DiagnosticMessageItemsList.Remove(diagnosticMessageItem);
+                CurrentTask.RemoveItem(diagnosticMessageItem.DataContext);
             }
             ArrangeItems();
         }
