@@ -270,9 +270,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 foreach (var item in items)
                 {
                     item.IsFocused = true;
-                    var value = canvas.ConnectionsList;
-                    if (value != null)
-                    foreach (var connection in value)
+                    if (canvas.ConnectionsList != null)
+                    foreach (var connection in canvas.ConnectionsList)
                     {
                         if (connection.Source.ParentDesignerItem == item
                             || connection.Sink.ParentDesignerItem == item)
@@ -291,9 +290,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 {
                     item.IsFocused = true;
 
-                    var value = canvas.ConnectionsList;
-                    if (value != null)
-                    foreach (var connection in value)
+                    if (canvas.ConnectionsList != null)
+                    foreach (var connection in canvas.ConnectionsList)
                     {
                         if (connection.Source.ParentDesignerItem == item
                             || connection.Sink.ParentDesignerItem == item)
@@ -310,9 +308,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
 
                 // Here the connection scan runs even when no item matched. ParentDesignerItem
                 // would have to be null to match, so in practice nothing gets highlighted.
-                var value = canvas.ConnectionsList;
-                if (value != null)
-                foreach (var connection in value)
+                if (canvas.ConnectionsList != null)
+                foreach (var connection in canvas.ConnectionsList)
                 {
                     if (connection.Source.ParentDesignerItem == item
                         || connection.Sink.ParentDesignerItem == item)
@@ -328,9 +325,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 var item = canvas.DiagnosticMessageItemsList.FirstOrDefault(s => s.DataContext == e.NewValue);
                 if (item != null) item.IsFocused = true;
 
-                var value = canvas.ConnectionsList;
-                if (value != null)
-                foreach (var connection in value)
+                if (canvas.ConnectionsList != null)
+                foreach (var connection in canvas.ConnectionsList)
                 {
                     if (connection.Source.ParentDesignerItem == item
                         || connection.Sink.ParentDesignerItem == item)
@@ -346,9 +342,8 @@ namespace DrabeVan.Controls.ResultCollectionControl
                 var item = canvas.ChannelsPassthroughList.FirstOrDefault(s => s.DataContext == e.NewValue);
                 if (item != null) item.IsFocused = true;
 
-                var value = canvas.ConnectionsList;
-                if (value != null)
-                foreach (var connection in value)
+                if (canvas.ConnectionsList != null)
+                foreach (var connection in canvas.ConnectionsList)
                 {
                     if (connection.Source.ParentDesignerItem == item
                         || connection.Sink.ParentDesignerItem == item)
