@@ -159,7 +159,7 @@ namespace DrabeVan.Controls.ResultCollectionControl.Helpers
                 // The canvas's single selected item follows each click, whatever the modifiers.
                 parent.SetSelectedItem(this);
                 // Control or Shift toggles this item within the multi-selection.
-                if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != (ModifierKeys)0)
+                if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != 0)
                 {
                     if (IsSelected)
                     {
@@ -200,7 +200,7 @@ namespace DrabeVan.Controls.ResultCollectionControl.Helpers
                 {
                     // Compares the canvas's selected item to this item's data context by
                     // reference.
-                    if (parent.SelectedItem == (object)DataContext)
+                    if (parent.SelectedItem == DataContext)
                         parent.SetSelectedItem(null);
                 }
             }
