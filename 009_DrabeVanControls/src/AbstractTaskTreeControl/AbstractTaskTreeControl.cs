@@ -289,9 +289,7 @@ namespace AbstractTaskTreeControl
 				}
 				else
 				{
-					DrabeVan.Controls.AbstractTaskTreeControl.GenericPropertiesViewControl generviewcontrol =
-						new DrabeVan.Controls.AbstractTaskTreeControl.GenericPropertiesViewControl() { DataContext = this.CurrentItem };
-					newProperty = generviewcontrol;
+					newProperty = new DrabeVan.Controls.AbstractTaskTreeControl.GenericPropertiesViewControl() { DataContext = this.CurrentItem };
 				}
 			}
 
@@ -457,8 +455,7 @@ namespace AbstractTaskTreeControl
 					// The view is rebuilt only when a delegate is attached.
 					if (this.GetDomainObjectPropertyView != null)
 					{
-						IPropertiesViewBase control = this.GetDomainObjectPropertyView(this.CurrentItem, null, null, null);
-						this.PropertiesView = control;
+						this.PropertiesView = this.GetDomainObjectPropertyView(this.CurrentItem, null, null, null);
 					}
 					break;
 				case 5:
