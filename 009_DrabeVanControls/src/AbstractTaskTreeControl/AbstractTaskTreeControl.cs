@@ -557,7 +557,7 @@ namespace AbstractTaskTreeControl
 					// Rejects a drop onto one of the item's own descendants. If the item is in the
 					// target's ancestor chain, moving it there would make it its own ancestor.
 					IEnumerable<IAbstractTreeItem> parents = this.GetTreeParentsChain(dropTarget);
-					if (parents.Any(e4 => e4.RefKey == item.RefKey))
+					if (parents.Any(parent => parent.RefKey == item.RefKey))
 					{
 						return;
 					}
