@@ -66,8 +66,8 @@ namespace DrabeVan.Controls
 
         private static void OnCurrentTaskChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var exampleControl = d as AttTreeItemsList;
-            if (exampleControl != null)
+            var control = d as AttTreeItemsList;
+            if (control != null)
             {
                 var oldTask = e.OldValue;
                 var newTask = e.NewValue;
@@ -77,12 +77,12 @@ namespace DrabeVan.Controls
                 // the notifier for a task the control no longer shows.
                 if (oldTask != null)
                 {
-                    ((oldTask as ITaskType).Att.ImageProcessingTools as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(exampleControl.ImageProcessingTools_CollectionChanged);
+                    ((oldTask as ITaskType).Att.ImageProcessingTools as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(control.ImageProcessingTools_CollectionChanged);
                 }
 
                 if (newTask != null)
                 {
-                    ((newTask as ITaskType).Att.ImageProcessingTools as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(exampleControl.ImageProcessingTools_CollectionChanged);
+                    ((newTask as ITaskType).Att.ImageProcessingTools as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(control.ImageProcessingTools_CollectionChanged);
                 }
             }
         }
@@ -154,16 +154,16 @@ namespace DrabeVan.Controls
                 var scope = (DependencyObject)e.OriginalSource;
                 // A drag only starts when the GetParent lookup returns a ListBoxItem for the
                 // element under the pointer.
-                var iptViewModel = scope.GetParent<ListBoxItem>();
+                var listBoxItem = scope.GetParent<ListBoxItem>();
 
-                if (iptViewModel != null)
+                if (listBoxItem != null)
                 {
                     // The format key must match the one OnDrop checks. The payload is the selected
                     // item, not necessarily the item under the pointer.
                     DataObject data = new DataObject(ATT_TREE_ITEM_TYPE, _listBox.SelectedItem);
                     // DoDragDrop blocks until the drop finishes or is cancelled, so OnDrop runs
                     // inside this call.
-                    DragDrop.DoDragDrop(iptViewModel, data, DragDropEffects.Move);
+                    DragDrop.DoDragDrop(listBoxItem, data, DragDropEffects.Move);
                 }
             }
         }
