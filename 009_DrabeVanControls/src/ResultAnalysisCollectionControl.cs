@@ -59,10 +59,10 @@ namespace DrabeVan.Controls
         {
             if (keyEventArgs.Key == Key.Delete)
             {
-                var c =FindVisualChild(this);
-                if (c != null)
+                var labelList =FindVisualChild(this);
+                if (labelList != null)
                 {
-                    c.DeleteFullNode(sender, keyEventArgs);
+                    labelList.DeleteFullNode(sender, keyEventArgs);
                 }
             }
         }
