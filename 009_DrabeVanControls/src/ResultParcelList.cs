@@ -169,8 +169,8 @@ namespace DrabeVan.Controls
 
                     if (elContainer != null)
                     {
-                        var label = FindChild<ListBox>(elContainer as DependencyObject, "listBox");
-                        var elObj = GetObjectDataFromPoint(label, dragEventArgs.GetPosition(label));
+                        var labelListBox = FindChild<ListBox>(elContainer as DependencyObject, "listBox");
+                        var elObj = GetObjectDataFromPoint(labelListBox, dragEventArgs.GetPosition(labelListBox));
                         var data = dragEventArgs.Data.GetData(RESULT_ELEMENT_TYPE);
 
                         // A result element is rejected if it belongs to no label here or is
@@ -189,7 +189,7 @@ namespace DrabeVan.Controls
 
                         // A drop on empty space or below the last element gives -1, which becomes
                         // 0, so the element goes to the front.
-                        var index = label.Items.IndexOf(elObj);
+                        var index = labelListBox.Items.IndexOf(elObj);
 
                         ResultAnalysis.ExpressionType.ReInsertElementToLabel(
                             ItemSource.First(
@@ -200,7 +200,7 @@ namespace DrabeVan.Controls
 
                         // This selects whatever now sits at the drop index. For example, dropping
                         // over the third element (index 2) inserts there and selects index 2.
-                        label.SelectedItem = (elObj == null) ? label.Items[0] : label.Items.GetItemAt(index);
+                        labelListBox.SelectedItem = (elObj == null) ? labelListBox.Items[0] : labelListBox.Items.GetItemAt(index);
                     }
                 }
             }
@@ -251,21 +251,21 @@ namespace DrabeVan.Controls
 
                     if (elContainer != null)
                     {
-                        var label = FindChild<ListBox>(elContainer as DependencyObject, "listBox");
+                        var labelListBox = FindChild<ListBox>(elContainer as DependencyObject, "listBox");
                         var dragdropData = dragEventArgs.Data.GetData(typeof(DragDropData));
                         var data = dragdropData as DragDropData;
 
                         if (data != null)
                         {
                             var iptTreeItem = data.Item as IImageProcessingToolTreeItemType;
-                            var currentLabel = label.DataContext as ILabel;
+                            var currentLabel = labelListBox.DataContext as ILabel;
 
                             // Only the ooutcome of a certain IPT may be added 
                             // once per label.
                             if (currentLabel != null && iptTreeItem != null && !currentLabel.ResultItems.Any(s => s.Item is IIdToolReference && (s.Item as IIdToolReference).RefKey == iptTreeItem.ImageProcessingTool.ParamId))
                             {
-                                var elObj = GetObjectDataFromPoint(label, dragEventArgs.GetPosition(label));
-                                var index = label.Items.IndexOf(elObj);
+                                var elObj = GetObjectDataFromPoint(labelListBox, dragEventArgs.GetPosition(labelListBox));
+                                var index = labelListBox.Items.IndexOf(elObj);
                                 // A new result element is created for the dropped tool; ParamId is
                                 // what later checks compare against RefKey.
                                 var resultElement = ResultAnalysis.GetResultElement();
@@ -273,7 +273,7 @@ namespace DrabeVan.Controls
                                 resultElement.SetToolReference(iptTreeItem.ImageProcessingTool);
 
                                 ResultAnalysis.ExpressionType.InsertElementToLabel(obj as ILabel, resultElement, index != -1 ? index : 0);
-                                label.SelectedItem = (elObj == null) ? label.Items[0] : label.Items.GetItemAt(index);
+                                labelListBox.SelectedItem = (elObj == null) ? labelListBox.Items[0] : labelListBox.Items.GetItemAt(index);
                             }
                         }
                     }
