@@ -410,8 +410,8 @@ namespace DrabeVan.Controls.TerminalControl
             string message = "";
             for (int i = 0; i < bytes.Count(); i++)
             {
-                byte button = bytes[i];
-                Ascii ascii = AsciiTableList.ListAscii.First(s => s.Dec == button);
+                byte currentByte = bytes[i];
+                Ascii ascii = AsciiTableList.ListAscii.First(s => s.Dec == currentByte);
                 if (charsFormat == 1)
                 {
                     message += string.Format("{0} ", ascii.Dec);
