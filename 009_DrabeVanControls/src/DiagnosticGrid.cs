@@ -114,8 +114,7 @@ namespace DrabeVan.Controls
             {
                 // Only the first popup in the clicked element's visual subtree is opened. If there
                 // is none, _popup stays null.
-                var popups = FindVisualChildren<Popup>(element);
-                _popup = popups.FirstOrDefault();
+                _popup = FindVisualChildren<Popup>(element).FirstOrDefault();
                 if (_popup != null)
                 {
                     _popup.IsOpen = true;

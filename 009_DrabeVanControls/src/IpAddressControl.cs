@@ -118,14 +118,13 @@ namespace DrabeVan.Controls
 
 		private void ConstructIpAddress()
 		{
-			var ip =
+			this.IpAddress =
 				string.Format(
 					"{0}.{1}.{2}.{3}",
 					this._firstOctet.Text,
 					this._secondOctet.Text,
 					this._thirdOctet.Text,
 					this._fourthOctet.Text);
-			this.IpAddress = ip;
 		}
 
 		private void OnLostFocus(object sender, System.Windows.RoutedEventArgs e)

@@ -220,11 +220,10 @@ namespace DrabeVan.Controls.EditableListControl
                     // ItemsCollection must be both an ISerializableObservableCollection and an
                     // ObservableCollection<IParam<double>>, or one of these casts yields null and
                     // the next call throws.
-                    var instObservableCollection = ItemsCollection as ISerializableObservableCollection;
                     // The collection creates the entry of its own element type. That entry is
                     // appended, then taken off the end and re-inserted below at its final
                     // position.
-                    instObservableCollection.AddNewInstance();
+                    (ItemsCollection as ISerializableObservableCollection).AddNewInstance();
                     var item = (ItemsCollection as ObservableCollection<IParam<double>>).Last();
                     ItemsCollection.Remove(item);
                     item.Value = NewItem;

@@ -474,8 +474,7 @@ namespace DrabeVan.Controls.NonterminalSymbol
                     }
                 }
             }
-            var flowDocument = new FlowDocument(_paragraph);
-            _rtbText.Document = flowDocument;
+            _rtbText.Document = new FlowDocument(_paragraph);
         }
 
         /// <summary>

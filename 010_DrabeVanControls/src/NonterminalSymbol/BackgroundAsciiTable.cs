@@ -38,7 +38,7 @@ namespace DrabeVan.Controls.NonterminalSymbol
 
         private UIElement CreateLine(double x1, double y1, double x2, double y2)
         {
-            var line = new Line
+            return new Line
                            {
                                X1 = x1,
                                Y1 = y1,
@@ -46,7 +46,6 @@ namespace DrabeVan.Controls.NonterminalSymbol
                                X2 = x2,
                                Stroke = new SolidColorBrush(Colors.Gray)
                            };
-            return line;
         }
     }
 }
