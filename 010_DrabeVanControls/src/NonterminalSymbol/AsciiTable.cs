@@ -34,7 +34,7 @@ namespace DrabeVan.Controls.NonterminalSymbol
         }
 
         public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register(
-            "MaxLength", typeof(ushort), typeof(AsciiTable), new PropertyMetadata((ushort)MAX_CHARACTER));
+            "MaxLength", typeof(ushort), typeof(AsciiTable), new PropertyMetadata(MAX_CHARACTER));
 
         public ushort MaxLength
         {
@@ -47,7 +47,7 @@ namespace DrabeVan.Controls.NonterminalSymbol
         }
 
         public static readonly DependencyProperty MinLengthProperty = DependencyProperty.Register(
-            "MinLength", typeof(ushort), typeof(AsciiTable), new PropertyMetadata((ushort)MIN_CHARACTER));
+            "MinLength", typeof(ushort), typeof(AsciiTable), new PropertyMetadata(MIN_CHARACTER));
 
         public ushort MinLength
         {
