@@ -183,7 +183,7 @@ namespace NetworkCore.Client
             }
         }
 
-        public int JobListItemNameMaxLength { get { return 100; } }
+        public int JobListItemNameMaxLength { get { return MAX_JOBNAME_LENGTH; } }
         public static SchemaVersion VERSION { get { return SchemaVersion.Parse(NetworkServer.Thrift.Constants.VERSION); } }
 
         public bool HasLiquidLensRecalibrationAPI { get; private set; }

@@ -83,7 +83,7 @@ namespace NetworkCore.Client
                 TIMEOUT_CONVERTANDSETCURRENTJOBSLAVE_MS =
                 TIMEOUT_GETRAMIMAGEBUFFERZIPFILE =
                 TIMEOUT_CODEAUTOLEARNEND_MS =
-                    -1;
+                    TIMEOUT_INFINITE;
             }
             else //Otherwise our timeouts change per communication type
                 if (device.AsSerialPortConnection != null)
@@ -139,18 +139,18 @@ namespace NetworkCore.Client
             #region Polling
             // The second argument is the pause between polls. Cluster table and statistics pollers
             // run ten times less often than image and learning pollers.
-            WorkInfo collectImagesResultsMethod = new WorkInfo(pollDeviceImagesAndResults, 100);
-            WorkInfo collectPhotoAutoLearnMethod = new WorkInfo(pollPhotometryAutoLearn, 100);
-            WorkInfo collectFocusAutoLearnMethod = new WorkInfo(pollFocusAutoLearn, 150);
-            WorkInfo collectCodeAutoLearnMethod = new WorkInfo(pollCodeAutoLearn, 100);
-            WorkInfo collectClusterTableMethod = new WorkInfo(pollClusterTable, 1000);
-            WorkInfo collectStatisticsDiagnosticsMethod = new WorkInfo(pollStatisticsDiagnostics, 1000);
+            WorkInfo collectImagesResultsMethod = new WorkInfo(pollDeviceImagesAndResults, POLL_DEVICE_IMAGES);
+            WorkInfo collectPhotoAutoLearnMethod = new WorkInfo(pollPhotometryAutoLearn, POLL_PHOTO_AUTOLEARN);
+            WorkInfo collectFocusAutoLearnMethod = new WorkInfo(pollFocusAutoLearn, POLL_FOCUS_AUTOLEARN);
+            WorkInfo collectCodeAutoLearnMethod = new WorkInfo(pollCodeAutoLearn, POLL_CODE_AUTOLEARN);
+            WorkInfo collectClusterTableMethod = new WorkInfo(pollClusterTable, POLL_CLUSTER_TABLE);
+            WorkInfo collectStatisticsDiagnosticsMethod = new WorkInfo(pollStatisticsDiagnostics, POLL_STATISTICS_DIAGNOSTICS);
             WorkInfo collectNetAutosetMethod = new WorkInfo(pollNetAutoset, POLL_NET_AUTOSET);
-            WorkInfo collectDPMAutolearnMethod = new WorkInfo(pollDPMAutolearn, 100);
-            WorkInfo collectLiveOfflineMethod = new WorkInfo(pollLiveOffline, 100);
-            WorkInfo collectLqlRecalibrationLearnMethod = new WorkInfo(pollLqlRecalibration, 150);
-            WorkInfo collectContinuousOfflineMethod = new WorkInfo(pollContinuousOffline, 100);
-            WorkInfo collectContinuousLiveOfflineMethod = new WorkInfo(pollContinuousLiveOffline, 100);
+            WorkInfo collectDPMAutolearnMethod = new WorkInfo(pollDPMAutolearn, POLL_DPM_AUTOLEARN);
+            WorkInfo collectLiveOfflineMethod = new WorkInfo(pollLiveOffline, POLL_LIVE_OFFLINE);
+            WorkInfo collectLqlRecalibrationLearnMethod = new WorkInfo(pollLqlRecalibration, POLL_LQL_RECALIBRATION);
+            WorkInfo collectContinuousOfflineMethod = new WorkInfo(pollContinuousOffline, POLL_CONTINUOUS_OFFLINE);
+            WorkInfo collectContinuousLiveOfflineMethod = new WorkInfo(pollContinuousLiveOffline, POLL_CONTINUOUS_LIVE_OFFLINE);
           
             _diagnostics = diagnostics;
             _collectors = new Dictionary<ThreadTypes, Thread>();

@@ -315,7 +315,7 @@ namespace NetworkCore.Client
             
                 List<String> fileList = DirSearch(folder).OrderBy(fileName => new FileInfo(fileName).LastWriteTime).ToList();
           
-                double sumSize = fileList.Sum(fileName => new FileInfo(fileName).Length / (1024.0 * 1024.0));
+                double sumSize = fileList.Sum(fileName => new FileInfo(fileName).Length / (double)TO_MEGABYTE);
               
                 for (int i = 0; i < ramImageBufferFilesCount; i++)
                 {
@@ -335,17 +335,17 @@ namespace NetworkCore.Client
                         compressedStream = new MemoryStream(fileS.Image);
                         compressedStream.CopyTo(file);
                     }
-                    if (new FileInfo(imagePath).Length / (1024.0 * 1024.0) > maxMBsize)
+                    if (new FileInfo(imagePath).Length / (double)TO_MEGABYTE > maxMBsize)
                     {
                         new FileInfo(imagePath).Delete();
                         break;
                     }
                 
-                    sumSize += new FileInfo(imagePath).Length / (1024.0 * 1024.0);
+                    sumSize += new FileInfo(imagePath).Length / (double)TO_MEGABYTE;
               
                     while (maxMBsize < sumSize)
                     {
-                        sumSize -= new FileInfo(fileList.First()).Length / (1024.0 * 1024.0);
+                        sumSize -= new FileInfo(fileList.First()).Length / (double)TO_MEGABYTE;
                         new FileInfo(fileList.First()).Delete();
                         files.Remove(fileList.First());
                         fileList.Remove(fileList.First());
