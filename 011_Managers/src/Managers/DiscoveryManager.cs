@@ -1153,7 +1153,7 @@ namespace Managers
             serialNumber = string.Empty;
             index = 1;
             numberOfFragments = 1;
-            bodyIndex = 3;
+            bodyIndex = PROTOCOL_COMMAND_BODY_INDEX;
 
             string message = Encoding.UTF8.GetString(data);
 
