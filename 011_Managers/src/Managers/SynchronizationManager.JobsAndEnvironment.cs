@@ -384,7 +384,7 @@ namespace Managers
           {
             // The flag passed as false here, versus true when opening a job, yields the
             // environment-related job changes in jobChanges.
-            jobStream = (CurrentJob as IJobBase).Serialize();
+            jobStream = CurrentJob.Serialize();
             setSynchronizationManagerCurrentJob(((IVSDevice)UserDevice).HardwareInformation, ((IVSDevice)UserDevice).CurrentEnvironment, jobStream, (IVSDevice)UserDevice, false, out jobChanges);
           }
         }

@@ -412,7 +412,7 @@ namespace Managers
                 var qname = entry.Key as XmlQualifiedName;
                 if (qname != null && qname.Name == "job")
                 {
-                    var element = ((DictionaryEntry)entry).Value as XmlSchemaElement;
+                    var element = entry.Value as XmlSchemaElement;
                     if (element != null)
                         return element.Annotation;
                 }

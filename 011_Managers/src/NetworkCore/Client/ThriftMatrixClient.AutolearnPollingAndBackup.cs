@@ -94,7 +94,7 @@ namespace NetworkCore.Client
                             }
                             DeviceData data = new DeviceData
                             {
-                                IarId = ((IParamId)_focusAutolearnStartRecipe).ParamId,
+                                IarId = _focusAutolearnStartRecipe.ParamId,
                                 PhaseInfo = null,
                                 ImageInfo = null,
                                 IarImage = bitmapSourceStreamFromImage(result.ImageResult, scaleFactor1, scaleFactor2),
@@ -181,7 +181,7 @@ namespace NetworkCore.Client
 
                         DeviceData data2 = new DeviceData
                         {
-                            IarId = ((IParamId)_focusAutolearnStartRecipe).ParamId,
+                            IarId = _focusAutolearnStartRecipe.ParamId,
                             PhaseInfo = null,
                             ImageInfo = new Managers.ImageInfo()
                                             {

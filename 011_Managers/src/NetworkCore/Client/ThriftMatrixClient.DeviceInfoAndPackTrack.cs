@@ -510,9 +510,7 @@ namespace NetworkCore.Client
                 {
                     imagesThrift.Add(imageFromBitmapSource(image));
                 }
-                // This assumes the recipe also implements IParamId. Otherwise the cast throws,
-                // after the images have already been converted.
-                param.IarId = ((IParamId)recipe).ParamId;
+                param.IarId = recipe.ParamId;
                 param.Images = imagesThrift;
 
                 StartDPMAutolearnResult result;

@@ -142,9 +142,7 @@ namespace NetworkCore.Client
                     throw new InvalidOperationException("_jobSerializedBeforeImageAutolearn is null");
                 }
                 ReturnType result;
-                // ParamId is cast to int for this call. The photometry start passes it without a
-                // cast.
-                callOnBaseConfigurationServiceNew(typeof(MatrixService.Client).GetMethod("StartFocusAutolearn"), args: (int)recipe.ParamId, timeout_ms: _timeoutDefaultMs, outParamMarshaller: out result);
+                callOnBaseConfigurationServiceNew(typeof(MatrixService.Client).GetMethod("StartFocusAutolearn"), args: recipe.ParamId, timeout_ms: _timeoutDefaultMs, outParamMarshaller: out result);
 
                 if (result != ReturnType.success)
                 {
