@@ -237,9 +237,7 @@ namespace Managers
                     throw new UserNotAllowedException();
                 }
 
-                bool result = stopDPMAutolearn();
-
-                return result;
+                return stopDPMAutolearn();
             }
         }
 

@@ -340,11 +340,9 @@ namespace Managers
             if (inString == null) return null;
 
             StringBuilder newString = new StringBuilder();
-            char ch;
 
-            foreach (char ch_loopVariable in inString)
+            foreach (char ch in inString)
             {
-                ch = ch_loopVariable;
                 // remove any characters outside the valid UTF-8 range as well as all control characters
                 // except tabs and new lines
                 if ((ch < 253 && ch > 31) || ch == '\t' || ch == '\n' || ch == '\r')
@@ -491,8 +489,7 @@ namespace Managers
                 _diagnostics.Logger.log(logLevels.Error, "First node is null.");
                 return null;
             }
-            string version = node.InnerText;
-            return version;
+            return node.InnerText;
         }
 
         /// <summary>
@@ -502,8 +499,7 @@ namespace Managers
         {
             try
             {
-                SchemaVersion schemaVersion = SchemaVersion.Parse(getFromXmlStream(jobStream, JOB_SCHEMA_VERSION_XPATH));
-                return schemaVersion;
+                return SchemaVersion.Parse(getFromXmlStream(jobStream, JOB_SCHEMA_VERSION_XPATH));
             }
             catch (Exception ex)
             {

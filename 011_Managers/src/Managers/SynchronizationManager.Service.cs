@@ -37,14 +37,12 @@ namespace Managers
 		/// </summary>
 		private MemoryStream getCurrentJobSlave(IClusterIdentifier clusterIndentifier)
 		{
-			MemoryStream memoryStream = ((IVSDevice)UserDevice).CommunicationInterface.GetCurrentJobSlave(clusterIndentifier);
-			return memoryStream;
+			return ((IVSDevice)UserDevice).CommunicationInterface.GetCurrentJobSlave(clusterIndentifier);
 		}
 
 		private MemoryStream getJobSchemaSlave(IClusterIdentifier clusterIndentifier)
 		{
-			MemoryStream memoryStream = ((IVSDevice)UserDevice).CommunicationInterface.GetCompiledTemplateSlave(clusterIndentifier, "JobSchema.xsd");
-			return memoryStream;
+			return ((IVSDevice)UserDevice).CommunicationInterface.GetCompiledTemplateSlave(clusterIndentifier, "JobSchema.xsd");
 		}
 
 		/// <summary>

@@ -232,13 +232,12 @@ namespace NetworkCore.Client
                     return PixelToPlaneCoordinatesResultEnum.Failed;
                 }
 
-                var result = new PackTrack3DRealPoint()
+                outputPoint = new PackTrack3DRealPoint()
                 {
                     XMillimeters = pixelToPlaneCoordinatesResult.X,
                     YMillimeters = pixelToPlaneCoordinatesResult.Y,
                     ZMillimeters = pixelToPlaneCoordinatesResult.Z
                 };
-                outputPoint = result;
                 return PixelToPlaneCoordinatesResultEnum.Ok;
             }
         }

@@ -227,13 +227,11 @@ namespace NetworkCore.Client
                     _timeoutDefaultMs, out MinMaxLqlCorrection minMaxCorrection,
                     false, true);
 
-                var res = new LiquidLensCorrectionInfo
+                return new LiquidLensCorrectionInfo
                 {
                     MaxCorrection = minMaxCorrection.MaxCorrection,
                     MinCorrection = minMaxCorrection.MinCorrection
                 };
-
-                return res;
             }
         }
 
@@ -254,8 +252,7 @@ namespace NetworkCore.Client
         /// </summary>
         private static MemoryStream zipFileToMemoryStream(MemoryStream m)
         {
-            var returnDictionary = CompressionUtilities.Unzip(m);
-            return returnDictionary.First().Value;
+            return CompressionUtilities.Unzip(m).First().Value;
         }
 
         /// <summary>

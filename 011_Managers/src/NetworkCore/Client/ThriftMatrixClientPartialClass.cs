@@ -556,8 +556,7 @@ namespace NetworkCore.Client
                     multiplier_height = (double)recipe.CroppingRegion.Height / (double)res.Image.Height;
                 }
 
-                var iBitmapsource = bitmapSourceStreamFromImage(res.Image, multiplier_width: multiplier_width, multiplier_height: multiplier_height);
-                return iBitmapsource;
+                return bitmapSourceStreamFromImage(res.Image, multiplier_width: multiplier_width, multiplier_height: multiplier_height);
             }
         }
         /// <param name="recipe">One can set the CroppingRegion to shorter one</param>
