@@ -168,19 +168,19 @@ namespace Managers
                             // Only adjust the image if needAcquireImage is true for the changed param and
                             // acquire and get results if needGetResult is true for the changed param.
 
-                            global::Managers.Devices.Device v = null;
+                            global::Managers.Devices.Device deviceToSynch = null;
                             if (this.UserSlaveDevice != null)
                             {
-                                v = this.UserSlaveDevice as IVSSlave;
+                                deviceToSynch = this.UserSlaveDevice as IVSSlave;
                             }
                             else
                             {
-                                v = this.UserDevice as DomainObjects.Devices.IVSDevice;
+                                deviceToSynch = this.UserDevice as DomainObjects.Devices.IVSDevice;
                             }
 
                             try
                             {
-                                this.synchCurrentJobToDevice(this.CurrentJob, v);
+                                this.synchCurrentJobToDevice(this.CurrentJob, deviceToSynch);
                             }
                             catch (DeviceTimeoutException)
                             {
@@ -358,19 +358,19 @@ namespace Managers
                         // We adjust to device the changes made in the current job and if needed acquire
                         // Only adjust the image if needAcquireImage is true for the changed param.
 
-                        global::Managers.Devices.Device v = null;
+                        global::Managers.Devices.Device deviceToSynch = null;
                         if (this.UserSlaveDevice != null)
                         {
-                            v = this.UserSlaveDevice as IVSSlave;
+                            deviceToSynch = this.UserSlaveDevice as IVSSlave;
                         }
                         else
                         {
-                            v = this.UserDevice as DomainObjects.Devices.IVSDevice;
+                            deviceToSynch = this.UserDevice as DomainObjects.Devices.IVSDevice;
                         }
 
                         try
                         {
-                            this.synchCurrentJobToDevice(this.CurrentJob, v);
+                            this.synchCurrentJobToDevice(this.CurrentJob, deviceToSynch);
                         }
                         catch (DeviceTimeoutException)
                         {
