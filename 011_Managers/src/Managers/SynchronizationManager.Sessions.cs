@@ -269,26 +269,26 @@ namespace Managers
                     throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
                 }
                 // aplico la regla sobre el clon para seguir trabajando sobre el mismo cuando sea necesario
-                IJobBase ij = this.CurrentJob.Clone() as IJobBase;
+                IJobBase slaveJob = this.CurrentJob.Clone() as IJobBase;
                 // Only the pack-track and roll-track cluster modes are supported; roll-track uses
                 // phase-mode rules when clusterOperatingMode is Synchronized and multi-data rules
                 // otherwise, including when it is null.
                 if(operatingMode == EnumOpModeType.PackTrackMode)
                 {
                     this.CurrentJob.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesMaster();
-                    ij.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesSlave();
+                    slaveJob.GlobalJobRules.ApplyClusterPackTrackConfigurationRulesSlave();
                 }
                 else if(operatingMode == EnumOpModeType.PhaseMode)
                 {
                     if (clusterOperatingMode == EnumClusterOperatingMode.Synchronized)
                     {
                         CurrentJob.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesMaster();
-                        ij.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesSlave();
+                        slaveJob.GlobalJobRules.ApplyClusterPhaseModeConfigurationRulesSlave();
                     }
                     else
                     {
                         this.CurrentJob.GlobalJobRules.ApplyClusterMultiDataConfigurationRulesMaster();
-                        ij.GlobalJobRules.ApplyClusterMultiDataConfigurationRulesSlave();
+                        slaveJob.GlobalJobRules.ApplyClusterMultiDataConfigurationRulesSlave();
                     }
                 }
                 else
@@ -302,7 +302,7 @@ namespace Managers
 
                 this._diagnostics.Logger.log(logLevels.Information, "Sending job to slaves...");
                 // The clone is serialized in the device's own job format for the slaves.
-                MemoryStream jobStream = (this.UserDevice as DomainObjects.Devices.IVSDevice).SerializeJob(ij);
+                MemoryStream jobStream = (this.UserDevice as DomainObjects.Devices.IVSDevice).SerializeJob(slaveJob);
                 if (jobStream == null)
                 {
                     this._diagnostics.Logger.log(logLevels.Error, "Cannot serialize current job.");
