@@ -76,24 +76,24 @@ namespace NetworkCore.Client
         {
             lock (this)
             {
-                // 100 is the unscaled chunk size. Any other value marks the image as scaled, and
+                // 100 is the unscaled scale factor. Any other value marks the image as scaled, and
                 // the width and height ratios below are computed only in that case.
-                short chunkSize = 100;
+                short scaleFactor = 100;
                 this.callOnBaseConfigurationServiceNew(
                     typeof(MatrixService.Client).GetMethod(nameof(MatrixService.Client.IsFunctionalityImplemented)),
                     "ScaledAcquireImage", _timeoutDefaultMs, out bool isSupported, false, true);
                 if (isSupported)
                 {
-                    // A serial link gets chunk size 10 only when the device reports
+                    // A serial link gets scale factor 10 only when the device reports
                     // ScaledAcquireImage support. Otherwise the request stays at 100, so the image
                     // is treated as unscaled.
-                    chunkSize = (Device as IVSDevice).AsSerialPortConnection != null ? (short)10 : (short)100;
+                    scaleFactor = (Device as IVSDevice).AsSerialPortConnection != null ? (short)10 : (short)100;
                 }
 
                 this
                     .callOnBaseConfigurationServiceNew(
                         typeof(MatrixService.Client).GetMethod(nameof(MatrixService.Client.GetLqlRecalibrationResult)),
-                        chunkSize, _timeoutDefaultMs, out LqlRecalibrationResult recalibrationResult,
+                        scaleFactor, _timeoutDefaultMs, out LqlRecalibrationResult recalibrationResult,
                         false, true);
 
                 // A null result ends polling, because no status can be read from it. The internal
@@ -127,7 +127,7 @@ namespace NetworkCore.Client
                             // Both ratios divide by the returned image size, so a zero width or
                             // height would give infinity rather than throw, since the division is
                             // in double.
-                            if (chunkSize != 100)
+                            if (scaleFactor != 100)
                             {
                                 widthScale = (double) this._startLqlRecalibrationRecipe.CroppingRegion.Width /
                                              recalibrationResult.ImageResult.Width;
@@ -143,7 +143,7 @@ namespace NetworkCore.Client
                                     PhaseInfo   = null,
                                     ImageInfo   = null,
                                     IarImage    = bitmapSourceStreamFromImage(recalibrationResult.ImageResult, widthScale, heightScale),
-                                    IarImageScaled = chunkSize != 100,
+                                    IarImageScaled = scaleFactor != 100,
                                     ImageFocusLine = null,
                                     ToolsResults   = null,
                                     ImagesResult   = null,
@@ -177,7 +177,7 @@ namespace NetworkCore.Client
                         // using the same scaling rule as the progress images.
                         if (recalibrationResult.ImageResult != null && recalibrationResult.ImageResult.RawData.Length != 0)
                         {
-                            if (chunkSize != 100)
+                            if (scaleFactor != 100)
                             {
                                 widthScale = (double)this._startLqlRecalibrationRecipe.CroppingRegion.Width /
                                              recalibrationResult.ImageResult.Width;
@@ -192,7 +192,7 @@ namespace NetworkCore.Client
                                 ImageInfo      = null,
                                 IarImage       = bitmapSourceStreamFromImage(recalibrationResult.ImageResult, widthScale,
                                     heightScale),
-                                IarImageScaled = chunkSize != 100,
+                                IarImageScaled = scaleFactor != 100,
                                 ImageFocusLine = null,
                                 ToolsResults   = null,
                                 ImagesResult   = null,
