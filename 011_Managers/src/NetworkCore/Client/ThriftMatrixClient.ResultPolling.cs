@@ -491,16 +491,16 @@ namespace NetworkCore.Client
                     if ((Device as IVSDevice).AsSerialPortConnection.IsFocusLineNeeded)
                         focusLine = (short)(Device as IVSDevice).AsSerialPortConnection.FocusLine;
 
-                bool response2;
+                bool scaledAcquireImageSupported;
                 callOnBaseConfigurationServiceNew<string, bool>(
                     typeof(MatrixService.Client).GetMethod("IsFunctionalityImplemented"),
                     "ScaledAcquireImage",
                     this._timeoutDefaultMs,
-                    out response2);
+                    out scaledAcquireImageSupported);
                 // Scaled acquisition is used only when the device reports it, and then only over a
                 // serial link (factor 10, i.e. one tenth). Otherwise images stay at 100, and the
                 // crop rescale further down is skipped.
-                if (response2)
+                if (scaledAcquireImageSupported)
                     scaleFactor = ((this.Device as IVSDevice).AsSerialPortConnection != null ? (short)10 : (short)100);
 
 
