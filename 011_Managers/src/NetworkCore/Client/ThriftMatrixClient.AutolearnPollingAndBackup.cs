@@ -71,8 +71,8 @@ namespace NetworkCore.Client
                     return;
                 }
 
-                double scaleFactor1 = 1.0;
-                double scaleFactor2 = 1.0;
+                double scaleX = 1.0;
+                double scaleY = 1.0;
 
                 switch (result.ReturnType)
                 {
@@ -89,15 +89,15 @@ namespace NetworkCore.Client
                                 // A scale factor other than 100 means the device returned a
                                 // reduced image; the ratio maps it back to the cropping region
                                 // size, e.g. a 1000 px wide region returned as 100 px gives 10.0.
-                                scaleFactor1 = (double)_focusAutolearnStartRecipe.CroppingRegion.Width / result.ImageResult.Width;
-                                scaleFactor2 = (double)_focusAutolearnStartRecipe.CroppingRegion.Height / result.ImageResult.Height;
+                                scaleX = (double)_focusAutolearnStartRecipe.CroppingRegion.Width / result.ImageResult.Width;
+                                scaleY = (double)_focusAutolearnStartRecipe.CroppingRegion.Height / result.ImageResult.Height;
                             }
                             DeviceData data = new DeviceData
                             {
                                 IarId = _focusAutolearnStartRecipe.ParamId,
                                 PhaseInfo = null,
                                 ImageInfo = null,
-                                IarImage = bitmapSourceStreamFromImage(result.ImageResult, scaleFactor1, scaleFactor2),
+                                IarImage = bitmapSourceStreamFromImage(result.ImageResult, scaleX, scaleY),
                                 IarImageScaled = scaleFactor != 100,
                                 ImageFocusLine = null,
                                 ToolsResults = null,
@@ -147,13 +147,13 @@ namespace NetworkCore.Client
 
                         if (scaleFactor != 100)
                         {
-                            scaleFactor1 = (double)_focusAutolearnStartRecipe.CroppingRegion.Width / autolearnResult.ImageResult.Width;
-                            scaleFactor2 = (double)_focusAutolearnStartRecipe.CroppingRegion.Height / autolearnResult.ImageResult.Height;
+                            scaleX = (double)_focusAutolearnStartRecipe.CroppingRegion.Width / autolearnResult.ImageResult.Width;
+                            scaleY = (double)_focusAutolearnStartRecipe.CroppingRegion.Height / autolearnResult.ImageResult.Height;
                         }
 
                         // The same stream is handed both to the result callback and to the device
                         // data listeners, so both hold one shared stream.
-                        MemoryStream ms = bitmapSourceStreamFromImage(autolearnResult.ImageResult, scaleFactor1, scaleFactor2);
+                        MemoryStream ms = bitmapSourceStreamFromImage(autolearnResult.ImageResult, scaleX, scaleY);
 
                         Managers.FocusAutolearnResult result2 = new Managers.FocusAutolearnResult
                         {
