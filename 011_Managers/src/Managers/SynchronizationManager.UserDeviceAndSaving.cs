@@ -173,7 +173,7 @@ namespace Managers
             _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStream = toolbarTasksStream;
 
-            // CROSSLNKPXL-889: debug task menu
+            // Debug task menu
             MemoryStream toolbarTasksStreamDebug = null;
             if(toolbarTasksStreamDebug != null)
                 _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
@@ -347,7 +347,7 @@ namespace Managers
             _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasks.xml", toolbarTasksStream.ToArray());
             (selectedDevice as IVSDevice).ToolbarTasksStream = toolbarTasksStream;
 
-            // CROSSLNKPXL-889: debug task menu
+            // Debug task menu
             MemoryStream toolbarTasksStreamDebug = null;
             if (toolbarTasksStreamDebug != null)
                 _diagnostics.Logger.logFile(logLevels.Information, "LastMenuToolbarTasksDebug.xml", toolbarTasksStreamDebug.ToArray());
