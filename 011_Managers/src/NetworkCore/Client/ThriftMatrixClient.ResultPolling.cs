@@ -400,8 +400,8 @@ namespace NetworkCore.Client
                         ResultsSchema = (Device as IVSDevice).SchemaResults
                     };
 
-                    // Devices that support GetExtraImage report to the bh listeners; all others
-                    // report to bg.
+                    // Devices that support GetExtraImage report to the ReceivedNewDataFromDeviceEnhanced
+                    // listeners; all others report to ReceivedNewDataFromDevice.
                     if (HasFunctionalityImplemented("GetExtraImage"))
                         DelegatesUtilities.InvokeSyncOnInvocationList<IDeviceData>(ReceivedNewDataFromDeviceEnhanced, deviceResult);
                     else
