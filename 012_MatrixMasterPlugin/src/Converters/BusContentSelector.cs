@@ -23,8 +23,7 @@ namespace MatrixMasterPlugin.Converters
             // TryFindResource returns null rather than throwing when no such key exists in scope.
             if (item == null)
             {
-                DataTemplate nulltemplate = (DataTemplate)((FrameworkElement)container).TryFindResource("empty");
-                return nulltemplate;
+                return (DataTemplate)((FrameworkElement)container).TryFindResource("empty");
             }
 
             // Interfaces are matched by simple name only, so any interface called IInputType in
@@ -50,8 +49,7 @@ namespace MatrixMasterPlugin.Converters
 
             // The container is assumed to be a FrameworkElement; any other DependencyObject makes
             // this cast throw.
-            DataTemplate result = (DataTemplate)((FrameworkElement)container).TryFindResource(computedsource);
-            return result;
+            return (DataTemplate)((FrameworkElement)container).TryFindResource(computedsource);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace MatrixMasterPlugin.Converters
 			{
 				return null;
 			}
-			var type = item.GetType();
-			Type[] interfaces = type.GetInterfaces();
+			Type[] interfaces = item.GetType().GetInterfaces();
 			
 			string source;
 			// Both output and diagnostic message fields use the same fieldtype lookup.

@@ -20,8 +20,7 @@ namespace MatrixMasterPlugin.Converters
                 return null;
             }
 
-            var type = item.GetType();
-            Type[] t = type.GetInterfaces();
+            Type[] t = item.GetType().GetInterfaces();
             string computedsource;
             // The image-processing tool interface is tested first, so an item that implements both
             // interfaces gets filterItemTempl.
@@ -40,8 +39,7 @@ namespace MatrixMasterPlugin.Converters
 
             // FindResource throws when the key is missing, unlike TryFindResource in
             // BusContentSelector, so both template keys must be defined in scope.
-            var result = (DataTemplate)((FrameworkElement)container).FindResource(computedsource);
-            return result;
+            return (DataTemplate)((FrameworkElement)container).FindResource(computedsource);
         }
     }
 }
