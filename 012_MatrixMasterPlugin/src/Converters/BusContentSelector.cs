@@ -28,17 +28,17 @@ namespace MatrixMasterPlugin.Converters
 
             // Interfaces are matched by simple name only, so any interface called IInputType in
             // any namespace qualifies.
-            Type[] t = item.GetType().GetInterfaces();
+            Type[] interfaces = item.GetType().GetInterfaces();
 
             string computedsource;
 
             // Input is tested before output, so an item that implements both always gets the
             // "input" template.
-            if (t.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IInputType"))
+            if (interfaces.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IInputType"))
             {
                 computedsource = "input";
             }
-            else if (t.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IOutputType"))
+            else if (interfaces.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IOutputType"))
             {
                 computedsource = "output";
             }

@@ -20,15 +20,15 @@ namespace MatrixMasterPlugin.Converters
                 return null;
             }
 
-            Type[] t = item.GetType().GetInterfaces();
+            Type[] interfaces = item.GetType().GetInterfaces();
             string computedsource;
             // The image-processing tool interface is tested first, so an item that implements both
             // interfaces gets filterItemTempl.
-            if (t.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IImageProcessingToolTreeItemType"))
+            if (interfaces.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IImageProcessingToolTreeItemType"))
             {
                 computedsource = "filterItemTempl";
             }
-            else if (t.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IIarTreeItemType"))
+            else if (interfaces.Any(s => s.Name.ToString(CultureInfo.InvariantCulture) == "IIarTreeItemType"))
             {
                 computedsource = "IarItemTempl";
             }

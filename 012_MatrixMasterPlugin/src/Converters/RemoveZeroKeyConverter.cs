@@ -38,16 +38,16 @@ namespace MatrixMasterPlugin.Converters
             }
             // Interfaces are matched by simple name, the same way as elsewhere in these
             // converters.
-            Type[] t = values[1].GetType().GetInterfaces();
+            Type[] interfaces = values[1].GetType().GetInterfaces();
 
             // && binds tighter than ||, so only the IChannel test excludes serial channels; the
             // other interfaces qualify whether or not they also implement ISerialChannelType.
-            if (t.Any(s => s.Name.ToString(culture) == "IChannel") && t.All(s => s.Name.ToString(culture) != "ISerialChannelType") 
-                || t.Any(s => s.Name.ToString(culture) == "ISetupParameter")
-                || t.Any(s => s.Name.ToString(culture) == "IImageAcquisitionRecipeType")
-                || t.Any(s => s.Name.ToString(culture) == "IFieldbus")
-                || t.Any(s => s.Name.ToString(culture) == "IImagesDestinationType")
-                || t.Any(s => s.Name.ToString(culture) == "IAttGroupsType"))
+            if (interfaces.Any(s => s.Name.ToString(culture) == "IChannel") && interfaces.All(s => s.Name.ToString(culture) != "ISerialChannelType") 
+                || interfaces.Any(s => s.Name.ToString(culture) == "ISetupParameter")
+                || interfaces.Any(s => s.Name.ToString(culture) == "IImageAcquisitionRecipeType")
+                || interfaces.Any(s => s.Name.ToString(culture) == "IFieldbus")
+                || interfaces.Any(s => s.Name.ToString(culture) == "IImagesDestinationType")
+                || interfaces.Any(s => s.Name.ToString(culture) == "IAttGroupsType"))
             {
                 // values[0] is unboxed as int, so a key of any other type throws here; a key of 0
                 // is blanked, for example 0 gives "" and 7 gives "7".

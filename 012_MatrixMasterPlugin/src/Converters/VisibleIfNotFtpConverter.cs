@@ -25,16 +25,16 @@ namespace MatrixMasterPlugin.Converters
             {
                 return (String) parameter == "opposite" ? Visibility.Collapsed : Visibility.Visible;
             }
-            Type[] t = value.GetType().GetInterfaces();
+            Type[] interfaces = value.GetType().GetInterfaces();
             // The parameter "opposite" inverts the result and shows the element only for FTP
             // client channels.
             if (parameter != null && (String)parameter == "opposite")
             {
-                return t.Any(s => s.Name.ToString() == "IFtpClientChannelType") ? Visibility.Visible : Visibility.Collapsed;
+                return interfaces.Any(s => s.Name.ToString() == "IFtpClientChannelType") ? Visibility.Visible : Visibility.Collapsed;
             }
             // Any other parameter, including null, hides the element for FTP client channels and
             // shows it otherwise.
-            return t.Any(s => s.Name.ToString() == "IFtpClientChannelType") ? Visibility.Collapsed : Visibility.Visible;
+            return interfaces.Any(s => s.Name.ToString() == "IFtpClientChannelType") ? Visibility.Collapsed : Visibility.Visible;
         }
 
         /// <summary>
