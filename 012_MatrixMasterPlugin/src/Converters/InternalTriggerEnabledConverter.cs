@@ -34,9 +34,9 @@ namespace MatrixMasterPlugin.Converters
                     // Key; a missing member throws instead of being skipped.
                     if (interfaces.Any(s => s.Name.ToString(culture) == "IParamSetItem"))
                     {
-                        var productObj = obj.GetType().GetProperty("Item").GetValue(obj, null);
+                        var entry = obj.GetType().GetProperty("Item").GetValue(obj, null);
 
-                        object key = productObj.GetType().GetProperty("Key").GetValue(productObj, null);
+                        object key = entry.GetType().GetProperty("Key").GetValue(entry, null);
                         // Only the first item with a matching int key counts; later duplicates of
                         // that key are never read.
                         if (key is int && (int)key == (int)values[0])

@@ -37,10 +37,10 @@ namespace MatrixMasterPlugin.Converters
                     {
                         bool state = (bool)obj.GetType().GetProperty("State").GetValue(obj, null);
 
-                        var productObj = obj.GetType().GetProperty("Item").GetValue(obj, null);
+                        var entry = obj.GetType().GetProperty("Item").GetValue(obj, null);
 
                         // Keys that are not int are skipped rather than compared.
-                        object key = productObj.GetType().GetProperty("Key").GetValue(productObj, null);
+                        object key = entry.GetType().GetProperty("Key").GetValue(entry, null);
                         // Example: with own key 3 and items {3: on, 5: on}, item 5 is a different
                         // active item, so the result is false; with {3: on, 5: off} it stays true.
                         if (key is int && (int)key != (int)values[0])
