@@ -435,9 +435,9 @@ namespace UIController.ViewModels.JobConfigurationMode
             var tool = ((IVisionTool)sender);
             // Selection is forwarded only on the code settings step, outside a recipe change, and
             // when a handler is set.
-            if (tool.IsSelected && !_isChangingCurrentIar && SelectedStepName == CODE_SETTINGS_STEP_SUB_ITEM_NAME && ls != null)
+            if (tool.IsSelected && !_isChangingCurrentIar && SelectedStepName == CODE_SETTINGS_STEP_SUB_ITEM_NAME && _currentIptChanged != null)
             {
-                ls(tool.ImageProcessingTool.ParamId);
+                _currentIptChanged(tool.ImageProcessingTool.ParamId);
             }
 
         }

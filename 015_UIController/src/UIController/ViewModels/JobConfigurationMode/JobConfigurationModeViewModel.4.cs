@@ -181,9 +181,9 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         #region Events
 
-        private IntegerEventHandler ls;
-        private Action lt;
-        private Action<bool> lu;
+        private IntegerEventHandler _currentIptChanged;
+        private Action _currentJobChange;
+        private Action<bool> _collapsedVisionControl;
 
         #region CurrentIptChanged
 
@@ -192,8 +192,8 @@ namespace UIController.ViewModels.JobConfigurationMode
         /// </summary>
         public event IntegerEventHandler CurrentIptChanged
         {
-            add { ls += value; }
-            remove { ls -= value; }
+            add { _currentIptChanged += value; }
+            remove { _currentIptChanged -= value; }
         }
         #endregion //CurrentIptChanged
 
@@ -203,8 +203,8 @@ namespace UIController.ViewModels.JobConfigurationMode
         /// </summary>
         public event Action CurrentJobChange
         {
-            add { lt += value; }
-            remove { lt -= value; }
+            add { _currentJobChange += value; }
+            remove { _currentJobChange -= value; }
         }
         #endregion //CurrentJobChange
 
@@ -215,8 +215,8 @@ namespace UIController.ViewModels.JobConfigurationMode
         /// </summary>
         public event Action<bool> CollapsedVisionControl
         {
-            add { lu += value; }
-            remove { lu -= value; }
+            add { _collapsedVisionControl += value; }
+            remove { _collapsedVisionControl -= value; }
         }
 
         #endregion CollapsedVisionControl
@@ -306,11 +306,11 @@ namespace UIController.ViewModels.JobConfigurationMode
 
             // The collapse event and ClusterRole are set later on the UI dispatcher, and only when
             // something handles the collapse event; without a running Application nothing happens.
-            if (lu != null)
+            if (_collapsedVisionControl != null)
             {        
                 Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        lu(ivsSlave != null);
+                        _collapsedVisionControl(ivsSlave != null);
 
                         if (device != null)
                         {

@@ -175,9 +175,9 @@ namespace UIController.ViewModels.JobConfigurationMode
                 return;
             CurrentJob = job as IJobType;
             ManageLedsVisibility(IsLedVisible, false);
-            if (lt != null)
+            if (_currentJobChange != null)
             {
-                lt();
+                _currentJobChange();
             }
             WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "CurrentUserJobModelChangedExecute..started.", new object[] { });
             InitializeFromJobManagerCurrentJob();
