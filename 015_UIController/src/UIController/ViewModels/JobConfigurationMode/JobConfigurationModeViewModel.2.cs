@@ -65,13 +65,13 @@ namespace UIController.ViewModels.JobConfigurationMode
                     return;
                 }
             }
-            var deleteTask = CurrentTreeItem as IDomainObjectBase;
+            var itemToDelete = CurrentTreeItem as IDomainObjectBase;
             // Any other selected type is ignored without a message.
-            if (!(deleteTask is IInputType || deleteTask is IChannel || deleteTask is IFieldbus || deleteTask is IAttGroupsType || deleteTask is IProtocolIndexType))
+            if (!(itemToDelete is IInputType || itemToDelete is IChannel || itemToDelete is IFieldbus || itemToDelete is IAttGroupsType || itemToDelete is IProtocolIndexType))
                 return;
             // A group is refused while the collection is at or below its minimum, e.g. MinOccurs 1
             // with Count 1 keeps the last group.
-            if (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)deleteTask) && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Count <= CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.MinOccurs)
+            if (itemToDelete is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)itemToDelete) && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Count <= CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.MinOccurs)
             {
                 WindowManager.Instance.ShowMessageBox(
                     WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -84,7 +84,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
             // Protocol entries skip the output canvas and Task.RemoveItem. Selection then moves to
             // the first group.
-            if (deleteTask is IProtocolIndexType)
+            if (itemToDelete is IProtocolIndexType)
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -95,7 +95,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 if (messageBoxResult != MessageBoxResult.Yes)
                     return;
 
-                RemoveSelectedInputOrChannelCommand.Execute(deleteTask);
+                RemoveSelectedInputOrChannelCommand.Execute(itemToDelete);
                 SetSelectedItemCommand.Execute(Task.OperatingMode.GeneralSettings.AttGroups.FirstOrDefault());
                 return;
             }
@@ -104,7 +104,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // above its MinOccurs. A channel must be in the reading-phase set and allowed by
             // Channels. A fieldbus must be listed and allowed by Fieldbuses. A group needs only
             // membership, because its minimum was checked above.
-            if ((deleteTask is IInputType && CurrentJob.Tasks.First().Inputs.Contains((IInputType)deleteTask) && deleteTask.MinOccurs < CurrentJob.Tasks.First().Inputs.Count) || (deleteTask is IChannel && CurrentJob.Tasks.First().Channels.ReadingPhaseChannelsSet.Contains((IChannel) deleteTask) && Task.Channels.IsPossibleToRemove(deleteTask)) || (deleteTask is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask)) || (deleteTask is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)deleteTask)))
+            if ((itemToDelete is IInputType && CurrentJob.Tasks.First().Inputs.Contains((IInputType)itemToDelete) && itemToDelete.MinOccurs < CurrentJob.Tasks.First().Inputs.Count) || (itemToDelete is IChannel && CurrentJob.Tasks.First().Channels.ReadingPhaseChannelsSet.Contains((IChannel) itemToDelete) && Task.Channels.IsPossibleToRemove(itemToDelete)) || (itemToDelete is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(itemToDelete) && Task.Fieldbuses.IsPossibleToRemove(itemToDelete) && Task.Fieldbuses.IsPossibleToRemove(itemToDelete)) || (itemToDelete is IAttGroupsType && CurrentJob.Tasks.First().OperatingMode.GeneralSettings.AttGroups.Contains((IAttGroupsType)itemToDelete)))
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -116,19 +116,19 @@ namespace UIController.ViewModels.JobConfigurationMode
 
                 // The input and output canvases are cleared before the item is removed from the
                 // task.
-                RemoveSelectedInputOrChannelCommand.Execute((deleteTask));
-                RemoveSelectedInputOrChannelOutputCanvasCommand.Execute(deleteTask);
-                Task.RemoveItem(deleteTask);
+                RemoveSelectedInputOrChannelCommand.Execute((itemToDelete));
+                RemoveSelectedInputOrChannelOutputCanvasCommand.Execute(itemToDelete);
+                Task.RemoveItem(itemToDelete);
 
                 // Selection moves to the first remaining item of the same kind, or to null when
                 // none is left.
-                if (deleteTask is IChannel)
+                if (itemToDelete is IChannel)
                     SetSelectedItemCommand.Execute(Task.Channels.ReadingPhaseChannelsSet.FirstOrDefault());
 
-                if (deleteTask is IInputType)
+                if (itemToDelete is IInputType)
                     SetSelectedItemCommand.Execute(Task.Inputs.FirstOrDefault());
 
-                if (deleteTask is IAttGroupsType)
+                if (itemToDelete is IAttGroupsType)
                     SetSelectedItemCommand.Execute(Task.OperatingMode.GeneralSettings.AttGroups.FirstOrDefault());
             }
             else
@@ -158,13 +158,13 @@ namespace UIController.ViewModels.JobConfigurationMode
         private void OnDeleteMessage()
         {
             // Hardware-dependent elements are ignored here without a message.
-            var task = CurrentTreeItem as IHardwareDependentElement;
-            if (task != null)
+            var hardwareDependentElement = CurrentTreeItem as IHardwareDependentElement;
+            if (hardwareDependentElement != null)
                 return;
 
-            var deleteTask = CurrentTreeItem as IDomainObjectBase;
+            var itemToDelete = CurrentTreeItem as IDomainObjectBase;
 
-            if (deleteTask is IImagesDestinationType)
+            if (itemToDelete is IImagesDestinationType)
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -178,7 +178,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 RemoveSelectedChannelCommand.Execute(null);
                 SetSelectedItemCommand.Execute(Task.ImagesDispatcher.ImagesDestination.FirstOrDefault());
             }
-            else if (deleteTask is IChannelsPassThroughType)
+            else if (itemToDelete is IChannelsPassThroughType)
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -191,7 +191,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 RemoveSelectedChannelCommand.Execute(null);
                 SetSelectedItemCommand.Execute(Task.OutputDataFormat.OutputMessages.FirstOrDefault());
             }
-            else if (deleteTask is IDiagnosticMessageType)
+            else if (itemToDelete is IDiagnosticMessageType)
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -204,7 +204,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 RemoveSelectedChannelCommand.Execute(null);
                 SetSelectedItemCommand.Execute(Task.OutputDataFormat.DiagnosticMessages.FirstOrDefault());
             }
-            else if ((deleteTask is IChannel && CurrentJob.Tasks.First().Channels.DataformatChannelsSet.Contains((IChannel)deleteTask) && Task.Channels.IsPossibleToRemove(deleteTask)) || (deleteTask is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(deleteTask) && Task.Fieldbuses.IsPossibleToRemove(deleteTask)))
+            else if ((itemToDelete is IChannel && CurrentJob.Tasks.First().Channels.DataformatChannelsSet.Contains((IChannel)itemToDelete) && Task.Channels.IsPossibleToRemove(itemToDelete)) || (itemToDelete is IFieldbus && CurrentJob.Tasks.First().Fieldbuses.AllFieldbuses.Contains(itemToDelete) && Task.Fieldbuses.IsPossibleToRemove(itemToDelete)))
             {
                 var messageBoxResult = WindowManager.Instance.ShowMessageBox(
                 WindowManager.Instance.UIControllerComponent.LanguagesManager.Translate(
@@ -215,8 +215,8 @@ namespace UIController.ViewModels.JobConfigurationMode
                     return;
                 // Channels and fieldbuses from the data-format side are removed from both canvases
                 // and the channel list. Selection then goes to the first data-format channel.
-                RemoveSelectedInputOrChannelCommand.Execute(deleteTask);
-                RemoveSelectedInputOrChannelOutputCanvasCommand.Execute(deleteTask);
+                RemoveSelectedInputOrChannelCommand.Execute(itemToDelete);
+                RemoveSelectedInputOrChannelOutputCanvasCommand.Execute(itemToDelete);
                 RemoveSelectedChannelCommand.Execute(null);
                 SetSelectedItemCommand.Execute(Task.Channels.DataformatChannelsSet.FirstOrDefault());
             }
