@@ -371,7 +371,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 }
                 if ((srcImg.Height - this.CroppingRegions[0].CroppingRegionRoi.Size.Height) > 1)
                 {
-                    top = (Int32)((Int32)srcImg.Height - this.CroppingRegions[0].CroppingRegionRoi.Size.Height) / 2;
+                    top = ((Int32)srcImg.Height - this.CroppingRegions[0].CroppingRegionRoi.Size.Height) / 2;
                     height = this.CroppingRegions[0].CroppingRegionRoi.Size.Height;
                 }
                 else
@@ -391,7 +391,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 srcImg.Freeze();
 
                 (SerialDeviceLoadImageCommand as LoadImageCommand).Path = imageName.Substring(imageName.LastIndexOf('\\') + 1);
-                (SerialDeviceLoadImageCommand as System.Windows.Input.ICommand).Execute(srcImg as BitmapSource);
+                SerialDeviceLoadImageCommand.Execute(srcImg as BitmapSource);
             }
             else
             {

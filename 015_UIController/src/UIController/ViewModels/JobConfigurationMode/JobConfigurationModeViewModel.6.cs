@@ -725,7 +725,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 				// job. Failures are only logged, so the mode still changes.
 				try
 				{
-					foreach (var iar in ((IJobBase)CurrentJob).Task.AttBase.Iars)
+					foreach (var iar in CurrentJob.Task.AttBase.Iars)
 					{
 						WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.AcquireImageAndResults(iar, true);
 					}

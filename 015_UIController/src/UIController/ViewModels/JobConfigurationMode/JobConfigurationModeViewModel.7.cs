@@ -250,7 +250,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
                 if (SetSelectedItemCommand != null)
                 {
-                    SetSelectedItemCommand.Execute((object)itemToSelect);
+                    SetSelectedItemCommand.Execute(itemToSelect);
                 }
 
                 // Only the dialog's end flag is reset here. The running flags stay as they are.
@@ -307,7 +307,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             {
                 // Recipes are matched by reference to defaultRecipe. The first tool under the
                 // recipe is selected, or the recipe itself when it has no tools.
-                var selectedhsub = (((CurrentJob as IJobBase).Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe));
+                var selectedhsub = ((CurrentJob.Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe));
                 if (selectedhsub != null)
                     CurrentTreeItem = selectedhsub.ImageProcessingToolTreeItems.Any() ? (object)selectedhsub.ImageProcessingToolTreeItems.First() : selectedhsub;
             }
@@ -328,7 +328,7 @@ namespace UIController.ViewModels.JobConfigurationMode
         {
             // If defaultRecipe is not in the tree, SelectedIarTreeItem becomes null.
             if (defaultRecipe != null)
-                SelectedIarTreeItem = ((CurrentJob as IJobBase).Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe);
+                SelectedIarTreeItem = (CurrentJob.Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe);
             else if (SelectedIarTreeItem != null && Task.Att.AbstractTaskTree.IarTreeItems.Any(s => s.ImageAcquisitionRecipe.ParamId == SelectedIarTreeItem.ImageAcquisitionRecipe.ParamId))
             {
                 var tmp = Task.Att.AbstractTaskTree.IarTreeItems.First(s => s.ImageAcquisitionRecipe.ParamId == SelectedIarTreeItem.ImageAcquisitionRecipe.ParamId);
@@ -449,7 +449,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // a disposed tool would still receive property changes.
             foreach (IVisionTool item in VisionTools)
             {
-                ((IImageProcessingToolType)item.ImageProcessingTool).PropertyChanged -= ImageProcessingTool_PropertyChanged;
+                item.ImageProcessingTool.PropertyChanged -= ImageProcessingTool_PropertyChanged;
                 item.CroppingRegionRoi = null;
                 item.Dispose();
             }
@@ -482,7 +482,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                     IVisionTool tmpToolItem = VisionToolInstance;
                     // Stays -1 when the tool has no parent, which leaves Parent null.
                     int parentKey = -1;
-                    GetParentItemParamId(selectedIarTreeItem, (toolType as IImageProcessingToolType).ParamId, ref parentKey);
+                    GetParentItemParamId(selectedIarTreeItem, toolType.ParamId, ref parentKey);
                     tmpToolItem.Parent = VisionTools.FirstOrDefault(s => s.ImageProcessingTool.ParamId == parentKey);
                     if (CanChangeJob)
                     {

@@ -322,7 +322,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 }
                 return GetPropertyViewHelper.GetDomainObjectPropertyView(_mainWindow, CurrentJob,
                     devEnv,
-                    (object)WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice
+                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice
                         .HardwareInformation as IHardwareInfo,
                     Kc, choiceDomainObject, SelectedStepNumber);
             }
@@ -331,7 +331,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 return GetPropertyViewHelper.GetDomainObjectPropertyView(_mainWindow, CurrentJob,
                     WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice
                         .CurrentEnvironment,
-                    (object)WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice
+                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserSlaveDevice
                         .HardwareInformation as IHardwareInfo,
                     Kc, choiceDomainObject, SelectedStepNumber);
             }
