@@ -226,8 +226,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 
         private void OnAddProtocolIndex()
         {
-            bool result = Task.AddProtocolIndex();
-            if (result)
+            if (Task.AddProtocolIndex())
             {
                 this.SetSelectedItemCommand.Execute(Task.ProtocolIndexChannels.Last());
                 this.ArrangeOperatingModeCanvasItemsCommand.Execute(null);
@@ -340,8 +339,7 @@ namespace UIController.ViewModels.JobConfigurationMode
             // with the crop region size below. Keep this before those comparisons.
             if ((int)((BitmapImage)srcImg).DpiX != 96 || (int)((BitmapImage)srcImg).DpiY != 96)
             {
-                var img = ConvertBitmapTo96DPI((BitmapImage)srcImg);
-                srcImg = img;
+                srcImg = ConvertBitmapTo96DPI((BitmapImage)srcImg);
             }
             // Images smaller than the crop region are padded up to it, only in the short
             // dimension. Example: ROI 640x480 and image 600x500 give 640x500. The oversize check

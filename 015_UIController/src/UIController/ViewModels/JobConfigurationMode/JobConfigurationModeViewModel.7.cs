@@ -331,8 +331,7 @@ namespace UIController.ViewModels.JobConfigurationMode
                 SelectedIarTreeItem = (CurrentJob.Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe);
             else if (SelectedIarTreeItem != null && Task.Att.AbstractTaskTree.IarTreeItems.Any(s => s.ImageAcquisitionRecipe.ParamId == SelectedIarTreeItem.ImageAcquisitionRecipe.ParamId))
             {
-                var tmp = Task.Att.AbstractTaskTree.IarTreeItems.First(s => s.ImageAcquisitionRecipe.ParamId == SelectedIarTreeItem.ImageAcquisitionRecipe.ParamId);
-                SelectedIarTreeItem = tmp;
+                SelectedIarTreeItem = Task.Att.AbstractTaskTree.IarTreeItems.First(s => s.ImageAcquisitionRecipe.ParamId == SelectedIarTreeItem.ImageAcquisitionRecipe.ParamId);
             }
             else
             {

@@ -354,7 +354,7 @@ namespace UIController.ViewModels.JobConfigurationMode
         /// </summary>
         public override IDictionary<string, string> GetPopupInformationIDsTranslationIDsDictionary()
         {
-            var retVal = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 {"PopupMessage.MaxOccurs", "PopupMessage.MaxOccurs"},
                 {"PopupMessage.MinOccurs", "PopupMessage.MinOccurs"},
@@ -364,7 +364,6 @@ namespace UIController.ViewModels.JobConfigurationMode
                 {"PopupMessage.OutputExchangeAreaSizeValueHasBeenChangedDueToTheSumRule", "PopupMessage.OutputExchangeAreaSizeValueHasBeenChangedDueToTheSumRule"},
                 {"PopupMessage.InputExchangeAreaSizeValueHasBeenChangedDueToTheSumRule", "PopupMessage.InputExchangeAreaSizeValueHasBeenChangedDueToTheSumRule"}
             };
-            return retVal;
         }
 
         /// <summary>
