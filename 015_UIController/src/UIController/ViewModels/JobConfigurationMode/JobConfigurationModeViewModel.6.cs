@@ -871,7 +871,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 				// Index 5 of the model name must exist, so the model name needs at least six
 				// characters.
 				return WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.FamilyName.Contains(HARDCODED_COLLECTIONS_VISIBILITY_FAMILY_NAME_M210)
-					&& WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.ModelName[5] == '2'; // Model number is 210X..
+					&& WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.ModelName[5] == HARDCODED_COLLECTIONS_VISIBILITY_MODEL_NAME; // Model number is 210X..
 			}
 		}
 
@@ -966,7 +966,7 @@ namespace UIController.ViewModels.JobConfigurationMode
 				if (_selectedClusterDevice is IIVSSlave || (_selectedClusterDevice as IIVSDevice).IsSlave)
 				{
 					// Only the first task's ClusterOperatingMode value 1 counts here.
-					return (CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == 1);
+					return (CurrentJob.Tasks[0].OperatingMode.GeneralSettings.ClusterOperatingMode == (int)EnumClusterOperatingMode.Synchronized);
 				}
 			}
 			return false;
