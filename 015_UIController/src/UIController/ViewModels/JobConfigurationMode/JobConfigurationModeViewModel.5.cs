@@ -459,8 +459,8 @@ namespace UIController.ViewModels.JobConfigurationMode
                 {
                     // The can-execute state of Play depends on the autolearn state, so it is
                     // refreshed when a run finishes.
-                    RelayCommand tmp = PlayCommand as RelayCommand;
-                    if (tmp != null) tmp.RaiseCanExecuteChanged();
+                    RelayCommand relayCommand = PlayCommand as RelayCommand;
+                    if (relayCommand != null) relayCommand.RaiseCanExecuteChanged();
                     
                     _isEndAutolearProgress = true;
                     _isAutolearnInProgress = false;
@@ -476,8 +476,8 @@ namespace UIController.ViewModels.JobConfigurationMode
             {
                 if (_isAutolearnInProgress)
                 {
-                    RelayCommand tmp = PlayCommand as RelayCommand;
-                    if (tmp != null) tmp.RaiseCanExecuteChanged();
+                    RelayCommand relayCommand = PlayCommand as RelayCommand;
+                    if (relayCommand != null) relayCommand.RaiseCanExecuteChanged();
 
                     _isEndAutolearProgress = true;
                     _isAutolearnInProgress = false;

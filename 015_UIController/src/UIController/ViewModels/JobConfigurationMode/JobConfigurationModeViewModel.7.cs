@@ -127,10 +127,10 @@ namespace UIController.ViewModels.JobConfigurationMode
             // the dispatcher.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                var tmp = CreateImageAndToolResults(CurrentIar.ParamId, null, null, img, false, null, null, null, path);
+                var imageAndToolResult = CreateImageAndToolResults(CurrentIar.ParamId, null, null, img, false, null, null, null, path);
                 if (AddNewImageCommand != null)
                 {
-                    AddNewImageCommand.Execute(tmp);
+                    AddNewImageCommand.Execute(imageAndToolResult);
                 }
             }), new object[] { });
         }
@@ -307,9 +307,9 @@ namespace UIController.ViewModels.JobConfigurationMode
             {
                 // Recipes are matched by reference to defaultRecipe. The first tool under the
                 // recipe is selected, or the recipe itself when it has no tools.
-                var selectedhsub = ((CurrentJob.Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe));
-                if (selectedhsub != null)
-                    CurrentTreeItem = selectedhsub.ImageProcessingToolTreeItems.Any() ? (object)selectedhsub.ImageProcessingToolTreeItems.First() : selectedhsub;
+                var defaultIarTreeItem = ((CurrentJob.Task.AttBase as IAttType).AbstractTaskTree.IarTreeItems.FirstOrDefault(s => s.ImageAcquisitionRecipe == defaultRecipe));
+                if (defaultIarTreeItem != null)
+                    CurrentTreeItem = defaultIarTreeItem.ImageProcessingToolTreeItems.Any() ? (object)defaultIarTreeItem.ImageProcessingToolTreeItems.First() : defaultIarTreeItem;
             }
             else if (CurrentTreeItem == null || CurrentTreeItem is IAbstractTaskTreeType && (CurrentJob.Tasks)[0].Att.AbstractTaskTree.ImageProcessingTools != null || CurrentTreeItem is IOperatingModeType)
             {
