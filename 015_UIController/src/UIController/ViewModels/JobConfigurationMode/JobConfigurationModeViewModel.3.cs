@@ -521,10 +521,10 @@ namespace UIController.ViewModels.JobConfigurationMode
             bool canAddLabel = false;
             // When more than one result analysis is allowed, the selected tree item decides;
             // otherwise the first result analysis is used.
-            var type = Task.ResultAnalysis.MaxOccurs > 1 ? this.CurrentTreeItem : this.Task.ResultAnalysis.FirstOrDefault();
-            if (type is IResultAnalysisType && (
-                (type as IResultAnalysisType).CollectionType.Item is IResultExpressionDataType ||
-                (type as IResultAnalysisType).CollectionType.Item is IResultMatchCodeDataType
+            var selectedItem = Task.ResultAnalysis.MaxOccurs > 1 ? this.CurrentTreeItem : this.Task.ResultAnalysis.FirstOrDefault();
+            if (selectedItem is IResultAnalysisType && (
+                (selectedItem as IResultAnalysisType).CollectionType.Item is IResultExpressionDataType ||
+                (selectedItem as IResultAnalysisType).CollectionType.Item is IResultMatchCodeDataType
                 ))
             {
                 // Labels are possible only for expression or match-code result collections.
