@@ -14,7 +14,7 @@ using Xunit;
 namespace IVS.Tests.Controls
 {
     /// <summary>
-    /// The generic property view (job 20): the rows it shows for an object of the default job, and
+    /// The generic property view: the rows it shows for an object of the default job, and
     /// how they follow the rules.
     /// </summary>
     [Collection("Domain objects")]

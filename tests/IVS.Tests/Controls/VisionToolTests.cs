@@ -12,7 +12,7 @@ using Xunit;
 namespace IVS.Tests.Controls
 {
     /// <summary>
-    /// The tools the image view draws (job 23): the tool tree kept on both sides, and a region
+    /// The tools the image view draws: the tool tree kept on both sides, and a region
     /// moved by the user carrying the regions of the tools under it along.
     /// </summary>
     public class VisionToolTests

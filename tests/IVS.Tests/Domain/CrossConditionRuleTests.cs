@@ -15,7 +15,7 @@ namespace IVS.Tests.Domain
 {
     /// <summary>
     /// Cross-condition rules as the device's schema declares them on a parameter and as the
-    /// general rules manager runs them when that parameter changes (jobs 19 to 22).
+    /// general rules manager runs them when that parameter changes while a job is edited.
     /// </summary>
     [Collection("Domain objects")]
     public class CrossConditionRuleTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace IVS.Tests.Domain
 {
     /// <summary>
-    /// The job model as jobs 14 to 22 use it: a job read from the device's XML into domain
+    /// The job model as opening, saving and configuring a job use it: a job read from the device's XML into domain
     /// objects, edited, copied and written back, valid against the job schema the program embeds.
     /// </summary>
     [Collection("Domain objects")]

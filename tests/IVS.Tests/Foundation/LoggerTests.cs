@@ -7,8 +7,8 @@ using Xunit;
 namespace IVS.Tests.Foundation
 {
     /// <summary>
-    /// The logger the program builds at start (Diagnostics over the log folder), as job 1 makes it
-    /// and job 32 changes its level.
+    /// The logger the program builds at start (Diagnostics over the log folder), as the start makes it
+    /// and the log level option changes its level.
     /// </summary>
     public class LoggerTests : IDisposable
     {

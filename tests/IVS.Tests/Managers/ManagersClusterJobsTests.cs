@@ -17,8 +17,8 @@ using Xunit;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Job 27: the cluster's default jobs (the phase mode, PackTrack and multi-data commands, the
-    /// multi-data popup's defaults), and job 16 on the cluster, against the stand-in and its
+    /// The cluster's default jobs (the phase mode, PackTrack and multi-data commands, the
+    /// multi-data popup's defaults), and saving a job on the cluster, against the stand-in and its
     /// network's slaves.
     /// </summary>
     public partial class ManagersTests
@@ -103,7 +103,7 @@ namespace IVS.Tests.Managers
         }
 
         /// <summary>
-        /// Job 16 on a master: the job saved on the cluster is saved on its detected slaves; the
+        /// Saving a job on a master: the job saved on the cluster is saved on its detected slaves; the
         /// undetected slave's job list is asked too, and the link to the master stays up.
         /// </summary>
         [Fact]
@@ -123,7 +123,7 @@ namespace IVS.Tests.Managers
         }
 
         /// <summary>
-        /// Issue 28: the master reports the slave functionalities, so its detected slave is cloned
+        /// The master reports the slave functionalities, so its detected slave is cloned
         /// (it runs the master's job), reset (it runs its own default job again) and its
         /// illuminator set and read.
         /// </summary>

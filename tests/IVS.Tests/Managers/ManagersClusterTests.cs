@@ -15,7 +15,7 @@ using Xunit;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Job 27: cluster network setup against the stand-in, whose network holds the slaves of its
+    /// Cluster network setup against the stand-in, whose network holds the slaves of its
     /// ConfigFile.cfg (Slave= lines).
     /// </summary>
     public partial class ManagersTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Device > Custom Parameters (job 12) through the managers, against the device stand-in.
+    /// Device > Custom Parameters through the managers, against the device stand-in.
     /// </summary>
     public partial class ManagersTests
     {

@@ -24,7 +24,7 @@ using StandIn = DeviceStandIn.Program;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Device jobs 4, 5, 8, 12 and 23 through the managers, against the device stand-in on 127.0.0.1.
+    /// The simulator, defaults, a job copy, image acquisition and the RAM images buffer through the managers, against the device stand-in on 127.0.0.1.
     /// </summary>
     public partial class ManagersTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Job 20 through the managers, against the device stand-in: decoder tools and a filter added
+    /// Editing the job tree through the managers, against the device stand-in: decoder tools and a filter added
     /// to the edited job and deleted from it, as the configuration view model does it.
     /// </summary>
     public partial class ManagersTests

@@ -23,7 +23,7 @@ using ZXing.Common;
 namespace IVS.Tests.Managers
 {
     /// <summary>
-    /// Device jobs 14 and 26 through the managers, against the device stand-in on 127.0.0.1: the
+    /// New job and monitor mode through the managers, against the device stand-in on 127.0.0.1: the
     /// factory job of the job list, a new job from it, and the results and statistics of a
     /// monitor session.
     /// </summary>

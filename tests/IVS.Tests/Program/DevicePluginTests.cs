@@ -12,7 +12,7 @@ using Xunit;
 namespace IVS.Tests.Program
 {
     /// <summary>
-    /// Job 36: the device's plug-in (the built MatrixMasterPlugin.dll) installed from the bytes the
+    /// The device's plug-in (the built MatrixMasterPlugin.dll) installed from the bytes the
     /// device sends into the plug-in cache, composed through MEF into the device's module, and the
     /// property-view mapping of its export.
     /// </summary>

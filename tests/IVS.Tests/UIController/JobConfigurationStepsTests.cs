@@ -16,9 +16,9 @@ namespace IVS.Tests.UIController
 {
     /// <summary>
     /// The configuration steps the job schema carries on its job element, as SynchronizationManager
-    /// hands them to the steps manager and JcmExpanderViewModel reads them (job 19): every sub-step
+    /// hands them to the steps manager and JcmExpanderViewModel reads them: every sub-step
     /// names a job content of the core, and every tool its action buttons offer is one the task
-    /// adds and the job schema accepts (jobs 20 and 21); what each step selects carries that
+    /// adds and the job schema accepts; what each step selects carries that
     /// step's id, so the task tree selects it without reading its Tag.
     /// </summary>
     [Collection("Domain objects")]

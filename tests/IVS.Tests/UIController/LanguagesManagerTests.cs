@@ -8,7 +8,7 @@ using Xunit;
 namespace IVS.Tests.UIController
 {
     /// <summary>
-    /// The translation of the texts of the user interface (job 1 and every view): the dictionaries
+    /// The translation of the texts of the user interface (the main window and every view): the dictionaries
     /// BrandManager registers per culture, read by XmlLanguageDictionary, and LanguagesManager's
     /// fall backs.
     /// </summary>
