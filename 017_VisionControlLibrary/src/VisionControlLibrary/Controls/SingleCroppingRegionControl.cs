@@ -251,8 +251,8 @@ namespace VisionControlLibrary.Controls
                 // raised to 2, so CorrectSize's modulo never divides by zero. This also means
                 // MinCrWidth and MinCrHeight come from the raw sensor steps, not from these
                 // clamped ones.
-                control.HeightStep = newSensor.HeightStep >= 2 ? newSensor.HeightStep : 2;
-                control.WidthStep = newSensor.WidthStep >= 2 ? newSensor.WidthStep : 2;
+                control.HeightStep = newSensor.HeightStep >= Constants.MinSizeStep ? newSensor.HeightStep : Constants.MinSizeStep;
+                control.WidthStep = newSensor.WidthStep >= Constants.MinSizeStep ? newSensor.WidthStep : Constants.MinSizeStep;
             }
         }
         

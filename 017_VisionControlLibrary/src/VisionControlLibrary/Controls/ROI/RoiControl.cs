@@ -213,8 +213,8 @@ namespace VisionControlLibrary.Controls.ROI
         protected RoiControl()
         {
             _roiBounds = new VisionControlLibrary.Controls.ROI.ShapeChange.ElementBounds();
-            MinWidth = 50;
-            MinHeight = 50;
+            MinWidth = Constants.RoiMinWidth;
+            MinHeight = Constants.RoiMinHeight;
             RenderTransformOrigin = new Point(0.5, 0.5);
             MouseLeftButtonDown += onMouseLeftButtonDown;
             MouseDown += onMouseDown;

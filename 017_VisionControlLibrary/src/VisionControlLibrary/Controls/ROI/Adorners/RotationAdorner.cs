@@ -104,16 +104,16 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
             switch (_type)
             {
                 case 0:
-                    thumbDistance = 30;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop0;
                     break;
                 case 1:
-                    thumbDistance = 15;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop1;
                     break;
                 case 2:
-                    thumbDistance = 7;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop2;
                     break;
                 default:
-                    thumbDistance = 30;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop0;
                     break;
             }
 
@@ -147,16 +147,16 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
             switch (_type)
             {
                 case 0:
-                    thumbDistance = 30;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop0;
                     break;
                 case 1:
-                    thumbDistance = 15;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop1;
                     break;
                 case 2:
-                    thumbDistance = 7;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop2;
                     break;
                 default:
-                    thumbDistance = 30;
+                    thumbDistance = Constants.RotateThumbDistanceFromTop0;
                     break;
             }
             // The thumb is centred horizontally and sits thumbDistance above the element's top
