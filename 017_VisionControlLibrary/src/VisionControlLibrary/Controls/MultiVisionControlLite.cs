@@ -22,7 +22,7 @@ namespace VisionControlLibrary.Controls
         {
             // The default of 1 is the "fit" zoom level that ZoomToFitCommand returns to.
             ZoomProperty = DependencyProperty.Register(
-                "Zoom", typeof(double), typeof(MultiVisionControlLite), new UIPropertyMetadata((double)1));
+                "Zoom", typeof(double), typeof(MultiVisionControlLite), new UIPropertyMetadata(UIController.Helpers.Constants.ZoomAbsoluteValue));
 
             ResultsVisibilityProperty = DependencyProperty.Register(
                 "ResultsVisibility", typeof(Visibility), typeof(MultiVisionControlLite), new UIPropertyMetadata(Visibility.Visible));
@@ -93,7 +93,7 @@ namespace VisionControlLibrary.Controls
                 // button turns off once Zoom reaches 1.6, but floating-point drift can leave the
                 // value a little under it.
                 return _zoomInCommand ?? (_zoomInCommand =
-                    new RelayCommand(() => { Zoom += 0.2; }, () => Zoom < 1.6));
+                    new RelayCommand(() => { Zoom += UIController.Helpers.Constants.ZoomOffsetValue; }, () => Zoom < UIController.Helpers.Constants.ZoomMaxValue));
             }
         }
 
@@ -108,7 +108,7 @@ namespace VisionControlLibrary.Controls
                 // The button turns off once Zoom reaches 0.4, which keeps the zoom from reaching
                 // zero.
                 return _zoomOutCommand ?? (_zoomOutCommand =
-                    new RelayCommand(() => { Zoom -= 0.2; }, () => Zoom > 0.4));
+                    new RelayCommand(() => { Zoom -= UIController.Helpers.Constants.ZoomOffsetValue; }, () => Zoom > UIController.Helpers.Constants.ZoomMinValue));
             }
         }
 
@@ -122,7 +122,7 @@ namespace VisionControlLibrary.Controls
                 // This resets Zoom to 1, and the command is only available while Zoom is not
                 // exactly 1. A value that drifted to 0.9999 still counts as not fit.
                 return _zoomToFitCommand ?? (_zoomToFitCommand =
-                                            new RelayCommand(() => { Zoom = 1; }, () => Zoom != 1));
+                                            new RelayCommand(() => { Zoom = UIController.Helpers.Constants.ZoomAbsoluteValue; }, () => Zoom != UIController.Helpers.Constants.ZoomAbsoluteValue));
             }
         }
 
