@@ -235,16 +235,16 @@ namespace VisionControlLibrary.Controls
             var newSensor = dependencyPropertyChangedEventArgs.NewValue as BaseInterfaces.IAcquisitionSensorBase;
             if (newSensor != null && control != null)
             {
-                const int brw = 50;
+                const int minimumSize = 50;
                 // Start from the sensor step and count up to the first multiple of it that is at
                 // least 50. Example: a step of 16 gives 64, and a step of 3 gives 51. A zero
                 // step skips the modulo and simply counts up to 50.
                 int newCrWidth = newSensor.WidthStep;
-                while (newCrWidth < brw || (newSensor.WidthStep != 0 && newCrWidth % newSensor.WidthStep != 0)) newCrWidth++;
+                while (newCrWidth < minimumSize || (newSensor.WidthStep != 0 && newCrWidth % newSensor.WidthStep != 0)) newCrWidth++;
                 control.MinCrWidth = newCrWidth;
 
                 int newCrHeight = newSensor.HeightStep;
-                while (newCrHeight < brw || (newSensor.HeightStep != 0 && newCrHeight % newSensor.HeightStep != 0)) newCrHeight++;
+                while (newCrHeight < minimumSize || (newSensor.HeightStep != 0 && newCrHeight % newSensor.HeightStep != 0)) newCrHeight++;
                 control.MinCrHeight = newCrHeight;
 
                 // The steps used while dragging are never below 2. A sensor step of 0 or 1 is
@@ -418,9 +418,9 @@ namespace VisionControlLibrary.Controls
                     // Deltas are truncated to whole pixels, which keeps the Canvas offsets
                     // integral for the int ROI fields. A sub-pixel movement such as 0.7
                     // contributes nothing.
-                    double top = Canvas.GetLeft(_crGrid) + (int)difference.X;
+                    double left = Canvas.GetLeft(_crGrid) + (int)difference.X;
                     // Clamp to the left edge. A step that would go past it lands exactly at 0.
-                    Canvas.SetLeft(_crGrid, top >= 0 ? top : 0);
+                    Canvas.SetLeft(_crGrid, left >= 0 ? left : 0);
                 }
                 if (difference.X > 0 && AllowMoveRight())
                 {
@@ -518,8 +518,8 @@ namespace VisionControlLibrary.Controls
                     // would take the width below MinWidth.
                     if ((AllowMoveLeft(difference.X)) && (_croppedArea.Width - (int)difference.X >= _croppedArea.MinWidth))
                     {
-                        double top = Canvas.GetLeft(_crGrid) + (int)difference.X;
-                        Canvas.SetLeft(_crGrid, top >= 0 ? top : 0);
+                        double left = Canvas.GetLeft(_crGrid) + (int)difference.X;
+                        Canvas.SetLeft(_crGrid, left >= 0 ? left : 0);
                         double newCroppedAreaRight = (_croppedArea.ActualWidth - (int)difference.X);
                         // The width is capped at the sensor width, so a left-edge drag can never
                         // produce a region wider than the sensor.
@@ -537,8 +537,8 @@ namespace VisionControlLibrary.Controls
                     {
                             // For the top edge, the origin moves and the height changes inversely,
                             // so the bottom edge stays fixed.
-                            double left = Canvas.GetTop(_crGrid) + (int)difference.Y;
-                            Canvas.SetTop(_crGrid, left >= 0 ? left : 0);
+                            double top = Canvas.GetTop(_crGrid) + (int)difference.Y;
+                            Canvas.SetTop(_crGrid, top >= 0 ? top : 0);
                             int newCroppedAreaBottom = (int)(_croppedArea.ActualHeight - (int)difference.Y);
                             _croppedArea.Height = newCroppedAreaBottom > AcquisitionSensor.Height
                                                                 ? AcquisitionSensor.Height
