@@ -238,25 +238,25 @@ namespace VisionControlLibrary.Controls
                                                         DependencyObject d, 
                                                         DependencyPropertyChangedEventArgs e)
         {
-            var shadedContentControl = (ToolsPresenter)d;
+            var toolsPresenter = (ToolsPresenter)d;
 
             // Raised with false whatever the new IsSelected value is, and before the visual state
             // changes.
-            if (shadedContentControl.SelectionChanged != null)
+            if (toolsPresenter.SelectionChanged != null)
             {
-                shadedContentControl.SelectionChanged(shadedContentControl, new SelectionChangedEventArgs(false));
+                toolsPresenter.SelectionChanged(toolsPresenter, new SelectionChangedEventArgs(false));
             }
 
             var isSelcted = (bool)e.NewValue;
-            VisualStateManager.GoToState(shadedContentControl, !isSelcted ? "NormalState" : "Selected", true);
+            VisualStateManager.GoToState(toolsPresenter, !isSelcted ? "NormalState" : "Selected", true);
             
             // This throws if ToolsCollection is null. A selection change (a click on the control)
             // must wait until a collection is bound.
-            if (shadedContentControl.ToolsCollection.SelectedItem != null
-                && shadedContentControl.ToolsCollection.SelectedItem.SearchRoi != null)
+            if (toolsPresenter.ToolsCollection.SelectedItem != null
+                && toolsPresenter.ToolsCollection.SelectedItem.SearchRoi != null)
             {
                 // AdornersType 0 shows the handles of the selected tool's ROI and -1 hides them.
-                shadedContentControl.ToolsCollection.SelectedItem.SearchRoi.AdornersType = !isSelcted ? -1 : 0;
+                toolsPresenter.ToolsCollection.SelectedItem.SearchRoi.AdornersType = !isSelcted ? -1 : 0;
             }
         }
 

@@ -323,13 +323,13 @@ namespace VisionControlLibrary.Controls.ROI
         /// </summary>
         private static void onAllowResizeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var identityControl = d as RoiControl;
-            if (!identityControl.AllowResize)
+            var roiControl = d as RoiControl;
+            if (!roiControl.AllowResize)
             {
-                identityControl.RemoveAdorners();
+                roiControl.RemoveAdorners();
                 return;
             }
-            identityControl.ApplyAdorners(0, !identityControl.isCornerThumbsVisible, !identityControl.isMiddleThumbsVisible);
+            roiControl.ApplyAdorners(0, !roiControl.isCornerThumbsVisible, !roiControl.isMiddleThumbsVisible);
         }
 
         private static void OnBoundsMovedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -546,10 +546,10 @@ namespace VisionControlLibrary.Controls.ROI
 
         private static void onAdornersTypePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var identityControl = d as RoiControl;
-            if (identityControl == null) return;
-            identityControl.hideAdorners();
-            identityControl.resetAdorners();
+            var roiControl = d as RoiControl;
+            if (roiControl == null) return;
+            roiControl.hideAdorners();
+            roiControl.resetAdorners();
         }
 
         private void onMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -683,18 +683,18 @@ namespace VisionControlLibrary.Controls.ROI
         /// </summary>
         private static void onIsSelectedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var identityControl = d as RoiControl;
-            if (identityControl == null) return;
+            var roiControl = d as RoiControl;
+            if (roiControl == null) return;
 
             if ((bool)e.NewValue)
             {
-                identityControl.onMoveAdornerGotFocus(null, null);
+                roiControl.onMoveAdornerGotFocus(null, null);
             }
-            else identityControl.onMoveAdornerLostFocus(null, null);
+            else roiControl.onMoveAdornerLostFocus(null, null);
 
-            if (identityControl.SelectionChanged != null)
+            if (roiControl.SelectionChanged != null)
             {
-                identityControl.SelectionChanged(identityControl, new SelectionChangedEventArgs(false) { AddToSelection = true });
+                roiControl.SelectionChanged(roiControl, new SelectionChangedEventArgs(false) { AddToSelection = true });
             }
         }
 
