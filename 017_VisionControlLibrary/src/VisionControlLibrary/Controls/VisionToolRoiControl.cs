@@ -106,7 +106,7 @@ namespace VisionControlLibrary.Controls
         {
             // ApplyShape does nothing while the control is invisible or untemplated, so the
             // current shape is applied again on Loaded.
-            Loaded += (param0, param1) =>
+            Loaded += (sender, e) =>
             {
                 ApplyShape(CurrentShape);
             };
