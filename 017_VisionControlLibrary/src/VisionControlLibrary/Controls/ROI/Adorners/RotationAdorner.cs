@@ -123,10 +123,10 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
             RotateTransform transform = TransformUtils.GetRotateTransform(element,true);
             SharedUtils.NormalizeDragDelta(ref dragDeltaX, ref dragDeltaY, transform.Angle);
 
-            // Vector.AngleBetween returns a signed angle in degrees, despite the variable name.
-            var angleRad = Vector.AngleBetween(compare, drag);
+            // Vector.AngleBetween returns a signed angle in degrees.
+            var angle = Vector.AngleBetween(compare, drag);
 
-            if (RotateElement.Rotate(element, angleRad, Bounds))
+            if (RotateElement.Rotate(element, angle, Bounds))
             {
                 ElementShapeChanged();
             }
