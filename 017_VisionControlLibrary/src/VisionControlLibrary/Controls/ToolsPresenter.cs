@@ -213,9 +213,7 @@ namespace VisionControlLibrary.Controls
             }
             else
             {
-                var visionTool = sender as IVisionTool;
-
-                ToolsCollection.Remove(visionTool);
+                ToolsCollection.Remove(sender as IVisionTool);
             }
         }
 

@@ -256,9 +256,7 @@ namespace VisionControlLibrary.Controls.VisionTool
             // Runs after subscribing, so the first sync works on the current location and size.
             SetExtendedRoiSizeAndLocation();
             // Only the rectangle is offered as a shape, whatever shapes the region supports.
-            var shapes = new List<Shapes> { Shapes.Rectangle };
-            
-            AvailableShapeTypes = shapes;
+            AvailableShapeTypes = new List<Shapes> { Shapes.Rectangle };
             if (_extendedRoi["currentshape"] is IParam<int>)
                 ShapeType = (Shapes)(_extendedRoi["currentshape"] as IParam<int>).Value;
             if (_extendedRoi["angle"] != null)

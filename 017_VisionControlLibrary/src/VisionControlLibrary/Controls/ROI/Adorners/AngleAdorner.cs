@@ -96,8 +96,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 return thumb;
             }
 
-            var style = thumbResources["CornerResizeThumbStyle0"] as Style;
-            thumb.Style = style;
+            thumb.Style = thumbResources["CornerResizeThumbStyle0"] as Style;
             return thumb;
         }
 
@@ -288,13 +287,12 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 throw new ArgumentNullException("shape");
             }
 
-            var point = shape.GetOuterCircumferencePoint(
+            return shape.GetOuterCircumferencePoint(
                 shape.Angle,
                 shape.RadiusX,
                 shape.RadiusY,
                 shape.ActualWidth,
                 shape.ActualHeight);
-            return point;
         }
 
         protected Point GetInnerDragPoint(PieShape shape)
@@ -304,14 +302,13 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 throw new ArgumentNullException("shape");
             }
 
-            Point dragPoint = shape.GetInnerCircumferencePoint(
+            return shape.GetInnerCircumferencePoint(
                 0,
                 shape.RadiusX,
                 shape.RadiusY,
                 shape.Thickness,
                 shape.ActualWidth,
                 shape.ActualHeight);
-            return dragPoint;
         }
 
         protected void InternalArrange(PieShape shape)

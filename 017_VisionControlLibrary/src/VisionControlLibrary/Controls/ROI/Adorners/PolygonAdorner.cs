@@ -97,13 +97,10 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 return;
             }
 
-            double horizontalChange = args.HorizontalChange;
-            double verticalChange = args.VerticalChange;
-
             // Edges are redrawn only when UpdatePosition reports that the point moved within
             // Bounds. This avoids rebuilding everything on rejected moves.
             if (Controls.ROI.ShapeChange.MoveElement.UpdatePosition(visualPoint,
-                horizontalChange, verticalChange, Bounds))
+                args.HorizontalChange, args.VerticalChange, Bounds))
             {
                 ElementShapeChanged();
                 redrawLines();
@@ -184,7 +181,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
 
         private static Line getLine(Point startPosition, Point endPosition)
         {
-            var line = new Line
+            return new Line
             {
                 Stroke = new SolidColorBrush(Colors.Blue),
                 StrokeThickness = 1,
@@ -193,7 +190,6 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
                 X2 = endPosition.X,
                 Y2 = endPosition.Y
             };
-            return line;
         }
 
         /// <summary>

@@ -202,8 +202,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
             if (angle >= 247.5 && angle < 292.5)
                 cursorIndex += 6;
 
-            cursorType = cursorIndex.GetNormalizedCursorType();
-            return cursorType;
+            return cursorIndex.GetNormalizedCursorType();
         }
 
         private static CursorType getDefaultCursorType(ResizeIndeces rectIndex)

@@ -175,8 +175,7 @@ namespace VisionControlLibrary.Controls.ROI.Adorners
 
         private void EnforceSize(FrameworkElement adornedElement)
         {
-            var width = adornedElement.Width;
-            if (width.Equals(double.NaN))
+            if (adornedElement.Width.Equals(double.NaN))
             {
                 adornedElement.Width = adornedElement.DesiredSize.Width;
             }

@@ -305,8 +305,7 @@ namespace VisionControlLibrary.Controls.ROI.Shapes
 			// counterclockwise on screen.
 			double y = bp - ((radiusY - thickness) * Math.Sin (rads));
 
-			var rreturn = new Point (x, y);
-			return rreturn;
+			return new Point (x, y);
 		}
 
 		internal Point GetOuterCircumferencePoint (double angle, double radiusX, double radiusY, double width,
@@ -320,8 +319,7 @@ namespace VisionControlLibrary.Controls.ROI.Shapes
 			double x = ap + (radiusX * Math.Cos (rads));
 			double y = bp - (radiusY * Math.Sin (rads));
 
-			var rreturn = new Point (x, y);
-			return rreturn;
+			return new Point (x, y);
 		}
 
 		/// <summary>
@@ -370,11 +368,10 @@ namespace VisionControlLibrary.Controls.ROI.Shapes
 				        Segments = ps
 			        });
 
-			var rreturn = new PathGeometry
+			return new PathGeometry
 			              {
 				              Figures = fs
 			              };
-			return rreturn;
 		}
 
 		#endregion

@@ -48,8 +48,7 @@ namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
 
         public static double GetNormalizedAngle(this AdornedElement element)
         {
-            var angle = GetAngle(element);
-            return GetNormalizedAngle(angle);
+            return GetNormalizedAngle(GetAngle(element));
         }
         public static double GetNormalizedAngle(double angle)
         {

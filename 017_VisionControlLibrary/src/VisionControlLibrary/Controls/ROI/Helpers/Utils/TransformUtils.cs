@@ -60,8 +60,7 @@ namespace VisionControlLibrary.Controls.ROI.Helpers.Utils
 
         private static RotateTransform getDefaultRotateTransform()
         {
-            var transform = new RotateTransform(0.0);
-            return transform;
+            return new RotateTransform(0.0);
         }
     }
 }
