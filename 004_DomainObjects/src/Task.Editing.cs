@@ -294,7 +294,7 @@ namespace DomainObjects
                 RemoveAnalysisEventReferences(resultAnalysis);
                 OutputDataFormat.OutputMessages.Clear();
                 // Clear labels and messagefields
-                resultAnalysis.ExpressionType.СlearResultElements();
+                resultAnalysis.ExpressionType.ClearResultElements();
 
                 // Change ra type
                 resultAnalysis.ChangeCollectionType(type);

@@ -484,7 +484,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
         /// After Labels is cleared, the tree stays empty and the expression text is rebuilt as
         /// empty.
         /// </summary>
-        public void СlearResultElements()
+        public void ClearResultElements()
         {
             ResultElementTypes.Clear();
             Labels.Clear();

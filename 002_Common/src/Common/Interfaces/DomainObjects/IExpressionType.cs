@@ -16,6 +16,6 @@ namespace Common.Interfaces.DomainObjects
         void ReInsertElementToLabel(ILabel labelToDelete, ILabel labelToInsert, IResultElementType resultElement, int index);
         void RemoveLabel(ILabel label);
         void RemoveResultElement(IResultElementType resultElement);
-        void СlearResultElements();
+        void ClearResultElements();
     }
 }
