@@ -1,8 +1,8 @@
 // Stand-in for the old synchronous Apache Thrift C# runtime. The served ApacheThrift package
-// (0.25.0) is async only, while the generated service code of this project (013, 014) and its
-// client (011 NetworkCore) call the synchronous API. This small replacement is written from those
-// calls: the strict binary protocol with its real wire format, a socket transport, a server socket,
-// a threaded server that runs a TProcessor, TProtocolUtil.Skip and the exceptions.
+// (0.25.0) is async only, while the generated service code of this project (src/NetworkServer) and
+// its client (src/NetworkCore) call the synchronous API. This small replacement is written from
+// those calls: the strict binary protocol with its real wire format, a socket transport, a server
+// socket, a threaded server that runs a TProcessor, TProtocolUtil.Skip and the exceptions.
 using System;
 using Thrift.Protocol;
 

@@ -41,7 +41,7 @@ namespace IVS.Tests.UIController
             XDocument menu = XDocument.Load(RepoFile(menuFile));
             var languages = new LanguagesManager(CultureInfo.GetCultureInfo("en-US"));
             languages.RegisterDictionary(CultureInfo.GetCultureInfo("en-US"),
-                new XmlLanguageDictionary(RepoFile("015_UIController/Resources/Languages/en-US.xml")));
+                new XmlLanguageDictionary(RepoFile("src/UIController/Resources/Languages/en-US.xml")));
             var core = typeof(global::UIController.UIControllerComponent).Assembly;
 
             var items = menu.Descendants().Where(e => e.Name == "menuItem" || e.Name == "toolbarItem").ToList();
