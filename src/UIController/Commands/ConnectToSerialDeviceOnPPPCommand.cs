@@ -33,11 +33,11 @@ namespace UIController.Commands
         /// Each add and remove retries a CompareExchange until no concurrent change got in between,
         /// so subscriptions are atomic without a lock.
         /// </summary>
-        private event Action<ISerialPortConnection, ConnectToDataResult> dh = null;
+        private event Action<ISerialPortConnection, ConnectToDataResult> _connectToSerialDevice = null;
         public event Action<ISerialPortConnection, ConnectToDataResult> ConnectToSerialDevice
         {
-            add { Action<ISerialPortConnection, ConnectToDataResult> d = dh; Action<ISerialPortConnection, ConnectToDataResult> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref dh, (Action<ISerialPortConnection, ConnectToDataResult>)Delegate.Combine(d2, value), d); } while (d != d2); }
-            remove { Action<ISerialPortConnection, ConnectToDataResult> d = dh; Action<ISerialPortConnection, ConnectToDataResult> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref dh, (Action<ISerialPortConnection, ConnectToDataResult>)Delegate.Remove(d2, value), d); } while (d != d2); }
+            add { Action<ISerialPortConnection, ConnectToDataResult> d = _connectToSerialDevice; Action<ISerialPortConnection, ConnectToDataResult> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref _connectToSerialDevice, (Action<ISerialPortConnection, ConnectToDataResult>)Delegate.Combine(d2, value), d); } while (d != d2); }
+            remove { Action<ISerialPortConnection, ConnectToDataResult> d = _connectToSerialDevice; Action<ISerialPortConnection, ConnectToDataResult> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref _connectToSerialDevice, (Action<ISerialPortConnection, ConnectToDataResult>)Delegate.Remove(d2, value), d); } while (d != d2); }
         }
         
         public ConnectToSerialDeviceOnPPPCommand()
@@ -86,7 +86,7 @@ namespace UIController.Commands
             ConnectToData connectToData = parameter as ConnectToData;
             if (connectToData == null)
             {
-                DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.WrongParameters);
+                DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.WrongParameters);
                 return;
             }            
 
@@ -120,16 +120,16 @@ namespace UIController.Commands
                 switch (cpe)
                 {
                     case CheckDevicePresenceEnum.AlreadyOpened:
-                        DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.PortAlreadyOpen);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.PortAlreadyOpen);
                         break;
                     case CheckDevicePresenceEnum.Failure:
-                        DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.Failure);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.Failure);
                         break;
                     case CheckDevicePresenceEnum.NotFound:
-                        DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.NoDevice);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.NoDevice);
                         break;
                     case CheckDevicePresenceEnum.UnsupportedBaudrate:
-                        DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.WrongParameters);
+                        DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.WrongParameters);
                         break;
                 }
 
@@ -138,7 +138,7 @@ namespace UIController.Commands
 
             if (serialDevice.OnlineDevice != null)
             {
-                DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.DeviceAlreadyConnected);
+                DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.DeviceAlreadyConnected);
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace UIController.Commands
                             catch (Exception exc)
                             {
                                 DeviceSelectionHelper.ManageException(exc);
-                                DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.Failure);
+                                DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.Failure);
                                 return;
                             }
                         }
@@ -182,7 +182,7 @@ namespace UIController.Commands
             catch (Exception exc)
             {
                 DeviceSelectionHelper.ManageException(exc);
-                DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.Failure);
+                DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.Failure);
                 return;
             }
 
@@ -191,11 +191,11 @@ namespace UIController.Commands
             // throwing.
             if (serialDevice.IsStarted)
             {
-                DelegatesUtilities.InvokeSyncOnInvocationList(dh, serialDevice, ConnectToDataResult.Success);
+                DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, serialDevice, ConnectToDataResult.Success);
                 return;
             }
 
-            DelegatesUtilities.InvokeSyncOnInvocationList(dh, null, ConnectToDataResult.Failure);
+            DelegatesUtilities.InvokeSyncOnInvocationList(_connectToSerialDevice, null, ConnectToDataResult.Failure);
         }       
     }
 }

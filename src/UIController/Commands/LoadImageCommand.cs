@@ -36,16 +36,16 @@ namespace UIController.Commands
             set { _path = value; }
         }
       
-        private event Action<BitmapSource, string, bool> di = null;
+        private event Action<BitmapSource, string, bool> _loadImageCompleted = null;
         public event Action<BitmapSource, string, bool> LoadImageCompleted
         {
-            add { Action<BitmapSource, string, bool> d = di; Action<BitmapSource, string, bool> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref di, (Action<BitmapSource, string, bool>)Delegate.Combine(d2, value), d); } while (d != d2); }
-            remove { Action<BitmapSource, string, bool> d = di; Action<BitmapSource, string, bool> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref di, (Action<BitmapSource, string, bool>)Delegate.Remove(d2, value), d); } while (d != d2); }
+            add { Action<BitmapSource, string, bool> d = _loadImageCompleted; Action<BitmapSource, string, bool> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref _loadImageCompleted, (Action<BitmapSource, string, bool>)Delegate.Combine(d2, value), d); } while (d != d2); }
+            remove { Action<BitmapSource, string, bool> d = _loadImageCompleted; Action<BitmapSource, string, bool> d2; do { d2 = d; d = System.Threading.Interlocked.CompareExchange(ref _loadImageCompleted, (Action<BitmapSource, string, bool>)Delegate.Remove(d2, value), d); } while (d != d2); }
         }
 
         public void SendLoadImageCompleted(BitmapSource img, string path, bool result)
         {
-            DelegatesUtilities.InvokeSyncOnInvocationList(di, img, path, result);
+            DelegatesUtilities.InvokeSyncOnInvocationList(_loadImageCompleted, img, path, result);
         }
        
         public LoadImageCommand(Common.Interfaces.Device.IIVSDevice currentDevice)
