@@ -165,7 +165,7 @@ namespace UIController.ViewModels.MainWindow
 			// The user name text is computed on read, so only a change notification is needed
 			// here; the handler is never removed.
 			WindowManager.Instance.UIControllerComponent.Managers.UserManager.CurrentUserChanged += new Action<IUser>(
-				(param0) =>
+				(user) =>
 				{
 					this.RaisePropertyChanged("CurrentUser");
 				});
@@ -660,14 +660,14 @@ namespace UIController.ViewModels.MainWindow
 		/// <summary>
 		/// Handle busy manager events.
 		/// </summary>
-		/// <param name="arg1">Visbility to set.</param>
-		/// <param name="arg2">Message to set.</param>
-		private void OnBusyChanged(Visibility arg1, string arg2)
+		/// <param name="visibility">Visbility to set.</param>
+		/// <param name="message">Message to set.</param>
+		private void OnBusyChanged(Visibility visibility, string message)
 		{
 			// The message is set before the visibility so the indicator never appears showing the
 			// previous message.
-			this.BusyMessage = arg2;
-			this.BusyVisibility = arg1;
+			this.BusyMessage = message;
+			this.BusyVisibility = visibility;
 		}
 
         private void PackTrackCalibrationInfoChanged(IPackTrackCalibrationInfo obj)
