@@ -206,11 +206,10 @@ namespace UIController.ViewModels.Popups
         private void OkCommandExecuted()
         {
             ISynchronizationInformationExtended synchronizationInformation = null;
-            // Despite its name, "equal" is true when the environment differs from the clone; only
-            // then are changes sent.
-            var equal = !Environment.EqualsDomainObject(_enviromentCopy);
+            // True when the environment differs from the clone; only then are changes sent.
+            var changed = !Environment.EqualsDomainObject(_enviromentCopy);
             
-            if (equal)
+            if (changed)
             {
                 try
                 {
