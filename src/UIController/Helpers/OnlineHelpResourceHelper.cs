@@ -31,7 +31,7 @@ namespace UIController.Helpers
         /// </summary>
         private OnlineHelpResourceHelper()
         {
-            _defoultFolder = GetDefaultLogFolder();
+            _defoultFolder = GetDefaultHelpFolder();
             DirectoryInfo d = new DirectoryInfo(_defoultFolder);
             if (d.Exists)
             {
@@ -86,7 +86,7 @@ namespace UIController.Helpers
             }
         }
 
-        private string GetDefaultLogFolder()
+        private string GetDefaultHelpFolder()
         {
             return
                 $"{WindowManager.Instance.UIControllerComponent.VersionManager.CommonApplicationDataFolder}\\{HELP}\\{WindowManager.Instance.UIControllerComponent.LanguagesManager.CurrentLanguageContext.Culture.Name}";
