@@ -16,9 +16,9 @@ namespace Managers
 		{
 			// Autoupdater.config is looked up next to the executing assembly, not in the working
 			// directory.
-			var pathToUpdaterSettings = System.Reflection.Assembly.GetExecutingAssembly().Location;
-			System.IO.FileInfo executingAssemblyDirectory = new FileInfo(pathToUpdaterSettings);
-			string filePath=System.IO.Path.Combine(executingAssemblyDirectory.DirectoryName , INSTALLER_VERSION_FILE_NAME);
+			var executingAssemblyPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+			System.IO.FileInfo executingAssemblyFile = new FileInfo(executingAssemblyPath);
+			string filePath=System.IO.Path.Combine(executingAssemblyFile.DirectoryName , INSTALLER_VERSION_FILE_NAME);
 			getInformation(filePath);
 			DocumentationFolderName=DOCUMENTATION_FOLDER_NAME;
 			DevicePackagesFolderName=DEVICES_PACKAGES_FOLDER_NAME;
