@@ -20,7 +20,7 @@ namespace UIController.Commands.Menu.Help
 
         public void Execute(object parameter)
         {
-            var adminDirectory = WindowManager.Instance.UIControllerComponent.VersionManager.DocumentationFolder;
+            var documentationFolder = WindowManager.Instance.UIControllerComponent.VersionManager.DocumentationFolder;
             string path = null;
             // A parameter that is not one of the three keys leaves path null, and the popup is
             // still opened with it.
@@ -28,13 +28,13 @@ namespace UIController.Commands.Menu.Help
             {
                 case PACKTRACK_CALIBRATION:
                     // Two of the keys open the same file name.
-                    path = Path.Combine(adminDirectory, "TempFile.xps");
+                    path = Path.Combine(documentationFolder, "TempFile.xps");
                     break;
                 case GRADE_A_TEST_CHART:
-                    path = Path.Combine(adminDirectory, "TempFile.xps");
+                    path = Path.Combine(documentationFolder, "TempFile.xps");
                     break;
                 case OPERATION_MANUAL:
-                    path = Path.Combine(adminDirectory, "DL.CODE User's Manual.xps");
+                    path = Path.Combine(documentationFolder, "DL.CODE User's Manual.xps");
                     break;
             }
             WindowManager.Instance.ShowWindow(typeof(IOperationManualPopup), new object[] { path });
