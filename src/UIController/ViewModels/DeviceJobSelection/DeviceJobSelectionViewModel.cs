@@ -323,11 +323,11 @@ namespace UIController.ViewModels.DeviceJobSelection
             {
                 if (!model.IsStarted)
                 {
-                    foreach (var model1 in WindowManager.Instance.UIControllerComponent.Managers.ModelsManager.Simulators)
+                    foreach (var simulator in WindowManager.Instance.UIControllerComponent.Managers.ModelsManager.Simulators)
                     {
-                        if (model1 != model)
+                        if (simulator != model)
                         {
-                            model1.IsStarted = false;
+                            simulator.IsStarted = false;
                         }
                     }
                 }

@@ -107,18 +107,18 @@ namespace UIController.ViewModels.Menu
             Byte[] streamBuffer = new Byte[stream.Length];
             stream.Read(streamBuffer, 0, (int)stream.Length);
 
-            MemoryStream mStream2 = new MemoryStream();
-            mStream2.Write(streamBuffer, 0, (int)stream.Length);
-            mStream2.Position = 0;
+            MemoryStream streamCopy = new MemoryStream();
+            streamCopy.Write(streamBuffer, 0, (int)stream.Length);
+            streamCopy.Position = 0;
             
             try
             {
-                _menuXmlDocument.Load(mStream2);
+                _menuXmlDocument.Load(streamCopy);
             }
             catch (Exception exc)
             {
                 WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "IVS_UI_Menu.xml load failed " + " " + exc.ToString());
-                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.logFile(logLevels.Error, "IVS_UI_Menu.xml: ", mStream2.ToArray());
+                WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.logFile(logLevels.Error, "IVS_UI_Menu.xml: ", streamCopy.ToArray());
                 // Rethrowing with "throw exc" resets the stack trace to this line; the original
                 // trace survives only in the logged text.
                 throw exc;

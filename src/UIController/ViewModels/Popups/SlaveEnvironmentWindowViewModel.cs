@@ -108,24 +108,24 @@ namespace UIController.ViewModels.Popups
                     (Device as DomainObjects.Devices.IVSDevice).ModelName = slave.ModelName;
                     if (WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.HasFunctionalityImplemented("GenericDeviceInfoSlave"))
                     { 
-                        Managers.GenericDeviceInfo.IGenericDeviceInfo doTmp = null;
-                        if ((doTmp = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GenericDeviceInfoSlave(clusterIdentifier)) != null)
+                        Managers.GenericDeviceInfo.IGenericDeviceInfo genericDeviceInfo = null;
+                        if ((genericDeviceInfo = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GenericDeviceInfoSlave(clusterIdentifier)) != null)
                         {
-                            (Device as DomainObjects.Devices.IVSDevice).BootVersion = doTmp.BootVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).VLVersion = doTmp.VlVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).MVLVersion = doTmp.MvlVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).FamilyName = doTmp.Family;
-                            (Device as DomainObjects.Devices.IVSDevice).JobXsdVersion = doTmp.JobSchemaVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).LoaderVersion = doTmp.LoaderVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).ModelName = doTmp.ModelName;
-                            (Device as DomainObjects.Devices.IVSDevice).DeviceName = doTmp.Name;
-                            (Device as DomainObjects.Devices.IVSDevice).RecoveryVersion = doTmp.RecoveryVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).SerialNumber = doTmp.SerialNumber;
-                            (Device as DomainObjects.Devices.IVSDevice).SoftwareVersion = doTmp.SoftwareVersion;
-                            (Device as DomainObjects.Devices.IVSDevice).StartUpResult = doTmp.StartUpResult;
-                            (Device as DomainObjects.Devices.IVSDevice).StatusEnum = doTmp.Status;
+                            (Device as DomainObjects.Devices.IVSDevice).BootVersion = genericDeviceInfo.BootVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).VLVersion = genericDeviceInfo.VlVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).MVLVersion = genericDeviceInfo.MvlVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).FamilyName = genericDeviceInfo.Family;
+                            (Device as DomainObjects.Devices.IVSDevice).JobXsdVersion = genericDeviceInfo.JobSchemaVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).LoaderVersion = genericDeviceInfo.LoaderVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).ModelName = genericDeviceInfo.ModelName;
+                            (Device as DomainObjects.Devices.IVSDevice).DeviceName = genericDeviceInfo.Name;
+                            (Device as DomainObjects.Devices.IVSDevice).RecoveryVersion = genericDeviceInfo.RecoveryVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).SerialNumber = genericDeviceInfo.SerialNumber;
+                            (Device as DomainObjects.Devices.IVSDevice).SoftwareVersion = genericDeviceInfo.SoftwareVersion;
+                            (Device as DomainObjects.Devices.IVSDevice).StartUpResult = genericDeviceInfo.StartUpResult;
+                            (Device as DomainObjects.Devices.IVSDevice).StatusEnum = genericDeviceInfo.Status;
 
-                            switch (doTmp.Role)
+                            switch (genericDeviceInfo.Role)
                             {
                                 case ClusterRoleEnum.Master:
                                     (Device as DomainObjects.Devices.IVSDevice).SetDeviceRoleReducedFromInfo(enumDeviceRoleReduced.Master, true);
