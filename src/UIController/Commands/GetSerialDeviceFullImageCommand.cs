@@ -36,7 +36,7 @@ namespace UIController.Commands
 
             try
             {
-                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GetFullImage((BaseInterfaces.IImageAcquisitionRecipeBase)imageType);
+                WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.GetFullImage(imageType);
             }
             catch (ManagersException exc)
             {

@@ -257,7 +257,7 @@ namespace UIController.Helpers
                 (propertyViewDataContext as IOutputType).InputsContext = new ObservableCollection<IInputType>(CurrentJob.Tasks.First().Inputs);
                 (propertyViewDataContext as IOutputType).ChannelsContext = CurrentJob.Tasks.First().Channels;
                 (propertyViewDataContext as IOutputType).GeneralSettings = CurrentJob.Tasks.First().OperatingMode.GeneralSettings;
-                (propertyViewDataContext as IOutputType).ResultAnalysisContext = (object)CurrentJob.Tasks.First().ResultAnalysis as ObservableCollection<IResultAnalysisType>;
+                (propertyViewDataContext as IOutputType).ResultAnalysisContext = CurrentJob.Tasks.First().ResultAnalysis as ObservableCollection<IResultAnalysisType>;
                 (propertyViewDataContext as IOutputType).FieldbusContext = CurrentJob.Tasks.First().Fieldbuses;
 
                 return instancePropertyView(mainWindow.GetDomainObjectPropertyViewType(typeof(IOutputPropertiesView)), CurrentJob, environment, hardwareInfo, kernelCommands, propertyViewDataContext);
@@ -427,7 +427,7 @@ namespace UIController.Helpers
             channel.ChannelsContext = CurrentJob.Tasks.First().Channels;
             channel.FieldbusesContext = CurrentJob.Tasks.First().Fieldbuses;
             channel.GeneralSettings = CurrentJob.Tasks.First().OperatingMode.GeneralSettings;
-            channel.ResultAnalysisContext = (object)CurrentJob.Tasks.First().ResultAnalysis as ObservableCollection<IResultAnalysisType>;
+            channel.ResultAnalysisContext = CurrentJob.Tasks.First().ResultAnalysis as ObservableCollection<IResultAnalysisType>;
 
             if (channel is IEthernetIpChannelType)
             {

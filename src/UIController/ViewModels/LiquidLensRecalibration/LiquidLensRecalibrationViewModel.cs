@@ -1127,7 +1127,7 @@ namespace UIController.ViewModels.LiquidLensRecalibration
                     // 0 to 2 are used and key 3 is skipped.
                     if (imageAndToolResults.ImagesResult != null && toolRes.ImageId >= 0 && imageAndToolResults.ImagesResult.Count >= toolRes.ParamRefKey + 1)
                     {
-                        toolRes.Image = (ImageSource)imageAndToolResults.ImagesResult[toolRes.ParamRefKey];
+                        toolRes.Image = imageAndToolResults.ImagesResult[toolRes.ParamRefKey];
                     }
                 }
             }

@@ -407,7 +407,7 @@ namespace UIController.ViewModels.Monitor
             {
                 if (this.VisionTools.Any())
                 {
-                    ((ISelectable)this.VisionTools.First(s => s.ImageProcessingTool.ParamId == iptTreeItem.ImageProcessingTool.ParamId)).IsSelected = true;
+                    this.VisionTools.First(s => s.ImageProcessingTool.ParamId == iptTreeItem.ImageProcessingTool.ParamId).IsSelected = true;
                 }
                 else
                 {
@@ -524,8 +524,8 @@ namespace UIController.ViewModels.Monitor
 
         private void OnVisionControlToolSelectionChanged(ISelectable sender)
         {
-            var tool = (IVisionTool) (object) sender;
-            if (((ISelectable)tool).IsSelected)
+            var tool = (IVisionTool) sender;
+            if (tool.IsSelected)
             {
                 this.CurrentIptChanged(tool.ImageProcessingTool.ParamId);
             }
@@ -957,7 +957,7 @@ namespace UIController.ViewModels.Monitor
                 foreach (var trView in resultsVisualization)
                 {
                     var ts = this.Task.Att.CurrentIarTools.Where(
-                        s => s.ParamId == (long)((IToolResultType)trView.Key).Item.IptKey);
+                        s => s.ParamId == ((IToolResultType)trView.Key).Item.IptKey);
                     
                     var selectedIarIpt = ts.FirstOrDefault();
 

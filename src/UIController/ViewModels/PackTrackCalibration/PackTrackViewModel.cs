@@ -669,7 +669,7 @@ namespace UIController.ViewModels.PackTrackCalibration
                 {
                     // Failures while pushing the recipe to the synchronization manager are
                     // ignored, so the local selection and the notifications below still happen.
-                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentIar = (IImageAcquisitionRecipeBase)_currentIar;
+                    WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentIar = _currentIar;
                 }
                 catch (Exception)
                 {
@@ -782,7 +782,7 @@ namespace UIController.ViewModels.PackTrackCalibration
             try
             {
                 WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.ChangeDeviceConfigurationSessionMode(
-                    (IImageAcquisitionRecipeBase)CurrentIar,
+                    CurrentIar,
                     isPlaying ? ConfigurationModes.LiveRun : ConfigurationModes.Offline);
             }
             catch (Exception ex)
@@ -819,7 +819,7 @@ namespace UIController.ViewModels.PackTrackCalibration
                 UIControllerComponent.Diagnostics.Logger.log(logLevels.Information, "Enter.");
 
             // The cast check means that non-IAR tree items are ignored.
-            if ((SelectedIarTreeItem as IIarTreeItemType) == null
+            if (SelectedIarTreeItem == null
                 || SelectedIarTreeItem.ImageAcquisitionRecipe.CroppingRegions == null)
             {
                 return;
@@ -1067,7 +1067,7 @@ namespace UIController.ViewModels.PackTrackCalibration
                     // ParamRefKey. The count check keeps that index in range, for example a Count
                     // of 3 allows keys 0 to 2.
                     if (imageAndToolResults.ImagesResult != null && toolResult.ImageId >= 0 && imageAndToolResults.ImagesResult.Count >= toolResult.ParamRefKey + 1)
-                        toolResult.Image = (ImageSource)imageAndToolResults.ImagesResult[toolResult.ParamRefKey];
+                        toolResult.Image = imageAndToolResults.ImagesResult[toolResult.ParamRefKey];
                 }
             }
 

@@ -226,7 +226,7 @@ namespace UIController.ViewModels.Popups
 
             // Session changes are sent only when the edited environment differs from the snapshot,
             // so OK with no edits causes no device write.
-            bool environmentChanged = !((IDomainObject)Environment).EqualsDomainObject((IDomainObject)_enviromentCopy);
+            bool environmentChanged = !Environment.EqualsDomainObject(_enviromentCopy);
 
             if (environmentChanged)
             {
@@ -432,7 +432,7 @@ namespace UIController.ViewModels.Popups
             if (Device != null)
             {
                 // Jobs with a null name are dropped. Empty names are kept.
-                JobsListNew = ((IEnumerable<string>)SetJobName(Device.JobsList)).ToList();
+                JobsListNew = SetJobName(Device.JobsList).ToList();
 
                  if (Environment != null)
                     JobListNewSelectedItem = Environment.StartupJobName;

@@ -25,7 +25,7 @@ namespace UIController.ViewModels.Popups
             // IDomainObjectEditingInfo<IJobBase> whose DomainObject is an IJobType, otherwise the
             // next lines throw NullReferenceException.
             _jobInfo = jobInfo as IDomainObjectEditingInfo<IJobBase>;
-            Job = (object)(jobInfo as IDomainObjectEditingInfo<IJobBase>).DomainObject as IJobType;
+            Job = (jobInfo as IDomainObjectEditingInfo<IJobBase>).DomainObject as IJobType;
             // Only the first task is exposed, and a job with no tasks throws here.
             Task = Job.Tasks[0];
         }
