@@ -47,9 +47,7 @@ namespace UIController.Helpers
                 {
                     realViewContext.RefreshParentsContext(null, null);
 
-                    var props = mainWindow.GetDomainObjectPropertyViewType(typeof(ITwoDDecoderToolProperties));
-
-                    return instancePropertyView(props, CurrentJob, environment, hardwareInfo, kernelCommands, realViewContext);
+                    return instancePropertyView(mainWindow.GetDomainObjectPropertyViewType(typeof(ITwoDDecoderToolProperties)), CurrentJob, environment, hardwareInfo, kernelCommands, realViewContext);
                 }
                 else if (realViewContext.SetupParameters.Item is ISetupParameterFilterType)
                 {

@@ -956,10 +956,8 @@ namespace UIController.ViewModels.Monitor
                 // create tools from ipt
                 foreach (var trView in resultsVisualization)
                 {
-                    var ts = this.Task.Att.CurrentIarTools.Where(
-                        s => s.ParamId == ((IToolResultType)trView.Key).Item.IptKey);
-                    
-                    var selectedIarIpt = ts.FirstOrDefault();
+                    var selectedIarIpt = this.Task.Att.CurrentIarTools.Where(
+                        s => s.ParamId == ((IToolResultType)trView.Key).Item.IptKey).FirstOrDefault();
 
                     if (selectedIarIpt != null)
                     {

@@ -957,14 +957,12 @@ namespace UIController.ViewModels.PackTrackCalibration
         /// <returns>Returns dictionary with message box IDs as pair key values.</returns>
         public override IDictionary<string, string> GetPopupInformationIDsTranslationIDsDictionary()
         {
-            var dict = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 { "PopupMessage.CalibrationFailed", "PopupMessage.CalibrationFailed" },
                 { "PopupMessage.CalibrationPositionMissing", "PopupMessage.CalibrationPositionMissing" },
                 { "PopupMessage.CalibrationPatternNotFound", "PopupMessage.CalibrationPatternNotFound" }
             };
-
-            return dict;
         }
         #endregion
 

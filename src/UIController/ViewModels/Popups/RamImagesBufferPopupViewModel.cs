@@ -426,14 +426,13 @@ namespace UIController.ViewModels.Popups
 
         public override IDictionary<String, string> GetPopupInformationIDsTranslationIDsDictionary()
         {
-            var informationIdsTranslationsIds = new Dictionary<String, String>
+            return new Dictionary<String, String>
             {
                 {
                     "PopupMessage.CanNotDeleteRAMBufferImages",
                     "PopupMessage.CanNotDeleteRAMBufferImages"
                 }
             };
-            return informationIdsTranslationsIds;
         }
 
         /// <summary>

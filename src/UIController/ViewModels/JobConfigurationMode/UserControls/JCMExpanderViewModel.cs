@@ -460,8 +460,7 @@ namespace UIController.ViewModels.JobConfigurationMode.UserControls
         /// </summary>
         private StepSubItemModel CreateStepSubItemFromXMLNode(XmlNode xmlNode)
         {
-            var jct = new StepSubItemExecutionDelegate(StepSubItemExecution);
-            var stepSubItem = new StepSubItemModel(jct);
+            var stepSubItem = new StepSubItemModel(new StepSubItemExecutionDelegate(StepSubItemExecution));
 
             var action = new Action(stepSubItem.StepSubItemExecuted);
             var command = new RelayCommand(action, CanExecute);
@@ -517,10 +516,8 @@ namespace UIController.ViewModels.JobConfigurationMode.UserControls
             var stepHelpFileNameAttribute = xmlNode.Attributes["help"];
             string stepHelpFileName = stepHelpFileNameAttribute != null ? stepHelpFileNameAttribute.Value : null;  
 
-            var stepSubItemSelectionChangedEventArgs = new StepSubItemSelectionChangedEventArgs(JOB_TAB_ITEM_CONTENT_CONTROL_NAME,xmlNode.Attributes[JOB_CONTENT_ATTRIBUTE].Value,
+            return new StepSubItemSelectionChangedEventArgs(JOB_TAB_ITEM_CONTENT_CONTROL_NAME,xmlNode.Attributes[JOB_CONTENT_ATTRIBUTE].Value,
                 xmlNode.Attributes[XMLATTRIB_HEADER].Value, Int32.Parse(xmlNode.Attributes[XMLATTRIB_BUTTON_NUMBER].Value), stepHelpFileName, GetJobContentInstance(xmlNode.Attributes[JOB_CONTENT_ATTRIBUTE].Value, tools));
-
-            return stepSubItemSelectionChangedEventArgs;
         }
 
         private FrameworkElement GetJobContentInstance(string contentControlName, Dictionary<string, string> tools)
