@@ -22,7 +22,7 @@ namespace UIController.UIControllerManagers
             LastBusyManagerMessage = null;
             LastBusyManagerVisibility = Visibility.Collapsed;
             // We need to register to an event on the commands manager so we can trigger the busy overlay of the shell when the commands are executing.
-            cm.CurrentExecutingCommandChanged += OnNextExecutingCommandChanged;
+            cm.CurrentExecutingCommandChanged += OnCurrentExecutingCommandChanged;
             // Created stopped; it is armed once per command start and never repeats.
             _busyTimer = new Timer(OnBusyTimerCallback, null, Timeout.Infinite, Timeout.Infinite);
         }
@@ -84,7 +84,7 @@ namespace UIController.UIControllerManagers
             }
         }
 
-        private void OnNextExecutingCommandChanged(BaseCommand obj)
+        private void OnCurrentExecutingCommandChanged(BaseCommand obj)
         {    
             lock (this)
             {
