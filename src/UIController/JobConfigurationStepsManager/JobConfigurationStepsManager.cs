@@ -25,11 +25,11 @@ namespace UIController.JobConfigurationStepsManager
         {
             if(UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentStepsInfo != null)
             {
-                onModulesManagerModuleInitialized(
+                onCurrentStepsInfoChanged(
                     UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentStepsInfo);
             }
 
-            UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentStepsInfoChanged += onModulesManagerModuleInitialized;
+            UIController.Base.WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.CurrentStepsInfoChanged += onCurrentStepsInfoChanged;
         }
 
         public delegate void StepsXmlDocumentChangedEventHandler(XmlSchemaAppInfo stepsXmlDocument);
@@ -117,7 +117,7 @@ namespace UIController.JobConfigurationStepsManager
             }
         }
 
-        private void onModulesManagerModuleInitialized(XmlSchemaAnnotation stepsInfo)
+        private void onCurrentStepsInfoChanged(XmlSchemaAnnotation stepsInfo)
         {
             // Only the first annotation item is used; a non-AppInfo first item yields null, and an
             // empty Items collection throws.
