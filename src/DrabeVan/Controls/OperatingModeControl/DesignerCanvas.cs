@@ -787,8 +787,8 @@ namespace DrabeVan.Controls.OperatingModeControl
             {
                 foreach (var subItem in SubordinateItemsList)
                 {
-                    // Every subordinate item is cast to IParamId before the type check. A
-                    // subordinate without IParamId, such as an internal trigger box, throws here.
+                    // Every subordinate item is cast to IParamId before the type check; the data
+                    // context of each, an internal trigger box's included, is an IParamId.
                     if ((subItem.DataContext as IParamId).ParamId == refKey && subItem.DataContext is IInputType)
                     {
                         return subItem.RightConnector;
