@@ -228,12 +228,7 @@ namespace UIController.ViewModels.Popups
                     WindowManager.Instance.UIControllerComponent.Diagnostics.Logger.log(logLevels.Error, "Cannot set environment: " + ex.ToString());
                     // Other failures close the popup as failed and end the session.
                     ClosePopup(false);
-
-                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
-                    {
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndDeviceEnvironmentChangeSession();
-                        _sessionAlreadyClosed = true;
-                    }
+                    OnWindowClose();
                     return;
                 }
 

@@ -362,12 +362,7 @@ namespace UIController.ViewModels.Popups
                     // Unlike the ManagersException path, this closes the popup as failed and ends
                     // the session.
                     ClosePopup(false);
-
-                    if (!_sessionAlreadyActive && !_sessionAlreadyClosed)
-                    {
-                        WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.EndSlaveDeviceEnvironmentChangeSession(ClusterIdentifier);
-                        _sessionAlreadyClosed = true;
-                    }
+                    OnWindowClose();
                     return;
                 }
             }
