@@ -104,16 +104,7 @@ namespace DomainObjects.PluginObjects.ResultAnalys
 
         private void OnResultItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            foreach (var s in Labels)
-            {
-                foreach (var resultItem in s.ResultItems)
-                {
-                    // Same remove-then-add pattern, so a tool rename rebuilds the expression text
-                    // once rather than once per earlier change.
-                    resultItem.Tool.SetupParameters.NameChanged -= ToolItemChanged;
-                    resultItem.Tool.SetupParameters.NameChanged += ToolItemChanged;
-                }
-            }
+            // CreateTreeStructure rebuilds the expression, which follows the renames of its tools.
             CreateTreeStructure();
             RaisePropertyChanged("Labels");
         }
@@ -284,8 +275,9 @@ namespace DomainObjects.PluginObjects.ResultAnalys
                     sb.Append("(");
                     foreach (var resultItem in label.ResultItems)
                     {
-                        // The text shows the tool's name, so a rename rebuilds it; this also
-                        // reaches tools of loaded labels, once the task has resolved them.
+                        // The text shows the tool's name, so a rename rebuilds it; removed then
+                        // added, so one rename rebuilds it once. This also reaches tools of loaded
+                        // labels, once the task has resolved them.
                         resultItem.Tool.SetupParameters.NameChanged -= ToolItemChanged;
                         resultItem.Tool.SetupParameters.NameChanged += ToolItemChanged;
                         // Reference comparison: if the same element sits in a label twice, the
