@@ -75,11 +75,11 @@ namespace Utilities
             // Indexed8 grayscale before encoding.
             output.DestinationFormat = PixelFormats.Indexed8;
             output.DestinationPalette = BitmapPalettes.Gray256;
+            output.EndInit();
             if (output.CanFreeze)
             {
                 output.Freeze();
             }
-            output.EndInit();
 
             // get the image as bitmap memory stream
             return GetImageAsBitmapMemoryStream(output);
