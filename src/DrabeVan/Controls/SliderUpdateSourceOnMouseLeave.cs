@@ -60,8 +60,8 @@ namespace DrabeVan.Controls
 
         private void OnPreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            // Commits only if the value changed while a button was pressed; plain clicks pass
-            // through unhandled.
+            // Commits only if the value changed while a button was pressed. The event passes on
+            // unhandled, so the thumb ends its drag and releases the mouse.
             if (_sliderValueChanged)
             {
                 BindingExpression binding = BindingOperations.GetBindingExpression(this, ValueProperty);
@@ -72,9 +72,6 @@ namespace DrabeVan.Controls
                 ((Slider)sender).Focus();
 
                 _sliderValueChanged = false;
-
-                // Marked handled after a commit so later mouse-up handlers do not see it.
-                e.Handled = true;
             }
 
             _isMouseDown = false;
