@@ -48,7 +48,7 @@ namespace MatrixMasterPlugin.PropertiesView
          // PPIControl shows the environment's "ppi" parameter one way, so the control does not
          // push edits back through this binding.
          Binding ppiBinding = new Binding();
-         ppiBinding.Source = environment["ppi"];
+         ppiBinding.Source = environment != null ? environment["ppi"] : null;
          ppiBinding.Mode = BindingMode.OneWay;
          PPIControl.SetBinding(DrabeVan.Controls.PropertyViewControls.ParamControl.ContextItemProperty, ppiBinding);
 
@@ -59,7 +59,7 @@ namespace MatrixMasterPlugin.PropertiesView
          AcquirePPICommandButton.SetBinding(Button.CommandParameterProperty, environmentBinding);
 
          // The expander is shown if the ppi parameter is Public or the acquire button is visible.
-         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState == Common.Enums.VisibilityState.Enabled ||
+         if ((environment != null && (environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState == Common.Enums.VisibilityState.Enabled) ||
              AcquirePPICommandButton.Visibility == Visibility.Visible)
             PPIExpander.Visibility = Visibility.Visible;
          else
@@ -68,7 +68,7 @@ namespace MatrixMasterPlugin.PropertiesView
          // This must stay after the expander check: it changes a Public ppi to ReadOnly, which
          // would otherwise hide the expander whenever the button is hidden. A Hidden ppi is left
          // Hidden.
-         if ((environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState != Common.Enums.VisibilityState.Not_visible)
+         if (environment != null && (environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState != Common.Enums.VisibilityState.Not_visible)
          (environment["ppi"] as Common.Interfaces.DomainObjects.IParam).VisibilityState = Common.Enums.VisibilityState.Disabled;
          
          Unloaded += OnPvUnloaded;
