@@ -173,7 +173,7 @@ namespace Managers
                     return false;
                 }
 
-                if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
+                if (CurrentUser == null || !user1StrongerThanUser2(CurrentUser.Type, user.Type))
                 {
                     _diagnostics.Logger.log(logLevels.Verbose, "No rights to change user without password.");
                     return false;
@@ -195,7 +195,7 @@ namespace Managers
 
                 if (user != CurrentUser)
                 {
-                    return user1StrongerThanUser2(CurrentUser.Type, user.Type);
+                    return CurrentUser != null && user1StrongerThanUser2(CurrentUser.Type, user.Type);
                 }
 
                 return true;
@@ -214,7 +214,7 @@ namespace Managers
                 if (user != CurrentUser)
                 {
                     //Rights must be higher.
-                    if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
+                    if (CurrentUser == null || !user1StrongerThanUser2(CurrentUser.Type, user.Type))
                     {
                         _diagnostics.Logger.log(logLevels.Verbose, "No rights to change password.");
                         return false;
@@ -258,7 +258,7 @@ namespace Managers
                 if (user != CurrentUser)
                 {
                     //Rights must be higher.
-                    if (!user1StrongerThanUser2(CurrentUser.Type, user.Type))
+                    if (CurrentUser == null || !user1StrongerThanUser2(CurrentUser.Type, user.Type))
                     {
                         _diagnostics.Logger.log(logLevels.Verbose, "No rights to enable or disable password.");
                         return false;

@@ -353,5 +353,22 @@ namespace IVS.Tests.Managers
             Assert.True(_managers.UserManager.ChangeCurrentUser(User(UserClassTypesEnum.InstallerBasic), "s3cret"));
             Assert.False(_managers.UserManager.ChangeCurrentUser(User(UserClassTypesEnum.InstallerBasic), administrator.Username));
         }
+
+        [Fact]
+        public void UserManager_BeforeAnyoneLogsIn_RefusesToChangeTheUserOrAPassword()
+        {
+            _managers.Dispose();
+            _managers = CreateManagers();
+            UserManager users = _managers.UserManager;
+            IUser operatorUser = User(UserClassTypesEnum.Monitor);
+
+            Assert.False(users.ChangeCurrentUserNoPasswordRequired(operatorUser));
+            Assert.False(users.CanChangePasswordForUser(operatorUser));
+            Assert.False(users.ChangePasswordForUser(operatorUser, "s3cret"));
+            Assert.False(users.EnableDisablePasswordForUser(operatorUser, false));
+
+            Assert.Null(users.CurrentUser);
+            Assert.True(users.ChangeCurrentUser(operatorUser, operatorUser.Username));
+        }
     }
 }
