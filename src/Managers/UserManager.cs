@@ -242,7 +242,7 @@ namespace Managers
                     return false;
                 }
 
-                return user1StrongerThanUser2(user.Type, user.Type);
+                return user == CurrentUser || (CurrentUser != null && user1StrongerThanUser2(CurrentUser.Type, user.Type));
             }
         }
 

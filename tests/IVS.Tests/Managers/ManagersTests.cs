@@ -16,6 +16,7 @@ using Common.Interfaces;
 using Common.Interfaces.Device;
 using DeviceStandIn;
 using UIController;
+using UIController.Commands.Menu.Options.UsersManagement;
 using Managers;
 using Managers.DeviceCommunicationInterface.Base;
 using Managers.Exceptions;
@@ -369,6 +370,23 @@ namespace IVS.Tests.Managers
 
             Assert.Null(users.CurrentUser);
             Assert.True(users.ChangeCurrentUser(operatorUser, operatorUser.Username));
+        }
+
+        /// <summary>
+        /// Options > Users Management's password toggle is enabled as EnableDisablePasswordForUser
+        /// allows it: for the logged-in user's own password, and for a weaker user's.
+        /// </summary>
+        [Fact]
+        public void UserManager_PasswordToggle_IsAllowedForTheOwnPassword_AndForAWeakerUsersOnly()
+        {
+            UserManager users = _managers.UserManager;
+            LogIn(UserClassTypesEnum.Monitor);
+            WithWindowManager(() => Assert.True(new EnabledPasswordCommand().CanExecute(null)));
+            Assert.False(users.CanEnableDisablePasswordForUser(User(UserClassTypesEnum.InstallerBasic)));
+
+            LogIn(UserClassTypesEnum.InstallerExpert);
+            Assert.True(users.CanEnableDisablePasswordForUser(users.CurrentUser));
+            Assert.True(users.CanEnableDisablePasswordForUser(User(UserClassTypesEnum.InstallerBasic)));
         }
     }
 }
