@@ -1,7 +1,11 @@
+using System;
 using System.IO;
+using System.Reflection;
+using BaseInterfaces;
 using BaseInterfaces.Enums;
 using Common.Enums;
 using Common.Interfaces.Device;
+using Common.Interfaces.DomainObjects;
 using DeviceStandIn;
 using Managers;
 using UIController.ViewModels.Popups;
@@ -71,6 +75,84 @@ namespace IVS.Tests.Managers
 
                 Assert.Equal("IL-9", popup.SelectedIlluminator);
                 Assert.Same(synchronization.UserDevice.CurrentUserIlluminator, popup.DeviceIlluminator);
+            });
+        }
+
+        /// <summary>
+        /// The stand-in serves (to the master and its slaves) the environment schema with its
+        /// device name and ppi, in that order, flagged as needing the reset given.
+        /// </summary>
+        private void ServeEnvironmentSchemaWithResets(string needReset)
+        {
+            string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "EnvironmentSchema.xsd"));
+            foreach (string name in new[] { "deviceName", "ppi" })
+            {
+                schema = schema.Replace("<solverel:translationid value=\"" + name + "\"/>",
+                    "<solverel:translationid value=\"" + name + "\"/><solverel:needreset value=\"" + needReset + "\"/>");
+            }
+            File.WriteAllText(Path.Combine(_folder, "Configuration", "StandIn_M100", "EnvironmentSchema.xsd"), schema);
+        }
+
+        /// <summary>
+        /// In the popup's view, loaded: the device name edited and set back.
+        /// </summary>
+        private static void EditNameAndSetItBack(object popup, IParamTool<string, object> environment)
+        {
+            popup.GetType().GetMethod("ViewLoadStateChanged").Invoke(popup, new object[] { true });
+            var deviceName = (IParam<string>)environment["deviceName"];
+            string name = deviceName.Value;
+            deviceName.Value = name + "2";
+            deviceName.Value = name;
+        }
+
+        /// <summary>
+        /// What OK asks of the popup: whether its environment's changes need the reset.
+        /// </summary>
+        private static bool NeedsReset(object popup, string check, IParamTool<string, object> environment)
+        {
+            return (bool)popup.GetType().GetMethod(check, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { environment.Values });
+        }
+
+        /// <summary>
+        /// A reset parameter set back to its value needs no restart, nor does it hide a later one
+        /// that changed: the device (or the interface) still has to restart.
+        /// </summary>
+        [Theory]
+        [InlineData("Device", "RecursionCheckChangesIfNeedReset")]
+        public void SlaveEnvironmentPopup_AResetParameterSetBack_DoesNotHideAnotherThatChanged(string needReset, string check)
+        {
+            ServeEnvironmentSchemaWithResets(needReset);
+            DeviceHandler device;
+            SynchronizationManager synchronization = MasterSessionOfTwoNetworkSlaves(EnumOpModeType.PhaseMode, EnumClusterOperatingMode.Synchronized, out device);
+            WithWindowManager(() =>
+            {
+                var popup = new SlaveEnvironmentWindowViewModel(Slave(synchronization, "2").Theorical.ClusterIdentifier);
+                var environment = (IParamTool<string, object>)popup.Environment;
+                EditNameAndSetItBack(popup, environment);
+                Assert.False(NeedsReset(popup, check, environment));
+
+                ((IParam<int>)environment["ppi"]).Value += 100;
+                Assert.True(NeedsReset(popup, check, environment));
+                popup.CancelCommand.Execute(null);
+            });
+        }
+
+        [Theory]
+        [InlineData("Device", "RecursionCheckChangesIfNeedReset")]
+        public void EnvironmentPopup_AResetParameterSetBack_DoesNotHideAnotherThatChanged(string needReset, string check)
+        {
+            ServeEnvironmentSchemaWithResets(needReset);
+            Connect();
+            WithWindowManager(() =>
+            {
+                var popup = new EnvironmentWindowViewModel(null);
+                var environment = (IParamTool<string, object>)popup.Environment;
+                EditNameAndSetItBack(popup, environment);
+                Assert.False(NeedsReset(popup, check, environment));
+
+                ((IParam<int>)environment["ppi"]).Value += 100;
+                Assert.True(NeedsReset(popup, check, environment));
+                popup.CancelCommand.Execute(null);
             });
         }
     }

@@ -324,9 +324,9 @@ namespace UIController.ViewModels.Popups
         public IIVSIlluminator DeviceIlluminator { get; set; }
 
         /// <summary>
-        /// Returns the result of the first parameter that is both flagged Ivs and recorded as
-        /// changed. Later parameters are not checked, so a value changed and then changed back can
-        /// hide a later real change. Types other than string, int, double and bool are skipped.
+        /// Returns true at the first parameter that is flagged Ivs, recorded as changed and differs
+        /// from the snapshot; a value changed and then changed back is passed over. Types other
+        /// than string, int, double and bool are skipped.
         /// </summary>
         private bool RecursionCheckChangesIfNeedReset(ICollection<object> collection)
         {
@@ -335,21 +335,21 @@ namespace UIController.ViewModels.Popups
                 if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Device && _changedNeedResetParamList.Contains((obj as XmlElement).Name))
                 {
                     IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.Device);
-                    if (obj is IParam<string>)
+                    if (obj is IParam<string> && !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value))
                     {
-                        return !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value);
+                        return true;
                     }
-                    if (obj is IParam<int>)
+                    if (obj is IParam<int> && !(obj as IParam<int>).Value.Equals((compareObject as IParam<int>).Value))
                     {
-                        return !(obj as IParam<int>).Value.Equals((compareObject as IParam<int>).Value);
+                        return true;
                     }
-                    if (obj is IParam<double>)
+                    if (obj is IParam<double> && !(obj as IParam<double>).Value.Equals((compareObject as IParam<double>).Value))
                     {
-                        return !(obj as IParam<double>).Value.Equals((compareObject as IParam<double>).Value);
+                        return true;
                     }
-                    if (obj is IParam<bool>)
+                    if (obj is IParam<bool> && !(obj as IParam<bool>).Value.Equals((compareObject as IParam<bool>).Value))
                     {
-                        return !(obj as IParam<bool>).Value.Equals((compareObject as IParam<bool>).Value);
+                        return true;
                     }
                     continue;
                 }

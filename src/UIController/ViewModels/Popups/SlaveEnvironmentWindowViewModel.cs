@@ -449,9 +449,9 @@ namespace UIController.ViewModels.Popups
         }
 
         /// <summary>
-        /// Depth-first over the domain tree. The first recorded cold-reset parameter found decides
-        /// the result, so a parameter that changed and was then changed back returns false here and
-        /// stops the search. Only string, int, double and bool values are compared.
+        /// Depth-first over the domain tree. True at the first recorded cold-reset parameter whose
+        /// value differs from the copy; one that changed and was then changed back is passed over.
+        /// Only string, int, double and bool values are compared.
         /// </summary>
         private bool RecursionCheckChangesIfNeedReset(ICollection<object> collection)
         {
@@ -464,21 +464,21 @@ namespace UIController.ViewModels.Popups
                     // match throws when its value is read.
                     var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.Device);
 
-                    if (item is IParam<string>)
+                    if (item is IParam<string> && !(item as IParam<string>).Value.Equals((itemCopy as IParam<string>).Value))
                     {
-                        return !(item as IParam<string>).Value.Equals((itemCopy as IParam<string>).Value);
+                        return true;
                     }
-                    if (item is IParam<int>)
+                    if (item is IParam<int> && !(item as IParam<int>).Value.Equals((itemCopy as IParam<int>).Value))
                     {
-                        return !(item as IParam<int>).Value.Equals((itemCopy as IParam<int>).Value);
+                        return true;
                     }
-                    if (item is IParam<double>)
+                    if (item is IParam<double> && !(item as IParam<double>).Value.Equals((itemCopy as IParam<double>).Value))
                     {
-                        return !(item as IParam<double>).Value.Equals((itemCopy as IParam<double>).Value);
+                        return true;
                     }
-                    if (item is IParam<bool>)
+                    if (item is IParam<bool> && !(item as IParam<bool>).Value.Equals((itemCopy as IParam<bool>).Value))
                     {
-                        return !(item as IParam<bool>).Value.Equals((itemCopy as IParam<bool>).Value);
+                        return true;
                     }
                 }
                 else if (item is IDomainObject)
