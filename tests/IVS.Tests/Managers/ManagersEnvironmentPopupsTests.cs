@@ -119,6 +119,7 @@ namespace IVS.Tests.Managers
         /// </summary>
         [Theory]
         [InlineData("Device", "RecursionCheckChangesIfNeedReset")]
+        [InlineData("Gui", "RecursionCheckChangesIfNeedGuiReset")]
         public void SlaveEnvironmentPopup_AResetParameterSetBack_DoesNotHideAnotherThatChanged(string needReset, string check)
         {
             ServeEnvironmentSchemaWithResets(needReset);
@@ -139,6 +140,7 @@ namespace IVS.Tests.Managers
 
         [Theory]
         [InlineData("Device", "RecursionCheckChangesIfNeedReset")]
+        [InlineData("Gui", "RecursionCheckChangesIfNeedGuiReset")]
         public void EnvironmentPopup_AResetParameterSetBack_DoesNotHideAnotherThatChanged(string needReset, string check)
         {
             ServeEnvironmentSchemaWithResets(needReset);

@@ -372,21 +372,21 @@ namespace UIController.ViewModels.Popups
                 if (obj is IParam && (obj as IParam).NeedReset == BaseInterfaces.Enums.NeedResetEnum.Gui && _changedNeedGUIResetParamList.Contains((obj as XmlElement).Name))
                 {
                     IParam compareObject = RecoursiveFindParamByXmlName((obj as XmlElement).Name, ((IParamTool<string, object>)_enviromentCopy).Values, BaseInterfaces.Enums.NeedResetEnum.Gui);
-                    if (obj is IParam<string>)
+                    if (obj is IParam<string> && !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value))
                     {
-                        return !(obj as IParam<string>).Value.Equals((compareObject as IParam<string>).Value);
+                        return true;
                     }
-                    if (obj is IParam<int>)
+                    if (obj is IParam<int> && !(obj as IParam<int>).Value.Equals((compareObject as IParam<int>).Value))
                     {
-                        return !(obj as IParam<int>).Value.Equals((compareObject as IParam<int>).Value);
+                        return true;
                     }
-                    if (obj is IParam<double>)
+                    if (obj is IParam<double> && !(obj as IParam<double>).Value.Equals((compareObject as IParam<double>).Value))
                     {
-                        return !(obj as IParam<double>).Value.Equals((compareObject as IParam<double>).Value);
+                        return true;
                     }
-                    if (obj is IParam<bool>)
+                    if (obj is IParam<bool> && !(obj as IParam<bool>).Value.Equals((compareObject as IParam<bool>).Value))
                     {
-                        return !(obj as IParam<bool>).Value.Equals((compareObject as IParam<bool>).Value);
+                        return true;
                     }
                     continue;
                 }

@@ -504,21 +504,21 @@ namespace UIController.ViewModels.Popups
                 {
                     var itemCopy = RecoursiveFindParamByXmlName((item as XmlElement).Name, _enviromentCopy.Values, NeedResetEnum.Gui);
 
-                    if (item is IParam<string>)
+                    if (item is IParam<string> && !(item as IParam<string>).Value.Equals((itemCopy as IParam<string>).Value))
                     {
-                        return !(item as IParam<string>).Value.Equals((itemCopy as IParam<string>).Value);
+                        return true;
                     }
-                    if (item is IParam<int>)
+                    if (item is IParam<int> && !(item as IParam<int>).Value.Equals((itemCopy as IParam<int>).Value))
                     {
-                        return !(item as IParam<int>).Value.Equals((itemCopy as IParam<int>).Value);
+                        return true;
                     }
-                    if (item is IParam<double>)
+                    if (item is IParam<double> && !(item as IParam<double>).Value.Equals((itemCopy as IParam<double>).Value))
                     {
-                        return !(item as IParam<double>).Value.Equals((itemCopy as IParam<double>).Value);
+                        return true;
                     }
-                    if (item is IParam<bool>)
+                    if (item is IParam<bool> && !(item as IParam<bool>).Value.Equals((itemCopy as IParam<bool>).Value))
                     {
-                        return !(item as IParam<bool>).Value.Equals((itemCopy as IParam<bool>).Value);
+                        return true;
                     }
                 }
                 else if (item is IDomainObject)
