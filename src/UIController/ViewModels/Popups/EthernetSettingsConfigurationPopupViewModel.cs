@@ -207,12 +207,14 @@ namespace UIController.ViewModels.Popups
             try
             {
                 // The device is identified by serial number, MAC address and its current address.
-                // Empty or invalid gateway or DNS text throws here and ends up in the failure
-                // message.
+                // A gateway or DNS the device has not configured (empty) is sent empty; invalid
+                // text throws here and ends up in the failure message.
                 WindowManager.Instance.UIControllerComponent.Managers.DiscoveryManager.ChangeDeviceIP(
                     serialNumber, physicalAddress, IPAddress.Parse(standaloneAddress), DhcpFlag,
                     IPAddress.Parse(IpAddress), IPAddress.Parse(SubnetMaskAddress),
-                    IPAddress.Parse(GatewayAddress), IPAddress.Parse(Dns1Address), IPAddress.Parse(Dns2Address));
+                    string.IsNullOrEmpty(GatewayAddress) ? null : IPAddress.Parse(GatewayAddress),
+                    string.IsNullOrEmpty(Dns1Address) ? null : IPAddress.Parse(Dns1Address),
+                    string.IsNullOrEmpty(Dns2Address) ? null : IPAddress.Parse(Dns2Address));
             }
             catch (Exception e)
             {
