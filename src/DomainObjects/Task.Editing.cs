@@ -349,9 +349,9 @@ namespace DomainObjects
         {
             IsEnabledParamChangedNotification = false;
             DiagnosticMessage diagMessage = null;
-            // Nothing is added at MaxOccurs and null is returned. The atomic change event still
-            // fires. Notification stays disabled in that branch because it is re-enabled only
-            // inside the if.
+            // Nothing is added at MaxOccurs and null is returned. The atomic change event is then
+            // called while notification is still disabled, so nothing is announced; notification
+            // is re-enabled after it.
             if (OutputDataFormat.DiagnosticMessages.Count < (OutputDataFormat.DiagnosticMessages as SerializableObservableCollection<IDiagnosticMessageType>).MaxOccurs)
             {
                 diagMessage = new DiagnosticMessage(this.OwnerDocument as IExtendedXmlDocument, this._baseSchema);
@@ -370,6 +370,7 @@ namespace DomainObjects
             }
 
             InvokeAtomicChangeEvent();
+            IsEnabledParamChangedNotification = true;
 
             return diagMessage;
         }

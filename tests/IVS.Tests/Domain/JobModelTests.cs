@@ -277,5 +277,38 @@ namespace IVS.Tests.Domain
             Assert.Empty(expression.ResultElementTypes);
             Assert.Equal("", expression.Expression);
         }
+
+        /// <summary>
+        /// A diagnostic message asked for when the device's schema allows no more (the
+        /// configuration view then shows its MaxOccurs warning): the task still reports the user's
+        /// later edits.
+        /// </summary>
+        [Fact]
+        public void DiagnosticMessageRefusedAtItsLimit_TheTaskStillReportsEdits()
+        {
+            string schemaText;
+            var assembly = typeof(Job).Assembly;
+            using (var reader = new StreamReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Resources.JobSchema.xsd")))
+            {
+                schemaText = reader.ReadToEnd();
+            }
+            const string unbounded = "name=\"diagnosticmessage\" type=\"diagnosticMessageType\" minOccurs=\"0\" maxOccurs=\"unbounded\"";
+            Assert.Contains(unbounded, schemaText);
+            var schema = XmlUtilities.GetSchemaFromStream(new MemoryStream(Encoding.UTF8.GetBytes(schemaText.Replace(unbounded, unbounded.Replace("unbounded", "1")))));
+            IJobBase job = DomainFixture.Manager(schema).GetJobInstance();
+            Assert.True(job.Parse(new MemoryStream(TestJob.DefaultXml())));
+            var task = (Task)job.Task;
+            while (task.OutputDataFormat.DiagnosticMessages.Count < 1)
+            {
+                Assert.NotNull(task.AddNewMessage());
+            }
+            Assert.Null(task.AddNewMessage());
+            var changed = new List<string>();
+            task.ParamChangedEvent += (name, owner) => changed.Add(name);
+
+            Exposure(job).Value = 800;
+
+            Assert.NotEmpty(changed);
+        }
     }
 }
