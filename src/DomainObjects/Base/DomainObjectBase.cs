@@ -1051,6 +1051,7 @@ namespace DomainObjects.Base
 			if (!(item as DomainObjectBase).ValidateInputXml(element))
 			{
 				this.log(logLevels.Error, VALIDATION_ERROR_LOG_MESSAGE, GetType().Name, GetElementName());
+				(item as DomainObjectBase).IsEnabledParamChangedNotification = true;
 				return false;
 			}
 			GetItemAttributes(item, element);

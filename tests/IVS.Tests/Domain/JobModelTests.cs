@@ -279,6 +279,24 @@ namespace IVS.Tests.Domain
         }
 
         /// <summary>
+        /// An environment file that holds another element is not read into the environment; the
+        /// environment still reports the user's later edits.
+        /// </summary>
+        [Fact]
+        public void EnvironmentNotReadFromAnotherFile_StillReportsEdits()
+        {
+            string templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            var environment = (PluginCurrentModelEnvironmentSettings)DomainFixture.Manager("EnvironmentSchema.xsd").GetEnvironmentInstance();
+            environment.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(templates, "HardwareInfo.xml"))));
+            var changed = new List<string>();
+            environment.ParamChangedEvent += (name, owner) => changed.Add(name);
+
+            environment.DeviceName = "Line 2";
+
+            Assert.NotEmpty(changed);
+        }
+
+        /// <summary>
         /// A diagnostic message asked for when the device's schema allows no more (the
         /// configuration view then shows its MaxOccurs warning): the task still reports the user's
         /// later edits.
