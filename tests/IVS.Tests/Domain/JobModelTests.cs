@@ -8,6 +8,7 @@ using Common.Interfaces.DomainObjects;
 using Common.Interfaces.Job.Base;
 using DomainObjects;
 using DomainObjects.PluginObjects;
+using DomainObjects.PluginObjects.OutputDataformat;
 using DomainObjects.PluginObjects.PassthroughChannels;
 using DomainObjects.PluginObjects.ResultAnalys;
 using Managers;
@@ -140,6 +141,27 @@ namespace IVS.Tests.Domain
             Assert.NotSame(added.ImageAcquisitionRecipe, task.Att.ImageAcquisitionSettings.ImageAcquisitionRecipes.Single());
             Assert.NotSame(added, task.Att.AbstractTaskTree.IarTreeItems.Single());
             task.Dispose();
+        }
+
+        /// <summary>
+        /// A protocol index field of a message (as the fields editor adds one) let go of: the
+        /// task's protocol indexes stay, in the saved job too.
+        /// </summary>
+        [Fact]
+        public void ProtocolIndexFieldLetGo_LeavesTheTasksProtocolIndexes()
+        {
+            IJobBase job = Load(TestJob.DefaultXml());
+            var task = (Task)job.Task;
+            Assert.NotNull(task.AddChannel("udpclientchannel"));
+            Assert.True(task.AddProtocolIndex());
+            var field = task.OutputDataFormat.OutputMessages.First().GetMessageField();
+            field.FieldType.FieldTypeElementName = "protocolindexfieldtype";
+            var protocolIndexField = (ProtocolIndexFieldType)field.FieldType.Item;
+
+            protocolIndexField.Dispose();
+
+            Assert.Single(task.ProtocolIndexChannels);
+            Assert.Single(((Task)Load(Save(job)).Task).ProtocolIndexChannels);
         }
 
         [Fact]

@@ -337,8 +337,8 @@ namespace DomainObjects.PluginObjects.OutputDataformat
         }
 
         /// <summary>
-        /// Unhooks every handler this instance attached and empties the shared protocol index list.
-        /// Other holders of the task's list see it emptied too.
+        /// Unhooks every handler this instance attached. The protocol index list is the task's
+        /// own, so it is left as it is.
         /// </summary>
         public void Dispose()
         {
@@ -347,7 +347,6 @@ namespace DomainObjects.PluginObjects.OutputDataformat
                 protocolIndexChannel.SelectedChannelChanged -= ProtocolIndexChannelOnSelectedChannelChanged;
             }
             ((INotifyCollectionChanged)_protocolIndexChannels).CollectionChanged -= ChannelsCollectionChanged;
-            _protocolIndexChannels.Clear();
             if (_channelsContext != null)
             {
                 _channelsContext.CollectionChanged -= ChannelsCollectionChanged;
