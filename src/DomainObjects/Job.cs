@@ -269,7 +269,7 @@ namespace DomainObjects
             catch (System.Exception ex)
             {
                 // Load errors are logged and reported as false, not thrown.
-                log(ApplicationDiagnostics.logLevels.Information, string.Format("Xml document not valid: " + ex.ToString()));
+                log(ApplicationDiagnostics.logLevels.Information, "Xml document not valid: {0}", ex);
                 return false;
             }
 

@@ -1561,7 +1561,7 @@ namespace DomainObjects.Base
 		/// <param name="args">The args<see cref="object[]"/></param>
 		protected void log(logLevels level, string format, params object[] args)
 		{
-			ExtendedXmlElement.Diagnostic.Logger.log(level, string.Format(format, args));
+			ExtendedXmlElement.Diagnostic.Logger.log(level, format, args);
 		}
 
 		/// <summary>

@@ -342,7 +342,7 @@ namespace DomainObjects.PluginObjects
             }
             catch (Exception e)
             {
-                log(logLevels.Error, e.ToString());
+                log(logLevels.Error, "{0}", e);
                 return false;
             }               
 

@@ -107,7 +107,7 @@ namespace DomainObjects.PluginObjects
 			}
 			catch (Exception e)
 			{
-				this.log(ApplicationDiagnostics.logLevels.Error, e.ToString());
+				this.log(ApplicationDiagnostics.logLevels.Error, "{0}", e);
 				return false;
 			}
 

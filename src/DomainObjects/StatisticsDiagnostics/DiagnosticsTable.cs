@@ -74,8 +74,8 @@ namespace DomainObjects.StatisticsDiagnostics
             {
                 this.log(
                     ApplicationDiagnostics.logLevels.Error,
-                    string.Format("Xml document not valid: {0}", ex),
-                    new object[0]);
+                    "Xml document not valid: {0}",
+                    new object[] { ex });
 
                 return false;
             }

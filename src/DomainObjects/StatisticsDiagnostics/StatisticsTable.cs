@@ -68,7 +68,7 @@ namespace DomainObjects.StatisticsDiagnostics
             }
             catch (Exception ex)
             {
-                log(logLevels.Error, string.Format("Xml document not valid: " + ex.ToString(), new object[] { }), new object[] { });
+                log(logLevels.Error, "Xml document not valid: {0}", new object[] { ex });
                 return false;
             }
 

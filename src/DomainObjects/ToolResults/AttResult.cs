@@ -187,7 +187,7 @@ namespace DomainObjects.ToolResults
             {
                 // A malformed stream is logged and reported as false instead of being thrown to
                 // the caller.
-                log(logLevels.Error, "Xml document not valid " + ex);
+                log(logLevels.Error, "Xml document not valid {0}", ex);
                 return false;
             }
 

@@ -301,6 +301,21 @@ namespace IVS.Tests.Domain
         }
 
         /// <summary>
+        /// A job, hardware info, environment or results file broken on a curly brace: the load
+        /// error names the brace, and the file is refused (logged), not thrown out of the parse.
+        /// </summary>
+        [Fact]
+        public void FilesBrokenOnACurlyBrace_AreRefused()
+        {
+            Func<string, MemoryStream> broken = root => new MemoryStream(Encoding.UTF8.GetBytes("<" + root + "><{value>"));
+
+            Assert.False(_manager.GetJobInstance().Parse(broken("job")));
+            Assert.False(DomainFixture.Manager("HardwareInfoSchema.xsd").GetHardwareInfoInstance().Parse(broken("hardwareinfo")));
+            Assert.False(DomainFixture.Manager("EnvironmentSchema.xsd").GetEnvironmentInstance().Parse(broken("Environment")));
+            Assert.False(((Common.Interfaces.IParsable)DomainFixture.Manager("ResultsSchema.xsd").GetAttResultsInstance()).Parse(broken("attresult")));
+        }
+
+        /// <summary>
         /// An environment file that holds another element is not read into the environment; the
         /// environment still reports the user's later edits.
         /// </summary>

@@ -126,5 +126,19 @@ namespace IVS.Tests.Domain
 
             Assert.False(((IParsable)table).Parse(Stream("<statisticstable><statisticentry>")));
         }
+
+        /// <summary>
+        /// A table whose XML breaks on a curly brace: the load error names the brace, and the table
+        /// is still refused (logged), not thrown out of the parse.
+        /// </summary>
+        [Fact]
+        public void TableBrokenOnACurlyBrace_IsRefused()
+        {
+            var statistics = DomainFixture.Manager("StatisticsSchema.xsd").GetStatisticsTableInstance();
+            var diagnostics = DomainFixture.Manager("DiagnosticsSchema.xsd").GetDiagnosticsTableInstance();
+
+            Assert.False(((IParsable)statistics).Parse(Stream("<statisticstable><{statisticentry>")));
+            Assert.False(((IParsable)diagnostics).Parse(Stream("<diagnosticstable><{diagnosticentry>")));
+        }
     }
 }
