@@ -154,12 +154,12 @@ namespace DomainObjects.PluginObjects.ToolSuccessConditions
             // stays false.
             foreach (var param in (_params.Values))
             {
-                // Params whose VisibilityState is Member are skipped; non-IParam entries such as
-                // plain collections are always examined.
+                // Hidden (Not_visible) params are skipped; non-IParam entries such as plain
+                // collections are always examined.
                 if (!(param is IParam) || (param as IParam).VisibilityState != VisibilityState.Not_visible)
                 {
-                    // A collection holding any Member-visible item is skipped whole, so its
-                    // contents never turn the filter on.
+                    // A collection holding any hidden item is skipped whole, so its contents never
+                    // turn the filter on.
                     if (param is ObservableCollection<IParam<string>> && ((param as ObservableCollection<IParam<string>>).Any(strParam => strParam.VisibilityState == VisibilityState.Not_visible)))
                     {
                         continue;
