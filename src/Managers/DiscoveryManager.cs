@@ -618,6 +618,12 @@ namespace Managers
             if (!checkResponse(dataReceived, out type, out serial, out seqNumber, out numberOfFragments, out bodyIndex))
             {
                 _diagnostics.Logger.log(logLevels.Error, "Cannot parse response.");
+                try
+                {
+                    dc.UDPClient.BeginReceive(new AsyncCallback(receiveCallback), new CallbackInformation() { Client = dc });
+                }
+                catch (Exception)
+                {}
                 return;
             }
 

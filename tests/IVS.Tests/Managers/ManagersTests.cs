@@ -5,7 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using ApplicationDiagnostics;
@@ -182,6 +184,56 @@ namespace IVS.Tests.Managers
             Assert.Equal("M100", device.ModelName);
             Assert.Equal("StandIn", device.FamilyName);
             Assert.Equal(enumDeviceRoleReduced.Standalone, device.DeviceRoleReduced);
+        }
+
+        /// <summary>
+        /// A datagram of another protocol reaches the program's discovery port ahead of the
+        /// device's answer: the answer is still heard.
+        /// </summary>
+        [Fact]
+        public void Discovery_AnAnswerAfterADatagramOfAnotherProtocol_IsStillHeard()
+        {
+            // On the devices' port, a sender that answers each request with a datagram of its own
+            // and then with the device's answer.
+            var responder = new DiscoveryResponder(_device, false, 0);
+            MethodInfo findResponse = typeof(DiscoveryResponder).GetMethod("findResponse", BindingFlags.NonPublic | BindingFlags.Instance);
+            var front = new UdpClient(new IPEndPoint(IPAddress.Loopback, DiscoveryResponder.DEVICES_PORT));
+            var answering = new Thread(() =>
+            {
+                while (true)
+                {
+                    var sender = new IPEndPoint(IPAddress.Any, 0);
+                    try
+                    {
+                        front.Receive(ref sender);
+                        byte[] other = Encoding.UTF8.GetBytes("HELLO");
+                        front.Send(other, other.Length, sender);
+                        Thread.Sleep(200);
+                        byte[] answer = Encoding.UTF8.GetBytes((string)findResponse.Invoke(responder, null));
+                        front.Send(answer, answer.Length, sender);
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true };
+            answering.Start();
+            IList<IIVSDevice> found = null;
+            Action<IList<IIVSDevice>> onFound = devices => found = devices;
+            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += onFound;
+            try
+            {
+                _managers.DiscoveryManager.SendDiscoveryMessage();
+            }
+            finally
+            {
+                _managers.DiscoveryManager.OnlineDeviceModelsListUpdated -= onFound;
+                front.Client.Close();
+                responder.Stop();
+            }
+
+            Assert.Contains(found, device => device.SerialNumber == SERIAL);
         }
 
         [Fact]
