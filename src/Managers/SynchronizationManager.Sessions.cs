@@ -338,7 +338,11 @@ namespace Managers
                             break;
                         }
                     }
-                    // When no job is flagged as default, null is passed on here.
+                    if (defaultJobListItem == null)
+                    {
+                        this._diagnostics.Logger.log(logLevels.Error, "Default job does not exist.");
+                        throw new Exceptions.DeviceConnectionException(global::Managers.Enums.DeviceConnectionResultEnum.Failed);
+                    }
                     this.StartConfigurationSessionOnJob(defaultJobListItem, false, out jobInformation, out startRecipe);
                     if (jobInformation.EnvironmentRelatedChanges.SomethingChanged)
                     {

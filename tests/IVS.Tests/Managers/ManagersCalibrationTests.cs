@@ -9,6 +9,8 @@ using System.Windows.Media.Imaging;
 using System.Xml;
 using BaseInterfaces;
 using Managers;
+using Managers.Devices;
+using Managers.Exceptions;
 using Managers.LiquidLensRecalibration;
 using Managers.PackTrack;
 using Xunit;
@@ -112,6 +114,25 @@ namespace IVS.Tests.Managers
             Assert.True(lql.IsPermanentLqlCorrectionTablePresent);
             lql.ClearPermanentLqlCorrectionTable();
             Assert.False(lql.IsPermanentLqlCorrectionTablePresent);
+        }
+
+        /// <summary>
+        /// The automatic recalibration on a device that lists none of its jobs as the default one
+        /// fails before a session is opened.
+        /// </summary>
+        [Fact]
+        public void LiquidLensRecalibration_Automatic_WithNoDefaultJobListed_FailsWithoutASession()
+        {
+            SynchronizationManager synchronization = Connect();
+            foreach (JobListItem item in synchronization.UserDevice.JobsList)
+            {
+                item.IsDefault = false;
+            }
+            ISynchronizationInformationExtended information;
+            IImageAcquisitionRecipeBase recipe;
+
+            Assert.Throws<DeviceConnectionException>(() => synchronization.StartLQLRecalibrationConfigurationSessionWithJob(null, out information, out recipe));
+            Assert.Null(synchronization.UserDevice.SessionType);
         }
 
         /// <summary>
