@@ -143,6 +143,7 @@ namespace Managers
                                 catch (Exception ex)
                                 {
                                     _diagnostics.Logger.log(logLevels.Error, ex.ToString());
+                                    NeedSendFullJobNew = true;
                                     return;
                                 }
                             }
@@ -155,6 +156,7 @@ namespace Managers
                                 catch (Exception ex)
                                 {
                                     _diagnostics.Logger.log(logLevels.Error, ex.ToString());
+                                    NeedSendFullJobNew = true;
                                     return;
                                 }
                             }
