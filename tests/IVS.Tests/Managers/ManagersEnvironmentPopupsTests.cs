@@ -94,23 +94,22 @@ namespace IVS.Tests.Managers
         }
 
         /// <summary>
-        /// In the popup's view, loaded: the device name edited and set back.
+        /// In the popup's view, loaded, what OK asks of the popup (whether its environment's
+        /// changes need the reset): not after the device name is edited and set back, but once
+        /// the ppi changes after it.
         /// </summary>
-        private static void EditNameAndSetItBack(object popup, IParamTool<string, object> environment)
+        private static void AssertASetBackParameterHidesNoChange(object popup, string check, IParamTool<string, object> environment)
         {
             popup.GetType().GetMethod("ViewLoadStateChanged").Invoke(popup, new object[] { true });
             var deviceName = (IParam<string>)environment["deviceName"];
             string name = deviceName.Value;
             deviceName.Value = name + "2";
             deviceName.Value = name;
-        }
+            MethodInfo needsReset = popup.GetType().GetMethod(check, BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.False((bool)needsReset.Invoke(popup, new object[] { environment.Values }));
 
-        /// <summary>
-        /// What OK asks of the popup: whether its environment's changes need the reset.
-        /// </summary>
-        private static bool NeedsReset(object popup, string check, IParamTool<string, object> environment)
-        {
-            return (bool)popup.GetType().GetMethod(check, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { environment.Values });
+            ((IParam<int>)environment["ppi"]).Value += 100;
+            Assert.True((bool)needsReset.Invoke(popup, new object[] { environment.Values }));
         }
 
         /// <summary>
@@ -129,11 +128,7 @@ namespace IVS.Tests.Managers
             {
                 var popup = new SlaveEnvironmentWindowViewModel(Slave(synchronization, "2").Theorical.ClusterIdentifier);
                 var environment = (IParamTool<string, object>)popup.Environment;
-                EditNameAndSetItBack(popup, environment);
-                Assert.False(NeedsReset(popup, check, environment));
-
-                ((IParam<int>)environment["ppi"]).Value += 100;
-                Assert.True(NeedsReset(popup, check, environment));
+                AssertASetBackParameterHidesNoChange(popup, check, environment);
                 popup.CancelCommand.Execute(null);
             });
         }
@@ -149,11 +144,7 @@ namespace IVS.Tests.Managers
             {
                 var popup = new EnvironmentWindowViewModel(null);
                 var environment = (IParamTool<string, object>)popup.Environment;
-                EditNameAndSetItBack(popup, environment);
-                Assert.False(NeedsReset(popup, check, environment));
-
-                ((IParam<int>)environment["ppi"]).Value += 100;
-                Assert.True(NeedsReset(popup, check, environment));
+                AssertASetBackParameterHidesNoChange(popup, check, environment);
                 popup.CancelCommand.Execute(null);
             });
         }

@@ -161,6 +161,21 @@ namespace IVS.Tests.Managers
         {
             var responder = new DiscoveryResponder(device, false, DiscoveryResponder.DEVICES_PORT);
             responder.Start();
+            try
+            {
+                return SendDiscoveryMessage();
+            }
+            finally
+            {
+                responder.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The devices the program's discovery finds, whoever answers on the devices' port.
+        /// </summary>
+        private IList<IIVSDevice> SendDiscoveryMessage()
+        {
             IList<IIVSDevice> found = null;
             Action<IList<IIVSDevice>> onFound = devices => found = devices;
             _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += onFound;
@@ -171,7 +186,6 @@ namespace IVS.Tests.Managers
             finally
             {
                 _managers.DiscoveryManager.OnlineDeviceModelsListUpdated -= onFound;
-                responder.Stop();
             }
             return found;
         }
@@ -219,16 +233,13 @@ namespace IVS.Tests.Managers
                 }
             }) { IsBackground = true };
             answering.Start();
-            IList<IIVSDevice> found = null;
-            Action<IList<IIVSDevice>> onFound = devices => found = devices;
-            _managers.DiscoveryManager.OnlineDeviceModelsListUpdated += onFound;
+            IList<IIVSDevice> found;
             try
             {
-                _managers.DiscoveryManager.SendDiscoveryMessage();
+                found = SendDiscoveryMessage();
             }
             finally
             {
-                _managers.DiscoveryManager.OnlineDeviceModelsListUpdated -= onFound;
                 front.Client.Close();
                 responder.Stop();
             }
