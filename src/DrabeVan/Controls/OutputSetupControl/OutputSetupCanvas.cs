@@ -534,7 +534,7 @@ namespace DrabeVan.Controls.OutputSetupControl
         private void OutputTypeEventRemoved(object eventinstance, object source)
         {
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, 
-            (Action<object>)OnOutputTypeEventRemoved,eventinstance);
+            (Action<object, object>)OnOutputTypeEventRemoved,eventinstance,source);
         }
 
         private void OutputTypeEventAdded(object eventinstance, object source)
@@ -690,13 +690,12 @@ namespace DrabeVan.Controls.OutputSetupControl
         }
 
         /// <summary>
-        /// Unlike the added handler, this one finds the output through the current selection, not
-        /// through the event source. A removal for an output that is not selected leaves its line
-        /// on the canvas.
+        /// Like the added handler, this one finds the output through the event source, so a
+        /// removal for an output that is not selected also removes its line.
         /// </summary>
-        private void OnOutputTypeEventRemoved(object eventinstance)
+        private void OnOutputTypeEventRemoved(object eventinstance, object source)
         {
-            var selectedDesignerItem = ParamountItemsList.FirstOrDefault(s => s.DataContext == SelectedItem);
+            var selectedDesignerItem = ParamountItemsList.FirstOrDefault(s => s.DataContext == source);
             if (selectedDesignerItem != null)
             {
                 var sourceConnector = selectedDesignerItem.LeftConnector;
@@ -761,12 +760,13 @@ namespace DrabeVan.Controls.OutputSetupControl
                 var outputBusItem =
                     OutputBusItemsList.FirstOrDefault(
                         s =>
-                        s.DataContext == SelectedItem);
-                // For a bus, the line is removed from the inner item the user currently has
-                // selected. With no inner selection, nothing is removed.
-                if (outputBusItem != null && outputBusItem.SelectedItem != null)
+                        s.AllDesignerItems.Any(
+                            d =>
+                            d.DataContext == source));
+                // For a bus, the line is removed from the inner item of the source output.
+                if (outputBusItem != null)
                 {
-                        var selectedLeft = outputBusItem.SelectedItem;
+                        var selectedLeft = outputBusItem.AllDesignerItems.First(s => s.DataContext == source);
                         var sourceConnector = selectedLeft.LeftConnector;
                         Connector sinkConnector = null;
                     if (eventinstance is IEvent)
