@@ -82,6 +82,27 @@ namespace IVS.Tests.Managers
             });
         }
 
+        /// <summary>
+        /// Liquid lens recalibration on a device that lists only its running, unsaved job (no
+        /// factory job): that job is not offered, and unchecking automatic selects no job.
+        /// </summary>
+        [Fact]
+        public void RecalibrationPopup_OnlyTheTemporaryJobListed_UncheckingAutomaticSelectsNoJob()
+        {
+            var device = (global::DomainObjects.Devices.IVSDevice)Connect().UserDevice;
+            device.JobsList = device.JobsList.Where(item => !item.IsDefault).ToList().AsReadOnly();
+            WithWindowManager(() =>
+            {
+                var popup = new JobLisWindowViewModel(false, false, ConfigurationPopupType.StartRecalibration, null);
+                Assert.Empty(popup.JobsListNew);
+
+                popup.IsAutomaticChecked = false;
+
+                Assert.True(popup.IsEnableExistingFile);
+                Assert.Null(popup.JobListNewSelectedItem);
+            });
+        }
+
         [Fact]
         public void RamImagesBuffer_ALimit_NoLongerListsTheImagesItDeletes()
         {

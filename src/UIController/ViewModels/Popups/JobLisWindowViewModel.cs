@@ -306,8 +306,8 @@ namespace UIController.ViewModels.Popups
             set
             {
                 // The current job is preferred when it is in the list; otherwise the first job is
-                // used. First() throws on an empty list, and UserDevice is not null-checked here.
-                // The setter must therefore only be called with true while the list has items.
+                // used, and an empty list leaves nothing selected. UserDevice is not null-checked
+                // here, as the constructor has already read it.
                 if (value)
                 {
                     IJobListItem oldJob = WindowManager.Instance.UIControllerComponent.Managers.SynchronizationManager.UserDevice.CurrentJobListItem;
@@ -318,7 +318,7 @@ namespace UIController.ViewModels.Popups
                     }
                     else
                     {
-                        this.JobListNewSelectedItem = this.JobsListNew.First();
+                        this.JobListNewSelectedItem = this.JobsListNew.FirstOrDefault();
                     }
                 }
                 else
@@ -543,8 +543,8 @@ namespace UIController.ViewModels.Popups
             IsSetAsStartupJobChecked = true;
             DialogDescription = "DpmAutolearn.CheckOneOfThe";
 
-            // Dialogs that are not for saving always pick an existing job. That pick needs a
-            // non-empty JobsListNew.
+            // Dialogs that are not for saving always pick an existing job. An empty JobsListNew
+            // leaves nothing selected.
             if (type != ConfigurationPopupType.SaveOnDevice)
             {
                 IsClusterChecked = false;
@@ -653,7 +653,7 @@ namespace UIController.ViewModels.Popups
             }
 
             // With no jobs left, the dialog falls back to new-file mode, since existing-file mode
-            // would call First() on an empty list.
+            // would have no job to select.
             if (!this.JobsListNew.Any())
             {
                 IsEnableNewFile = true;
