@@ -247,13 +247,13 @@ namespace DomainObjects.CrossConditionRules
 
                 foreach (IAndRule ar in AndRulesSet)
                 {
-                    // All rules of the group must hold; a group with no choose rules passes,
-                    // because Aggregate starts from true.
-                    if (ar.ChooseRulesSet.Aggregate(true, (current, chooseRule) => current && chooseRule.CheckSetToChoose(affectingNode)))
+                    // All rules of the group must hold; as in the hide and enable branches, a
+                    // group with no choose rules is skipped.
+                    if (ar.ChooseRulesSet.Any()
+                        && ar.ChooseRulesSet.Aggregate(true, (current, chooseRule) => current && chooseRule.CheckSetToChoose(affectingNode)))
                     {
-                        // Applies the first choose rule of the group that matched; an empty group
-                        // falls back to the first choose rule of this object, or of the first
-                        // "and" group holding one.
+                        // Applies the first choose rule of the group that matched; the group holds
+                        // one, so the fallback after ?? is not reached.
                         IChooseRuleBase crb = ar.ChooseRulesSet.FirstOrDefault() ?? (ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First(s => s.ChooseRulesSet.Any()).ChooseRulesSet.First());
                         crb.ApplySetToChooseRule(affectingNode, true);
                         affectedParams = new List<IParam>((crb as GeneralRulesManager.CrossConditionRules.ChooseRule).AffectedParamsChanged);
@@ -282,8 +282,9 @@ namespace DomainObjects.CrossConditionRules
 
                 foreach (IAndRule ar in AndRulesSet)
                 {
-                    // An empty group counts as matching, as in the choose branch above.
-                    if (ar.RangeRulesSet.Aggregate(true, (current, rangeRule) => current && rangeRule.CheckRangeRule(affectingNode)))
+                    // A group with no range rules is skipped, as in the choose branch above.
+                    if (ar.RangeRulesSet.Any()
+                        && ar.RangeRulesSet.Aggregate(true, (current, rangeRule) => current && rangeRule.CheckRangeRule(affectingNode)))
                     {
                         // As with choose rules, the first range rule of the matching group is
                         // applied.
