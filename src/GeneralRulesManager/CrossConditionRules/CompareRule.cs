@@ -182,10 +182,10 @@ namespace GeneralRulesManager.CrossConditionRules
                         {
                             // Pads by repeating the last character until the value is longer than
                             // right, e.g. "ab" against "xyz" gives "abbb". An empty affected value
-                            // makes Last() throw.
+                            // is padded with spaces.
                             while (affectedStr.Value.Length <= rightItemStr.Value.Length)
                             {
-                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
+                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.DefaultIfEmpty(' ').Last());
                             }
 
                             if (affected != startElement)
@@ -201,7 +201,7 @@ namespace GeneralRulesManager.CrossConditionRules
                             // against "wxyz" gives "abbb".
                             while (affectedStr.Value.Length < rightItemStr.Value.Length)
                             {
-                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
+                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.DefaultIfEmpty(' ').Last());
                             }
 
                             if (affected != startElement)
@@ -312,7 +312,8 @@ namespace GeneralRulesManager.CrossConditionRules
                     case ConditionOperators.NULL:
                         break;
                     case ConditionOperators.EQ:
-                        // Pads a shorter string and cuts a longer one to the target length.
+                        // Pads a shorter string with its last character, or an empty one with
+                        // spaces, and cuts a longer one to the target length.
                         if (affectedStr.Value.Length != rightItemInt.Value)
                         {
                             if (affectedStr.Value.Length > rightItemInt.Value)
@@ -321,7 +322,7 @@ namespace GeneralRulesManager.CrossConditionRules
                             }
                             while (affectedStr.Value.Length < rightItemInt.Value)
                             {
-                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
+                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.DefaultIfEmpty(' ').Last());
                             }
                             someParamHasBeenModified = true;
                         }
@@ -377,7 +378,7 @@ namespace GeneralRulesManager.CrossConditionRules
                             // gives "abbb".
                             while (affectedStr.Value.Length <= rightItemInt.Value)
                             {
-                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
+                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.DefaultIfEmpty(' ').Last());
                             }
                             someParamHasBeenModified = true;
                         }
@@ -387,7 +388,7 @@ namespace GeneralRulesManager.CrossConditionRules
                         {
                             while (affectedStr.Value.Length < rightItemInt.Value)
                             {
-                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.Last());
+                                affectedStr.Value = string.Format("{0}{1}", affectedStr.Value, affectedStr.Value.DefaultIfEmpty(' ').Last());
                             }
                             someParamHasBeenModified = true;
                         }

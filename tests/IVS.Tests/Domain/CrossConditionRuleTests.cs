@@ -182,6 +182,15 @@ namespace IVS.Tests.Domain
         }
 
         [Fact]
+        public void CompareRule_PadsAnEmptyStringWithSpacesToTheLengthItMustEqual()
+        {
+            ((IParam<string>)_job["code"]).Value = "";
+            Int("codelength").Value = 3;
+
+            Assert.Equal("   ", ((IParam<string>)_job["code"]).Value);
+        }
+
+        [Fact]
         public void CompareRule_LeavesTwoEmptyStringsThatMustDifferAsTheyAre()
         {
             ((IParam<string>)_job["nickname"]).Value = "";
