@@ -252,9 +252,8 @@ namespace DomainObjects.CrossConditionRules
                     if (ar.ChooseRulesSet.Any()
                         && ar.ChooseRulesSet.Aggregate(true, (current, chooseRule) => current && chooseRule.CheckSetToChoose(affectingNode)))
                     {
-                        // Applies the first choose rule of the group that matched; the group holds
-                        // one, so the fallback after ?? is not reached.
-                        IChooseRuleBase crb = ar.ChooseRulesSet.FirstOrDefault() ?? (ChooseRulesSet.Any() ? ChooseRulesSet.First() : AndRulesSet.First(s => s.ChooseRulesSet.Any()).ChooseRulesSet.First());
+                        // Applies the first choose rule of the group that matched.
+                        IChooseRuleBase crb = ar.ChooseRulesSet.First();
                         crb.ApplySetToChooseRule(affectingNode, true);
                         affectedParams = new List<IParam>((crb as GeneralRulesManager.CrossConditionRules.ChooseRule).AffectedParamsChanged);
                         return;

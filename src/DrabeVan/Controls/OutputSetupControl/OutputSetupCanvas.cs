@@ -695,10 +695,10 @@ namespace DrabeVan.Controls.OutputSetupControl
         /// </summary>
         private void OnOutputTypeEventRemoved(object eventinstance, object source)
         {
-            var selectedDesignerItem = ParamountItemsList.FirstOrDefault(s => s.DataContext == source);
-            if (selectedDesignerItem != null)
+            var sourceDesignerItem = ParamountItemsList.FirstOrDefault(s => s.DataContext == source);
+            if (sourceDesignerItem != null)
             {
-                var sourceConnector = selectedDesignerItem.LeftConnector;
+                var sourceConnector = sourceDesignerItem.LeftConnector;
                 Connector sinkConnector = null;
                 if (eventinstance is IEvent)
                 {
@@ -766,8 +766,8 @@ namespace DrabeVan.Controls.OutputSetupControl
                 // For a bus, the line is removed from the inner item of the source output.
                 if (outputBusItem != null)
                 {
-                        var selectedLeft = outputBusItem.AllDesignerItems.First(s => s.DataContext == source);
-                        var sourceConnector = selectedLeft.LeftConnector;
+                        var busSourceDesignerItem = outputBusItem.AllDesignerItems.First(s => s.DataContext == source);
+                        var sourceConnector = busSourceDesignerItem.LeftConnector;
                         Connector sinkConnector = null;
                     if (eventinstance is IEvent)
                     {
